@@ -1,0 +1,236 @@
+using UnityEngine;
+using System.Collections.Generic;
+using System.Xml;
+using System;
+using System.IO;
+using Steamworks;
+using Melnoro;
+using Melnoro.Utilities;
+
+namespace Melnoro.Ui
+{
+	/// <summary>
+	/// Keeps saves and thumbnails in Steam remote storage, in a folder named after the last segment
+	/// of persistentDataPath.
+	/// </summary>
+	public class PosSaveGameICloud : ISaveGames
+	{
+		public PosSaveGameICloud()
+		{
+		}
+		
+		/// <summary>
+		/// Only the last directory name is used, lowercased. For example, a path ending in "/Game"
+		/// gives "game", so save "Slot1" is stored as "game/slot1.sav".
+		/// </summary>
+		protected virtual string GetSavePath()
+		{
+			DirectoryInfo savePath = new DirectoryInfo(Application.persistentDataPath);
+			return savePath.Name.ToLower();
+		}
+		
+		/// <summary>
+		/// The whole path is lowercased, so names that differ only by case share one file.
+		/// </summary>
+		protected virtual string GetSaveGamePath(string filename)
+		{
+			return (GetSavePath() + "/" + filename + "." + fileExtension).ToLower();
+		}
+		
+		protected virtual string GetScreenshotPath(string filename)
+		{
+			return (GetSavePath() + "/" + filename + "." + imgExtension).ToLower();
+		}
+
+		public XmlDocument Load(string name)
+		{
+			return Load(name, false);
+		}
+
+		/// <summary>
+		/// With isFull set, name is already a storage path, as listed by Saves. It is used as is,
+		/// with no folder, extension or lowercasing added.
+		/// </summary>
+		public XmlDocument Load(string name, bool isFull)
+		{
+			string file = GetSaveGamePath(name);
+			if (isFull)
+			{
+				file = name;
+			}
+
+			// A missing, empty or unparsable file all return null.
+			if (!SteamRemoteStorage.FileExists(file))
+			{
+				return null;
+			}
+			byte[] buffer = ReadBytes(file);
+			if (buffer.Length == 0)
+			{
+				return null;
+			}
+
+			XmlDocument xmlDoc = new XmlDocument();
+			// A null resolver stops the parser from fetching external entities or DTDs named in
+			// the save.
+			xmlDoc.XmlResolver = null;
+
+			try
+			{
+				MemoryStream stream = new MemoryStream(buffer);
+				stream.Seek(0, SeekOrigin.Begin);
+				xmlDoc.Load(stream);
+			}
+			catch
+			{
+				return null;
+			}
+
+			return xmlDoc;
+		}
+
+		public Texture2D LoadScreenshot(string name)
+		{
+			if (!SteamRemoteStorage.FileExists(GetScreenshotPath(name)))
+			{
+				return null;
+			}
+			byte[] buffer = ReadBytes(GetScreenshotPath(name));
+			if (buffer.Length == 0)
+			{
+				return null;
+			}
+
+			return PosGuiLayers.LoadThumbnailedScreenshot(buffer);
+		}
+
+		public void Save(string name, XmlDocument xmlDoc)
+		{
+			// The caller's document is modified, and each call appends another name and date pair.
+			XmlElement nameElement = xmlDoc.CreateElement("SaveGameName");
+			PosXml.WriteParameter(nameElement, name);
+			xmlDoc.DocumentElement.AppendChild(nameElement);
+
+			XmlElement dateElement = xmlDoc.CreateElement("SaveGameDate");
+			// The date is stored as DateTime.Now ticks (100 ns units, local time) and parsed back
+			// in Saves.
+			PosXml.WriteParameter(dateElement, DateTime.Now.Ticks.ToString());
+			xmlDoc.DocumentElement.AppendChild(dateElement);
+
+			string path = GetSaveGamePath(name);
+			
+			WriteBytes(path, System.Text.Encoding.UTF8.GetBytes(xmlDoc.OuterXml));
+		}
+
+		public void SaveScreenshot(string name, float multiplier)
+		{
+			WriteBytes(GetScreenshotPath(name), PosGuiLayers.TakeThumbnailedScreenshotBytes(multiplier));
+		}
+
+		public void SaveScreenshot(string name, Texture2D texture)
+		{
+			WriteBytes(GetScreenshotPath(name), PosGuiLayers.SaveThumbnailBytes(texture));
+		}
+
+		/// <summary>
+		/// An empty file yields a zero-length buffer, which callers treat as absent.
+		/// </summary>
+		private byte[] ReadBytes(string fullname)
+		{
+			int FileSize = SteamRemoteStorage.GetFileSize(fullname);
+			byte[] buffer = new byte[FileSize];
+			
+			SteamRemoteStorage.FileRead(fullname, buffer, FileSize);
+
+			return buffer;
+		}
+
+		private void WriteBytes(string path, byte[] buffer)
+		{
+			SteamRemoteStorage.FileWrite(path, buffer, buffer.Length);
+		}
+		
+		/// <summary>
+		/// Returns false only when the save file is missing; a missing thumbnail is not an error.
+		/// </summary>
+		public bool Delete(string name)
+		{
+			string key = GetSaveGamePath(name);
+			string screenshotKey = GetScreenshotPath(name);
+			
+			if (SteamRemoteStorage.FileExists(key))
+			{
+				SteamRemoteStorage.FileDelete(key);
+			}
+			else
+			{
+				Debug.LogError("Can't delete " + key + " because it doesn't exist.");
+				return false;
+			}
+			
+			if (SteamRemoteStorage.FileExists(screenshotKey))
+			{
+				SteamRemoteStorage.FileDelete(screenshotKey);
+			}
+			
+			return true;
+		}
+		
+		private static string fileExtension = "sav";
+		private static string imgExtension = "png";
+		private static Comparison<SaveGameInfo> SaveGameComparison = new Comparison<SaveGameInfo>(SaveGameInfo.CompareSaveGameInfo);
+		
+		public List<SaveGameInfo> Saves
+		{
+			get
+			{
+				List<SaveGameInfo> saves = new List<SaveGameInfo>();
+				int fileCount = SteamRemoteStorage.GetFileCount();
+				
+				for(int i=0; i<fileCount; i++)
+				{
+					int filesize;
+					string pathname = SteamRemoteStorage.GetFileNameAndSize(i, out filesize);
+					if (!pathname.EndsWith(".sav"))
+					{
+						continue;
+					}
+					// This is a substring match on the folder name, not a prefix check.
+					if (!pathname.Contains(GetSavePath()))
+					{
+						continue;
+					}
+					
+					// Files that fail to load are logged and skipped, so one bad save does not
+					// hide the rest.
+					XmlDocument saveDoc = Load(pathname, true);
+					
+					if (saveDoc == null)
+					{
+						Debug.LogError("Bad save, continuing...");
+						continue;
+					}
+					
+					IXmlSerializable customSaveData = null;
+					// When enabled, each listed save is also deserialized into fresh default save
+					// elements. This needs the interface manager to exist already.
+					if (PosGuiLayers.LoadCustomSaveDataInMenu)
+					{
+						customSaveData = Melnoro.LogicManager.LogicManager.InterfaceManager.CustomSaveElements.GetDefaultSaveElements();
+						customSaveData.Deserialize(saveDoc.DocumentElement);
+					}
+					
+					// This assumes that Path.GetFileNameWithoutExtension() will produce the save game save name
+					string name = PosXml.ReadParameter(saveDoc.DocumentElement, "SaveGameName", Path.GetFileNameWithoutExtension(pathname.Replace(GetSavePath() + "/", string.Empty)));
+					// A missing date reads as "0", which is tick 0, 0001-01-01.
+					DateTime date = new DateTime(long.Parse(PosXml.ReadParameter(saveDoc.DocumentElement, "SaveGameDate", "0")));
+					
+					saves.Add(new SaveGameInfo(name, date, customSaveData));
+				}
+				
+				saves.Sort(SaveGameComparison);
+				return saves;
+			}
+		}
+	}
+}

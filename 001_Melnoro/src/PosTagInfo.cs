@@ -1,0 +1,10 @@
+public class PosTagInfo
+{
+	public string character;
+
+	public string emotion;
+
+	public string tags;
+
+	public string pose;
+}

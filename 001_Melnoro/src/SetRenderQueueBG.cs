@@ -1,0 +1,24 @@
+using UnityEngine;
+
+[AddComponentMenu("Rendering/SetRenderQueue Background")]
+[RequireComponent(typeof(Renderer))]
+public class SetRenderQueueBG : MonoBehaviour
+{
+	public int[] queues;
+
+	public int queue = 1;
+
+	protected void Start()
+	{
+		if ((bool)GetComponent<Renderer>() && (bool)GetComponent<Renderer>().sharedMaterial && queues != null)
+		{
+			// sharedMaterial is element 0, so queues[0] overrides queue; the loop stops at the
+			// shorter array.
+			GetComponent<Renderer>().sharedMaterial.renderQueue = queue;
+			for (int i = 0; i < queues.Length && i < GetComponent<Renderer>().sharedMaterials.Length; i++)
+			{
+				GetComponent<Renderer>().sharedMaterials[i].renderQueue = queues[i];
+			}
+		}
+	}
+}
