@@ -1,0 +1,219 @@
+// Part of the engine stand-in: legacy Animation with per-state weight, fades, speed, time and wrap modes.
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
+	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
+	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
+	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
+	public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1 }
+
+	/// <summary>A handle that compares equal to null (and is false) once what it tracks is gone.</summary>
+	public class TrackedReference
+	{
+		internal virtual bool IsValid { get { return true; } }
+		static bool IsNull(TrackedReference r) { return ReferenceEquals(r, null) || !r.IsValid; }
+		public static implicit operator bool(TrackedReference r) { return !IsNull(r); }
+		public static bool operator ==(TrackedReference a, TrackedReference b)
+		{
+			bool an = IsNull(a), bn = IsNull(b);
+			return an || bn ? an && bn : ReferenceEquals(a, b);
+		}
+		public static bool operator !=(TrackedReference a, TrackedReference b) { return !(a == b); }
+		public override bool Equals(object o) { return ReferenceEquals(this, o) || (o == null && IsNull(this)); }
+		public override int GetHashCode() { return base.GetHashCode(); }
+	}
+
+	public class AnimationClip : Object
+	{
+		float lengthValue;
+		/// <summary>Length in seconds; the stand-in's clips carry it as data (the prefab field "length").</summary>
+		public float length { get { return lengthValue; } internal set { lengthValue = value; } }
+		public float frameRate { get; set; } = 30f;
+		public WrapMode wrapMode { get; set; }
+		public bool legacy { get; set; }
+		public bool empty { get { return lengthValue <= 0f; } }
+		public Bounds localBounds { get; set; }
+		public void SampleAnimation(GameObject go, float time) { }
+		public void ClearCurves() { }
+	}
+
+	public sealed class AnimationState : TrackedReference
+	{
+		internal Animation owner;
+		internal float targetWeight, fadeRate;
+		internal bool stopWhenFaded;
+		float timeValue, weightValue;
+		bool enabledValue;
+
+		internal override bool IsValid { get { return owner != null && owner.Has(this); } }
+
+		public string name { get; set; }
+		public AnimationClip clip { get; internal set; }
+		public int layer { get; set; }
+		public WrapMode wrapMode { get; set; }
+		public AnimationBlendMode blendMode { get; set; }
+		public float speed { get; set; } = 1f;
+		public float length { get { return clip != null ? clip.length : 0f; } }
+		public float time { get { return timeValue; } set { timeValue = value; } }
+		public float normalizedTime { get { return length > 0f ? timeValue / length : 0f; } set { timeValue = value * length; } }
+		public float normalizedSpeed { get { return length > 0f ? speed / length : 0f; } set { speed = value * length; } }
+		/// <summary>Setting the weight ends a fade in progress.</summary>
+		public float weight { get { return weightValue; } set { weightValue = value; targetWeight = value; fadeRate = 0f; } }
+		public bool enabled { get { return enabledValue; } set { enabledValue = value; if (!value) stopWhenFaded = false; } }
+
+		internal void FadeTo(float target, float fadeLength, bool stop)
+		{
+			targetWeight = target; stopWhenFaded = stop;
+			fadeRate = fadeLength > 0f ? Mathf.Abs(target - weightValue) / fadeLength : float.PositiveInfinity;
+			if (float.IsPositiveInfinity(fadeRate) || fadeRate == 0f) Finish();
+		}
+		internal void Halt() { enabledValue = false; weightValue = 0f; targetWeight = 0f; fadeRate = 0f; stopWhenFaded = false; timeValue = 0f; }
+		void Finish() { weightValue = targetWeight; fadeRate = 0f; if (stopWhenFaded && weightValue <= 0f) Halt(); }
+
+		/// <summary>One step: the weight moves toward its target, time advances and wraps or ends by wrap mode.</summary>
+		internal void Step(float dt, WrapMode fallback)
+		{
+			if (!enabledValue) return;
+			if (fadeRate > 0f)
+			{
+				weightValue = Mathf.MoveTowards(weightValue, targetWeight, fadeRate * dt);
+				if (weightValue == targetWeight) Finish();
+				if (!enabledValue) return;
+			}
+			timeValue += dt * speed;
+			float len = length;
+			WrapMode mode = wrapMode != WrapMode.Default ? wrapMode : fallback;
+			switch (mode)
+			{
+				case WrapMode.Loop: timeValue = len > 0f ? Mathf.Repeat(timeValue, len) : 0f; break;
+				case WrapMode.PingPong: timeValue = len > 0f ? Mathf.Repeat(timeValue, len * 2f) : 0f; break;
+				case WrapMode.ClampForever: timeValue = Mathf.Clamp(timeValue, 0f, len); break;
+				default: if (timeValue >= len || timeValue < 0f) Halt(); break;
+			}
+		}
+
+		internal AnimationState Copy(Animation newOwner)
+		{
+			var s = (AnimationState)MemberwiseClone();
+			s.owner = newOwner;
+			return s;
+		}
+	}
+
+	public class Animation : Behaviour, IEnumerable
+	{
+		/// <summary>The clips the component starts with (besides clip); the prefab field "animations".</summary>
+		[SerializeField] AnimationClip[] animations = new AnimationClip[0];
+		List<AnimationState> states;
+
+		public AnimationClip clip { get; set; }
+		public bool playAutomatically { get; set; } = true;
+		public bool animatePhysics { get; set; }
+		public AnimationCullingType cullingType { get; set; }
+		public Bounds localBounds { get; set; }
+
+		WrapMode wrapModeValue;
+		/// <summary>Setting it sets every state's wrap mode too, as in the engine.</summary>
+		public WrapMode wrapMode { get { return wrapModeValue; } set { wrapModeValue = value; foreach (AnimationState s in States) s.wrapMode = value; } }
+
+		List<AnimationState> States
+		{
+			get
+			{
+				if (states != null) return states;
+				states = new List<AnimationState>();
+				foreach (AnimationClip c in animations ?? new AnimationClip[0]) if (c != null) AddClip(c, c.name);
+				if (clip != null && this[clip.name] == null) AddClip(clip, clip.name);
+				return states;
+			}
+		}
+		internal bool Has(AnimationState s) { return states != null && states.Exists(x => ReferenceEquals(x, s)); }
+
+		public AnimationState this[string name] { get { return name == null ? null : States.FirstOrDefault(s => s.name == name); } }
+		public IEnumerator GetEnumerator() { return States.ToList().GetEnumerator(); }
+		public int GetClipCount() { return States.Count; }
+		public bool isPlaying { get { return States.Any(s => s.enabled); } }
+		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
+
+		public AnimationClip GetClip(string name) { AnimationState s = this[name]; return s != null ? s.clip : null; }
+
+		public void AddClip(AnimationClip clip, string newName)
+		{
+			if (clip == null) { Debug.LogError("Animation.AddClip: clip is null"); return; }
+			States.RemoveAll(s => s.name == newName);
+			States.Add(new AnimationState { owner = this, name = newName, clip = clip, wrapMode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : wrapModeValue });
+		}
+		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName); }
+		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame) { AddClip(clip, newName); }
+		public void RemoveClip(AnimationClip clip) { States.RemoveAll(s => s.clip == clip); }
+		public void RemoveClip(string clipName) { States.RemoveAll(s => s.name == clipName); }
+
+		public bool Play() { return clip != null && Play(clip.name, PlayMode.StopSameLayer); }
+		public bool Play(PlayMode mode) { return clip != null && Play(clip.name, mode); }
+		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
+		/// <summary>Starts the state at full weight and stops the others of its layer (or all); it does not rewind a playing state.</summary>
+		public bool Play(string animation, PlayMode mode)
+		{
+			AnimationState s = this[animation];
+			if (s == null) { Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!"); return false; }
+			foreach (AnimationState o in States) if (o != s && (mode == PlayMode.StopAll || o.layer == s.layer)) o.Halt();
+			s.enabled = true; s.weight = 1f; s.stopWhenFaded = false;
+			return true;
+		}
+
+		public void CrossFade(string animation) { CrossFade(animation, 0.3f, PlayMode.StopSameLayer); }
+		public void CrossFade(string animation, float fadeLength) { CrossFade(animation, fadeLength, PlayMode.StopSameLayer); }
+		/// <summary>Fades the state in to weight 1 and the others of its layer (or all) out, stopping them when faded.</summary>
+		public void CrossFade(string animation, float fadeLength, PlayMode mode)
+		{
+			AnimationState s = this[animation];
+			if (s == null) { Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!"); return; }
+			foreach (AnimationState o in States)
+				if (o != s && o.enabled && (mode == PlayMode.StopAll || o.layer == s.layer)) o.FadeTo(0f, fadeLength, true);
+			s.enabled = true;
+			s.FadeTo(1f, fadeLength, false);
+		}
+
+		public void Blend(string animation) { Blend(animation, 1f, 0.3f); }
+		public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
+		/// <summary>Fades the state's weight toward the target; other states are left alone.</summary>
+		public void Blend(string animation, float targetWeight, float fadeLength)
+		{
+			AnimationState s = this[animation];
+			if (s == null) { Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!"); return; }
+			s.enabled = true;
+			s.FadeTo(targetWeight, fadeLength, false);
+		}
+
+		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
+		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode = PlayMode.StopSameLayer) { return Play(animation, mode) ? this[animation] : null; }
+		public AnimationState CrossFadeQueued(string animation, float fadeLength = 0.3f, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer)
+		{
+			CrossFade(animation, fadeLength, mode);
+			return this[animation];
+		}
+
+		/// <summary>Stops every state: disabled, weight 0, rewound.</summary>
+		public void Stop() { foreach (AnimationState s in States) s.Halt(); }
+		public void Stop(string name) { AnimationState s = this[name]; if (s != null) s.Halt(); }
+		public void Rewind() { foreach (AnimationState s in States) s.time = 0f; }
+		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
+		/// <summary>Applies the current pose; there is no skeleton to pose.</summary>
+		public void Sample() { }
+		public void SyncLayer(int layer) { }
+
+		void Start() { if (playAutomatically && clip != null && !isPlaying) Play(); }
+
+		void Update()
+		{
+			float dt = Time.deltaTime;
+			foreach (AnimationState s in States.ToList()) s.Step(dt, wrapModeValue);
+		}
+
+		internal override void OnCloned() { if (states != null) states = states.Select(s => s.Copy(this)).ToList(); }
+	}
+}

@@ -1,0 +1,157 @@
+// Part of the engine stand-in: audio sources, clips (length read from the WAV header), listener and mixers.
+using System;
+using System.Collections.Generic;
+using System.Text;
+using UnityEngine.Audio;
+
+namespace UnityEngine.Audio
+{
+	/// <summary>Keeps the values set on its exposed parameters.</summary>
+	public class AudioMixer : Object
+	{
+		readonly Dictionary<string, float> values = new Dictionary<string, float>();
+		public AudioMixerGroup outputAudioMixerGroup { get; set; }
+		public bool SetFloat(string name, float value) { values[name] = value; return true; }
+		/// <summary>False for a parameter never set.</summary>
+		public bool GetFloat(string name, out float value) { return values.TryGetValue(name, out value); }
+		public bool ClearFloat(string name) { return values.Remove(name); }
+		public AudioMixerSnapshot FindSnapshot(string name) { return new AudioMixerSnapshot { name = name, audioMixer = this }; }
+		public AudioMixerGroup[] FindMatchingGroups(string subPath) { return new[] { new AudioMixerGroup { name = subPath ?? "Master", audioMixer = this } }; }
+	}
+	public class AudioMixerGroup : Object { public AudioMixer audioMixer { get; internal set; } }
+	public class AudioMixerSnapshot : Object
+	{
+		public AudioMixer audioMixer { get; internal set; }
+		public void TransitionTo(float timeToReach) { }
+	}
+}
+
+namespace UnityEngine
+{
+	public class AudioClip : Object
+	{
+		public float length { get; private set; }
+		public int samples { get; private set; }
+		public int frequency { get; private set; } = 44100;
+		public int channels { get; private set; } = 1;
+		public bool preloadAudioData { get { return true; } }
+		public bool LoadAudioData() { return true; }
+		public bool UnloadAudioData() { return true; }
+
+		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
+		{
+			return new AudioClip { name = name, samples = lengthSamples, channels = Math.Max(1, channels), frequency = Math.Max(1, frequency), length = (float)lengthSamples / Math.Max(1, frequency) };
+		}
+
+		/// <summary>A clip from a file's bytes: a WAV header gives frequency, channels and samples; an empty or
+		/// unreadable file gives a clip of length 0.</summary>
+		internal static AudioClip FromFile(string name, byte[] data)
+		{
+			var clip = new AudioClip { name = name };
+			try
+			{
+				if (data == null || data.Length < 12 || Encoding.ASCII.GetString(data, 0, 4) != "RIFF" || Encoding.ASCII.GetString(data, 8, 4) != "WAVE") return clip;
+				int blockAlign = 0;
+				for (int pos = 12; pos + 8 <= data.Length;)
+				{
+					string id = Encoding.ASCII.GetString(data, pos, 4);
+					int size = BitConverter.ToInt32(data, pos + 4);
+					if (id == "fmt " && pos + 22 <= data.Length)
+					{
+						clip.channels = Math.Max(1, (int)BitConverter.ToInt16(data, pos + 10));
+						clip.frequency = Math.Max(1, BitConverter.ToInt32(data, pos + 12));
+						blockAlign = BitConverter.ToInt16(data, pos + 20);
+					}
+					else if (id == "data")
+					{
+						int bytes = Math.Min(size < 0 ? int.MaxValue : size, data.Length - pos - 8);
+						if (blockAlign > 0) clip.samples = bytes / blockAlign;
+					}
+					if (size < 0) break;
+					pos += 8 + size + (size & 1);
+				}
+				clip.length = (float)clip.samples / clip.frequency;
+			}
+			catch (ArgumentException) { }
+			return clip;
+		}
+	}
+
+	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
+
+	/// <summary>Plays nothing; it keeps its settings and its play position, which advances with time.</summary>
+	public class AudioSource : Behaviour
+	{
+		bool playing, paused;
+		float delay, oneShotLeft;
+
+		public AudioClip clip { get; set; }
+		public float volume { get; set; } = 1f;
+		public float pitch { get; set; } = 1f;
+		public bool loop { get; set; }
+		public bool mute { get; set; }
+		public bool playOnAwake { get; set; } = true;
+		public float spatialBlend { get; set; }
+		public float panStereo { get; set; }
+		public float minDistance { get; set; } = 1f;
+		public float maxDistance { get; set; } = 500f;
+		public int priority { get; set; } = 128;
+		public AudioRolloffMode rolloffMode { get; set; }
+		public AudioMixerGroup outputAudioMixerGroup { get; set; }
+		public bool ignoreListenerPause { get; set; }
+		public bool ignoreListenerVolume { get; set; }
+		public bool bypassEffects { get; set; }
+
+		float timeValue;
+		/// <summary>Play position in seconds, within the clip.</summary>
+		public float time { get { return timeValue; } set { timeValue = clip != null ? Mathf.Clamp(value, 0f, clip.length) : Math.Max(0f, value); } }
+		public int timeSamples { get { return clip != null ? (int)(timeValue * clip.frequency) : 0; } set { time = clip != null ? (float)value / clip.frequency : 0f; } }
+		public bool isPlaying { get { return (playing && delay <= 0f) || oneShotLeft > 0f; } }
+
+		/// <summary>Starts the clip from its current position; a source already playing starts over.</summary>
+		public void Play() { if (playing && !paused) timeValue = 0f; playing = clip != null; paused = false; delay = 0f; }
+		public void Play(ulong delaySamples) { PlayDelayed(clip != null ? (float)delaySamples / clip.frequency : 0f); }
+		public void PlayDelayed(float seconds) { Play(); delay = Math.Max(0f, seconds); }
+		public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
+		public void PlayOneShot(AudioClip oneShot, float volumeScale) { if (oneShot != null) oneShotLeft = Math.Max(oneShotLeft, oneShot.length / Math.Max(0.01f, Math.Abs(pitch))); }
+		public void Stop() { playing = false; paused = false; delay = 0f; timeValue = 0f; oneShotLeft = 0f; }
+		public void Pause() { if (playing) { playing = false; paused = true; } }
+		public void UnPause() { if (paused) { paused = false; playing = true; } }
+
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
+		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
+		{
+			var go = new GameObject("One shot audio");
+			go.transform.position = position;
+			var source = go.AddComponent<AudioSource>();
+			source.clip = clip; source.volume = volume; source.Play();
+			Object.Destroy(go, clip != null ? clip.length : 0f);
+		}
+
+		void OnEnable() { if (playOnAwake && clip != null && !playing) Play(); }
+		void OnDisable() { Stop(); }
+
+		void Update()
+		{
+			if (AudioListener.pause && !ignoreListenerPause) return;
+			float dt = Time.unscaledDeltaTime;
+			if (oneShotLeft > 0f) oneShotLeft = Math.Max(0f, oneShotLeft - dt);
+			if (!playing) return;
+			if (delay > 0f) { delay -= dt; if (delay > 0f) return; dt = -delay; delay = 0f; }
+			float len = clip != null ? clip.length : 0f;
+			timeValue += dt * pitch;
+			if (timeValue >= len || timeValue < 0f)
+			{
+				if (loop && len > 0f) timeValue = Mathf.Repeat(timeValue, len);
+				else if (!loop) { playing = false; timeValue = 0f; }
+				else timeValue = 0f;
+			}
+		}
+	}
+
+	public class AudioListener : Behaviour
+	{
+		public static float volume { get; set; } = 1f;
+		public static bool pause { get; set; }
+	}
+}

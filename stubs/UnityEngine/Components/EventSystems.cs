@@ -1,0 +1,55 @@
+// Part of the engine stand-in: the uGUI event system types (handlers are called by the game or tests; no raycasting).
+using UnityEngine.EventSystems;
+
+namespace UnityEngine.EventSystems
+{
+	public interface IEventSystemHandler { }
+	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+	public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
+	public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
+	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
+	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
+
+	public class UIBehaviour : MonoBehaviour
+	{
+		public virtual bool IsActive() { return isActiveAndEnabled; }
+	}
+
+	public class EventSystem : UIBehaviour
+	{
+		public static EventSystem current { get; set; }
+		public GameObject currentSelectedGameObject { get; private set; }
+		public bool sendNavigationEvents { get; set; } = true;
+		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
+		/// <summary>No uGUI raycasting: the pointer is never over a uGUI object.</summary>
+		public bool IsPointerOverGameObject() { return false; }
+		public bool IsPointerOverGameObject(int pointerId) { return false; }
+		protected virtual void OnEnable() { if (current == null) current = this; }
+		protected virtual void OnDisable() { if (current == this) current = null; }
+	}
+
+	public class BaseEventData
+	{
+		public BaseEventData(EventSystem eventSystem) { currentEventSystem = eventSystem; }
+		public EventSystem currentEventSystem { get; private set; }
+		public bool used { get; private set; }
+		public GameObject selectedObject { get; set; }
+		public void Use() { used = true; }
+		public void Reset() { used = false; }
+	}
+
+	public class PointerEventData : BaseEventData
+	{
+		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
+		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
+		public Vector2 position { get; set; }
+		public Vector2 delta { get; set; }
+		public Vector2 pressPosition { get; set; }
+		public InputButton button { get; set; }
+		public int clickCount { get; set; }
+		public float clickTime { get; set; }
+		public int pointerId { get; set; } = -1;
+		public GameObject pointerPress { get; set; }
+		public GameObject pointerEnter { get; set; }
+	}
+}

@@ -1,0 +1,73 @@
+// Part of the engine stand-in: TextMesh and the legacy GUIElement, GUIText and GUITexture.
+namespace UnityEngine
+{
+	public class TextMesh : Component
+	{
+		public string text { get; set; } = "";
+		public Font font { get; set; }
+		public int fontSize { get; set; }
+		public FontStyle fontStyle { get; set; }
+		public Color color { get; set; } = Color.white;
+		public TextAnchor anchor { get; set; } = TextAnchor.UpperLeft;
+		public float characterSize { get; set; } = 1f;
+		public float lineSpacing { get; set; } = 1f;
+		public float offsetZ { get; set; }
+		public bool richText { get; set; } = true;
+	}
+
+	/// <summary>Placed in viewport space by its transform (position, and scale as size), plus pixel offsets.</summary>
+	public class GUIElement : Behaviour
+	{
+		/// <summary>The screen pixels it covers, origin bottom-left; without a camera, the whole screen is the viewport.</summary>
+		public virtual Rect GetScreenRect() { return GetScreenRect(null); }
+		public virtual Rect GetScreenRect(Camera camera) { return new Rect(Anchor(camera), Vector2.zero); }
+		public bool HitTest(Vector3 screenPosition) { return HitTest(screenPosition, null); }
+		public bool HitTest(Vector3 screenPosition, Camera camera) { return isActiveAndEnabled && GetScreenRect(camera).Contains(screenPosition); }
+
+		internal static Rect Viewport(Camera camera) { return camera != null ? camera.pixelRect : new Rect(0f, 0f, Screen.width, Screen.height); }
+		internal Vector2 Anchor(Camera camera) { Rect v = Viewport(camera); Vector3 p = transform.position; return new Vector2(v.x + p.x * v.width, v.y + p.y * v.height); }
+	}
+
+	public class GUITexture : GUIElement
+	{
+		public Texture texture { get; set; }
+		public Color color { get; set; } = new Color(0.5f, 0.5f, 0.5f, 0.5f);
+		public Rect pixelInset { get; set; }
+		public RectOffset border { get; set; } = new RectOffset();
+
+		public override Rect GetScreenRect(Camera camera)
+		{
+			Rect v = Viewport(camera); Vector2 a = Anchor(camera); Vector3 s = transform.localScale;
+			float w = s.x * v.width, h = s.y * v.height;
+			return new Rect(a.x - w * 0.5f + pixelInset.x, a.y - h * 0.5f + pixelInset.y, w + pixelInset.width, h + pixelInset.height);
+		}
+	}
+
+	public class GUIText : GUIElement
+	{
+		Material materialValue;
+		public string text { get; set; } = "";
+		public Font font { get; set; }
+		public int fontSize { get; set; }
+		public FontStyle fontStyle { get; set; }
+		public Color color { get; set; } = Color.white;
+		public Vector2 pixelOffset { get; set; }
+		public TextAnchor anchor { get; set; } = TextAnchor.UpperLeft;
+		public float lineSpacing { get; set; } = 1f;
+		public bool richText { get; set; } = true;
+		/// <summary>The element's own material, made on first use.</summary>
+		public Material material { get { return materialValue ?? (materialValue = new Material((Shader)null) { name = "Font Material" }); } set { materialValue = value; } }
+
+		/// <summary>Text extent at a fixed glyph size (0.6 em wide, 1.2 em per line), placed by the anchor.</summary>
+		public override Rect GetScreenRect(Camera camera)
+		{
+			Vector2 a = Anchor(camera) + pixelOffset;
+			string[] lines = (text ?? "").Split('\n');
+			float em = fontSize > 0 ? fontSize : 16f, w = 0f;
+			foreach (string l in lines) w = Mathf.Max(w, l.Length * em * 0.6f);
+			float h = lines.Length * em * 1.2f * lineSpacing;
+			int col = (int)anchor % 3, row = (int)anchor / 3;
+			return new Rect(a.x - w * col * 0.5f, a.y - h + h * row * 0.5f, w, h);
+		}
+	}
+}

@@ -1,0 +1,139 @@
+// Part of the engine stand-in: navigation; every point is on the mesh and a path is the straight line.
+namespace UnityEngine.AI
+{
+	public enum NavMeshPathStatus { PathComplete = 0, PathPartial = 1, PathInvalid = 2 }
+	public enum ObstacleAvoidanceType { NoObstacleAvoidance = 0, LowQualityObstacleAvoidance = 1, MedQualityObstacleAvoidance = 2, GoodQualityObstacleAvoidance = 3, HighQualityObstacleAvoidance = 4 }
+
+	public struct NavMeshHit
+	{
+		public Vector3 position { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public int mask { get; set; }
+		public bool hit { get; set; }
+	}
+
+	public sealed class NavMeshPath
+	{
+		internal Vector3[] cornersValue = new Vector3[0];
+		public Vector3[] corners { get { return (Vector3[])cornersValue.Clone(); } }
+		public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
+		public void ClearCorners() { cornersValue = new Vector3[0]; status = NavMeshPathStatus.PathInvalid; }
+		public int GetCornersNonAlloc(Vector3[] results)
+		{
+			int n = System.Math.Min(results.Length, cornersValue.Length);
+			System.Array.Copy(cornersValue, results, n);
+			return n;
+		}
+		internal void SetLine(Vector3 from, Vector3 to) { cornersValue = new[] { from, to }; status = NavMeshPathStatus.PathComplete; }
+	}
+
+	public static class NavMesh
+	{
+		public const int AllAreas = -1;
+		/// <summary>Every point is on the mesh: the hit is the point itself.</summary>
+		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
+		{
+			hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, distance = 0f, mask = 1, hit = true };
+			return true;
+		}
+		public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
+		{
+			path.SetLine(sourcePosition, targetPosition);
+			return true;
+		}
+		public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, int areaMask)
+		{
+			hit = new NavMeshHit { position = targetPosition, normal = Vector3.up, distance = Vector3.Distance(sourcePosition, targetPosition), mask = 1 };
+			return false;
+		}
+	}
+
+	/// <summary>Keeps its settings and computes its path (the straight line, ready on the next frame's Update);
+	/// it does not move its transform, except through Warp.</summary>
+	public class NavMeshAgent : Behaviour
+	{
+		NavMeshPath pathValue = new NavMeshPath();
+		bool pending, hasDestination;
+		int requestFrame;
+		Vector3 destinationValue;
+
+		public float speed { get; set; } = 3.5f;
+		public float angularSpeed { get; set; } = 120f;
+		public float acceleration { get; set; } = 8f;
+		public float radius { get; set; } = 0.5f;
+		public float height { get; set; } = 2f;
+		public float baseOffset { get; set; }
+		public float stoppingDistance { get; set; }
+		public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
+		public int avoidancePriority { get; set; } = 50;
+		public int areaMask { get; set; } = NavMesh.AllAreas;
+		public bool autoBraking { get; set; } = true;
+		public bool autoRepath { get; set; } = true;
+		public bool autoTraverseOffMeshLink { get; set; } = true;
+		public bool updateRotation { get; set; } = true;
+		public bool updatePosition { get; set; } = true;
+		public bool isStopped { get; set; }
+		public bool isOnNavMesh { get { return isActiveAndEnabled; } }
+		public bool pathPending { get { return pending; } }
+		public bool hasPath { get { return hasDestination && !pending; } }
+		public NavMeshPathStatus pathStatus { get { return pathValue.status; } }
+		public Vector3 velocity { get; set; }
+		public Vector3 desiredVelocity { get { return hasPath && !isStopped ? (destinationValue - transform.position).normalized * speed : Vector3.zero; } }
+		public Vector3 nextPosition { get { return transform.position; } set { transform.position = value; } }
+
+		/// <summary>A copy of the current path; with none, the one corner is the agent's position.</summary>
+		public NavMeshPath path
+		{
+			get
+			{
+				var copy = new NavMeshPath();
+				if (hasPath) { copy.cornersValue = (Vector3[])pathValue.cornersValue.Clone(); copy.status = pathValue.status; }
+				else { copy.cornersValue = new[] { transform.position }; copy.status = NavMeshPathStatus.PathInvalid; }
+				return copy;
+			}
+			set { SetPath(value); }
+		}
+		public Vector3 destination { get { return hasDestination ? destinationValue : transform.position; } set { SetDestination(value); } }
+		public float remainingDistance
+		{
+			get
+			{
+				if (!hasPath) return pending ? float.PositiveInfinity : 0f;
+				return Vector3.Distance(transform.position, destinationValue);
+			}
+		}
+
+		/// <summary>Asks for the straight path from the agent's position; pathPending holds until the next frame's Update.
+		/// It works after Stop() as well.</summary>
+		public bool SetDestination(Vector3 target)
+		{
+			if (!isActiveAndEnabled) { Debug.LogError("\"SetDestination\" can only be called on an active agent that has been placed on a NavMesh."); return false; }
+			destinationValue = target;
+			hasDestination = true;
+			pathValue.SetLine(transform.position, target);
+			pending = true;
+			requestFrame = Time.frameCount;
+			isStopped = false;
+			return true;
+		}
+		public bool SetPath(NavMeshPath p)
+		{
+			if (p == null || p.cornersValue.Length == 0) { ResetPath(); return false; }
+			pathValue.cornersValue = (Vector3[])p.cornersValue.Clone(); pathValue.status = p.status;
+			destinationValue = p.cornersValue[p.cornersValue.Length - 1]; hasDestination = true; pending = false;
+			return true;
+		}
+		public bool CalculatePath(Vector3 targetPosition, NavMeshPath p) { return NavMesh.CalculatePath(transform.position, targetPosition, areaMask, p); }
+		public void ResetPath() { hasDestination = false; pending = false; pathValue.ClearCorners(); }
+		/// <summary>Moves the agent (and its transform) at once and drops its path.</summary>
+		public bool Warp(Vector3 newPosition) { transform.position = newPosition; ResetPath(); return true; }
+		public void Move(Vector3 offset) { transform.position += offset; }
+		[System.Obsolete] public void Stop() { isStopped = true; velocity = Vector3.zero; }
+		[System.Obsolete] public void Resume() { isStopped = false; }
+
+		void Update() { if (pending && Time.frameCount > requestFrame) pending = false; }
+
+		internal override void OnCloned() { var p = new NavMeshPath(); p.cornersValue = (Vector3[])pathValue.cornersValue.Clone(); p.status = pathValue.status; pathValue = p; }
+	}
+}

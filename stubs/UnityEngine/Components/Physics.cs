@@ -1,0 +1,232 @@
+// Part of the engine stand-in: colliders, rays against their world-space bounds, layers and triggers.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
+
+	public struct RaycastHit
+	{
+		internal Collider m_Collider;
+		public Vector3 point { get; set; }
+		public Vector3 normal { get; set; }
+		public float distance { get; set; }
+		public Collider collider { get { return m_Collider; } }
+		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
+		public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
+	}
+
+	public struct LayerMask
+	{
+		int m_Mask;
+		static readonly string[] names = new string[32];
+		static LayerMask() { names[0] = "Default"; names[1] = "TransparentFX"; names[2] = "Ignore Raycast"; names[4] = "Water"; names[5] = "UI"; }
+
+		public int value { get { return m_Mask; } set { m_Mask = value; } }
+		public static implicit operator int(LayerMask mask) { return mask.m_Mask; }
+		public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
+
+		/// <summary>The built-in layers; user layers only once named through DefineLayer (-1 otherwise, as for an undefined name).</summary>
+		public static int NameToLayer(string layerName) { return layerName == null ? -1 : Array.IndexOf(names, layerName); }
+		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] ?? "" : ""; }
+		public static int GetMask(params string[] layerNames)
+		{
+			int mask = 0;
+			foreach (string n in layerNames ?? new string[0]) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
+			return mask;
+		}
+		/// <summary>Names a user layer (8-31), as the project's tag manager would.</summary>
+		internal static void DefineLayer(int layer, string name) { if (layer >= 8 && layer < 32) names[layer] = name; }
+	}
+
+	public class Collider : Component
+	{
+		public bool enabled { get; set; } = true;
+		public bool isTrigger { get; set; }
+		public float contactOffset { get; set; } = 0.01f;
+		public Rigidbody attachedRigidbody { get { return gameObject != null ? gameObject.GetComponentInParent<Rigidbody>() : null; } }
+
+		/// <summary>The local box the shape fills (center, size), turned into world space by the transform.</summary>
+		internal virtual Bounds LocalBox() { return new Bounds(Vector3.zero, Vector3.one); }
+
+		/// <summary>World-space axis-aligned bounds of the shape.</summary>
+		public Bounds bounds { get { return WorldBox(transform, LocalBox()); } }
+
+		/// <summary>The world axis-aligned box around a local box moved by a transform.</summary>
+		internal static Bounds WorldBox(Transform t, Bounds local)
+		{
+			Vector3 lo = local.min, hi = local.max;
+			Bounds b = new Bounds(t.TransformPoint(lo), Vector3.zero);
+			for (int i = 1; i < 8; i++)
+				b.Encapsulate(t.TransformPoint(new Vector3((i & 1) != 0 ? hi.x : lo.x, (i & 2) != 0 ? hi.y : lo.y, (i & 4) != 0 ? hi.z : lo.z)));
+			return b;
+		}
+
+		public bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
+		{
+			hitInfo = new RaycastHit();
+			return Physics.HitBounds(this, ray, maxDistance, ref hitInfo);
+		}
+		public Vector3 ClosestPointOnBounds(Vector3 position)
+		{
+			Bounds b = bounds; Vector3 lo = b.min, hi = b.max;
+			return new Vector3(Mathf.Clamp(position.x, lo.x, hi.x), Mathf.Clamp(position.y, lo.y, hi.y), Mathf.Clamp(position.z, lo.z, hi.z));
+		}
+		public Vector3 ClosestPoint(Vector3 position) { return ClosestPointOnBounds(position); }
+	}
+
+	public class BoxCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public Vector3 size { get; set; } = Vector3.one;
+		internal override Bounds LocalBox() { return new Bounds(center, size); }
+	}
+
+	public class SphereCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+		internal override Bounds LocalBox() { return new Bounds(center, Vector3.one * (radius * 2f)); }
+	}
+
+	public class CapsuleCollider : Collider
+	{
+		public Vector3 center { get; set; }
+		public float radius { get; set; } = 0.5f;
+		public float height { get; set; } = 2f;
+		/// <summary>The axis of the capsule: 0 = x, 1 = y, 2 = z.</summary>
+		public int direction { get; set; } = 1;
+		internal override Bounds LocalBox()
+		{
+			Vector3 size = Vector3.one * (radius * 2f);
+			size[direction] = Mathf.Max(height, radius * 2f);
+			return new Bounds(center, size);
+		}
+	}
+
+	/// <summary>Without mesh data the shape is the unit cube of the object's transform.</summary>
+	public class MeshCollider : Collider
+	{
+		public bool convex { get; set; }
+	}
+
+	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
+	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+
+	/// <summary>Keeps its settings; there is no physics simulation.</summary>
+	public class Rigidbody : Component
+	{
+		public float mass { get; set; } = 1f;
+		public float drag { get; set; }
+		public float angularDrag { get; set; } = 0.05f;
+		public bool useGravity { get; set; } = true;
+		public bool isKinematic { get; set; }
+		public bool detectCollisions { get; set; } = true;
+		public Vector3 velocity { get; set; }
+		public Vector3 angularVelocity { get; set; }
+		public RigidbodyInterpolation interpolation { get; set; }
+		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+		public void MovePosition(Vector3 p) { transform.position = p; }
+		public void MoveRotation(Quaternion r) { transform.rotation = r; }
+		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
+		public void AddForce(Vector3 force, ForceMode mode) { if (mode == ForceMode.VelocityChange) velocity += force; else if (mode == ForceMode.Impulse) velocity += force / mass; }
+		public void Sleep() { }
+		public void WakeUp() { }
+	}
+
+	public static class Physics
+	{
+		public const int IgnoreRaycastLayer = 4;
+		public const int DefaultRaycastLayers = -5;
+		public const int AllLayers = -1;
+		public static bool queriesHitTriggers { get; set; } = true;
+		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
+
+		public static bool Raycast(Ray ray) { return Raycast(ray, out _, Mathf.Infinity, DefaultRaycastLayers); }
+		public static bool Raycast(Ray ray, float maxDistance) { return Raycast(ray, out _, maxDistance, DefaultRaycastLayers); }
+		public static bool Raycast(Ray ray, float maxDistance, int layerMask) { return Raycast(ray, out _, maxDistance, layerMask); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo) { return Raycast(ray, out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) { return Raycast(ray, out hitInfo, maxDistance, DefaultRaycastLayers); }
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction query = QueryTriggerInteraction.UseGlobal)
+		{
+			List<RaycastHit> hits = Cast(ray, maxDistance, layerMask, query);
+			hitInfo = hits.Count > 0 ? hits[0] : new RaycastHit();
+			return hits.Count > 0;
+		}
+		public static bool Raycast(Vector3 origin, Vector3 direction) { return Raycast(new Ray(origin, direction), out _, Mathf.Infinity, DefaultRaycastLayers); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask = DefaultRaycastLayers) { return Raycast(new Ray(origin, direction), out _, maxDistance, layerMask); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo) { return Raycast(new Ray(origin, direction), out hitInfo, Mathf.Infinity, DefaultRaycastLayers); }
+		public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask = DefaultRaycastLayers) { return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask); }
+
+		public static RaycastHit[] RaycastAll(Ray ray) { return RaycastAll(ray, Mathf.Infinity, DefaultRaycastLayers); }
+		public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask = DefaultRaycastLayers) { return Cast(ray, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal).ToArray(); }
+		public static RaycastHit[] RaycastAll(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) { return RaycastAll(new Ray(origin, direction), maxDistance, layerMask); }
+
+		/// <summary>Active, enabled colliders on the mask whose world bounds the ray meets, nearest first.</summary>
+		static List<RaycastHit> Cast(Ray ray, float maxDistance, int layerMask, QueryTriggerInteraction query)
+		{
+			bool triggers = query == QueryTriggerInteraction.Collide || (query == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
+			var hits = new List<RaycastHit>();
+			foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
+			{
+				if (!c.enabled || (c.isTrigger && !triggers) || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				var hit = new RaycastHit();
+				if (HitBounds(c, ray, maxDistance, ref hit)) hits.Add(hit);
+			}
+			return hits.OrderBy(h => h.distance).ToList();
+		}
+
+		internal static bool HitBounds(Collider c, Ray ray, float maxDistance, ref RaycastHit hit)
+		{
+			Bounds b = c.bounds; Vector3 o = ray.origin, d = ray.direction, lo = b.min, hi = b.max;
+			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity; int axis = -1; float sign = 0f;
+			for (int i = 0; i < 3; i++)
+			{
+				if (Mathf.Abs(d[i]) < 1e-12f) { if (o[i] < lo[i] || o[i] > hi[i]) return false; continue; }
+				float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i], s = -1f;
+				if (t1 > t2) { float t = t1; t1 = t2; t2 = t; s = 1f; }
+				if (t1 > tmin) { tmin = t1; axis = i; sign = s; }
+				tmax = Mathf.Min(tmax, t2);
+			}
+			if (tmax < 0f || tmin > tmax) return false;
+			float dist = Mathf.Max(tmin, 0f);
+			if (dist > maxDistance) return false;
+			Vector3 n = Vector3.zero;
+			if (axis >= 0 && tmin >= 0f) n[axis] = sign; else n = -d;
+			hit.m_Collider = c; hit.distance = dist; hit.point = ray.GetPoint(dist); hit.normal = n;
+			return true;
+		}
+
+		static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+
+		/// <summary>Sends OnTriggerEnter/Stay/Exit(Collider) for trigger colliders whose bounds overlap another
+		/// collider, when one of the two has a Rigidbody (the engine's rule). The player loop may call it once a frame.</summary>
+		internal static void UpdateTriggers()
+		{
+			Collider[] all = Object.FindObjectsOfType(typeof(Collider)).Cast<Collider>().Where(c => c.enabled).ToArray();
+			var now = new HashSet<(Collider, Collider)>();
+			foreach (Collider t in all.Where(c => c.isTrigger))
+				foreach (Collider o in all)
+					if (o != t && o.gameObject != t.gameObject && (t.attachedRigidbody != null || o.attachedRigidbody != null) && t.bounds.Intersects(o.bounds)
+						&& !now.Contains((o, t)))
+						now.Add((t, o));
+			foreach (var p in now)
+			{
+				string msg = touching.Contains(p) || touching.Contains((p.Item2, p.Item1)) ? "OnTriggerStay" : "OnTriggerEnter";
+				p.Item1.gameObject.SendMessage(msg, p.Item2, SendMessageOptions.DontRequireReceiver);
+				if (p.Item2) p.Item2.gameObject.SendMessage(msg, p.Item1, SendMessageOptions.DontRequireReceiver);
+			}
+			foreach (var p in touching)
+				if (!now.Contains(p) && !now.Contains((p.Item2, p.Item1)) && p.Item1 && p.Item2)
+				{
+					p.Item1.gameObject.SendMessage("OnTriggerExit", p.Item2, SendMessageOptions.DontRequireReceiver);
+					p.Item2.gameObject.SendMessage("OnTriggerExit", p.Item1, SendMessageOptions.DontRequireReceiver);
+				}
+			touching.Clear();
+			touching.UnionWith(now);
+		}
+	}
+}

@@ -1,0 +1,124 @@
+// Part of the engine stand-in: RectTransform (anchors, pivot, size, kept in the Transform's local position),
+// Canvas, CanvasGroup and Sprite.
+namespace UnityEngine
+{
+	public class RectTransform : Transform
+	{
+		public enum Axis { Horizontal = 0, Vertical = 1 }
+		public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
+
+		Vector2 anchorMinValue = new Vector2(0.5f, 0.5f), anchorMaxValue = new Vector2(0.5f, 0.5f), pivotValue = new Vector2(0.5f, 0.5f);
+		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
+
+		/// <summary>Changing anchors or pivot keeps anchoredPosition, as in the engine.</summary>
+		public Vector2 anchorMin { get { return anchorMinValue; } set { Vector2 a = anchoredPosition; anchorMinValue = value; anchoredPosition = a; } }
+		public Vector2 anchorMax { get { return anchorMaxValue; } set { Vector2 a = anchoredPosition; anchorMaxValue = value; anchoredPosition = a; } }
+		public Vector2 pivot { get { return pivotValue; } set { Vector2 a = anchoredPosition; pivotValue = value; anchoredPosition = a; } }
+
+		/// <summary>The parent's rect in its local space; the screen for a root canvas, empty for a plain parent.</summary>
+		Rect ParentRect()
+		{
+			if (parent is RectTransform p) return p.rect;
+			return new Rect(0f, 0f, 0f, 0f);
+		}
+		Vector2 ParentSize()
+		{
+			if (parent is RectTransform p) return p.rect.size;
+			Canvas c = GetComponent<Canvas>();
+			if (c != null) return new Vector2(Screen.width, Screen.height) / Mathf.Max(c.scaleFactor, 1e-5f);
+			return Vector2.zero;
+		}
+		Vector2 AnchorReference()
+		{
+			Rect pr = ParentRect();
+			Vector2 t = new Vector2(Mathf.LerpUnclamped(anchorMinValue.x, anchorMaxValue.x, pivotValue.x), Mathf.LerpUnclamped(anchorMinValue.y, anchorMaxValue.y, pivotValue.y));
+			return pr.min + Vector2.Scale(t, pr.size);
+		}
+
+		public Vector2 anchoredPosition
+		{
+			get { Vector3 l = localPosition; return new Vector2(l.x, l.y) - AnchorReference(); }
+			set { Vector2 r = AnchorReference() + value; localPosition = new Vector3(r.x, r.y, localPosition.z); }
+		}
+		public Vector3 anchoredPosition3D
+		{
+			get { Vector2 a = anchoredPosition; return new Vector3(a.x, a.y, localPosition.z); }
+			set { anchoredPosition = new Vector2(value.x, value.y); Vector3 l = localPosition; localPosition = new Vector3(l.x, l.y, value.z); }
+		}
+		/// <summary>The rectangle in local space, relative to the pivot.</summary>
+		public Rect rect
+		{
+			get
+			{
+				Vector2 ps = ParentSize();
+				Vector2 size = Vector2.Scale(ps, anchorMaxValue - anchorMinValue) + sizeDelta;
+				return new Rect(-pivotValue.x * size.x, -pivotValue.y * size.y, size.x, size.y);
+			}
+		}
+		public Vector2 offsetMin
+		{
+			get { return anchoredPosition - Vector2.Scale(sizeDelta, pivotValue); }
+			set { Vector2 d = value - offsetMin; sizeDelta -= d; anchoredPosition += Vector2.Scale(d, Vector2.one - pivotValue); }
+		}
+		public Vector2 offsetMax
+		{
+			get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivotValue); }
+			set { Vector2 d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivotValue); }
+		}
+
+		public void SetSizeWithCurrentAnchors(Axis axis, float size)
+		{
+			int i = (int)axis; Vector2 ps = ParentSize(), s = sizeDelta;
+			if (i == 0) s.x = size - ps.x * (anchorMaxValue.x - anchorMinValue.x); else s.y = size - ps.y * (anchorMaxValue.y - anchorMinValue.y);
+			sizeDelta = s;
+		}
+		/// <summary>Corners in local space: bottom-left, top-left, top-right, bottom-right.</summary>
+		public void GetLocalCorners(Vector3[] fourCornersArray)
+		{
+			Rect r = rect;
+			fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0f); fourCornersArray[1] = new Vector3(r.xMin, r.yMax, 0f);
+			fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0f); fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0f);
+		}
+		public void GetWorldCorners(Vector3[] fourCornersArray)
+		{
+			GetLocalCorners(fourCornersArray);
+			for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
+		}
+	}
+
+	public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
+
+	public sealed class Canvas : Behaviour
+	{
+		public RenderMode renderMode { get; set; }
+		public int sortingOrder { get; set; }
+		public bool overrideSorting { get; set; }
+		public Camera worldCamera { get; set; }
+		public float scaleFactor { get; set; } = 1f;
+		public float planeDistance { get; set; } = 100f;
+		public bool pixelPerfect { get; set; }
+		public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
+	}
+
+	public sealed class CanvasGroup : Behaviour
+	{
+		float alphaValue = 1f;
+		public float alpha { get { return alphaValue; } set { alphaValue = Mathf.Clamp01(value); } }
+		public bool interactable { get; set; } = true;
+		public bool blocksRaycasts { get; set; } = true;
+		public bool ignoreParentGroups { get; set; }
+	}
+
+	public sealed class Sprite : Object
+	{
+		public Texture2D texture { get; private set; }
+		public Rect rect { get; private set; }
+		public Vector2 pivot { get; private set; }
+		public float pixelsPerUnit { get; private set; } = 100f;
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return Create(texture, rect, pivot, 100f); }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit)
+		{
+			return new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit, name = texture != null ? texture.name : "" };
+		}
+	}
+}

@@ -1,0 +1,184 @@
+// Part of the engine stand-in: renderers, materials, shaders, lights and particles; they keep what is set on them.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.Rendering;
+
+namespace UnityEngine.Rendering
+{
+	public enum ShadowCastingMode { Off = 0, On = 1, TwoSided = 2, ShadowsOnly = 3 }
+}
+
+namespace UnityEngine
+{
+	public class Renderer : Component
+	{
+		Material[] slots = new Material[0];
+		List<Material> instances = new List<Material>();
+
+		public bool enabled { get; set; } = true;
+		public bool isVisible { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
+		public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
+		public bool receiveShadows { get; set; } = true;
+		public int sortingOrder { get; set; }
+		public string sortingLayerName { get; set; } = "Default";
+		/// <summary>The unit cube of the object's transform, the stand-in's mesh.</summary>
+		public Bounds bounds { get { return Collider.WorldBox(transform, new Bounds(Vector3.zero, Vector3.one)); } }
+
+		public Material sharedMaterial
+		{
+			get { return slots.Length > 0 ? slots[0] : null; }
+			set { if (slots.Length == 0) slots = new Material[1]; slots[0] = value; }
+		}
+		public Material[] sharedMaterials { get { return (Material[])slots.Clone(); } set { slots = value == null ? new Material[0] : (Material[])value.Clone(); } }
+
+		/// <summary>This renderer's own copy of the first material, made on first use.</summary>
+		public Material material
+		{
+			get { if (slots.Length == 0) slots = new[] { new Material((Shader)null) { name = "Default-Material" } }; return Own(0); }
+			set { sharedMaterial = value; }
+		}
+		/// <summary>A new array of this renderer's own copies of its materials.</summary>
+		public Material[] materials
+		{
+			get { for (int i = 0; i < slots.Length; i++) Own(i); return (Material[])slots.Clone(); }
+			set { sharedMaterials = value; }
+		}
+
+		Material Own(int i)
+		{
+			Material m = slots[i];
+			if (m == null || instances.Contains(m)) return m;
+			Material copy = new Material(m) { name = m.name + " (Instance)" };
+			instances.Add(copy);
+			return slots[i] = copy;
+		}
+
+		/// <summary>A clone uses the original's materials as shared ones; it makes its own copies on use.</summary>
+		internal override void OnCloned() { instances = new List<Material>(); }
+	}
+
+	public class MeshRenderer : Renderer { }
+	public class SkinnedMeshRenderer : Renderer { public bool updateWhenOffscreen { get; set; } }
+
+	public class Shader : Object
+	{
+		static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
+		public int renderQueue { get; set; } = 2000;
+		public bool isSupported { get { return true; } }
+		/// <summary>Any name is a shader; the same name gives the same shader.</summary>
+		public static Shader Find(string name)
+		{
+			if (name == null) return null;
+			if (!found.TryGetValue(name, out Shader s) || !s) found[name] = s = new Shader { name = name };
+			return s;
+		}
+	}
+
+	public class Material : Object
+	{
+		Dictionary<string, Color> colors = new Dictionary<string, Color> { { "_Color", Color.white } };
+		Dictionary<string, float> floats = new Dictionary<string, float>();
+		Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
+		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+		Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
+		HashSet<string> keywords = new HashSet<string>();
+
+		public Shader shader { get; set; }
+		public int renderQueue { get; set; } = -1;
+
+		Material() { }
+		public Material(Shader shader) { this.shader = shader; }
+		public Material(Material source) { name = source.name; CopyPropertiesFromMaterial(source); }
+
+		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
+		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
+		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
+		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
+
+		public void SetColor(string name, Color value) { colors[name] = value; }
+		public Color GetColor(string name) { return colors.TryGetValue(name, out Color c) ? c : new Color(0f, 0f, 0f, 0f); }
+		public void SetFloat(string name, float value) { floats[name] = value; }
+		public float GetFloat(string name) { return floats.TryGetValue(name, out float f) ? f : 0f; }
+		public void SetInt(string name, int value) { floats[name] = value; }
+		public int GetInt(string name) { return (int)GetFloat(name); }
+		public void SetVector(string name, Vector4 value) { vectors[name] = value; }
+		public Vector4 GetVector(string name) { return vectors.TryGetValue(name, out Vector4 v) ? v : (colors.TryGetValue(name, out Color c) ? new Vector4(c.r, c.g, c.b, c.a) : Vector4.zero); }
+		public void SetTexture(string name, Texture value) { textures[name] = value; }
+		public Texture GetTexture(string name) { return textures.TryGetValue(name, out Texture t) ? t : null; }
+		public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
+		public Vector2 GetTextureOffset(string name) { return offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero; }
+		public void SetTextureScale(string name, Vector2 value) { scales[name] = value; }
+		public Vector2 GetTextureScale(string name) { return scales.TryGetValue(name, out Vector2 v) ? v : Vector2.one; }
+		/// <summary>True for the properties set on it and the common _Color and _MainTex.</summary>
+		public bool HasProperty(string name)
+		{
+			return name == "_Color" || name == "_MainTex" || colors.ContainsKey(name) || floats.ContainsKey(name) || vectors.ContainsKey(name) || textures.ContainsKey(name);
+		}
+		public void EnableKeyword(string keyword) { keywords.Add(keyword); }
+		public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
+		public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
+
+		public void CopyPropertiesFromMaterial(Material source)
+		{
+			shader = source.shader; renderQueue = source.renderQueue;
+			colors = new Dictionary<string, Color>(source.colors); floats = new Dictionary<string, float>(source.floats);
+			vectors = new Dictionary<string, Vector4>(source.vectors); textures = new Dictionary<string, Texture>(source.textures);
+			offsets = new Dictionary<string, Vector2>(source.offsets); scales = new Dictionary<string, Vector2>(source.scales);
+			keywords = new HashSet<string>(source.keywords);
+		}
+		public void Lerp(Material start, Material end, float t)
+		{
+			foreach (string k in start.colors.Keys.Intersect(end.colors.Keys).ToList()) colors[k] = Color.Lerp(start.colors[k], end.colors[k], t);
+			foreach (string k in start.floats.Keys.Intersect(end.floats.Keys).ToList()) floats[k] = Mathf.Lerp(start.floats[k], end.floats[k], t);
+		}
+		internal override Object CloneObject() { var m = (Material)base.CloneObject(); m.CopyPropertiesFromMaterial(this); return m; }
+	}
+
+	public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
+	public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
+
+	public class Light : Behaviour
+	{
+		public LightType type { get; set; } = LightType.Point;
+		public Color color { get; set; } = Color.white;
+		public float intensity { get; set; } = 1f;
+		public float range { get; set; } = 10f;
+		public float spotAngle { get; set; } = 30f;
+		public LightShadows shadows { get; set; }
+		public int cullingMask { get; set; } = -1;
+	}
+
+	/// <summary>Keeps its start values and play state; it emits nothing.</summary>
+	public class ParticleSystem : Component
+	{
+		bool playing, paused;
+		public Color startColor { get; set; } = Color.white;
+		public float startSize { get; set; } = 1f;
+		public float startSpeed { get; set; } = 5f;
+		public float startLifetime { get; set; } = 5f;
+		public bool playOnAwake { get; set; } = true;
+		public bool loop { get; set; } = true;
+		public bool isPlaying { get { return playing; } }
+		public bool isPaused { get { return paused; } }
+		public bool isStopped { get { return !playing && !paused; } }
+		public bool isEmitting { get { return playing; } }
+
+		IEnumerable<ParticleSystem> Systems(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
+		public void Play() { Play(true); }
+		public void Play(bool withChildren) { foreach (var p in Systems(withChildren)) { p.playing = true; p.paused = false; } }
+		public void Stop() { Stop(true); }
+		public void Stop(bool withChildren) { foreach (var p in Systems(withChildren)) { p.playing = false; p.paused = false; } }
+		public void Pause() { Pause(true); }
+		public void Pause(bool withChildren) { foreach (var p in Systems(withChildren)) if (p.playing) { p.playing = false; p.paused = true; } }
+		public void Clear() { }
+		public void Clear(bool withChildren) { }
+		public bool IsAlive() { return playing; }
+	}
+
+	public static class QualitySettings
+	{
+		public static int antiAliasing { get; set; }
+		public static int vSyncCount { get; set; } = 1;
+	}
+}

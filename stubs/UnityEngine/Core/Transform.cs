@@ -1,0 +1,144 @@
+// Engine stand-in: Transform, the hierarchy and the local and world pose.
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public enum Space { World, Self }
+
+	public class Transform : Component, IEnumerable
+	{
+		internal readonly List<Transform> children = new List<Transform>();
+		Transform parentValue;
+		Vector3 localPositionValue = new Vector3(0, 0, 0);
+		Quaternion localRotationValue = Quaternion.identity;
+		Vector3 localScaleValue = new Vector3(1, 1, 1);
+
+		protected Transform() { }
+
+		public Transform parent { get { return parentValue; } set { SetParent(value, true); } }
+		public Transform root { get { Transform t = this; while (t.parentValue != null) t = t.parentValue; return t; } }
+		public int childCount { get { return children.Count; } }
+		[System.Obsolete] public int GetChildCount() { return children.Count; }
+		public Transform GetChild(int index) { return children[index]; }
+		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
+		public bool hasChanged { get; set; }
+
+		public void SetParent(Transform p) { SetParent(p, true); }
+		public void SetParent(Transform p, bool worldPositionStays)
+		{
+			Vector3 pos = position; Quaternion rot = rotation; Vector3 scale = lossyScale;
+			SetParentRaw(p);
+			if (worldPositionStays) { position = pos; rotation = rot; localScale = Divide(scale, p != null ? p.lossyScale : Vector3.one); }
+		}
+		internal void SetParentRaw(Transform p)
+		{
+			parentValue?.children.Remove(this);
+			parentValue = p;
+			p?.children.Add(this);
+		}
+		internal void CopyPose(Transform other)
+		{
+			localPositionValue = other.localPositionValue; localRotationValue = other.localRotationValue; localScaleValue = other.localScaleValue;
+		}
+		static Vector3 Divide(Vector3 a, Vector3 b) { return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z); }
+
+		public int GetSiblingIndex() { return parentValue == null ? 0 : parentValue.children.IndexOf(this); }
+		public void SetSiblingIndex(int index) { if (parentValue == null) return; parentValue.children.Remove(this); parentValue.children.Insert(Mathf.Clamp(index, 0, parentValue.children.Count), this); }
+		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+		public void SetAsFirstSibling() { SetSiblingIndex(0); }
+		public void DetachChildren() { foreach (Transform c in children.ToList()) c.SetParent(null, true); }
+		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentValue) if (t == p) return true; return false; }
+
+		/// <summary>A child by name, or by a path "A/B" below this transform.</summary>
+		public Transform Find(string path)
+		{
+			if (path == null) return null;
+			Transform t = this;
+			foreach (string part in path.Split('/'))
+			{
+				if (part.Length == 0) continue;
+				t = t.children.FirstOrDefault(c => c.name == part);
+				if (t == null) return null;
+			}
+			return t;
+		}
+		[System.Obsolete] public Transform FindChild(string path) { return Find(path); }
+
+		public Vector3 localPosition { get { return localPositionValue; } set { localPositionValue = value; hasChanged = true; } }
+		public Quaternion localRotation { get { return localRotationValue; } set { localRotationValue = Normalize(value); hasChanged = true; } }
+		public Vector3 localScale { get { return localScaleValue; } set { localScaleValue = value; hasChanged = true; } }
+		public Vector3 localEulerAngles { get { return localRotationValue.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
+
+		public Vector3 position
+		{
+			get { return parentValue == null ? localPositionValue : parentValue.TransformPoint(localPositionValue); }
+			set { localPosition = parentValue == null ? value : parentValue.InverseTransformPoint(value); }
+		}
+		public Quaternion rotation
+		{
+			get { return parentValue == null ? localRotationValue : parentValue.rotation * localRotationValue; }
+			set { localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value; }
+		}
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 lossyScale { get { return parentValue == null ? localScaleValue : Vector3.Scale(parentValue.lossyScale, localScaleValue); } }
+
+		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 right { get { return rotation * Vector3.right; } }
+		public Vector3 up { get { return rotation * Vector3.up; } }
+		public Matrix4x4 localToWorldMatrix { get { Matrix4x4 m = Matrix4x4.TRS(localPositionValue, localRotationValue, localScaleValue); return parentValue == null ? m : parentValue.localToWorldMatrix * m; } }
+		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
+
+		public Vector3 TransformPoint(Vector3 p) { Vector3 v = localRotationValue * Vector3.Scale(localScaleValue, p) + localPositionValue; return parentValue == null ? v : parentValue.TransformPoint(v); }
+		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
+		public Vector3 InverseTransformPoint(Vector3 p)
+		{
+			Vector3 v = parentValue == null ? p : parentValue.InverseTransformPoint(p);
+			return Divide(Quaternion.Inverse(localRotationValue) * (v - localPositionValue), localScaleValue);
+		}
+		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
+		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
+		public Vector3 TransformVector(Vector3 v) { return rotation * Vector3.Scale(lossyScale, v); }
+
+		public void Translate(Vector3 t) { Translate(t, Space.Self); }
+		public void Translate(Vector3 t, Space space) { position += space == Space.World ? t : TransformDirection(t); }
+		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
+		public void Translate(Vector3 t, Transform relativeTo) { position += relativeTo != null ? relativeTo.TransformDirection(t) : t; }
+		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
+		public void Rotate(Vector3 euler, Space space)
+		{
+			Quaternion q = Quaternion.Euler(euler);
+			if (space == Space.Self) localRotation = localRotationValue * q;
+			else rotation = q * rotation;
+		}
+		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
+		public void Rotate(float x, float y, float z, Space space) { Rotate(new Vector3(x, y, z), space); }
+		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
+		public void Rotate(Vector3 axis, float angle, Space space)
+		{
+			Quaternion q = Quaternion.AngleAxis(angle, space == Space.Self ? TransformDirection(axis) : axis);
+			rotation = q * rotation;
+		}
+		public void RotateAround(Vector3 point, Vector3 axis, float angle)
+		{
+			Quaternion q = Quaternion.AngleAxis(angle, axis);
+			position = point + q * (position - point);
+			rotation = q * rotation;
+		}
+		public void LookAt(Transform target) { if (target != null) LookAt(target.position, Vector3.up); }
+		public void LookAt(Transform target, Vector3 worldUp) { if (target != null) LookAt(target.position, worldUp); }
+		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
+		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+		{
+			Vector3 dir = worldPosition - position;
+			if (dir.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(dir, worldUp);
+		}
+
+		static Quaternion Normalize(Quaternion q)
+		{
+			float m = Mathf.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
+			return m < 1e-12f ? Quaternion.identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
+		}
+	}
+}

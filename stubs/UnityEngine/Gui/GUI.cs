@@ -1,0 +1,315 @@
+// Part of the engine stand-in: GUI, the immediate-mode controls. Controls hit-test their rect against
+// Event.current and, in Repaint, add an item to the TextScreen.
+using System;
+using System.Globalization;
+
+namespace UnityEngine
+{
+    public class GUI
+    {
+        static GUISkin s_Skin, s_DefaultSkin;
+        internal static GUISkin DefaultSkin => s_DefaultSkin ?? (s_DefaultSkin = GUISkin.CreateDefault());
+
+        public static GUISkin skin { get => s_Skin ?? DefaultSkin; set => s_Skin = value; }
+        public static Color color { get; set; } = Color.white;
+        public static Color backgroundColor { get; set; } = Color.white;
+        public static Color contentColor { get; set; } = Color.white;
+        public static bool enabled { get; set; } = true;
+        public static bool changed { get; set; }
+        public static string tooltip { get; set; } = "";
+        /// <summary>The GUI depth of the behaviour whose OnGUI runs: lower depths get input first and paint on top.</summary>
+        public static int depth { get; set; }
+
+        /// <summary>Resets what the engine resets before each behaviour's OnGUI.</summary>
+        internal static void ResetState(int behaviourDepth)
+        {
+            s_Skin = null; color = Color.white; backgroundColor = Color.white; contentColor = Color.white;
+            enabled = true; changed = false; tooltip = ""; depth = behaviourDepth;
+        }
+
+        static Event Cur => Event.current;
+        static bool IsRepaint => Cur != null && Cur.type == EventType.Repaint;
+
+        internal static void Draw(string kind, Rect r, GUIContent c, GUIStyle s, bool focused = false, string textOverride = null)
+        {
+            string tex = c?.image != null ? c.image.name : s?.normal.background != null ? s.normal.background.name : null;
+            TextScreen.Add(kind, r, textOverride ?? c?.text ?? "", tex, focused);
+        }
+
+        // ---- labels, boxes, textures ----
+        public static void Label(Rect position, string text) => Label(position, GUIContent.Of(text), skin.label);
+        public static void Label(Rect position, Texture image) => Label(position, GUIContent.Of(image), skin.label);
+        public static void Label(Rect position, GUIContent content) => Label(position, content, skin.label);
+        public static void Label(Rect position, string text, GUIStyle style) => Label(position, GUIContent.Of(text), style);
+        public static void Label(Rect position, Texture image, GUIStyle style) => Label(position, GUIContent.Of(image), style);
+        public static void Label(Rect position, GUIContent content, GUIStyle style) { if (IsRepaint) Draw("Label", position, content, style); }
+
+        public static void Box(Rect position, string text) => Box(position, GUIContent.Of(text), skin.box);
+        public static void Box(Rect position, Texture image) => Box(position, GUIContent.Of(image), skin.box);
+        public static void Box(Rect position, GUIContent content) => Box(position, content, skin.box);
+        public static void Box(Rect position, string text, GUIStyle style) => Box(position, GUIContent.Of(text), style);
+        public static void Box(Rect position, Texture image, GUIStyle style) => Box(position, GUIContent.Of(image), style);
+        public static void Box(Rect position, GUIContent content, GUIStyle style) { if (IsRepaint) Draw("Box", position, content, style); }
+
+        public static void DrawTexture(Rect position, Texture image) => DrawTexture(position, image, ScaleMode.StretchToFill, true, 0f);
+        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) => DrawTexture(position, image, scaleMode, true, 0f);
+        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) => DrawTexture(position, image, scaleMode, alphaBlend, 0f);
+        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect)
+        {
+            if (!IsRepaint) return;
+            if (image == null) { Debug.LogWarning("null texture passed to GUI.DrawTexture"); return; }
+            TextScreen.Add("Texture", position, "", image.name, false);
+        }
+
+        public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) => DrawTextureWithTexCoords(position, image, texCoords, true);
+        public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords, bool alphaBlend)
+        {
+            if (!IsRepaint || image == null) return;
+            TextScreen.Add("Texture", position, "", image.name, false);
+        }
+
+        // ---- buttons ----
+        public static bool Button(Rect position, string text) => Button(position, GUIContent.Of(text), skin.button);
+        public static bool Button(Rect position, Texture image) => Button(position, GUIContent.Of(image), skin.button);
+        public static bool Button(Rect position, GUIContent content) => Button(position, content, skin.button);
+        public static bool Button(Rect position, string text, GUIStyle style) => Button(position, GUIContent.Of(text), style);
+        public static bool Button(Rect position, Texture image, GUIStyle style) => Button(position, GUIContent.Of(image), style);
+        public static bool Button(Rect position, GUIContent content, GUIStyle style) => DoButton(position, content, style, false, "Button", null);
+
+        public static bool RepeatButton(Rect position, string text) => DoButton(position, GUIContent.Of(text), skin.button, true, "RepeatButton", null);
+        public static bool RepeatButton(Rect position, GUIContent content, GUIStyle style) => DoButton(position, content, style, true, "RepeatButton", null);
+
+        /// <summary>Mouse down inside makes it the hot control; mouse up on the hot control inside is the click.</summary>
+        static bool DoButton(Rect r, GUIContent c, GUIStyle s, bool repeat, string kind, string textOverride)
+        {
+            Event e = Cur;
+            if (e == null) return false;
+            int id = GuiState.NextId();
+            switch (e.type)
+            {
+                case EventType.MouseDown:
+                    if (enabled && GuiState.Hit(r)) { GUIUtility.hotControl = id; e.Use(); return repeat; }
+                    break;
+                case EventType.MouseDrag:
+                    if (GUIUtility.hotControl == id) e.Use();
+                    break;
+                case EventType.MouseUp:
+                    if (GUIUtility.hotControl == id)
+                    {
+                        GUIUtility.hotControl = 0;
+                        e.Use();
+                        if (!repeat && GuiState.Hit(r)) { changed = true; return true; }
+                    }
+                    break;
+                case EventType.KeyDown:
+                    if (enabled && GUIUtility.keyboardControl == id && (e.keyCode == KeyCode.Space || e.keyCode == KeyCode.Return || e.keyCode == KeyCode.KeypadEnter))
+                    { e.Use(); changed = true; return true; }
+                    break;
+                case EventType.Repaint:
+                    Draw(kind, r, c, s, GUIUtility.keyboardControl == id, textOverride);
+                    return repeat && GUIUtility.hotControl == id && GuiState.Hit(r);
+            }
+            return false;
+        }
+
+        public static bool Toggle(Rect position, bool value, string text) => Toggle(position, value, GUIContent.Of(text), skin.toggle);
+        public static bool Toggle(Rect position, bool value, GUIContent content) => Toggle(position, value, content, skin.toggle);
+        public static bool Toggle(Rect position, bool value, string text, GUIStyle style) => Toggle(position, value, GUIContent.Of(text), style);
+        public static bool Toggle(Rect position, bool value, GUIContent content, GUIStyle style)
+        {
+            bool clicked = DoButton(position, content, style, false, "Toggle", (value ? "[x] " : "[ ] ") + content?.text);
+            return clicked ? !value : value;
+        }
+
+        // ---- text fields ----
+        public static string TextField(Rect position, string text) => DoTextField(position, text, -1, skin.textField, false, null);
+        public static string TextField(Rect position, string text, int maxLength) => DoTextField(position, text, maxLength, skin.textField, false, null);
+        public static string TextField(Rect position, string text, GUIStyle style) => DoTextField(position, text, -1, style, false, null);
+        public static string TextField(Rect position, string text, int maxLength, GUIStyle style) => DoTextField(position, text, maxLength, style, false, null);
+        public static string TextArea(Rect position, string text) => DoTextField(position, text, -1, skin.textArea, true, null);
+        public static string TextArea(Rect position, string text, int maxLength) => DoTextField(position, text, maxLength, skin.textArea, true, null);
+        public static string TextArea(Rect position, string text, GUIStyle style) => DoTextField(position, text, -1, style, true, null);
+        public static string TextArea(Rect position, string text, int maxLength, GUIStyle style) => DoTextField(position, text, maxLength, style, true, null);
+        public static string PasswordField(Rect position, string password, char maskChar) => DoTextField(position, password, -1, skin.textField, false, maskChar);
+        public static string PasswordField(Rect position, string password, char maskChar, int maxLength) => DoTextField(position, password, maxLength, skin.textField, false, maskChar);
+        public static string PasswordField(Rect position, string password, char maskChar, GUIStyle style) => DoTextField(position, password, -1, style, false, maskChar);
+        public static string PasswordField(Rect position, string password, char maskChar, int maxLength, GUIStyle style) => DoTextField(position, password, maxLength, style, false, maskChar);
+
+        internal static string DoTextField(Rect r, string text, int maxLength, GUIStyle style, bool multiline, char? mask)
+        {
+            if (text == null) throw new ArgumentNullException("text", "TextField: text cannot be null");
+            Event e = Cur;
+            if (e == null) return text;
+            if (maxLength >= 0 && text.Length > maxLength) text = text.Substring(0, maxLength);
+            int id = GuiState.NextId();
+            var ed = (TextEditor)GUIUtility.GetStateObject(typeof(TextEditor), id);
+            ed.position = r; ed.style = style; ed.multiline = multiline; ed.controlID = id;
+            bool focused = GUIUtility.keyboardControl == id;
+            if (focused && !ed.hasFocus) { ed.text = text; ed.OnFocus(); }
+            else if (ed.text != text) { ed.text = text; ed.ClampCursor(); }
+            string before = ed.text;
+            switch (e.type)
+            {
+                case EventType.MouseDown:
+                    if (enabled && GuiState.Hit(r))
+                    {
+                        GUIUtility.keyboardControl = id; GUIUtility.hotControl = id;
+                        if (!ed.hasFocus) ed.OnFocus();
+                        ed.MoveCursorToPosition(e.mousePosition);
+                        ed.selectIndex = ed.cursorIndex;
+                        focused = true;
+                        e.Use();
+                    }
+                    break;
+                case EventType.MouseDrag:
+                    if (GUIUtility.hotControl == id) { ed.MoveCursorToPosition(e.mousePosition); e.Use(); }
+                    break;
+                case EventType.MouseUp:
+                    if (GUIUtility.hotControl == id) { GUIUtility.hotControl = 0; e.Use(); }
+                    break;
+                case EventType.KeyDown:
+                    if (focused && enabled && ed.HandleKey(e, maxLength)) e.Use();
+                    break;
+                case EventType.Repaint:
+                    string shown = mask.HasValue ? new string(mask.Value, ed.text.Length) : ed.text;
+                    Draw(multiline ? "TextArea" : mask.HasValue ? "PasswordField" : "TextField", r, null, style, focused, shown);
+                    break;
+            }
+            ed.hasFocus = GUIUtility.keyboardControl == id;
+            if (ed.text != before) changed = true;
+            return ed.text;
+        }
+
+        // ---- sliders ----
+        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
+            => HorizontalSlider(position, value, leftValue, rightValue, skin.horizontalSlider, skin.horizontalSliderThumb);
+        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb)
+            => DoSlider(position, value, leftValue, rightValue, slider, thumb, true);
+        public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue)
+            => DoSlider(position, value, topValue, bottomValue, skin.verticalSlider, skin.verticalSliderThumb, false);
+        public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue, GUIStyle slider, GUIStyle thumb)
+            => DoSlider(position, value, topValue, bottomValue, slider, thumb, false);
+
+        /// <summary>A mouse down inside sets the value under the mouse and grabs the slider; drags move it until mouse up.</summary>
+        static float DoSlider(Rect r, float value, float start, float end, GUIStyle slider, GUIStyle thumb, bool horiz)
+        {
+            Event e = Cur;
+            float lo = Math.Min(start, end), hi = Math.Max(start, end);
+            value = Math.Max(lo, Math.Min(hi, value));
+            if (e == null) return value;
+            int id = GuiState.NextId();
+            float At()
+            {
+                Vector2 m = e.mousePosition;
+                float thumbSize = horiz ? (thumb != null && thumb.fixedWidth > 0 ? thumb.fixedWidth : r.height) : (thumb != null && thumb.fixedHeight > 0 ? thumb.fixedHeight : r.width);
+                float span = (horiz ? r.width : r.height) - thumbSize;
+                float t = span <= 0 ? 0 : ((horiz ? m.x - r.x : m.y - r.y) - thumbSize / 2f) / span;
+                t = Math.Max(0f, Math.Min(1f, t));
+                return start + (end - start) * t;
+            }
+            switch (e.type)
+            {
+                case EventType.MouseDown:
+                    if (enabled && GuiState.Hit(r)) { GUIUtility.hotControl = id; value = At(); changed = true; e.Use(); }
+                    break;
+                case EventType.MouseDrag:
+                    if (GUIUtility.hotControl == id) { value = At(); changed = true; e.Use(); }
+                    break;
+                case EventType.MouseUp:
+                    if (GUIUtility.hotControl == id) { GUIUtility.hotControl = 0; e.Use(); }
+                    break;
+                case EventType.Repaint:
+                    Draw(horiz ? "HorizontalSlider" : "VerticalSlider", r, null, slider, false, value.ToString("0.###", CultureInfo.InvariantCulture));
+                    break;
+            }
+            return value;
+        }
+
+        // ---- groups and scroll views ----
+        public static void BeginGroup(Rect position) => BeginGroup(position, GUIContent.none, GUIStyle.none);
+        public static void BeginGroup(Rect position, GUIContent content, GUIStyle style)
+        {
+            if (IsRepaint && (content.text.Length > 0 || content.image != null || style.normal.background != null)) Draw("Group", position, content, style);
+            Rect s = GuiState.ToScreen(position);
+            GuiState.PushClip(s, new Vector2(s.x, s.y));
+        }
+        public static void EndGroup() => GuiState.PopClip();
+
+        internal sealed class ScrollViewState { public Vector2 scroll; public bool apply; public Rect position, viewRect; }
+
+        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
+            => BeginScrollView(position, scrollPosition, viewRect, false, false, skin.horizontalScrollbar, skin.verticalScrollbar, skin.scrollView);
+        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical)
+            => BeginScrollView(position, scrollPosition, viewRect, alwaysShowHorizontal, alwaysShowVertical, skin.horizontalScrollbar, skin.verticalScrollbar, skin.scrollView);
+        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar)
+            => BeginScrollView(position, scrollPosition, viewRect, false, false, horizontalScrollbar, verticalScrollbar, skin.scrollView);
+        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar)
+            => BeginScrollView(position, scrollPosition, viewRect, alwaysShowHorizontal, alwaysShowVertical, horizontalScrollbar, verticalScrollbar, skin.scrollView);
+
+        /// <summary>Clamps the scroll to the content, applies the wheel scroll taken by the last EndScrollView,
+        /// and offsets what follows by the scroll; hit tests are clipped to the view.</summary>
+        static Vector2 BeginScrollView(Rect position, Vector2 scroll, Rect viewRect, bool alwaysH, bool alwaysV, GUIStyle hbar, GUIStyle vbar, GUIStyle background)
+        {
+            int id = Cur != null ? GuiState.NextId() : 0;
+            var st = (ScrollViewState)GUIUtility.GetStateObject(typeof(ScrollViewState), id);
+            if (st.apply) { scroll = st.scroll; st.apply = false; }
+            st.position = position; st.viewRect = viewRect;
+            float maxX = Math.Max(0f, viewRect.width - position.width), maxY = Math.Max(0f, viewRect.height - position.height);
+            scroll.x = Math.Max(0f, Math.Min(maxX, scroll.x));
+            scroll.y = Math.Max(0f, Math.Min(maxY, scroll.y));
+            st.scroll = scroll;
+            if (IsRepaint)
+            {
+                TextScreen.Add("ScrollView", position, "", background?.normal.background?.name, false);
+                if (maxY > 0 || alwaysV)
+                    TextScreen.Add("VerticalScrollbar", new Rect(position.xMax - (vbar?.fixedWidth ?? 15f), position.y, vbar?.fixedWidth ?? 15f, position.height),
+                        scroll.y.ToString("0.#", CultureInfo.InvariantCulture) + "/" + maxY.ToString("0.#", CultureInfo.InvariantCulture), vbar?.normal.background?.name, false);
+            }
+            Rect s = GuiState.ToScreen(position);
+            GuiState.PushClip(s, new Vector2(s.x - viewRect.x - scroll.x, s.y - viewRect.y - scroll.y));
+            scrollViews.Add(st);
+            return scroll;
+        }
+
+        static readonly System.Collections.Generic.List<ScrollViewState> scrollViews = new System.Collections.Generic.List<ScrollViewState>();
+        internal static void ClearScrollViews() => scrollViews.Clear();
+
+        public static void EndScrollView() => EndScrollView(true);
+        public static void EndScrollView(bool handleScrollWheel)
+        {
+            GuiState.PopClip();
+            if (scrollViews.Count == 0) return;
+            var st = scrollViews[scrollViews.Count - 1];
+            scrollViews.RemoveAt(scrollViews.Count - 1);
+            Event e = Cur;
+            if (handleScrollWheel && e != null && e.type == EventType.ScrollWheel && GuiState.Hit(st.position))
+            {
+                float maxX = Math.Max(0f, st.viewRect.width - st.position.width), maxY = Math.Max(0f, st.viewRect.height - st.position.height);
+                Vector2 sc = st.scroll + e.delta * 20f;
+                st.scroll = new Vector2(Math.Max(0f, Math.Min(maxX, sc.x)), Math.Max(0f, Math.Min(maxY, sc.y)));
+                st.apply = true;
+                e.Use();
+            }
+        }
+
+        public static void ScrollTo(Rect position) { }
+
+        // ---- focus ----
+        public static void SetNextControlName(string name) => GuiState.nextName = name;
+
+        public static string GetNameOfFocusedControl() =>
+            GUIUtility.keyboardControl != 0 && GuiState.names.TryGetValue(GUIUtility.keyboardControl, out string n) ? n : "";
+
+        /// <summary>Gives keyboard focus to the control with that name (now if it was drawn already, else when it is drawn).</summary>
+        public static void FocusControl(string name)
+        {
+            int id = string.IsNullOrEmpty(name) ? 0 : GuiState.FindNamed(name);
+            GUIUtility.keyboardControl = id;
+            GuiState.pendingFocus = id == 0 && !string.IsNullOrEmpty(name) ? name : null;
+        }
+
+        public static void UnfocusWindow() { }
+        public static void DragWindow() { }
+        public static void DragWindow(Rect position) { }
+    }
+}

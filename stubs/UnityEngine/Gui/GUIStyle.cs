@@ -1,0 +1,279 @@
+// Part of the engine stand-in: GUIStyle, GUIStyleState, GUIContent, RectOffset, GUISkin and GUISettings,
+// with text measured in a fixed glyph width (fontSize * 0.5) and line height (fontSize * 1.2).
+using System;
+using System.Collections.Generic;
+using System.Text.RegularExpressions;
+
+namespace UnityEngine
+{
+    public class RectOffset
+    {
+        public int left, right, top, bottom;
+        public RectOffset() { }
+        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+        public int horizontal => left + right;
+        public int vertical => top + bottom;
+        public Rect Add(Rect r) => new Rect(r.x - left, r.y - top, r.width + horizontal, r.height + vertical);
+        public Rect Remove(Rect r) => new Rect(r.x + left, r.y + top, r.width - horizontal, r.height - vertical);
+        internal RectOffset Copy() => new RectOffset(left, right, top, bottom);
+        public override string ToString() => "RectOffset (l:" + left + " r:" + right + " t:" + top + " b:" + bottom + ")";
+    }
+
+    public class GUIStyleState
+    {
+        public Texture2D background;
+        public Texture2D[] scaledBackgrounds = new Texture2D[0];
+        public Color textColor = Color.black;
+        internal GUIStyleState Copy() => new GUIStyleState { background = background, scaledBackgrounds = (Texture2D[])scaledBackgrounds.Clone(), textColor = textColor };
+    }
+
+    public class GUIContent
+    {
+        string m_Text = "";
+        public GUIContent() { }
+        public GUIContent(string text) { this.text = text; }
+        public GUIContent(Texture image) { this.image = image; }
+        public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
+        public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
+        public GUIContent(Texture image, string tooltip) { this.image = image; this.tooltip = tooltip; }
+        public GUIContent(string text, Texture image, string tooltip) { this.text = text; this.image = image; this.tooltip = tooltip; }
+        public GUIContent(GUIContent src) { if (src != null) { text = src.text; image = src.image; tooltip = src.tooltip; } }
+
+        public string text { get => m_Text; set => m_Text = value ?? ""; }
+        public Texture image { get; set; }
+        public string tooltip { get; set; } = "";
+        public static GUIContent none => new GUIContent("");
+        internal static GUIContent Of(string t) => new GUIContent(t);
+        internal static GUIContent Of(Texture t) => new GUIContent(t);
+        public override string ToString() => text;
+    }
+
+    public class GUIStyle
+    {
+        public GUIStyle() { }
+        public GUIStyle(GUIStyle other)
+        {
+            if (other == null) return;
+            name = other.name; font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment;
+            wordWrap = other.wordWrap; clipping = other.clipping; imagePosition = other.imagePosition; richText = other.richText;
+            fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight; stretchWidth = other.stretchWidth; stretchHeight = other.stretchHeight;
+            contentOffset = other.contentOffset;
+            normal = other.normal.Copy(); hover = other.hover.Copy(); active = other.active.Copy(); focused = other.focused.Copy();
+            onNormal = other.onNormal.Copy(); onHover = other.onHover.Copy(); onActive = other.onActive.Copy(); onFocused = other.onFocused.Copy();
+            padding = other.padding.Copy(); margin = other.margin.Copy(); border = other.border.Copy(); overflow = other.overflow.Copy();
+        }
+
+        public string name { get; set; } = "";
+        public Font font { get; set; }
+        public int fontSize { get; set; }
+        public FontStyle fontStyle { get; set; }
+        public TextAnchor alignment { get; set; }
+        public bool wordWrap { get; set; }
+        public TextClipping clipping { get; set; }
+        public ImagePosition imagePosition { get; set; }
+        public bool richText { get; set; }
+        public float fixedWidth { get; set; }
+        public float fixedHeight { get; set; }
+        public bool stretchWidth { get; set; } = true;
+        public bool stretchHeight { get; set; }
+        public Vector2 contentOffset { get; set; }
+
+        // State objects are replaced whole by assignment; object initialisers ({normal = {textColor = c}}) fill them in place.
+        GUIStyleState m_Normal = new GUIStyleState(), m_Hover = new GUIStyleState(), m_Active = new GUIStyleState(), m_Focused = new GUIStyleState();
+        GUIStyleState m_OnNormal = new GUIStyleState(), m_OnHover = new GUIStyleState(), m_OnActive = new GUIStyleState(), m_OnFocused = new GUIStyleState();
+        public GUIStyleState normal { get => m_Normal; set => m_Normal = value ?? new GUIStyleState(); }
+        public GUIStyleState hover { get => m_Hover; set => m_Hover = value ?? new GUIStyleState(); }
+        public GUIStyleState active { get => m_Active; set => m_Active = value ?? new GUIStyleState(); }
+        public GUIStyleState focused { get => m_Focused; set => m_Focused = value ?? new GUIStyleState(); }
+        public GUIStyleState onNormal { get => m_OnNormal; set => m_OnNormal = value ?? new GUIStyleState(); }
+        public GUIStyleState onHover { get => m_OnHover; set => m_OnHover = value ?? new GUIStyleState(); }
+        public GUIStyleState onActive { get => m_OnActive; set => m_OnActive = value ?? new GUIStyleState(); }
+        public GUIStyleState onFocused { get => m_OnFocused; set => m_OnFocused = value ?? new GUIStyleState(); }
+
+        RectOffset m_Padding = new RectOffset(), m_Margin = new RectOffset(), m_Border = new RectOffset(), m_Overflow = new RectOffset();
+        public RectOffset padding { get => m_Padding; set => m_Padding = value ?? new RectOffset(); }
+        public RectOffset margin { get => m_Margin; set => m_Margin = value ?? new RectOffset(); }
+        public RectOffset border { get => m_Border; set => m_Border = value ?? new RectOffset(); }
+        public RectOffset overflow { get => m_Overflow; set => m_Overflow = value ?? new RectOffset(); }
+
+        /// <summary>The empty style: no background, no padding.</summary>
+        public static GUIStyle none => new GUIStyle { name = "none" };
+        public static implicit operator GUIStyle(string styleName) => GUI.skin.GetStyle(styleName);
+
+        // ---- measurement ----
+        internal float Size => fontSize > 0 ? fontSize : 14f;
+        internal float GlyphWidth => Size * 0.5f;
+        public float lineHeight => Size * 1.2f;
+        public bool isHeightDependantOnWidth => fixedHeight == 0 && wordWrap && imagePosition != ImagePosition.ImageOnly;
+
+        internal string Plain(string t)
+        {
+            if (t == null) return "";
+            return richText ? Regex.Replace(t, "</?(b|i|size|color|material|quad)(=[^>]*)?>", "") : t;
+        }
+
+        /// <summary>Lines of the text as (start, length) into the plain text; maxChars &lt;= 0 means no wrapping.</summary>
+        internal static List<(int start, int len)> Lines(string t, int maxChars)
+        {
+            var lines = new List<(int, int)>();
+            int p = 0;
+            while (true)
+            {
+                int nl = t.IndexOf('\n', p);
+                int end = nl < 0 ? t.Length : nl;
+                int s = p;
+                while (maxChars > 0 && end - s > maxChars)
+                {
+                    int brk = t.LastIndexOf(' ', s + maxChars, maxChars + 1);
+                    if (brk <= s) { lines.Add((s, maxChars)); s += maxChars; }
+                    else { lines.Add((s, brk - s)); s = brk + 1; }
+                }
+                lines.Add((s, end - s));
+                if (nl < 0) break;
+                p = nl + 1;
+            }
+            return lines;
+        }
+
+        internal int MaxChars(float textWidth) => wordWrap ? Math.Max(1, (int)Math.Floor(textWidth / GlyphWidth + 0.001f)) : 0;
+
+        internal Vector2 TextSize(string text, float textWidth)
+        {
+            string t = Plain(text);
+            var lines = Lines(t, textWidth > 0 ? MaxChars(textWidth) : 0);
+            int longest = 0;
+            foreach (var l in lines) longest = Math.Max(longest, l.len);
+            return new Vector2(longest * GlyphWidth, lines.Count * lineHeight);
+        }
+
+        public Vector2 CalcSize(GUIContent content)
+        {
+            string text = content == null ? "" : content.text;
+            Texture img = content?.image;
+            Vector2 s = imagePosition == ImagePosition.ImageOnly && img != null ? Vector2.zero : TextSize(text, 0);
+            if (img != null && imagePosition != ImagePosition.TextOnly)
+            {
+                if (text.Length == 0 || imagePosition == ImagePosition.ImageOnly) s = new Vector2(img.width, img.height);
+                else if (imagePosition == ImagePosition.ImageAbove) s = new Vector2(Math.Max(s.x, img.width), s.y + img.height);
+                else s = new Vector2(s.x + img.width, Math.Max(s.y, img.height));
+            }
+            s = new Vector2(s.x + padding.horizontal, s.y + padding.vertical);
+            if (fixedWidth > 0) s.x = fixedWidth;
+            if (fixedHeight > 0) s.y = fixedHeight;
+            return s;
+        }
+
+        public float CalcHeight(GUIContent content, float width)
+        {
+            if (fixedHeight > 0) return fixedHeight;
+            string text = content == null ? "" : content.text;
+            Texture img = content?.image;
+            float h = TextSize(text, wordWrap ? width - padding.horizontal : 0).y;
+            if (img != null && imagePosition != ImagePosition.TextOnly)
+                h = text.Length == 0 || imagePosition == ImagePosition.ImageOnly ? img.height
+                    : imagePosition == ImagePosition.ImageAbove ? h + img.height : Math.Max(h, img.height);
+            return h + padding.vertical;
+        }
+
+        public void CalcMinMaxWidth(GUIContent content, out float minWidth, out float maxWidth)
+        {
+            maxWidth = CalcSize(content).x;
+            minWidth = maxWidth;
+            if (fixedWidth > 0 || !wordWrap) return;
+            int longestWord = 0;
+            foreach (string w in Plain(content == null ? "" : content.text).Split(' ', '\n')) longestWord = Math.Max(longestWord, w.Length);
+            float img = content?.image != null && imagePosition != ImagePosition.TextOnly ? content.image.width : 0;
+            minWidth = Math.Min(maxWidth, Math.Max(longestWord * GlyphWidth, img) + padding.horizontal);
+        }
+
+        public Vector2 CalcScreenSize(Vector2 contentSize) =>
+            new Vector2(fixedWidth > 0 ? fixedWidth : contentSize.x + padding.horizontal, fixedHeight > 0 ? fixedHeight : contentSize.y + padding.vertical);
+
+        public override string ToString() => "GUIStyle '" + name + "'";
+    }
+
+    public sealed class GUISettings
+    {
+        public bool doubleClickSelectsWord = true;
+        public bool tripleClickSelectsLine = true;
+        public Color cursorColor = Color.white;
+        public float cursorFlashSpeed = -1f;
+        public Color selectionColor = new Color(0.5f, 0.5f, 1f, 1f);
+    }
+
+    public sealed class GUISkin : Object
+    {
+        public Font font { get; set; }
+        public GUIStyle box, button, toggle, label, textField, textArea, window;
+        public GUIStyle horizontalSlider, horizontalSliderThumb, verticalSlider, verticalSliderThumb;
+        public GUIStyle horizontalScrollbar, horizontalScrollbarThumb, horizontalScrollbarLeftButton, horizontalScrollbarRightButton;
+        public GUIStyle verticalScrollbar, verticalScrollbarThumb, verticalScrollbarUpButton, verticalScrollbarDownButton;
+        public GUIStyle scrollView;
+        public GUIStyle[] customStyles = new GUIStyle[0];
+        public GUISettings settings { get; } = new GUISettings();
+
+        IEnumerable<GUIStyle> All()
+        {
+            foreach (var s in new[] { box, button, toggle, label, textField, textArea, window, horizontalSlider, horizontalSliderThumb,
+                verticalSlider, verticalSliderThumb, horizontalScrollbar, horizontalScrollbarThumb, horizontalScrollbarLeftButton,
+                horizontalScrollbarRightButton, verticalScrollbar, verticalScrollbarThumb, verticalScrollbarUpButton,
+                verticalScrollbarDownButton, scrollView }) yield return s;
+            if (customStyles != null) foreach (var s in customStyles) yield return s;
+        }
+
+        public GUIStyle FindStyle(string styleName)
+        {
+            foreach (var s in All()) if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
+            return null;
+        }
+
+        public GUIStyle GetStyle(string styleName)
+        {
+            GUIStyle s = FindStyle(styleName);
+            if (s != null) return s;
+            Debug.LogWarning("Unable to find style '" + styleName + "' in skin '" + name + "'");
+            return GUIStyle.none;
+        }
+
+        static GUIStyle Make(string n, TextAnchor a, bool wrap, RectOffset pad, RectOffset mar, float fw = 0, float fh = 0, float grey = 0.9f)
+        {
+            return new GUIStyle { name = n, alignment = a, wordWrap = wrap, padding = pad, margin = mar, fixedWidth = fw, fixedHeight = fh,
+                richText = true, normal = { textColor = new Color(grey, grey, grey, 1f) } };
+        }
+
+        /// <summary>The built-in skin, with the engine's default paddings and fixed sizes.</summary>
+        internal static GUISkin CreateDefault()
+        {
+            var k = new GUISkin { name = "GameSkin" };
+            RectOffset O(int l, int r, int t, int b) => new RectOffset(l, r, t, b);
+            k.box = Make("box", TextAnchor.UpperCenter, true, O(4, 4, 4, 4), O(4, 4, 4, 4), grey: 0.8f);
+            k.box.border = O(6, 6, 6, 6);
+            k.button = Make("button", TextAnchor.MiddleCenter, false, O(6, 6, 3, 3), O(4, 4, 4, 4));
+            k.button.border = O(6, 6, 4, 4);
+            k.toggle = Make("toggle", TextAnchor.UpperLeft, false, O(15, 0, 3, 0), O(4, 4, 4, 4));
+            k.label = Make("label", TextAnchor.UpperLeft, true, O(2, 2, 1, 2), O(4, 4, 2, 2));
+            k.textField = Make("textfield", TextAnchor.UpperLeft, false, O(3, 3, 1, 2), O(4, 4, 2, 2), grey: 0.8f);
+            k.textField.clipping = TextClipping.Clip;
+            k.textField.border = O(3, 3, 3, 3);
+            k.textArea = Make("textarea", TextAnchor.UpperLeft, true, O(3, 3, 1, 2), O(4, 4, 2, 2), grey: 0.8f);
+            k.textArea.clipping = TextClipping.Clip;
+            k.window = Make("window", TextAnchor.UpperCenter, false, O(8, 8, 20, 8), O(0, 0, 0, 0));
+            k.window.border = O(8, 8, 18, 8);
+            k.window.contentOffset = new Vector2(0, -18);
+            k.horizontalSlider = Make("horizontalslider", TextAnchor.UpperLeft, false, O(-1, -1, 0, 0), O(4, 4, 4, 4), fh: 12);
+            k.horizontalSliderThumb = Make("horizontalsliderthumb", TextAnchor.UpperLeft, false, O(7, 7, 0, 0), O(0, 0, 0, 0), fw: 12, fh: 12);
+            k.verticalSlider = Make("verticalslider", TextAnchor.UpperLeft, false, O(0, 0, -1, -1), O(4, 4, 4, 4), fw: 12);
+            k.verticalSliderThumb = Make("verticalsliderthumb", TextAnchor.UpperLeft, false, O(0, 0, 7, 7), O(0, 0, 0, 0), fw: 12, fh: 12);
+            k.horizontalScrollbar = Make("horizontalscrollbar", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(4, 4, 1, 4), fh: 15);
+            k.horizontalScrollbarThumb = Make("horizontalscrollbarthumb", TextAnchor.UpperLeft, false, O(6, 6, 0, 0), O(0, 0, 0, 0), fh: 13);
+            k.horizontalScrollbarLeftButton = Make("horizontalscrollbarleftbutton", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(0, 0, 0, 0));
+            k.horizontalScrollbarRightButton = Make("horizontalscrollbarrightbutton", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(0, 0, 0, 0));
+            k.verticalScrollbar = Make("verticalscrollbar", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(1, 4, 4, 4), fw: 15);
+            k.verticalScrollbarThumb = Make("verticalscrollbarthumb", TextAnchor.UpperLeft, false, O(0, 0, 6, 6), O(0, 0, 0, 0), fw: 15);
+            k.verticalScrollbarUpButton = Make("verticalscrollbarupbutton", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(0, 0, 0, 0));
+            k.verticalScrollbarDownButton = Make("verticalscrollbardownbutton", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(0, 0, 0, 0));
+            k.scrollView = Make("scrollview", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(0, 0, 0, 0));
+            return k;
+        }
+    }
+}

@@ -1,0 +1,175 @@
+// Part of the engine stand-in: GUIUtility (control ids, hot and keyboard control, state objects) and
+// TextEditor, the editing state of the focused text field.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class GUIUtility
+    {
+        public static int hotControl { get; set; }
+        public static int keyboardControl { get; set; }
+        public static string systemCopyBuffer { get; set; } = "";
+
+        public static int GetControlID(FocusType focus) => GuiState.NextId();
+        public static int GetControlID(int hint, FocusType focus) => GuiState.NextId();
+        public static int GetControlID(FocusType focus, Rect position) => GuiState.NextId();
+        public static int GetControlID(int hint, FocusType focus, Rect position) => GuiState.NextId();
+
+        /// <summary>The object of that type kept for the control id (created on first use).</summary>
+        public static object GetStateObject(Type t, int controlID) => GuiState.StateObject(t, controlID);
+        public static object QueryStateObject(Type t, int controlID) => GuiState.QueryStateObject(t, controlID);
+
+        public static Vector2 GUIToScreenPoint(Vector2 guiPoint) => GuiState.ToScreen(guiPoint);
+        public static Vector2 ScreenToGUIPoint(Vector2 screenPoint) => GuiState.ToLocal(screenPoint);
+        public static Rect GUIToScreenRect(Rect guiRect) => GuiState.ToScreen(guiRect);
+        public static Rect ScreenToGUIRect(Rect screenRect) { Vector2 p = GuiState.ToLocal(new Vector2(screenRect.x, screenRect.y)); return new Rect(p.x, p.y, screenRect.width, screenRect.height); }
+        public static void ExitGUI() { throw new ExitGUIException(); }
+    }
+
+    public sealed class ExitGUIException : Exception { }
+
+    /// <summary>Editing state of a text field: text, caret (cursorIndex) and selection start (selectIndex).</summary>
+    public class TextEditor
+    {
+        string m_Text = "";
+        public string text { get => m_Text; set { m_Text = value ?? ""; ClampCursor(); } }
+        public GUIContent content { get => new GUIContent(m_Text); set => text = value?.text; }
+        public int cursorIndex { get; set; }
+        public int selectIndex { get; set; }
+        public Rect position { get; set; }
+        public GUIStyle style { get; set; } = GUIStyle.none;
+        public bool multiline { get; set; }
+        public bool hasHorizontalCursor { get; set; }
+        public int controlID { get; set; }
+        public Vector2 scrollOffset { get; set; }
+        public bool isPasswordField { get; set; }
+        internal bool hasFocus;
+
+        public bool hasSelection => cursorIndex != selectIndex;
+        public string SelectedText
+        {
+            get { int a = Math.Min(cursorIndex, selectIndex), b = Math.Max(cursorIndex, selectIndex); return m_Text.Substring(a, b - a); }
+        }
+
+        internal void ClampCursor()
+        {
+            cursorIndex = Math.Max(0, Math.Min(m_Text.Length, cursorIndex));
+            selectIndex = Math.Max(0, Math.Min(m_Text.Length, selectIndex));
+        }
+
+        /// <summary>The engine's focus behaviour: a multi-line field puts the caret at the start, a single-line one selects all.</summary>
+        public void OnFocus() { if (multiline) cursorIndex = selectIndex = 0; else SelectAll(); hasFocus = true; }
+        public void OnLostFocus() { hasFocus = false; }
+
+        public void SelectAll() { selectIndex = 0; cursorIndex = m_Text.Length; }
+        public void SelectNone() { selectIndex = cursorIndex; }
+        public void MoveTextEnd() { cursorIndex = selectIndex = m_Text.Length; }
+        public void MoveTextStart() { cursorIndex = selectIndex = 0; }
+        public void MoveLineStart() { cursorIndex = selectIndex = LineStart(cursorIndex); }
+        public void MoveLineEnd() { cursorIndex = selectIndex = LineEnd(cursorIndex); }
+        public void MoveLeft() { if (hasSelection) cursorIndex = selectIndex = Math.Min(cursorIndex, selectIndex); else if (cursorIndex > 0) cursorIndex = selectIndex = cursorIndex - 1; }
+        public void MoveRight() { if (hasSelection) cursorIndex = selectIndex = Math.Max(cursorIndex, selectIndex); else if (cursorIndex < m_Text.Length) cursorIndex = selectIndex = cursorIndex + 1; }
+        int LineStart(int i) { int p = i > 0 ? m_Text.LastIndexOf('\n', i - 1) : -1; return p + 1; }
+        int LineEnd(int i) { int p = m_Text.IndexOf('\n', i); return p < 0 ? m_Text.Length : p; }
+
+        public bool DeleteSelection()
+        {
+            if (!hasSelection) return false;
+            int a = Math.Min(cursorIndex, selectIndex), b = Math.Max(cursorIndex, selectIndex);
+            m_Text = m_Text.Remove(a, b - a);
+            cursorIndex = selectIndex = a;
+            return true;
+        }
+
+        public void ReplaceSelection(string replace)
+        {
+            DeleteSelection();
+            m_Text = m_Text.Insert(cursorIndex, replace ?? "");
+            cursorIndex = selectIndex = cursorIndex + (replace ?? "").Length;
+        }
+
+        public void Insert(char c) => ReplaceSelection(c.ToString());
+        public bool Backspace()
+        {
+            if (DeleteSelection()) return true;
+            if (cursorIndex == 0) return false;
+            m_Text = m_Text.Remove(cursorIndex - 1, 1);
+            cursorIndex = selectIndex = cursorIndex - 1;
+            return true;
+        }
+        public bool Delete()
+        {
+            if (DeleteSelection()) return true;
+            if (cursorIndex >= m_Text.Length) return false;
+            m_Text = m_Text.Remove(cursorIndex, 1);
+            return true;
+        }
+
+        public void Copy() { if (hasSelection) GUIUtility.systemCopyBuffer = SelectedText; }
+        public bool Cut() { if (!hasSelection) return false; Copy(); return DeleteSelection(); }
+        public bool Paste() { string s = GUIUtility.systemCopyBuffer; if (string.IsNullOrEmpty(s)) return false; if (!multiline) s = s.Replace("\n", " "); ReplaceSelection(s); return true; }
+
+        /// <summary>Applies one key-down event; true when the event was for the field.</summary>
+        internal bool HandleKey(Event e, int maxLength)
+        {
+            bool handled = true;
+            switch (e.keyCode)
+            {
+                case KeyCode.Backspace: Backspace(); break;
+                case KeyCode.Delete: Delete(); break;
+                case KeyCode.LeftArrow: MoveLeft(); break;
+                case KeyCode.RightArrow: MoveRight(); break;
+                case KeyCode.Home: if (multiline) MoveLineStart(); else MoveTextStart(); break;
+                case KeyCode.End: if (multiline) MoveLineEnd(); else MoveTextEnd(); break;
+                case KeyCode.Return:
+                case KeyCode.KeypadEnter:
+                    if (!multiline) return false;
+                    ReplaceSelection("\n"); break;
+                default:
+                    char c = e.character;
+                    if (e.control && (e.keyCode == KeyCode.A)) { SelectAll(); break; }
+                    if (e.control && e.keyCode == KeyCode.C) { Copy(); break; }
+                    if (e.control && e.keyCode == KeyCode.V) { Paste(); break; }
+                    if (e.control && e.keyCode == KeyCode.X) { Cut(); break; }
+                    if (c == '\0' || c == '\t' || c == 27 || ((c == '\n' || c == '\r') && !multiline)) { handled = false; break; }
+                    if (c == '\r') c = '\n';
+                    Insert(c);
+                    break;
+            }
+            if (maxLength >= 0 && m_Text.Length > maxLength) { m_Text = m_Text.Substring(0, maxLength); ClampCursor(); }
+            return handled;
+        }
+
+        // ---- caret geometry: lines laid out with the style's fixed glyph width ----
+        List<(int start, int len)> Layout(out float glyph, out float lineH, out Vector2 origin)
+        {
+            GUIStyle s = style ?? GUIStyle.none;
+            glyph = s.GlyphWidth; lineH = s.lineHeight;
+            origin = new Vector2(position.x + s.padding.left + s.contentOffset.x, position.y + s.padding.top + s.contentOffset.y);
+            return GUIStyle.Lines(m_Text, multiline && s.wordWrap ? s.MaxChars(position.width - s.padding.horizontal) : 0);
+        }
+
+        Vector2 PosOf(int index)
+        {
+            var lines = Layout(out float glyph, out float lineH, out Vector2 o);
+            int li = 0;
+            for (int i = 0; i < lines.Count; i++) if (index >= lines[i].start) li = i;
+            int col = Math.Min(index - lines[li].start, lines[li].len);
+            return new Vector2(o.x + col * glyph, o.y + li * lineH);
+        }
+
+        /// <summary>Caret position in the field's GUI space (top-left of the caret).</summary>
+        public Vector2 graphicalCursorPos => PosOf(cursorIndex);
+        public Vector2 graphicalSelectCursorPos => PosOf(selectIndex);
+
+        /// <summary>Puts the caret at the character nearest to a point in the field's GUI space.</summary>
+        public void MoveCursorToPosition(Vector2 p)
+        {
+            var lines = Layout(out float glyph, out float lineH, out Vector2 o);
+            int li = Math.Max(0, Math.Min(lines.Count - 1, (int)Math.Floor((p.y - o.y) / lineH)));
+            int col = Math.Max(0, Math.Min(lines[li].len, (int)Math.Round((p.x - o.x) / glyph)));
+            cursorIndex = lines[li].start + col;
+        }
+    }
+}

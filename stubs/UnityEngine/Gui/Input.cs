@@ -1,0 +1,282 @@
+// Part of the engine stand-in: Input, Touch, TouchScreenKeyboard, Screen and Cursor, fed by EngineInput,
+// the queue that the loop's caller fills between frames.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public static class Screen
+    {
+        public static int width { get; private set; } = 1920;
+        public static int height { get; private set; } = 1080;
+        public static float dpi => 96f;
+        public static bool fullScreen { get; set; } = true;
+        public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+        public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
+    }
+
+    public static class Cursor
+    {
+        public static bool visible { get; set; } = true;
+        public static CursorLockMode lockState { get; set; }
+        internal static Texture2D texture;
+        internal static Vector2 hotspot;
+        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { Cursor.texture = texture; Cursor.hotspot = hotspot; }
+    }
+
+    public struct Touch
+    {
+        public int fingerId { get; set; }
+        public Vector2 position { get; set; }
+        public Vector2 rawPosition { get; set; }
+        public Vector2 deltaPosition { get; set; }
+        public float deltaTime { get; set; }
+        public int tapCount { get; set; }
+        public TouchPhase phase { get; set; }
+        public float pressure { get; set; }
+    }
+
+    /// <summary>The on-screen keyboard: while it is active, typed characters go into its text; Return finishes, Escape cancels.</summary>
+    public class TouchScreenKeyboard
+    {
+        internal static TouchScreenKeyboard current;
+        public string text { get; set; } = "";
+        public bool active { get; set; }
+        public bool done { get; private set; }
+        public bool wasCanceled { get; private set; }
+        public static bool isSupported => true;
+        public static bool hideInput { get; set; }
+        public static bool visible => current != null && current.active;
+
+        public static TouchScreenKeyboard Open(string text) => Open(text, 0, true, false, false, false, "");
+        public static TouchScreenKeyboard Open(string text, int keyboardType) => Open(text, keyboardType, true, false, false, false, "");
+        public static TouchScreenKeyboard Open(string text, int keyboardType, bool autocorrection, bool multiline, bool secure, bool alert, string textPlaceholder)
+        {
+            current = new TouchScreenKeyboard { text = text ?? "", active = true };
+            return current;
+        }
+
+        internal static void Key(KeyCode k, char c)
+        {
+            var kb = current;
+            if (kb == null || !kb.active) return;
+            if (k == KeyCode.Return || k == KeyCode.KeypadEnter || c == '\n') { kb.done = true; kb.active = false; }
+            else if (k == KeyCode.Escape) { kb.wasCanceled = true; kb.active = false; }
+            else if (k == KeyCode.Backspace) { if (kb.text.Length > 0) kb.text = kb.text.Substring(0, kb.text.Length - 1); }
+            else if (c >= ' ') kb.text += c;
+        }
+    }
+
+    public static class Input
+    {
+        public static Vector3 mousePosition => new Vector3(InputState.mouse.x, Screen.height - InputState.mouse.y, 0f);
+        public static bool mousePresent => true;
+        public static bool GetMouseButton(int button) => Check(button) && (InputState.held[button] || InputState.down[button]);
+        public static bool GetMouseButtonDown(int button) => Check(button) && InputState.down[button];
+        public static bool GetMouseButtonUp(int button) => Check(button) && InputState.up[button];
+        static bool Check(int button)
+        {
+            if (button < 0 || button >= InputState.held.Length) throw new ArgumentException("Invalid mouse button index.");
+            return true;
+        }
+
+        public static bool GetKey(KeyCode key) => InputState.keysHeld.Contains(key) || InputState.keysDown.Contains(key);
+        public static bool GetKeyDown(KeyCode key) => InputState.keysDown.Contains(key);
+        public static bool GetKeyUp(KeyCode key) => InputState.keysUp.Contains(key);
+        public static bool GetKey(string name) => GetKey(KeyNames.Parse(name));
+        public static bool GetKeyDown(string name) => GetKeyDown(KeyNames.Parse(name));
+        public static bool GetKeyUp(string name) => GetKeyUp(KeyNames.Parse(name));
+        public static bool anyKey => InputState.keysHeld.Count > 0 || InputState.keysDown.Count > 0;
+        public static bool anyKeyDown => InputState.keysDown.Count > 0;
+        public static string inputString => InputState.inputString;
+
+        /// <summary>"Mouse ScrollWheel" (positive = up), "Mouse X"/"Mouse Y" (movement this frame); the keyboard axes stay 0.</summary>
+        public static float GetAxis(string axisName)
+        {
+            switch (axisName)
+            {
+                case "Mouse ScrollWheel": return InputState.scroll;
+                case "Mouse X": return InputState.mouseDelta.x * 0.1f;
+                case "Mouse Y": return -InputState.mouseDelta.y * 0.1f;
+                case "Horizontal": case "Vertical": case "Fire1": case "Fire2": case "Fire3": case "Jump": case "Submit": case "Cancel": return 0f;
+            }
+            throw new ArgumentException("Input Axis " + axisName + " is not setup.");
+        }
+        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
+
+        public static int touchCount => 0;
+        public static Touch[] touches => new Touch[0];
+        public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
+        public static bool multiTouchEnabled { get; set; } = true;
+        public static bool touchSupported => false;
+        public static bool simulateMouseWithTouches { get; set; } = true;
+        public static Vector3 acceleration => Vector3.zero;
+        public static void ResetInputAxes() { InputState.keysDown.Clear(); InputState.keysUp.Clear(); InputState.scroll = 0; }
+    }
+
+    /// <summary>Input as it stands this frame, built by GuiLoop.BeginFrame from the queued input.</summary>
+    internal static class InputState
+    {
+        internal enum Kind { Move, Down, Up, KeyDown, KeyUp, Scroll }
+        internal struct Queued { public Kind kind; public Vector2 pos; public int button; public KeyCode key; public char ch; public float amount; }
+
+        internal static readonly List<Queued> pending = new List<Queued>();
+        internal static Vector2 mouse = new Vector2(Screen.width / 2f, Screen.height / 2f);   // GUI coords, top-left origin
+        internal static Vector2 mouseDelta;
+        internal static readonly bool[] held = new bool[7], down = new bool[7], up = new bool[7];
+        internal static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+        internal static float scroll;
+        internal static string inputString = "";
+        internal static readonly List<Event> events = new List<Event>();
+        static int frame, lastClickFrame = -100, lastClickButton = -1, clickCount;
+        static Vector2 lastClickPos;
+
+        static EventModifiers Modifiers()
+        {
+            EventModifiers m = EventModifiers.None;
+            if (keysHeld.Contains(KeyCode.LeftShift) || keysHeld.Contains(KeyCode.RightShift)) m |= EventModifiers.Shift;
+            if (keysHeld.Contains(KeyCode.LeftControl) || keysHeld.Contains(KeyCode.RightControl)) m |= EventModifiers.Control;
+            if (keysHeld.Contains(KeyCode.LeftAlt) || keysHeld.Contains(KeyCode.RightAlt) || keysHeld.Contains(KeyCode.AltGr)) m |= EventModifiers.Alt;
+            if (keysHeld.Contains(KeyCode.LeftCommand) || keysHeld.Contains(KeyCode.RightCommand)) m |= EventModifiers.Command;
+            return m;
+        }
+
+        static Event Make(EventType t) { var e = new Event(t, mouse); e.modifiers = Modifiers(); return e; }
+
+        /// <summary>Applies the queued input to this frame's state and builds its event list.</summary>
+        internal static void Apply()
+        {
+            frame++;
+            Array.Clear(down, 0, down.Length); Array.Clear(up, 0, up.Length);
+            keysDown.Clear(); keysUp.Clear(); events.Clear();
+            scroll = 0; inputString = "";
+            Vector2 start = mouse;
+            var queue = pending.ToArray();
+            pending.Clear();
+            foreach (var q in queue)
+            {
+                switch (q.kind)
+                {
+                    case Kind.Move:
+                    {
+                        Vector2 d = q.pos - mouse;
+                        mouse = q.pos;
+                        int b = Array.IndexOf(held, true);
+                        if (b >= 0) { var e = Make(EventType.MouseDrag); e.delta = d; e.button = b; events.Add(e); }
+                        break;
+                    }
+                    case Kind.Down:
+                    {
+                        held[q.button] = true; down[q.button] = true; keysDown.Add(KeyCode.Mouse0 + q.button); keysHeld.Add(KeyCode.Mouse0 + q.button);
+                        bool again = q.button == lastClickButton && frame - lastClickFrame <= 9 && (mouse - lastClickPos).magnitude < 5f;
+                        clickCount = again ? clickCount + 1 : 1;
+                        lastClickFrame = frame; lastClickButton = q.button; lastClickPos = mouse;
+                        var e = Make(EventType.MouseDown); e.button = q.button; e.clickCount = clickCount; events.Add(e);
+                        break;
+                    }
+                    case Kind.Up:
+                    {
+                        held[q.button] = false; up[q.button] = true; keysUp.Add(KeyCode.Mouse0 + q.button); keysHeld.Remove(KeyCode.Mouse0 + q.button);
+                        var e = Make(EventType.MouseUp); e.button = q.button; e.clickCount = clickCount; events.Add(e);
+                        break;
+                    }
+                    case Kind.KeyDown:
+                    {
+                        if (q.key != KeyCode.None) { keysHeld.Add(q.key); keysDown.Add(q.key); }
+                        if (q.ch != '\0') inputString += q.ch;
+                        var e = Make(EventType.KeyDown); e.keyCode = q.key; e.character = q.ch; events.Add(e);
+                        TouchScreenKeyboard.Key(q.key, q.ch);
+                        break;
+                    }
+                    case Kind.KeyUp:
+                    {
+                        if (q.key != KeyCode.None) { keysHeld.Remove(q.key); keysUp.Add(q.key); }
+                        var e = Make(EventType.KeyUp); e.keyCode = q.key; events.Add(e);
+                        break;
+                    }
+                    case Kind.Scroll:
+                    {
+                        scroll += q.amount;
+                        var e = Make(EventType.ScrollWheel); e.delta = new Vector2(0f, -q.amount * 30f); events.Add(e);
+                        break;
+                    }
+                }
+            }
+            mouseDelta = mouse - start;
+        }
+
+        /// <summary>Clears what only lasts one frame, so queries between frames see no presses.</summary>
+        internal static void EndFrame()
+        {
+            Array.Clear(down, 0, down.Length); Array.Clear(up, 0, up.Length);
+            keysDown.Clear(); keysUp.Clear(); scroll = 0; inputString = ""; mouseDelta = Vector2.zero;
+        }
+    }
+
+    /// <summary>The engine's key names for Input.GetKey(string): "a", "1", "escape", "f5", "left ctrl", "[0]", "mouse 0"...</summary>
+    internal static class KeyNames
+    {
+        static Dictionary<string, KeyCode> map;
+
+        static Dictionary<string, KeyCode> Map()
+        {
+            if (map != null) return map;
+            var m = new Dictionary<string, KeyCode>();
+            for (char c = 'a'; c <= 'z'; c++) m[c.ToString()] = KeyCode.A + (c - 'a');
+            for (int i = 0; i <= 9; i++) { m[i.ToString()] = KeyCode.Alpha0 + i; m["[" + i + "]"] = KeyCode.Keypad0 + i; }
+            for (int i = 1; i <= 15; i++) m["f" + i] = KeyCode.F1 + (i - 1);
+            for (int i = 0; i <= 6; i++) m["mouse " + i] = KeyCode.Mouse0 + i;
+            foreach (char c in "!\"#$%&'()*+,-./:;<=>?@[\\]^_`{|}~") m[c.ToString()] = (KeyCode)c;
+            var named = new (string, KeyCode)[] {
+                ("backspace", KeyCode.Backspace), ("tab", KeyCode.Tab), ("clear", KeyCode.Clear), ("return", KeyCode.Return),
+                ("pause", KeyCode.Pause), ("escape", KeyCode.Escape), ("space", KeyCode.Space), ("delete", KeyCode.Delete),
+                ("[.]", KeyCode.KeypadPeriod), ("[/]", KeyCode.KeypadDivide), ("[*]", KeyCode.KeypadMultiply), ("[-]", KeyCode.KeypadMinus),
+                ("[+]", KeyCode.KeypadPlus), ("equals", KeyCode.KeypadEquals), ("enter", KeyCode.KeypadEnter),
+                ("up", KeyCode.UpArrow), ("down", KeyCode.DownArrow), ("right", KeyCode.RightArrow), ("left", KeyCode.LeftArrow),
+                ("insert", KeyCode.Insert), ("home", KeyCode.Home), ("end", KeyCode.End), ("page up", KeyCode.PageUp), ("page down", KeyCode.PageDown),
+                ("numlock", KeyCode.Numlock), ("caps lock", KeyCode.CapsLock), ("scroll lock", KeyCode.ScrollLock),
+                ("right shift", KeyCode.RightShift), ("left shift", KeyCode.LeftShift), ("right ctrl", KeyCode.RightControl), ("left ctrl", KeyCode.LeftControl),
+                ("right alt", KeyCode.RightAlt), ("left alt", KeyCode.LeftAlt), ("right cmd", KeyCode.RightCommand), ("left cmd", KeyCode.LeftCommand),
+                ("left super", KeyCode.LeftWindows), ("right super", KeyCode.RightWindows), ("alt gr", KeyCode.AltGr),
+                ("help", KeyCode.Help), ("print", KeyCode.Print), ("sys req", KeyCode.SysReq), ("break", KeyCode.Break), ("menu", KeyCode.Menu) };
+            foreach (var (n, k) in named) m[n] = k;
+            return map = m;
+        }
+
+        /// <summary>The key for an engine key name; unknown names throw, as in the engine.</summary>
+        internal static KeyCode Parse(string name)
+        {
+            if (name != null && Map().TryGetValue(name, out KeyCode k)) return k;
+            throw new ArgumentException("Input Key named: " + name + " is unknown");
+        }
+
+        /// <summary>Engine key name, else KeyCode name (any case), else a few short aliases; None when unknown.</summary>
+        internal static KeyCode Lookup(string name)
+        {
+            if (string.IsNullOrEmpty(name)) return KeyCode.None;
+            if (Map().TryGetValue(name.ToLowerInvariant(), out KeyCode k)) return k;
+            if (Enum.TryParse(name, true, out k) && !int.TryParse(name, out _)) return k;
+            switch (name.ToLowerInvariant())
+            {
+                case "esc": return KeyCode.Escape;
+                case "ctrl": case "control": return KeyCode.LeftControl;
+                case "alt": return KeyCode.LeftAlt;
+                case "shift": return KeyCode.LeftShift;
+                case "cmd": case "command": return KeyCode.LeftCommand;
+                case "backquote": case "tilde": return KeyCode.BackQuote;
+            }
+            return KeyCode.None;
+        }
+
+        /// <summary>The key that types a character (letters lower-cased), None if there is none.</summary>
+        internal static KeyCode ForChar(char c)
+        {
+            if (c == '\n' || c == '\r') return KeyCode.Return;
+            if (c == '\b') return KeyCode.Backspace;
+            if (c == '\t') return KeyCode.Tab;
+            if (c == ' ') return KeyCode.Space;
+            char l = char.ToLowerInvariant(c);
+            return Map().TryGetValue(l.ToString(), out KeyCode k) ? k : KeyCode.None;
+        }
+    }
+}
