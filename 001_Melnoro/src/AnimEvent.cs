@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using PosScript;
+using static PosScript;
 
 /// <summary>
 /// Runs in edit mode as well, so Reload can keep clip names, paths and duration in step while the

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using PosScript;
+using static PosScript;
 
 /// <summary>
 /// Per-clip settings for AnimMultiEvent, matching the fields of AnimEvent; hidden fields hold state

@@ -10,7 +10,7 @@ using Melnoro.Gameplay;
 /// </summary>
 [NodePath("Interfaces/Cognition/Projection")]
 [FriendlyName("Set Projection Action")]
-public class EvdaZoCognition_SetProjection : EvdaZoLogic
+public class EvdaZoCognition_SetProjection : PosScriptLogic
 {
     public event EventHandler Triggered;
 
@@ -20,7 +20,7 @@ public class EvdaZoCognition_SetProjection : EvdaZoLogic
     /// </summary>
     public void In(GameObject gameObject1, GameObject gameObject2, GameObject gameObject3)
     {
-        IRueInterfaceManager interfaceManager = LogicManager.LogicManager.InterfaceManager as IRueInterfaceManager;
+        IRueInterfaceManager interfaceManager = LogicManager.InterfaceManager as IRueInterfaceManager;
         if (interfaceManager == null)
         {
             Debug.LogWarning("Failed to build cognition bar. Can't obtain the interface manager.");

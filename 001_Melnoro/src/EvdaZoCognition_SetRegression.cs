@@ -10,7 +10,7 @@ using Melnoro.Gameplay;
 /// </summary>
 [NodePath("Interfaces/Cognition/Regression")]
 [FriendlyName("Set Regression Actions")]
-public class EvdaZoCognition_SetRegression : EvdaZoLogic
+public class EvdaZoCognition_SetRegression : PosScriptLogic
 {
     public event EventHandler Triggered;
     public event EventHandler Error;
@@ -18,7 +18,7 @@ public class EvdaZoCognition_SetRegression : EvdaZoLogic
 
     public void In(GameObject gameObject)
     {
-        IRueInterfaceManager interfaceManager = LogicManager.LogicManager.InterfaceManager as IRueInterfaceManager;
+        IRueInterfaceManager interfaceManager = LogicManager.InterfaceManager as IRueInterfaceManager;
         if (interfaceManager == null)
         {
             Debug.LogWarning("Failed to build cognition bar. Can't obtain the interface manager.");

@@ -7,7 +7,7 @@ using Melnoro.Ui.Rue;
 /// </summary>
 [NodePath("Interfaces/Cognition/Synergy")]
 [FriendlyName("Synergy Is Active")]
-public class EvdaZoCognition_Synergy_IsActive : EvdaZoLogic
+public class EvdaZoCognition_Synergy_IsActive : PosScriptLogic
 {
     private bool m_CompareValue;
 
@@ -30,7 +30,7 @@ public class EvdaZoCognition_Synergy_IsActive : EvdaZoLogic
     public void In()
     {
         // With no interface manager the result is False, not an error.
-        IRueInterfaceManager interfaceManager = LogicManager.LogicManager.InterfaceManager as IRueInterfaceManager;
+        IRueInterfaceManager interfaceManager = LogicManager.InterfaceManager as IRueInterfaceManager;
         if (interfaceManager == null)
         {
             Debug.LogWarning("Failed to build cognition bar. Can't obtain the interface manager.");

@@ -7,7 +7,7 @@ using Melnoro.Ui.Rue;
 /// </summary>
 [NodePath("Interfaces/Cognition/Synergy")]
 [FriendlyName("Synergy Is Done")]
-public class EvdaZoCognition_Synergy_IsDone : EvdaZoLogic
+public class EvdaZoCognition_Synergy_IsDone : PosScriptLogic
 {
     private bool m_CompareValue;
 
@@ -30,7 +30,7 @@ public class EvdaZoCognition_Synergy_IsDone : EvdaZoLogic
     public void In()
     {
         // A missing interface manager reads as "not done", so False fires.
-        IRueInterfaceManager interfaceManager = LogicManager.LogicManager.InterfaceManager as IRueInterfaceManager;
+        IRueInterfaceManager interfaceManager = LogicManager.InterfaceManager as IRueInterfaceManager;
         if (interfaceManager == null)
         {
             Debug.LogWarning("Failed to build cognition bar. Can't obtain the interface manager.");

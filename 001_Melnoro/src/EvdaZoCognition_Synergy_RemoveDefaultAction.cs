@@ -7,7 +7,7 @@ using Melnoro.Ui.Rue;
 /// </summary>
 [NodePath("Interfaces/Cognition/Synergy")]
 [FriendlyName("Remove Default Synergy Action")]
-public class EvdaZoCognition_Synergy_RemoveDefaultAction : EvdaZoLogic
+public class EvdaZoCognition_Synergy_RemoveDefaultAction : PosScriptLogic
 {
     public bool Out
     {
@@ -20,7 +20,7 @@ public class EvdaZoCognition_Synergy_RemoveDefaultAction : EvdaZoLogic
     public void In()
     {
         // Without the manager this only warns, and the default action stays as it was.
-        IRueInterfaceManager interfaceManager = LogicManager.LogicManager.InterfaceManager as IRueInterfaceManager;
+        IRueInterfaceManager interfaceManager = LogicManager.InterfaceManager as IRueInterfaceManager;
         if (interfaceManager == null)
         {
             Debug.LogWarning("Failed to build cognition bar. Can't obtain the interface manager.");

@@ -10,13 +10,13 @@ using Melnoro.Gameplay;
 /// </summary>
 [NodePath("Interfaces/Cognition/Synergy")]
 [FriendlyName("Set Synergy Action")]
-public class EvdaZoCognition_Synergy_SetAction : EvdaZoLogic
+public class EvdaZoCognition_Synergy_SetAction : PosScriptLogic
 {
     public event EventHandler Triggered;
 
     public void In([FriendlyName("Required Total")] int RequiredTotal, [FriendlyName("Synergy Tag")] string Tag)
     {
-        IRueInterfaceManager interfaceManager = LogicManager.LogicManager.InterfaceManager as IRueInterfaceManager;
+        IRueInterfaceManager interfaceManager = LogicManager.InterfaceManager as IRueInterfaceManager;
         if (interfaceManager == null)
         {
             Debug.LogWarning("Failed to build cognition bar. Can't obtain the interface manager.");

@@ -9,13 +9,13 @@ using Melnoro.Gameplay;
 /// </summary>
 [NodePath("Interfaces/Cognition/Synergy")]
 [FriendlyName("Set Default Synergy Action")]
-public class EvdaZoCognition_Synergy_SetDefaultAction : EvdaZoLogic
+public class EvdaZoCognition_Synergy_SetDefaultAction : PosScriptLogic
 {
     public event EventHandler Triggered;
 
     public void In()
     {
-        IRueInterfaceManager interfaceManager = LogicManager.LogicManager.InterfaceManager as IRueInterfaceManager;
+        IRueInterfaceManager interfaceManager = LogicManager.InterfaceManager as IRueInterfaceManager;
         if (interfaceManager == null)
         {
             Debug.LogWarning("Failed to build cognition bar. Can't obtain the interface manager.");

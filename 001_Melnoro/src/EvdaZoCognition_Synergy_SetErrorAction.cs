@@ -9,13 +9,13 @@ using Melnoro.Gameplay;
 /// </summary>
 [NodePath("Interfaces/Cognition/Synergy")]
 [FriendlyName("Set Synergy Error Action")]
-public class EvdaZoCognition_Synergy_SetErrorAction : EvdaZoLogic
+public class EvdaZoCognition_Synergy_SetErrorAction : PosScriptLogic
 {
     public event EventHandler Triggered;
 
     public void In()
     {
-        IRueInterfaceManager interfaceManager = LogicManager.LogicManager.InterfaceManager as IRueInterfaceManager;
+        IRueInterfaceManager interfaceManager = LogicManager.InterfaceManager as IRueInterfaceManager;
         if (interfaceManager == null)
         {
             Debug.LogWarning("Failed to build cognition bar. Can't obtain the interface manager.");

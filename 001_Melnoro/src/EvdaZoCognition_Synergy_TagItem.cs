@@ -8,7 +8,7 @@ using Melnoro.Gameplay;
 /// </summary>
 [NodePath("Interfaces/Cognition/Synergy")]
 [FriendlyName("Tag Synergy Item")]
-public class EvdaZoCognition_Synergy_TagItem : EvdaZoLogic
+public class EvdaZoCognition_Synergy_TagItem : PosScriptLogic
 {
     [AlwaysReturnTrue]
     public bool Out
@@ -22,7 +22,7 @@ public class EvdaZoCognition_Synergy_TagItem : EvdaZoLogic
     public void In(InventoryItem Item, [FriendlyName("Synergy Tag")] string Tag)
     {
         // Without the manager the item stays untagged, but Out still reports true.
-        IRueInterfaceManager interfaceManager = LogicManager.LogicManager.InterfaceManager as IRueInterfaceManager;
+        IRueInterfaceManager interfaceManager = LogicManager.InterfaceManager as IRueInterfaceManager;
         if (interfaceManager == null)
         {
             Debug.LogWarning("Failed to build cognition bar. Can't obtain the interface manager.");

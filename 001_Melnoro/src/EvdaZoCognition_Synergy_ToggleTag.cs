@@ -8,7 +8,7 @@ using Melnoro.Gameplay;
 /// </summary>
 [NodePath("Interfaces/Cognition/Synergy")]
 [FriendlyName("Toggle Synergy Tag")]
-public class EvdaZoCognition_Synergy_ToggleTag : EvdaZoLogic
+public class EvdaZoCognition_Synergy_ToggleTag : PosScriptLogic
 {
     [AlwaysReturnTrue]
     public bool Out
@@ -22,7 +22,7 @@ public class EvdaZoCognition_Synergy_ToggleTag : EvdaZoLogic
     public void In(bool Enable, [FriendlyName("Synergy Tag")] string Tag)
     {
         // A missing manager leaves the tag's state untouched, apart from the warning.
-        IRueInterfaceManager interfaceManager = LogicManager.LogicManager.InterfaceManager as IRueInterfaceManager;
+        IRueInterfaceManager interfaceManager = LogicManager.InterfaceManager as IRueInterfaceManager;
         if (interfaceManager == null)
         {
             Debug.LogWarning("Failed to build cognition bar. Can't obtain the interface manager.");

@@ -6,7 +6,7 @@ using Melnoro.LogicManager;
 /// </summary>
 [NodePath("Meta")]
 [FriendlyName("Cognition Method Launcher")]
-public class EvdaZoMeta_CognitionMethodLauncher : EvdaZoLogic
+public class EvdaZoMeta_CognitionMethodLauncher : PosScriptLogic
 {
     /// <summary>
     /// Slots reused as scratch by the launched methods. Each method overwrites the slots it uses.
@@ -193,7 +193,7 @@ public class EvdaZoMeta_CognitionMethodLauncher : EvdaZoLogic
 
         // Values 1 to 4 map to a letter on plane 1. Note that the letter sets of planes 1 and 2
         // differ.
-        switch (EvdaZo.GlobalContext.Get<int>("GadgetFirst"))
+        switch (PosScript.GlobalContext.Get<int>("GadgetFirst"))
         {
             case 1: fg_letter = "LetterSPlane1"; break;
             case 2: fg_letter = "LetterGPlane1"; break;
@@ -203,7 +203,7 @@ public class EvdaZoMeta_CognitionMethodLauncher : EvdaZoLogic
             default: break;
         }
 
-        switch (EvdaZo.GlobalContext.Get<int>("GadgetSecond"))
+        switch (PosScript.GlobalContext.Get<int>("GadgetSecond"))
         {
             case 1: bg_letter = "LetterSPlane2"; break;
             case 2: bg_letter = "LetterKPlane2"; break;
@@ -214,13 +214,13 @@ public class EvdaZoMeta_CognitionMethodLauncher : EvdaZoLogic
 
             // The stored value is used directly as the plane number, so GadgetThird = 3 gives
             // "Number3Plane3".
-            string fg_number1 = "Number" + EvdaZo.GlobalContext.Get<int>("GadgetThird").ToString() + "Plane3";
+            string fg_number1 = "Number" + PosScript.GlobalContext.Get<int>("GadgetThird").ToString() + "Plane3";
 
-            string fg_number2 = "Number" + EvdaZo.GlobalContext.Get<int>("GadgetFourth").ToString() + "Plane4";
+            string fg_number2 = "Number" + PosScript.GlobalContext.Get<int>("GadgetFourth").ToString() + "Plane4";
 
-            string fg_number3 = "Number" + EvdaZo.GlobalContext.Get<int>("GadgetFifth").ToString() + "Plane5";
+            string fg_number3 = "Number" + PosScript.GlobalContext.Get<int>("GadgetFifth").ToString() + "Plane5";
 
-            string bg_number = "Number" + EvdaZo.GlobalContext.Get<int>("GadgetSixth").ToString() + "Plane6";
+            string bg_number = "Number" + PosScript.GlobalContext.Get<int>("GadgetSixth").ToString() + "Plane6";
 
         obj1 = GameObject.Find(fg_letter);
         obj2 = GameObject.Find(bg_letter);
@@ -377,7 +377,7 @@ public class EvdaZoMeta_CognitionMethodLauncher : EvdaZoLogic
         int GlobalValue;
         int RotationValue;
 
-        GlobalValue = EvdaZo.GlobalContext.Get<int>(inButton);
+        GlobalValue = PosScript.GlobalContext.Get<int>(inButton);
 
         //adjsut button value to be play nicely with the closeup
         GlobalValue -= 1;
@@ -417,7 +417,7 @@ public class EvdaZoMeta_CognitionMethodLauncher : EvdaZoLogic
         int GlobalValue;
         int RotationValue;
 
-        GlobalValue = EvdaZo.GlobalContext.Get<int>(inButton);
+        GlobalValue = PosScript.GlobalContext.Get<int>(inButton);
 
         //we want this to flip around to keep with the numbering system
         GlobalValue += 1;

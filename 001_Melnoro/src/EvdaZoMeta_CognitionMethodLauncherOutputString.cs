@@ -7,7 +7,7 @@ using Melnoro.LogicManager;
 /// </summary>
 [NodePath("Meta")]
 [FriendlyName("Cognition Method Launcher Output String")]
-public class EvdaZoMeta_CognitionMethodLauncherOutputString : EvdaZoLogic
+public class EvdaZoMeta_CognitionMethodLauncherOutputString : PosScriptLogic
 {
     /// <summary>
     /// Scratch slots overwritten by the launched methods.

@@ -7,7 +7,7 @@ using Melnoro.LogicManager.MinigameDev;
 /// </summary>
 [NodePath("Meta")]
 [FriendlyName("Rue Set Hotspot Key")]
-public class EvdaZoMeta_RueSetHotspotKey : EvdaZoLogic
+public class EvdaZoMeta_RueSetHotspotKey : PosScriptLogic
 {
     public GameObject obj1;
     public GameObject obj2;

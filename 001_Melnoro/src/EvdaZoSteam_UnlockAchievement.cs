@@ -8,7 +8,7 @@ using Melnoro.Ui.Rue;
 /// </summary>
 [NodePath("Interfaces/Steam")]
 [FriendlyName("Unlock Achievement")]
-public class EvdaZoSteam_UnlockAchievement : EvdaZoLogic {
+public class EvdaZoSteam_UnlockAchievement : PosScriptLogic {
     /// <summary>
     /// Out is unconditionally true, whatever UnlockAchievement does.
     /// </summary>

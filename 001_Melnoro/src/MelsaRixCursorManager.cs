@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public class MelsaRixCursorManager : TorbenixUiCursorManager
+public class MelsaRixCursorManager : PosUiCursorManager
 {
 	private static MelsaRixCursorManager cursorManager = null;
 	
@@ -11,7 +11,7 @@ public class MelsaRixCursorManager : TorbenixUiCursorManager
 	{
 		if(cursorManager == null)
 		{
-			cursorManager = TorbenixGuiLayers.CreateGUILayer<MelsaRixCursorManager>("Rue Cursor Manager");
+			cursorManager = PosGuiLayers.CreateGUILayer<MelsaRixCursorManager>("Rue Cursor Manager");
 		}
 		
 		return cursorManager;

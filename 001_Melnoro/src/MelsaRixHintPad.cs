@@ -27,7 +27,7 @@ public class MelsaRixHintPad : MonoBehaviour
 	{
 		if(melsaRixHintPad == null)
 		{
-			melsaRixHintPad = TorbenixGuiLayers.CreateGUILayer<MelsaRixHintPad>("Rue Hint Pad");
+			melsaRixHintPad = PosGuiLayers.CreateGUILayer<MelsaRixHintPad>("Rue Hint Pad");
 		}
 		
 		return melsaRixHintPad;
@@ -58,7 +58,7 @@ public class MelsaRixHintPad : MonoBehaviour
 		}
 		
 		// When GUI layers are switched off, the pad closes so that the cameras are turned back on.
-		if(TorbenixGuiLayers.IsGUIOff)
+		if(PosGuiLayers.IsGUIOff)
 		{
 			Dismiss();
 			return;
@@ -66,12 +66,12 @@ public class MelsaRixHintPad : MonoBehaviour
 		
 		icm.NotifyHoverGUIEntered(gameObject);
 		
-		scaleFactor = TorbenixUiFitter.GetScaleFactor();
-		Rect fullRect = TorbenixUiFitter.GetGUIRect();
+		scaleFactor = PosUiFitter.GetScaleFactor();
+		Rect fullRect = PosUiFitter.GetGUIRect();
 		
 		Vector3 mouseTorbenix = Event.current.mousePosition;
-		bool leftMouseDown = TorbenixGuiLayers.IsLeftMouseDown(true);
-		bool leftMouseUp = TorbenixGuiLayers.IsLeftMouseUp(true);
+		bool leftMouseDown = PosGuiLayers.IsLeftMouseDown(true);
+		bool leftMouseUp = PosGuiLayers.IsLeftMouseUp(true);
 		
 		// The notepad keeps its texture aspect ratio and is centred in the GUI rect at the current
 		// scale.
@@ -158,7 +158,7 @@ public class MelsaRixHintPad : MonoBehaviour
 		{
 			// Runs only on the first Show while hidden, so cameras are disabled once and the
 			// achievement unlock is not repeated.
-			TorbenixGuiLayers.DisableCameras();
+			PosGuiLayers.DisableCameras();
 			RefreshHints();
 			visible = true;
 			
@@ -171,13 +171,13 @@ public class MelsaRixHintPad : MonoBehaviour
 		if(visible)
 		{
 			visible = false;
-			TorbenixGuiLayers.EnableCameras();
+			PosGuiLayers.EnableCameras();
 		}
 	}
 	
 	private void RefreshHints()
 	{
-		hintBook = TorbenixScript.GetHintBook();
+		hintBook = PosScript.GetHintBook();
 	}
 	
 	private class DummyAction : IAction
@@ -198,7 +198,7 @@ public class MelsaRixHintPad : MonoBehaviour
 	
 	 private Rect DisplayLabel(float x, float y, string text, Color color, float fontSize, bool wordWrap = false, float wordWrapWidth = 0f)
     {
-        string localText = TorbenixTranslator.GetValue(text, text);
+        string localText = PosTranslator.GetValue(text, text);
         GUIContent guiC = new GUIContent(localText);
 		GUIStyle style = new GUIStyle();
 		interfaceFont.ForSize(style, Mathf.CeilToInt(fontSize * scaleFactor));

@@ -626,7 +626,7 @@ public class MelsaRixInventoryWindow : MonoBehaviour, IInventoryWindow
 							string hotspotName = "Hotspots_Inventory_" + name;
 							// The subtitle key is the hotspot name plus the item's current global
 							// index, so script state picks the caption variant.
-							int cursorIndex = PosScript.GetGlobalInt(hotspotName + "_Index");
+							int cursorIndex = PosScript.GetGlobalInt(hotspotName + "_Index", 0);
 
 							string hotspotSubtitle = PosTranslator.GetValue(hotspotName + "_" + cursorIndex);
 

@@ -2216,7 +2216,7 @@ public class MelsaRixMainMenu : MonoBehaviour, IMainMenu
         PosGuiLayers.IsBusy = false;
         PosGuiLayers.ExtraSequencePlaying = false;
         PosGuiLayers.NoWalking = false;
-        PosUI.LoadLevel(startLevelName);
+        PosUI.LoadLevel(startLevelName, true);
     }
 
     public void LoadSplashLevel()
@@ -2226,7 +2226,7 @@ public class MelsaRixMainMenu : MonoBehaviour, IMainMenu
         PosGuiLayers.IsBusy = false;
         PosGuiLayers.ExtraSequencePlaying = false;
         PosGuiLayers.NoWalking = false;
-        PosUI.LoadLevel(splashLevelName);
+        PosUI.LoadLevel(splashLevelName, true);
     }
 
     private void SelectRandomBackground()

@@ -109,10 +109,10 @@ public class MelsaRixMenuBar : MonoBehaviour, Melnoro.Ui.IMenuBar
 			// Commentary mode is left as soon as another layer is busy or the cognition bar leaves
 			// Selection; in the second case SpecialSelectionMode is set back to true because
 			// ToggleCommentary cleared it.
-			if (PosGuiLayers.IsBusy || (Melnoro.LogicManager.LogicManager.InterfaceManager as Melnoro.Ui.Rue.IRueInterfaceManager).CognitionBar.CurrentCognitionMode != Melnoro.Gameplay.CognitionMode.Selection)
+			if (PosGuiLayers.IsBusy || (Melnoro.LogicManager.LogicManager.InterfaceManager as Melnoro.Ui.Rue.IRueInterfaceManager).CognitionBar.CurrentCognitionMode != Melnoro.Ui.Rue.CognitionMode.Selection)
 			{
 				ToggleCommentary();
-				if ((Melnoro.LogicManager.LogicManager.InterfaceManager as Melnoro.Ui.Rue.IRueInterfaceManager).CognitionBar.CurrentCognitionMode != Melnoro.Gameplay.CognitionMode.Selection)
+				if ((Melnoro.LogicManager.LogicManager.InterfaceManager as Melnoro.Ui.Rue.IRueInterfaceManager).CognitionBar.CurrentCognitionMode != Melnoro.Ui.Rue.CognitionMode.Selection)
 					PosGuiLayers.SpecialSelectionMode = true;
 			}
 		}
@@ -154,7 +154,7 @@ public class MelsaRixMenuBar : MonoBehaviour, Melnoro.Ui.IMenuBar
 		float endX = hotspotButtonArea.xMax;
 		
 		// Main Menu
-		if (!gameBusy && mainButtonArea.Contains(mousePos) && !PosGuiLayers.SpecialSelectionMode && (Melnoro.LogicManager.LogicManager.InterfaceManager as Melnoro.Ui.Rue.IRueInterfaceManager).CognitionBar.CurrentCognitionMode == Melnoro.Gameplay.CognitionMode.Selection)
+		if (!gameBusy && mainButtonArea.Contains(mousePos) && !PosGuiLayers.SpecialSelectionMode && (Melnoro.LogicManager.LogicManager.InterfaceManager as Melnoro.Ui.Rue.IRueInterfaceManager).CognitionBar.CurrentCognitionMode == Melnoro.Ui.Rue.CognitionMode.Selection)
 		{
 			cursorManager.NotifyHoverGUIEntered(gameObject, true);
 			cursorManager.EnableHoverGUIFlag(gameObject);
@@ -302,7 +302,7 @@ public class MelsaRixMenuBar : MonoBehaviour, Melnoro.Ui.IMenuBar
 				oldTransTexture = bonusOrangeTrans;
 			}
 			
-			if (!gameBusy && revealButtonArea.Contains(mousePos) && (Melnoro.LogicManager.LogicManager.InterfaceManager as Melnoro.Ui.Rue.IRueInterfaceManager).CognitionBar.CurrentCognitionMode == Melnoro.Gameplay.CognitionMode.Selection)
+			if (!gameBusy && revealButtonArea.Contains(mousePos) && (Melnoro.LogicManager.LogicManager.InterfaceManager as Melnoro.Ui.Rue.IRueInterfaceManager).CognitionBar.CurrentCognitionMode == Melnoro.Ui.Rue.CognitionMode.Selection)
 			{
 				cursorManager.NotifyHoverGUIEntered(gameObject, true);
 				cursorManager.EnableHoverGUIFlag(gameObject);

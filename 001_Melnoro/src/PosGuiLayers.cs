@@ -106,14 +106,11 @@ public class PosGuiLayers
       {
         if (ScreenWipe.InUse == false)
         {
-          // InUse is set before FastForward, so the wipe path is taken on the later call that
-          // turns skipping off.
-          ScreenWipe.InUse = true;
-          ScreenWipe.use.FastForward();
+          LogicManager.InterfaceManager.SetFastTimeScale();
         }
         else
         {
-          LogicManager.InterfaceManager.SetFastTimeScale();
+          ScreenWipe.use.FastForward();
         }
       }
       else

@@ -43,7 +43,7 @@ public class PosScript : MonoBehaviour
 
 	//Set the current inventory item.
 	public const string CURRENT_ITEM_VARIABLE_NAME = "Current Inventory Item Name";
-	private static Dictionary<int, IList<InventoryItem>> inventoryBags = new Dictionary<int, IList<InventoryItem>>();
+	private static IDictionary<int, IList<InventoryItem>> inventoryBags = new Dictionary<int, IList<InventoryItem>>();
     private static int currentInventoryBag = 1;
     private static int currentHintBag = 1;
 

@@ -21,7 +21,7 @@ public class PosTranslator
 {
     private static StringDictionary languageMap;
     private static StringDictionary translationDictionary;
-	private static Dictionary<string, string> textureDictionary;
+	private static Dictionary<string, string> textureDictionary = new Dictionary<string, string>();
 
     private static object translationLock;
 

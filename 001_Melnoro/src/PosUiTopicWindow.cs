@@ -277,8 +277,8 @@ public class PosUiTopicWindow : MonoBehaviour, ITopicWindow
 									 neCorner:					neCorner, 
 									 swCorner:					swCorner, 
 									 seCorner:					seCorner, 
-									 radius:					innerRadius,
-			                         interiorColor:				interiorColor);
+									 innerRadius:				innerRadius,
+			                         innerColor:				interiorColor);
 		}
 		else
 		{

@@ -1,5 +1,4 @@
-// Part of the engine stand-in: RectTransform (anchors, pivot, size, kept in the Transform's local position),
-// Canvas, CanvasGroup and Sprite.
+// Part of the engine stand-in: RectTransform (anchors, pivot and size over the local position), Canvas, CanvasGroup, Sprite.
 namespace UnityEngine
 {
 	public class RectTransform : Transform

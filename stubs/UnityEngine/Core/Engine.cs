@@ -75,6 +75,7 @@ namespace UnityEngine
 			}
 			var behaviours = LiveBehaviours().Where(b => b.started).ToList();
 			Each("Update", behaviours);
+			Physics.UpdateTriggers();
 			RunCoroutines(false);
 			RunInvokes();
 			Each("LateUpdate", behaviours);

@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using Melnoro.Config;
-using Melnoro.Debug.Infrastructure;
 using Melnoro.Resource.Infrastructure;
 using Melnoro.Sequence;
 using Melnoro.Sound.Infrastructure;

@@ -1,0 +1,36 @@
+using UnityEngine;
+
+namespace Melnoro.Ui
+{
+	/// <summary>
+	/// Fades the whole screen to a colour (FadeOut) and back (FadeIn).
+	/// </summary>
+	public interface IScreenFader
+	{
+		void FadeIn();
+
+		void FadeOut();
+
+		void FadeIn(Color color);
+
+		void FadeOut(Color color);
+
+		void FadeIn(float durationInSeconds);
+
+		void FadeOut(float durationInSeconds);
+
+		void FadeIn(Color color, float durationInSeconds);
+
+		void FadeOut(Color color, float durationInSeconds);
+
+		void FadeIn(Color color, float durationInSeconds, float maxAlpha);
+
+		void FadeOut(Color color, float durationInSeconds, float maxAlpha);
+
+		bool IsFadedIn();
+
+		bool IsFadedOut();
+
+		bool IsFadingOut();
+	}
+}

@@ -1,0 +1,20 @@
+using Melnoro.Gameplay;
+
+namespace Melnoro.Ui
+{
+	/// <summary>
+	/// The conversation choice window: one topic per action, triggered when clicked.
+	/// </summary>
+	public interface ITopicWindow
+	{
+		void Show();
+
+		void Dismiss();
+
+		void ClearTopics(bool useMousePos, int topicStyleIndex, bool canDismiss);
+
+		void AddAndShowTopic(IAction action, bool keepVisible, bool addToBottom, int style);
+
+		void RemoveTopic(string topicName);
+	}
+}

@@ -1,0 +1,185 @@
+// Stand-in for MediaPlayerCtrl, the Easy Movie Texture video player component (global namespace).
+// It decodes nothing: a loaded file goes through the player's states as a clip of
+// m_fStandInLength seconds (NOT_READY, READY, first frame ready, PLAYING, END), showing a blank
+// texture, and raises the same callbacks.
+using UnityEngine;
+
+public class MediaPlayerCtrl : MonoBehaviour
+{
+	public enum MEDIAPLAYER_STATE
+	{
+		NOT_READY = 0,
+		READY = 1,
+		END = 2,
+		PLAYING = 3,
+		PAUSED = 4,
+		STOPPED = 5,
+		ERROR = 6,
+	}
+
+	public enum MEDIAPLAYER_ERROR
+	{
+		MEDIA_ERROR_NOT_VALID_FOR_PROGRESSIVE_PLAYBACK = 200,
+		MEDIA_ERROR_IO = -1004,
+		MEDIA_ERROR_MALFORMED = -1007,
+		MEDIA_ERROR_TIMED_OUT = -110,
+		MEDIA_ERROR_UNSUPPORTED = -1010,
+		MEDIA_ERROR_SERVER_DIED = 100,
+		MEDIA_ERROR_UNKNOWN = 1,
+	}
+
+	public delegate void VideoEnd();
+	public delegate void VideoError(MEDIAPLAYER_ERROR errorCode, MEDIAPLAYER_ERROR errorCodeExtra);
+	public delegate void VideoFirstFrameReady();
+
+	public VideoEnd OnEnd;
+	public VideoError OnVideoError;
+	public VideoFirstFrameReady OnVideoFirstFrameReady;
+
+	/// <summary>
+	/// The file last loaded.
+	/// </summary>
+	public string m_strFileName;
+
+	/// <summary>
+	/// Start playing as soon as the file is ready.
+	/// </summary>
+	public bool m_bAutoPlay = true;
+
+	/// <summary>
+	/// How long every clip lasts here, in seconds.
+	/// </summary>
+	public float m_fStandInLength = 5f;
+
+	private MEDIAPLAYER_STATE state = MEDIAPLAYER_STATE.NOT_READY;
+	private bool opening;
+	private bool firstFrameShown;
+	private float position;
+	private float volume = 1f;
+	private Texture2D videoTexture;
+
+	/// <summary>
+	/// Opens a file; it is ready on the next frame.
+	/// </summary>
+	public void Load(string strFileName)
+	{
+		m_strFileName = strFileName;
+		opening = true;
+		state = MEDIAPLAYER_STATE.NOT_READY;
+		firstFrameShown = false;
+		position = 0f;
+	}
+
+	public void Play()
+	{
+		if (state == MEDIAPLAYER_STATE.READY || state == MEDIAPLAYER_STATE.PAUSED || state == MEDIAPLAYER_STATE.STOPPED || state == MEDIAPLAYER_STATE.END)
+		{
+			if (state != MEDIAPLAYER_STATE.PAUSED)
+			{
+				position = 0f;
+			}
+			state = MEDIAPLAYER_STATE.PLAYING;
+		}
+	}
+
+	public void Pause()
+	{
+		if (state == MEDIAPLAYER_STATE.PLAYING)
+		{
+			state = MEDIAPLAYER_STATE.PAUSED;
+		}
+	}
+
+	public void Stop()
+	{
+		if (state == MEDIAPLAYER_STATE.PLAYING || state == MEDIAPLAYER_STATE.PAUSED)
+		{
+			state = MEDIAPLAYER_STATE.STOPPED;
+		}
+		position = 0f;
+	}
+
+	public void SetVolume(float fVolume)
+	{
+		volume = Mathf.Clamp01(fVolume);
+	}
+
+	/// <summary>
+	/// The play position in milliseconds.
+	/// </summary>
+	public int GetSeekPosition()
+	{
+		return (int)(position * 1000f);
+	}
+
+	public MEDIAPLAYER_STATE GetCurrentState()
+	{
+		return state;
+	}
+
+	/// <summary>
+	/// The frame texture: null until the first frame is ready.
+	/// </summary>
+	public Texture2D GetVideoTexture()
+	{
+		return firstFrameShown ? videoTexture : null;
+	}
+
+	/// <summary>
+	/// NOT_READY turns READY (and PLAYING with m_bAutoPlay); a load with no file name is an
+	/// error. While playing, the first frame is announced once, and at the end of the clip the
+	/// state turns END.
+	/// </summary>
+	private void Update()
+	{
+		if (opening)
+		{
+			opening = false;
+			if (string.IsNullOrEmpty(m_strFileName))
+			{
+				state = MEDIAPLAYER_STATE.ERROR;
+				if (OnVideoError != null)
+				{
+					OnVideoError(MEDIAPLAYER_ERROR.MEDIA_ERROR_IO, MEDIAPLAYER_ERROR.MEDIA_ERROR_UNKNOWN);
+				}
+				return;
+			}
+			state = MEDIAPLAYER_STATE.READY;
+			if (m_bAutoPlay)
+			{
+				Play();
+			}
+		}
+
+		if (state != MEDIAPLAYER_STATE.PLAYING)
+		{
+			return;
+		}
+
+		if (!firstFrameShown)
+		{
+			if (videoTexture == null)
+			{
+				videoTexture = new Texture2D(16, 9);
+				videoTexture.name = "MediaPlayerCtrl frame";
+			}
+			firstFrameShown = true;
+			if (OnVideoFirstFrameReady != null)
+			{
+				OnVideoFirstFrameReady();
+			}
+			return;
+		}
+
+		position += Time.unscaledDeltaTime;
+		if (position >= m_fStandInLength)
+		{
+			position = m_fStandInLength;
+			state = MEDIAPLAYER_STATE.END;
+			if (OnEnd != null)
+			{
+				OnEnd();
+			}
+		}
+	}
+}
