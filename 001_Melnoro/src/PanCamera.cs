@@ -130,7 +130,7 @@ public class PanCamera : MonoBehaviour {
         Transform gatePivot = gameObject.transform.parent.Find("GatePivot");
         if (null != gatePivot) {
             Transform gateOffset = gatePivot.Find("GateOffset");
-            if (null != gateOffset && gateOffset.GetChildCount() == 2) {
+            if (null != gateOffset && PosUnityHelper.GetChildCount(gateOffset) == 2) {
                 outerGate = gateOffset.GetChild(0).gameObject;
                 outerGateDim = GetDim(outerGate);
                 innerGate = gateOffset.GetChild(1).gameObject;
@@ -355,7 +355,7 @@ public class PanCamera : MonoBehaviour {
         }
 
         // Projection is rebuilt only when an offset changed and the camera is active.
-        if (syncRequired && cam.gameObject.IsActive()) {
+        if (syncRequired && PosUnityHelper.IsActive(cam.gameObject)) {
             SetVanishingPoint(cam, new Vector2(currentXOffset, currentYOffset));
         }
     }
