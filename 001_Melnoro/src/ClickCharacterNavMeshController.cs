@@ -32,11 +32,6 @@ public class ClickCharacterNavMeshControllerMotionGroupSpeed
 public class ClickCharacterNavMeshController : NPCNavMeshController
 {
 	/// <summary>
-	/// The motion groups and their speeds, as set in the inspector.
-	/// </summary>
-	public List<ClickCharacterNavMeshControllerMotionGroup> motionGroups = new List<ClickCharacterNavMeshControllerMotionGroup>();
-
-	/// <summary>
 	/// How far the character moved during the last frame; non-zero while a walk moves it.
 	/// </summary>
 	public float distanceChanged;

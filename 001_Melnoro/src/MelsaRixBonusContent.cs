@@ -67,7 +67,7 @@ public class MelsaRixBonusContent : MonoBehaviour, IBonusContent
 	/// <summary>
 	/// The action is cleared before Trigger, so a Dismiss from inside it cannot run it twice.
 	/// </summary>
-	public void Dismiss()
+	private void Dismiss()
 	{
 		if (visible)
 		{

@@ -52,7 +52,7 @@ public class MelsaRixCellphone : MonoBehaviour, ICellphone
 		hintBook = PosScript.GetHintBook();
 	}
 
-	public void Dismiss()
+	private void Dismiss()
 	{
 		if (visible)
 		{

@@ -3,7 +3,6 @@
 // and it never restarts or quits the app.
 using UnityEngine;
 
-[DisallowMultipleComponent]
 public class SteamManager : MonoBehaviour
 {
 	/// <summary>

@@ -24,7 +24,6 @@ namespace Steamworks
 	/// </summary>
 	public struct CSteamID
 	{
-		public ulong m_SteamID;
 	}
 
 	/// <summary>

@@ -9,7 +9,6 @@ namespace UnityEngine
 	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
-	public enum AnimationCullingType { AlwaysAnimate = 0, BasedOnRenderers = 1 }
 
 	/// <summary>A handle that compares equal to null (and is false) once what it tracks is gone.</summary>
 	public class TrackedReference
@@ -38,7 +37,6 @@ namespace UnityEngine
 		public bool empty { get { return lengthValue <= 0f; } }
 		public Bounds localBounds { get; set; }
 		public void SampleAnimation(GameObject go, float time) { }
-		public void ClearCurves() { }
 	}
 
 	public sealed class AnimationState : TrackedReference
@@ -60,7 +58,6 @@ namespace UnityEngine
 		public float length { get { return clip != null ? clip.length : 0f; } }
 		public float time { get { return timeValue; } set { timeValue = value; } }
 		public float normalizedTime { get { return length > 0f ? timeValue / length : 0f; } set { timeValue = value * length; } }
-		public float normalizedSpeed { get { return length > 0f ? speed / length : 0f; } set { speed = value * length; } }
 		/// <summary>Setting the weight ends a fade in progress.</summary>
 		public float weight { get { return weightValue; } set { weightValue = value; targetWeight = value; fadeRate = 0f; } }
 		public bool enabled { get { return enabledValue; } set { enabledValue = value; if (!value) stopWhenFaded = false; } }
@@ -112,8 +109,6 @@ namespace UnityEngine
 
 		public AnimationClip clip { get; set; }
 		public bool playAutomatically { get; set; } = true;
-		public bool animatePhysics { get; set; }
-		public AnimationCullingType cullingType { get; set; }
 		public Bounds localBounds { get; set; }
 
 		WrapMode wrapModeValue;
@@ -135,7 +130,6 @@ namespace UnityEngine
 
 		public AnimationState this[string name] { get { return name == null ? null : States.FirstOrDefault(s => s.name == name); } }
 		public IEnumerator GetEnumerator() { return States.ToList().GetEnumerator(); }
-		public int GetClipCount() { return States.Count; }
 		public bool isPlaying { get { return States.Any(s => s.enabled); } }
 		public bool IsPlaying(string name) { AnimationState s = this[name]; return s != null && s.enabled; }
 
@@ -191,11 +185,6 @@ namespace UnityEngine
 
 		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
 		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode = PlayMode.StopSameLayer) { return Play(animation, mode) ? this[animation] : null; }
-		public AnimationState CrossFadeQueued(string animation, float fadeLength = 0.3f, QueueMode queue = QueueMode.CompleteOthers, PlayMode mode = PlayMode.StopSameLayer)
-		{
-			CrossFade(animation, fadeLength, mode);
-			return this[animation];
-		}
 
 		/// <summary>Stops every state: disabled, weight 0, rewound.</summary>
 		public void Stop() { foreach (AnimationState s in States) s.Halt(); }
@@ -204,7 +193,6 @@ namespace UnityEngine
 		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
 		/// <summary>Applies the current pose; there is no skeleton to pose.</summary>
 		public void Sample() { }
-		public void SyncLayer(int layer) { }
 
 		void Start() { if (playAutomatically && clip != null && !isPlaying) Play(); }
 

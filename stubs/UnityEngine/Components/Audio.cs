@@ -14,16 +14,8 @@ namespace UnityEngine.Audio
 		public bool SetFloat(string name, float value) { values[name] = value; return true; }
 		/// <summary>False for a parameter never set.</summary>
 		public bool GetFloat(string name, out float value) { return values.TryGetValue(name, out value); }
-		public bool ClearFloat(string name) { return values.Remove(name); }
-		public AudioMixerSnapshot FindSnapshot(string name) { return new AudioMixerSnapshot { name = name, audioMixer = this }; }
-		public AudioMixerGroup[] FindMatchingGroups(string subPath) { return new[] { new AudioMixerGroup { name = subPath ?? "Master", audioMixer = this } }; }
 	}
 	public class AudioMixerGroup : Object { public AudioMixer audioMixer { get; internal set; } }
-	public class AudioMixerSnapshot : Object
-	{
-		public AudioMixer audioMixer { get; internal set; }
-		public void TransitionTo(float timeToReach) { }
-	}
 }
 
 namespace UnityEngine
@@ -34,9 +26,6 @@ namespace UnityEngine
 		public int samples { get; private set; }
 		public int frequency { get; private set; } = 44100;
 		public int channels { get; private set; } = 1;
-		public bool preloadAudioData { get { return true; } }
-		public bool LoadAudioData() { return true; }
-		public bool UnloadAudioData() { return true; }
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
@@ -77,8 +66,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
-
 	/// <summary>Plays nothing; it keeps its settings and its play position, which advances with time.</summary>
 	public class AudioSource : Behaviour
 	{
@@ -92,20 +79,15 @@ namespace UnityEngine
 		public bool mute { get; set; }
 		public bool playOnAwake { get; set; } = true;
 		public float spatialBlend { get; set; }
-		public float panStereo { get; set; }
 		public float minDistance { get; set; } = 1f;
 		public float maxDistance { get; set; } = 500f;
 		public int priority { get; set; } = 128;
-		public AudioRolloffMode rolloffMode { get; set; }
 		public AudioMixerGroup outputAudioMixerGroup { get; set; }
 		public bool ignoreListenerPause { get; set; }
-		public bool ignoreListenerVolume { get; set; }
-		public bool bypassEffects { get; set; }
 
 		float timeValue;
 		/// <summary>Play position in seconds, within the clip.</summary>
 		public float time { get { return timeValue; } set { timeValue = clip != null ? Mathf.Clamp(value, 0f, clip.length) : Math.Max(0f, value); } }
-		public int timeSamples { get { return clip != null ? (int)(timeValue * clip.frequency) : 0; } set { time = clip != null ? (float)value / clip.frequency : 0f; } }
 		public bool isPlaying { get { return (playing && delay <= 0f) || oneShotLeft > 0f; } }
 
 		/// <summary>Starts the clip from its current position; a source already playing starts over.</summary>

@@ -4,7 +4,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
 
 	public class Camera : Behaviour
 	{
@@ -16,7 +15,6 @@ namespace UnityEngine
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public int cullingMask { get; set; } = -1;
 		public float depth { get; set; }
-		public CameraClearFlags clearFlags { get; set; } = CameraClearFlags.Skybox;
 		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 
 		bool customAspect; float aspectValue;
@@ -36,8 +34,6 @@ namespace UnityEngine
 			}
 		}
 		public static Camera current { get { return null; } }
-		public static Camera[] allCameras { get { return Object.FindObjectsOfType(typeof(Camera)).Cast<Camera>().Where(c => c.enabled).OrderBy(c => c.depth).ToArray(); } }
-		public static int allCamerasCount { get { return allCameras.Length; } }
 
 		public Rect pixelRect
 		{
@@ -52,7 +48,6 @@ namespace UnityEngine
 			get { if (customAspect) return aspectValue; Rect p = pixelRect; return p.height > 0 ? p.width / p.height : 16f / 9f; }
 			set { aspectValue = value; customAspect = true; }
 		}
-		public void ResetAspect() { customAspect = false; }
 
 		/// <summary>The perspective (or orthographic) matrix from the camera's settings until one is set.</summary>
 		public Matrix4x4 projectionMatrix
@@ -94,20 +89,13 @@ namespace UnityEngine
 			float w = clip.w == 0f ? 1e-7f : clip.w;
 			return new Vector3((clip.x / w + 1f) * 0.5f, (clip.y / w + 1f) * 0.5f, -c.z);
 		}
-		public Vector3 WorldToScreenPoint(Vector3 position)
-		{
-			Vector3 v = WorldToViewportPoint(position); Rect p = pixelRect;
-			return new Vector3(p.x + v.x * p.width, p.y + v.y * p.height, v.z);
-		}
 		/// <summary>z is the distance in front of the camera.</summary>
 		public Vector3 ViewportToWorldPoint(Vector3 position)
 		{
 			Vector3 c = ViewportToCamera(position.x, position.y, position.z);
 			return cameraToWorldMatrix.MultiplyPoint3x4(c);
 		}
-		public Vector3 ScreenToWorldPoint(Vector3 position) { Vector3 v = ScreenToViewportPoint(position); return ViewportToWorldPoint(v); }
 		public Vector3 ScreenToViewportPoint(Vector3 position) { Rect p = pixelRect; return new Vector3((position.x - p.x) / p.width, (position.y - p.y) / p.height, position.z); }
-		public Vector3 ViewportToScreenPoint(Vector3 position) { Rect p = pixelRect; return new Vector3(p.x + position.x * p.width, p.y + position.y * p.height, position.z); }
 
 		// The camera-space point on the view ray through viewport (x, y) at distance z in front.
 		Vector3 ViewportToCamera(float x, float y, float z)
@@ -129,15 +117,5 @@ namespace UnityEngine
 			return new Ray(a, b - a);
 		}
 		public Ray ScreenPointToRay(Vector3 position) { return ViewportPointToRay(ScreenToViewportPoint(position)); }
-
-		public void Render() { }
-		public void CopyFrom(Camera other)
-		{
-			fieldOfView = other.fieldOfView; nearClipPlane = other.nearClipPlane; farClipPlane = other.farClipPlane;
-			orthographic = other.orthographic; orthographicSize = other.orthographicSize; rect = other.rect; cullingMask = other.cullingMask;
-			depth = other.depth; clearFlags = other.clearFlags; backgroundColor = other.backgroundColor;
-			customAspect = other.customAspect; aspectValue = other.aspectValue; customProjection = other.customProjection; projectionValue = other.projectionValue;
-			transform.position = other.transform.position; transform.rotation = other.transform.rotation;
-		}
 	}
 }

@@ -5,10 +5,6 @@ namespace UnityEngine.EventSystems
 {
 	public interface IEventSystemHandler { }
 	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
-	public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
-	public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-	public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
-	public interface IPointerUpHandler : IEventSystemHandler { void OnPointerUp(PointerEventData eventData); }
 
 	public class UIBehaviour : MonoBehaviour
 	{
@@ -19,7 +15,6 @@ namespace UnityEngine.EventSystems
 	{
 		public static EventSystem current { get; set; }
 		public GameObject currentSelectedGameObject { get; private set; }
-		public bool sendNavigationEvents { get; set; } = true;
 		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
 		/// <summary>No uGUI raycasting: the pointer is never over a uGUI object.</summary>
 		public bool IsPointerOverGameObject() { return false; }
@@ -33,7 +28,6 @@ namespace UnityEngine.EventSystems
 		public BaseEventData(EventSystem eventSystem) { currentEventSystem = eventSystem; }
 		public EventSystem currentEventSystem { get; private set; }
 		public bool used { get; private set; }
-		public GameObject selectedObject { get; set; }
 		public void Use() { used = true; }
 		public void Reset() { used = false; }
 	}
@@ -44,12 +38,8 @@ namespace UnityEngine.EventSystems
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public Vector2 position { get; set; }
 		public Vector2 delta { get; set; }
-		public Vector2 pressPosition { get; set; }
 		public InputButton button { get; set; }
 		public int clickCount { get; set; }
-		public float clickTime { get; set; }
 		public int pointerId { get; set; } = -1;
-		public GameObject pointerPress { get; set; }
-		public GameObject pointerEnter { get; set; }
 	}
 }

@@ -9,7 +9,6 @@ namespace UnityEngine
 		public FontStyle fontStyle { get; set; }
 		public Color color { get; set; } = Color.white;
 		public TextAnchor anchor { get; set; } = TextAnchor.UpperLeft;
-		public float characterSize { get; set; } = 1f;
 		public float lineSpacing { get; set; } = 1f;
 		public float offsetZ { get; set; }
 		public bool richText { get; set; } = true;

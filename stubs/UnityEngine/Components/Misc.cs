@@ -13,13 +13,10 @@ namespace UnityEngine
 	/// <summary>No bundles are built for the stand-in: loading one gives null.</summary>
 	public class AssetBundle : Object
 	{
-		public static AssetBundle LoadFromFile(string path) { return null; }
-		public static AssetBundle LoadFromMemory(byte[] binary) { return null; }
 		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
 		public Object LoadAsset(string name, Type type) { return null; }
 		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
 		public bool Contains(string name) { return false; }
-		public string[] GetAllAssetNames() { return new string[0]; }
 		public void Unload(bool unloadAllLoadedObjects) { Object.DestroyImmediate(this); }
 	}
 

@@ -19,12 +19,6 @@ namespace UnityEngine.AI
 		public Vector3[] corners { get { return (Vector3[])cornersValue.Clone(); } }
 		public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
 		public void ClearCorners() { cornersValue = new Vector3[0]; status = NavMeshPathStatus.PathInvalid; }
-		public int GetCornersNonAlloc(Vector3[] results)
-		{
-			int n = System.Math.Min(results.Length, cornersValue.Length);
-			System.Array.Copy(cornersValue, results, n);
-			return n;
-		}
 		internal void SetLine(Vector3 from, Vector3 to) { cornersValue = new[] { from, to }; status = NavMeshPathStatus.PathComplete; }
 	}
 
@@ -59,28 +53,16 @@ namespace UnityEngine.AI
 		Vector3 destinationValue;
 
 		public float speed { get; set; } = 3.5f;
-		public float angularSpeed { get; set; } = 120f;
 		public float acceleration { get; set; } = 8f;
 		public float radius { get; set; } = 0.5f;
 		public float height { get; set; } = 2f;
-		public float baseOffset { get; set; }
 		public float stoppingDistance { get; set; }
 		public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
-		public int avoidancePriority { get; set; } = 50;
 		public int areaMask { get; set; } = NavMesh.AllAreas;
-		public bool autoBraking { get; set; } = true;
-		public bool autoRepath { get; set; } = true;
-		public bool autoTraverseOffMeshLink { get; set; } = true;
-		public bool updateRotation { get; set; } = true;
-		public bool updatePosition { get; set; } = true;
 		public bool isStopped { get; set; }
-		public bool isOnNavMesh { get { return isActiveAndEnabled; } }
 		public bool pathPending { get { return pending; } }
 		public bool hasPath { get { return hasDestination && !pending; } }
-		public NavMeshPathStatus pathStatus { get { return pathValue.status; } }
 		public Vector3 velocity { get; set; }
-		public Vector3 desiredVelocity { get { return hasPath && !isStopped ? (destinationValue - transform.position).normalized * speed : Vector3.zero; } }
-		public Vector3 nextPosition { get { return transform.position; } set { transform.position = value; } }
 
 		/// <summary>A copy of the current path; with none, the one corner is the agent's position.</summary>
 		public NavMeshPath path
@@ -95,14 +77,6 @@ namespace UnityEngine.AI
 			set { SetPath(value); }
 		}
 		public Vector3 destination { get { return hasDestination ? destinationValue : transform.position; } set { SetDestination(value); } }
-		public float remainingDistance
-		{
-			get
-			{
-				if (!hasPath) return pending ? float.PositiveInfinity : 0f;
-				return Vector3.Distance(transform.position, destinationValue);
-			}
-		}
 
 		/// <summary>Asks for the straight path from the agent's position; pathPending holds until the next frame's Update.
 		/// It works after Stop() as well.</summary>

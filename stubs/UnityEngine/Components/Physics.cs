@@ -15,7 +15,6 @@ namespace UnityEngine
 		public float distance { get; set; }
 		public Collider collider { get { return m_Collider; } }
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
-		public Rigidbody rigidbody { get { return m_Collider != null ? m_Collider.attachedRigidbody : null; } }
 	}
 
 	public struct LayerMask
@@ -30,13 +29,6 @@ namespace UnityEngine
 
 		/// <summary>The built-in layers; user layers only once named through DefineLayer (-1 otherwise, as for an undefined name).</summary>
 		public static int NameToLayer(string layerName) { return layerName == null ? -1 : Array.IndexOf(names, layerName); }
-		public static string LayerToName(int layer) { return layer >= 0 && layer < 32 ? names[layer] ?? "" : ""; }
-		public static int GetMask(params string[] layerNames)
-		{
-			int mask = 0;
-			foreach (string n in layerNames ?? new string[0]) { int l = NameToLayer(n); if (l >= 0) mask |= 1 << l; }
-			return mask;
-		}
 		/// <summary>Names a user layer (8-31), as the project's tag manager would.</summary>
 		internal static void DefineLayer(int layer, string name) { if (layer >= 8 && layer < 32) names[layer] = name; }
 	}
@@ -45,7 +37,6 @@ namespace UnityEngine
 	{
 		public bool enabled { get; set; } = true;
 		public bool isTrigger { get; set; }
-		public float contactOffset { get; set; } = 0.01f;
 		public Rigidbody attachedRigidbody { get { return gameObject != null ? gameObject.GetComponentInParent<Rigidbody>() : null; } }
 
 		/// <summary>The local box the shape fills (center, size), turned into world space by the transform.</summary>
@@ -69,12 +60,6 @@ namespace UnityEngine
 			hitInfo = new RaycastHit();
 			return Physics.HitBounds(this, ray, maxDistance, ref hitInfo);
 		}
-		public Vector3 ClosestPointOnBounds(Vector3 position)
-		{
-			Bounds b = bounds; Vector3 lo = b.min, hi = b.max;
-			return new Vector3(Mathf.Clamp(position.x, lo.x, hi.x), Mathf.Clamp(position.y, lo.y, hi.y), Mathf.Clamp(position.z, lo.z, hi.z));
-		}
-		public Vector3 ClosestPoint(Vector3 position) { return ClosestPointOnBounds(position); }
 	}
 
 	public class BoxCollider : Collider
@@ -84,35 +69,6 @@ namespace UnityEngine
 		internal override Bounds LocalBox() { return new Bounds(center, size); }
 	}
 
-	public class SphereCollider : Collider
-	{
-		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
-		internal override Bounds LocalBox() { return new Bounds(center, Vector3.one * (radius * 2f)); }
-	}
-
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center { get; set; }
-		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2f;
-		/// <summary>The axis of the capsule: 0 = x, 1 = y, 2 = z.</summary>
-		public int direction { get; set; } = 1;
-		internal override Bounds LocalBox()
-		{
-			Vector3 size = Vector3.one * (radius * 2f);
-			size[direction] = Mathf.Max(height, radius * 2f);
-			return new Bounds(center, size);
-		}
-	}
-
-	/// <summary>Without mesh data the shape is the unit cube of the object's transform.</summary>
-	public class MeshCollider : Collider
-	{
-		public bool convex { get; set; }
-	}
-
-	public enum RigidbodyInterpolation { None, Interpolate, Extrapolate }
 	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
 
 	/// <summary>Keeps its settings; there is no physics simulation.</summary>
@@ -120,30 +76,18 @@ namespace UnityEngine
 	{
 		public float mass { get; set; } = 1f;
 		public float drag { get; set; }
-		public float angularDrag { get; set; } = 0.05f;
-		public bool useGravity { get; set; } = true;
-		public bool isKinematic { get; set; }
-		public bool detectCollisions { get; set; } = true;
 		public Vector3 velocity { get; set; }
-		public Vector3 angularVelocity { get; set; }
-		public RigidbodyInterpolation interpolation { get; set; }
 		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
 		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion r) { transform.rotation = r; }
 		public void AddForce(Vector3 force) { AddForce(force, ForceMode.Force); }
 		public void AddForce(Vector3 force, ForceMode mode) { if (mode == ForceMode.VelocityChange) velocity += force; else if (mode == ForceMode.Impulse) velocity += force / mass; }
-		public void Sleep() { }
 		public void WakeUp() { }
 	}
 
 	public static class Physics
 	{
-		public const int IgnoreRaycastLayer = 4;
 		public const int DefaultRaycastLayers = -5;
-		public const int AllLayers = -1;
 		public static bool queriesHitTriggers { get; set; } = true;
-		public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
 
 		public static bool Raycast(Ray ray) { return Raycast(ray, out _, Mathf.Infinity, DefaultRaycastLayers); }
 		public static bool Raycast(Ray ray, float maxDistance) { return Raycast(ray, out _, maxDistance, DefaultRaycastLayers); }

@@ -9,9 +9,6 @@ namespace UnityEngine
 		Vector2 anchorMinValue = new Vector2(0.5f, 0.5f), anchorMaxValue = new Vector2(0.5f, 0.5f), pivotValue = new Vector2(0.5f, 0.5f);
 		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 
-		/// <summary>Changing anchors or pivot keeps anchoredPosition, as in the engine.</summary>
-		public Vector2 anchorMin { get { return anchorMinValue; } set { Vector2 a = anchoredPosition; anchorMinValue = value; anchoredPosition = a; } }
-		public Vector2 anchorMax { get { return anchorMaxValue; } set { Vector2 a = anchoredPosition; anchorMaxValue = value; anchoredPosition = a; } }
 		public Vector2 pivot { get { return pivotValue; } set { Vector2 a = anchoredPosition; pivotValue = value; anchoredPosition = a; } }
 
 		/// <summary>The parent's rect in its local space; the screen for a root canvas, empty for a plain parent.</summary>
@@ -64,39 +61,12 @@ namespace UnityEngine
 			get { return anchoredPosition + Vector2.Scale(sizeDelta, Vector2.one - pivotValue); }
 			set { Vector2 d = value - offsetMax; sizeDelta += d; anchoredPosition += Vector2.Scale(d, pivotValue); }
 		}
-
-		public void SetSizeWithCurrentAnchors(Axis axis, float size)
-		{
-			int i = (int)axis; Vector2 ps = ParentSize(), s = sizeDelta;
-			if (i == 0) s.x = size - ps.x * (anchorMaxValue.x - anchorMinValue.x); else s.y = size - ps.y * (anchorMaxValue.y - anchorMinValue.y);
-			sizeDelta = s;
-		}
-		/// <summary>Corners in local space: bottom-left, top-left, top-right, bottom-right.</summary>
-		public void GetLocalCorners(Vector3[] fourCornersArray)
-		{
-			Rect r = rect;
-			fourCornersArray[0] = new Vector3(r.xMin, r.yMin, 0f); fourCornersArray[1] = new Vector3(r.xMin, r.yMax, 0f);
-			fourCornersArray[2] = new Vector3(r.xMax, r.yMax, 0f); fourCornersArray[3] = new Vector3(r.xMax, r.yMin, 0f);
-		}
-		public void GetWorldCorners(Vector3[] fourCornersArray)
-		{
-			GetLocalCorners(fourCornersArray);
-			for (int i = 0; i < 4; i++) fourCornersArray[i] = TransformPoint(fourCornersArray[i]);
-		}
 	}
-
-	public enum RenderMode { ScreenSpaceOverlay = 0, ScreenSpaceCamera = 1, WorldSpace = 2 }
 
 	public sealed class Canvas : Behaviour
 	{
-		public RenderMode renderMode { get; set; }
 		public int sortingOrder { get; set; }
-		public bool overrideSorting { get; set; }
-		public Camera worldCamera { get; set; }
 		public float scaleFactor { get; set; } = 1f;
-		public float planeDistance { get; set; } = 100f;
-		public bool pixelPerfect { get; set; }
-		public bool isRootCanvas { get { return transform.parent == null || transform.parent.GetComponentInParent<Canvas>() == null; } }
 	}
 
 	public sealed class CanvasGroup : Behaviour

@@ -18,9 +18,7 @@ namespace UnityEngine
 		public bool enabled { get; set; } = true;
 		public bool isVisible { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
 		public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
-		public bool receiveShadows { get; set; } = true;
 		public int sortingOrder { get; set; }
-		public string sortingLayerName { get; set; } = "Default";
 		/// <summary>The unit cube of the object's transform, the stand-in's mesh.</summary>
 		public Bounds bounds { get { return Collider.WorldBox(transform, new Bounds(Vector3.zero, Vector3.one)); } }
 
@@ -58,7 +56,6 @@ namespace UnityEngine
 	}
 
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { public bool updateWhenOffscreen { get; set; } }
 
 	public class Shader : Object
 	{
@@ -80,9 +77,6 @@ namespace UnityEngine
 		Dictionary<string, float> floats = new Dictionary<string, float>();
 		Dictionary<string, Vector4> vectors = new Dictionary<string, Vector4>();
 		Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
-		Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
-		Dictionary<string, Vector2> scales = new Dictionary<string, Vector2>();
-		HashSet<string> keywords = new HashSet<string>();
 
 		public Shader shader { get; set; }
 		public int renderQueue { get; set; } = -1;
@@ -93,8 +87,6 @@ namespace UnityEngine
 
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public Texture mainTexture { get { return GetTexture("_MainTex"); } set { SetTexture("_MainTex", value); } }
-		public Vector2 mainTextureOffset { get { return GetTextureOffset("_MainTex"); } set { SetTextureOffset("_MainTex", value); } }
-		public Vector2 mainTextureScale { get { return GetTextureScale("_MainTex"); } set { SetTextureScale("_MainTex", value); } }
 
 		public void SetColor(string name, Color value) { colors[name] = value; }
 		public Color GetColor(string name) { return colors.TryGetValue(name, out Color c) ? c : new Color(0f, 0f, 0f, 0f); }
@@ -103,29 +95,14 @@ namespace UnityEngine
 		public void SetInt(string name, int value) { floats[name] = value; }
 		public int GetInt(string name) { return (int)GetFloat(name); }
 		public void SetVector(string name, Vector4 value) { vectors[name] = value; }
-		public Vector4 GetVector(string name) { return vectors.TryGetValue(name, out Vector4 v) ? v : (colors.TryGetValue(name, out Color c) ? new Vector4(c.r, c.g, c.b, c.a) : Vector4.zero); }
 		public void SetTexture(string name, Texture value) { textures[name] = value; }
 		public Texture GetTexture(string name) { return textures.TryGetValue(name, out Texture t) ? t : null; }
-		public void SetTextureOffset(string name, Vector2 value) { offsets[name] = value; }
-		public Vector2 GetTextureOffset(string name) { return offsets.TryGetValue(name, out Vector2 v) ? v : Vector2.zero; }
-		public void SetTextureScale(string name, Vector2 value) { scales[name] = value; }
-		public Vector2 GetTextureScale(string name) { return scales.TryGetValue(name, out Vector2 v) ? v : Vector2.one; }
-		/// <summary>True for the properties set on it and the common _Color and _MainTex.</summary>
-		public bool HasProperty(string name)
-		{
-			return name == "_Color" || name == "_MainTex" || colors.ContainsKey(name) || floats.ContainsKey(name) || vectors.ContainsKey(name) || textures.ContainsKey(name);
-		}
-		public void EnableKeyword(string keyword) { keywords.Add(keyword); }
-		public void DisableKeyword(string keyword) { keywords.Remove(keyword); }
-		public bool IsKeywordEnabled(string keyword) { return keywords.Contains(keyword); }
 
 		public void CopyPropertiesFromMaterial(Material source)
 		{
 			shader = source.shader; renderQueue = source.renderQueue;
 			colors = new Dictionary<string, Color>(source.colors); floats = new Dictionary<string, float>(source.floats);
 			vectors = new Dictionary<string, Vector4>(source.vectors); textures = new Dictionary<string, Texture>(source.textures);
-			offsets = new Dictionary<string, Vector2>(source.offsets); scales = new Dictionary<string, Vector2>(source.scales);
-			keywords = new HashSet<string>(source.keywords);
 		}
 		public void Lerp(Material start, Material end, float t)
 		{
@@ -142,9 +119,7 @@ namespace UnityEngine
 	{
 		public LightType type { get; set; } = LightType.Point;
 		public Color color { get; set; } = Color.white;
-		public float intensity { get; set; } = 1f;
 		public float range { get; set; } = 10f;
-		public float spotAngle { get; set; } = 30f;
 		public LightShadows shadows { get; set; }
 		public int cullingMask { get; set; } = -1;
 	}
@@ -154,15 +129,11 @@ namespace UnityEngine
 	{
 		bool playing, paused;
 		public Color startColor { get; set; } = Color.white;
-		public float startSize { get; set; } = 1f;
-		public float startSpeed { get; set; } = 5f;
-		public float startLifetime { get; set; } = 5f;
 		public bool playOnAwake { get; set; } = true;
 		public bool loop { get; set; } = true;
 		public bool isPlaying { get { return playing; } }
 		public bool isPaused { get { return paused; } }
 		public bool isStopped { get { return !playing && !paused; } }
-		public bool isEmitting { get { return playing; } }
 
 		IEnumerable<ParticleSystem> Systems(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
 		public void Play() { Play(true); }
@@ -173,7 +144,6 @@ namespace UnityEngine
 		public void Pause(bool withChildren) { foreach (var p in Systems(withChildren)) if (p.playing) { p.playing = false; p.paused = true; } }
 		public void Clear() { }
 		public void Clear(bool withChildren) { }
-		public bool IsAlive() { return playing; }
 	}
 
 	public static class QualitySettings

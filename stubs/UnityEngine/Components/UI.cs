@@ -9,16 +9,11 @@ namespace UnityEngine.UI
 		public virtual Color color { get; set; } = Color.white;
 		public bool raycastTarget { get; set; } = true;
 		public virtual Material material { get; set; }
-		public RectTransform rectTransform { get { return transform as RectTransform; } }
 		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
-		public virtual void SetAllDirty() { }
-		public virtual void SetVerticesDirty() { }
-		public virtual void SetLayoutDirty() { }
 	}
 
 	public class MaskableGraphic : Graphic
 	{
-		public bool maskable { get; set; } = true;
 	}
 
 	public class Text : MaskableGraphic
@@ -30,25 +25,13 @@ namespace UnityEngine.UI
 		public FontStyle fontStyle { get; set; }
 		public TextAnchor alignment { get; set; } = TextAnchor.UpperLeft;
 		public float lineSpacing { get; set; } = 1f;
-		public bool supportRichText { get; set; } = true;
-		public bool resizeTextForBestFit { get; set; }
 	}
 
 	public class Image : MaskableGraphic
 	{
 		public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
-		float fill = 1f;
 		public Sprite sprite { get; set; }
-		public Sprite overrideSprite { get; set; }
 		public Type type { get; set; }
-		public bool preserveAspect { get; set; }
-		public float fillAmount { get { return fill; } set { fill = Mathf.Clamp01(value); } }
-	}
-
-	public class RawImage : MaskableGraphic
-	{
-		public Texture texture { get; set; }
-		public Rect uvRect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 	}
 
 	public struct ColorBlock
@@ -80,7 +63,6 @@ namespace UnityEngine.UI
 		public bool interactable { get; set; } = true;
 		public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
 		public Transition transition { get; set; } = Transition.ColorTint;
-		public Graphic targetGraphic { get; set; }
 		public virtual bool IsInteractable()
 		{
 			for (Transform t = transform; t != null; t = t.parent)
@@ -107,10 +89,8 @@ namespace UnityEngine.UI
 		public class ToggleEvent : UnityEvent<bool> { }
 		bool isOnValue;
 		public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-		public Graphic graphic { get; set; }
 		/// <summary>Setting a new value fires onValueChanged.</summary>
 		public bool isOn { get { return isOnValue; } set { if (isOnValue == value) return; isOnValue = value; onValueChanged.Invoke(value); } }
-		public void SetIsOnWithoutNotify(bool value) { isOnValue = value; }
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{
 			if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) isOn = !isOn;
@@ -123,8 +103,6 @@ namespace UnityEngine.UI
 		float minValueF, maxValueF = 1f, valueF;
 		bool whole;
 		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-		public float minValue { get { return minValueF; } set { minValueF = value; Set(valueF, true); } }
-		public float maxValue { get { return maxValueF; } set { maxValueF = value; Set(valueF, true); } }
 		public bool wholeNumbers { get { return whole; } set { whole = value; Set(valueF, true); } }
 		/// <summary>Clamped to the range (rounded with wholeNumbers); a change fires onValueChanged.</summary>
 		public virtual float value { get { return whole ? Mathf.Round(valueF) : valueF; } set { Set(value, true); } }
@@ -133,7 +111,6 @@ namespace UnityEngine.UI
 			get { return Mathf.Approximately(minValueF, maxValueF) ? 0f : Mathf.InverseLerp(minValueF, maxValueF, value); }
 			set { this.value = Mathf.Lerp(minValueF, maxValueF, value); }
 		}
-		public void SetValueWithoutNotify(float input) { Set(input, false); }
 		void Set(float input, bool notify)
 		{
 			float v = Mathf.Clamp(input, Mathf.Min(minValueF, maxValueF), Mathf.Max(minValueF, maxValueF));
@@ -161,18 +138,13 @@ namespace UnityEngine.UI
 
 	public class InputField : Selectable
 	{
-		public class SubmitEvent : UnityEvent<string> { }
 		public class OnChangeEvent : UnityEvent<string> { }
 		string textValue = "";
-		public SubmitEvent onEndEdit { get; set; } = new SubmitEvent();
 		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
 		public Color selectionColor { get; set; } = new Color(0.65882355f, 0.80784315f, 1f, 0.7529412f);
-		public Color caretColor { get; set; } = new Color(0.19607843f, 0.19607843f, 0.19607843f, 1f);
 		public int characterLimit { get; set; }
-		public bool readOnly { get; set; }
 		public Text textComponent { get; set; }
 		public Graphic placeholder { get; set; }
-		public bool isFocused { get; private set; }
 		/// <summary>Cut to characterLimit; a change fires onValueChanged and shows in textComponent.</summary>
 		public string text
 		{
@@ -187,47 +159,23 @@ namespace UnityEngine.UI
 				onValueChanged.Invoke(v);
 			}
 		}
-		public void ActivateInputField() { isFocused = true; }
-		/// <summary>Ends editing: onEndEdit fires with the text.</summary>
-		public void DeactivateInputField() { if (!isFocused) return; isFocused = false; onEndEdit.Invoke(textValue); }
 	}
 
 	public class LayoutElement : UIBehaviour
 	{
-		public bool ignoreLayout { get; set; }
 		public float minWidth { get; set; } = -1f;
 		public float minHeight { get; set; } = -1f;
-		public float preferredWidth { get; set; } = -1f;
 		public float preferredHeight { get; set; } = -1f;
-		public float flexibleWidth { get; set; } = -1f;
-		public float flexibleHeight { get; set; } = -1f;
 	}
 
 	public abstract class LayoutGroup : UIBehaviour
 	{
 		public RectOffset padding { get; set; } = new RectOffset();
-		public TextAnchor childAlignment { get; set; } = TextAnchor.UpperLeft;
 	}
 
 	public abstract class HorizontalOrVerticalLayoutGroup : LayoutGroup
 	{
 		public float spacing { get; set; }
-		public bool childForceExpandWidth { get; set; } = true;
-		public bool childForceExpandHeight { get; set; } = true;
-		public bool childControlWidth { get; set; } = true;
-		public bool childControlHeight { get; set; } = true;
 	}
-	public class VerticalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
-	public class HorizontalLayoutGroup : HorizontalOrVerticalLayoutGroup { }
 
-	public class CanvasScaler : UIBehaviour
-	{
-		public enum ScaleMode { ConstantPixelSize = 0, ScaleWithScreenSize = 1, ConstantPhysicalSize = 2 }
-		public enum ScreenMatchMode { MatchWidthOrHeight = 0, Expand = 1, Shrink = 2 }
-		public ScaleMode uiScaleMode { get; set; }
-		public Vector2 referenceResolution { get; set; } = new Vector2(800f, 600f);
-		public ScreenMatchMode screenMatchMode { get; set; }
-		public float matchWidthOrHeight { get; set; }
-		public float scaleFactor { get; set; } = 1f;
-	}
 }

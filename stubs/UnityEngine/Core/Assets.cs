@@ -7,15 +7,12 @@ namespace UnityEngine
 {
 	public enum TextureFormat { Alpha8 = 1, ARGB4444 = 2, RGB24 = 3, RGBA32 = 4, ARGB32 = 5, RGB565 = 7, DXT1 = 10, DXT5 = 12, BGRA32 = 14 }
 	public enum TextureWrapMode { Repeat, Clamp, Mirror, MirrorOnce }
-	public enum FilterMode { Point, Bilinear, Trilinear }
 
 	public class Texture : Object
 	{
 		public virtual int width { get; set; }
 		public virtual int height { get; set; }
 		public TextureWrapMode wrapMode { get; set; }
-		public FilterMode filterMode { get; set; } = FilterMode.Bilinear;
-		public int anisoLevel { get; set; } = 1;
 	}
 
 	/// <summary>A texture that keeps its pixels; PNG through the StbImage packages.</summary>
@@ -23,11 +20,9 @@ namespace UnityEngine
 	{
 		Color[] pixels;
 		public TextureFormat format { get; private set; }
-		public int mipmapCount { get { return 1; } }
 
 		public Texture2D(int width, int height) : this(width, height, TextureFormat.RGBA32, true) { }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap) : this(width, height, format, mipmap, false) { }
-		public Texture2D(int width, int height, TextureFormat format, bool mipmap, bool linear)
+		public Texture2D(int width, int height, TextureFormat format, bool mipmap)
 		{
 			this.width = Math.Max(1, width); this.height = Math.Max(1, height); this.format = format;
 			pixels = new Color[this.width * this.height];
@@ -36,20 +31,15 @@ namespace UnityEngine
 
 		public Color GetPixel(int x, int y) { return pixels[Mathf.Clamp(y, 0, height - 1) * width + Mathf.Clamp(x, 0, width - 1)]; }
 		public void SetPixel(int x, int y, Color color) { if (x >= 0 && y >= 0 && x < width && y < height) pixels[y * width + x] = color; }
-		public Color[] GetPixels() { return (Color[])pixels.Clone(); }
-		public Color[] GetPixels(int miplevel) { return GetPixels(); }
-		public void SetPixels(Color[] colors, int miplevel) { SetPixels(colors); }
 		public Color[] GetPixels(int x, int y, int blockWidth, int blockHeight)
 		{
 			var block = new Color[blockWidth * blockHeight];
 			for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) block[j * blockWidth + i] = GetPixel(x + i, y + j);
 			return block;
 		}
+		public Color[] GetPixels(int miplevel) { return (Color[])pixels.Clone(); }
+		public void SetPixels(Color[] colors, int miplevel) { SetPixels(colors); }
 		public void SetPixels(Color[] colors) { Array.Copy(colors, pixels, Math.Min(colors.Length, pixels.Length)); }
-		public void SetPixels(int x, int y, int blockWidth, int blockHeight, Color[] colors)
-		{
-			for (int j = 0; j < blockHeight; j++) for (int i = 0; i < blockWidth; i++) SetPixel(x + i, y + j, colors[j * blockWidth + i]);
-		}
 		public Color GetPixelBilinear(float u, float v)
 		{
 			float fx = u * width - 0.5f, fy = v * height - 0.5f;
@@ -60,12 +50,8 @@ namespace UnityEngine
 			return Color.Lerp(a, b, ty);
 		}
 		public void Apply() { }
-		public void Apply(bool updateMipmaps) { }
-		public void Apply(bool updateMipmaps, bool makeNoLongerReadable) { }
-		public bool Resize(int w, int h) { width = Math.Max(1, w); height = Math.Max(1, h); pixels = new Color[width * height]; return true; }
 		/// <summary>Reads from the screen; the text screen has no pixels, so the block reads as black.</summary>
-		public void ReadPixels(Rect source, int destX, int destY) { ReadPixels(source, destX, destY, true); }
-		public void ReadPixels(Rect source, int destX, int destY, bool recalculateMipMaps)
+		public void ReadPixels(Rect source, int destX, int destY)
 		{
 			for (int j = 0; j < (int)source.height; j++) for (int i = 0; i < (int)source.width; i++) SetPixel(destX + i, destY + j, Color.black);
 		}
@@ -104,7 +90,6 @@ namespace UnityEngine
 				}
 			return true;
 		}
-		public bool LoadImage(byte[] data, bool markNonReadable) { return LoadImage(data); }
 	}
 
 	public class Font : Object
@@ -130,21 +115,12 @@ namespace UnityEngine
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
 	public sealed class RequireComponent : Attribute
 	{
-		public Type m_Type0, m_Type1, m_Type2;
+		public Type m_Type0;
 		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
 	}
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class DisallowMultipleComponent : Attribute { }
-	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } public AddComponentMenu(string menuName, int order) { } }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public class PropertyAttribute : Attribute { }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class MultilineAttribute : PropertyAttribute { public MultilineAttribute() { } public MultilineAttribute(int lines) { } }
-	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class TextAreaAttribute : PropertyAttribute { public TextAreaAttribute() { } public TextAreaAttribute(int minLines, int maxLines) { } }
+	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)] public sealed class SpaceAttribute : Attribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
 }

@@ -17,22 +17,11 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type) { return gameObjectValue.GetComponent(type); }
 		public T GetComponent<T>() { return gameObjectValue.GetComponent<T>(); }
-		public Component GetComponent(string type) { return gameObjectValue.GetComponent(type); }
-		public Component[] GetComponents(Type type) { return gameObjectValue.GetComponents(type); }
 		public T[] GetComponents<T>() { return gameObjectValue.GetComponents<T>(); }
-		public Component GetComponentInChildren(Type type) { return gameObjectValue.GetComponentInChildren(type); }
-		public T GetComponentInChildren<T>(bool includeInactive = false) { return gameObjectValue.GetComponentInChildren<T>(includeInactive); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false) { return gameObjectValue.GetComponentsInChildren(type, includeInactive); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObjectValue.GetComponentsInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return gameObjectValue.GetComponentsInChildren<T>(false); }
 		public T GetComponentInParent<T>() { return gameObjectValue.GetComponentInParent<T>(); }
-		public Component GetComponentInParent(Type type) { return gameObjectValue.GetComponentInParent(type); }
-		public T[] GetComponentsInParent<T>(bool includeInactive = false) { return gameObjectValue.GetComponentsInParent<T>(includeInactive); }
 		public void SendMessage(string methodName) { gameObjectValue.SendMessage(methodName); }
-		public void SendMessage(string methodName, object value) { gameObjectValue.SendMessage(methodName, value); }
-		public void SendMessage(string methodName, object value, SendMessageOptions options) { gameObjectValue.SendMessage(methodName, value, options); }
-		public void SendMessage(string methodName, SendMessageOptions options) { gameObjectValue.SendMessage(methodName, options); }
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) { gameObjectValue.BroadcastMessage(methodName, value, options); }
 
 		/// <summary>Called on a clone after Instantiate copied its fields; stand-in components deep-copy their own state.</summary>
 		internal virtual void OnCloned() { }

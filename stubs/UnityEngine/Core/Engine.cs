@@ -25,9 +25,6 @@ namespace UnityEngine
 		/// <summary>Registers what builds a scene when it is loaded by name (engine scenes are not written).</summary>
 		public static void RegisterScene(string name, Action builder) { sceneBuilders[name] = builder; }
 
-		/// <summary>Adds a folder that Resources reads before the others (the tests' own data).</summary>
-		public static void AddResourceFolder(string folder) { if (!Resources.Roots.Contains(folder)) Resources.Roots.Insert(0, folder); }
-
 		/// <summary>Loads a scene at once, as the engine does for its first scene.</summary>
 		public static void LoadFirstScene(string name) { SceneManager.RequestLoad(name); LoadPendingScene(); }
 
@@ -41,7 +38,6 @@ namespace UnityEngine
 			foreach (GameObject go in GameObject.Live().Where(g => g.transform.parent == null && !g.keepOnLoad))
 				DestroyNow(go);
 			SceneManager.SetActive(name);
-			Time.timeSinceLevelLoad = 0;
 			if (sceneBuilders.TryGetValue(name, out Action build)) build();
 			else Debug.Log("Loaded scene " + name + " (no builder registered: an empty scene)");
 			Application.isLoadingLevel = false;

@@ -15,35 +15,27 @@ namespace UnityEngine
 		public static float deltaTime { get; private set; } = Engine.FrameTime;
 		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
-		public static float smoothDeltaTime { get { return deltaTime; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
 		public static float realtimeSinceStartup { get { return unscaledTime; } }
-		public static float timeSinceLevelLoad { get; internal set; }
 		public static int frameCount { get; private set; }
 		public static float timeScale { get; set; } = 1f;
-		public static int captureFramerate { get; set; }
 
 		internal static void Advance(float step)
 		{
 			deltaTime = step * timeScale;
 			time += deltaTime;
-			timeSinceLevelLoad += deltaTime;
 			unscaledTime += step;
 			frameCount++;
 		}
-		internal static void ResetClock() { time = 0; unscaledTime = 0; timeSinceLevelLoad = 0; frameCount = 0; timeScale = 1; deltaTime = Engine.FrameTime; }
+		internal static void ResetClock() { time = 0; unscaledTime = 0; frameCount = 0; timeScale = 1; deltaTime = Engine.FrameTime; }
 	}
 
 	public enum LogType { Error, Assert, Warning, Log, Exception }
 	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13, LinuxEditor = 16 }
-	public enum SystemLanguage { English = 10, German = 15, French = 14, Spanish = 34, Italian = 21, Unknown = 42 }
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
 
 	public static class Application
 	{
 		public delegate void LogCallback(string condition, string stackTrace, LogType type);
 		public static event LogCallback logMessageReceived;
-		[Obsolete] public static void RegisterLogCallback(LogCallback handler) { logMessageReceived += handler; }
 		internal static void Report(string condition, string stack, LogType type) { logMessageReceived?.Invoke(condition, stack, type); }
 
 		static string dataFolder;
@@ -63,18 +55,10 @@ namespace UnityEngine
 		}
 		internal static void ResetDataPath() { dataFolder = null; }
 		public static string dataPath { get { return AppContext.BaseDirectory; } }
-		public static string streamingAssetsPath { get { return Path.Combine(dataPath, "StreamingAssets"); } }
-		public static string temporaryCachePath { get { return Path.GetTempPath(); } }
 		public static bool isPlaying { get { return true; } }
-		public static bool isEditor { get { return false; } }
-		public static bool isMobilePlatform { get { return false; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.NotReachable; } }
 		public static string version { get { return "1.0"; } }
-		public static string unityVersion { get { return "stand-in"; } }
 		public static int targetFrameRate { get; set; } = -1;
-		public static bool runInBackground { get; set; }
 		public static bool isLoadingLevel { get; internal set; }
 		[Obsolete] public static string loadedLevelName { get { return SceneManager.GetActiveScene().name; } }
 		[Obsolete] public static int loadedLevel { get { return SceneManager.GetActiveScene().buildIndex; } }
@@ -96,7 +80,6 @@ namespace UnityEngine
 	{
 		/// <summary>Every line logged since the start, for the start program's "log" command.</summary>
 		public static readonly List<string> Lines = new List<string>();
-		public static bool isDebugBuild { get { return true; } }
 		static void Write(LogType type, object message)
 		{
 			string text = message == null ? "Null" : Convert.ToString(message, CultureInfo.InvariantCulture);
@@ -107,21 +90,13 @@ namespace UnityEngine
 		}
 		public static void Log(object message) { Write(LogType.Log, message); }
 		public static void Log(object message, Object context) { Write(LogType.Log, message); }
-		public static void LogFormat(string format, params object[] args) { Write(LogType.Log, string.Format(format, args)); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
 		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
-		public static void LogWarningFormat(string format, params object[] args) { Write(LogType.Warning, string.Format(format, args)); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
 		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
-		public static void LogErrorFormat(string format, params object[] args) { Write(LogType.Error, string.Format(format, args)); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
 		public static void LogException(Exception exception, Object context) { Write(LogType.Exception, exception); }
-		public static void DrawLine(Vector3 start, Vector3 end) { }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color, float duration) { }
-		public static void DrawRay(Vector3 start, Vector3 dir) { }
-		public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
-		public static void Break() { }
 	}
 
 	/// <summary>Preferences in memory, written to a file in persistentDataPath on Save and at quit.</summary>
@@ -173,8 +148,6 @@ namespace UnityEngine
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out string v) && v[0] == 's' ? v.Substring(1) : defaultValue; }
 		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteKey(string key) { Values.Remove(key); }
-		public static void DeleteAll() { Values.Clear(); }
 		public static void Save() { File.WriteAllLines(FilePath, Values.Select(p => Escape(p.Key) + "\t" + Escape(p.Value))); }
 		/// <summary>Forgets the values in memory, so the next read comes from the file (a new start).</summary>
 		internal static void Reload() { values = null; }
@@ -189,19 +162,14 @@ namespace UnityEngine.SceneManagement
 		internal int index;
 		public string name { get { return sceneName; } }
 		public int buildIndex { get { return index; } }
-		public bool isLoaded { get { return sceneName != null; } }
-		public bool IsValid() { return sceneName != null; }
 	}
-	public enum LoadSceneMode { Single, Additive }
 
 	public static class SceneManager
 	{
 		static Scene active = new Scene { sceneName = "", index = -1 };
 		static readonly List<string> names = new List<string>();
 		public static Scene GetActiveScene() { return active; }
-		public static int sceneCountInBuildSettings { get { return names.Count; } }
 		public static void LoadScene(string sceneName) { RequestLoad(sceneName); }
-		public static void LoadScene(string sceneName, LoadSceneMode mode) { RequestLoad(sceneName); }
 		public static void LoadScene(int sceneBuildIndex) { RequestLoad(sceneBuildIndex >= 0 && sceneBuildIndex < names.Count ? names[sceneBuildIndex] : "Scene" + sceneBuildIndex); }
 		public static AsyncOperation LoadSceneAsync(string sceneName) { RequestLoad(sceneName); return new AsyncOperation(); }
 		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { LoadScene(sceneBuildIndex); return new AsyncOperation(); }

@@ -23,7 +23,6 @@ namespace UnityEngine
 		[System.Obsolete] public int GetChildCount() { return children.Count; }
 		public Transform GetChild(int index) { return children[index]; }
 		public IEnumerator GetEnumerator() { return children.ToList().GetEnumerator(); }
-		public bool hasChanged { get; set; }
 
 		public void SetParent(Transform p) { SetParent(p, true); }
 		public void SetParent(Transform p, bool worldPositionStays)
@@ -43,13 +42,8 @@ namespace UnityEngine
 			localPositionValue = other.localPositionValue; localRotationValue = other.localRotationValue; localScaleValue = other.localScaleValue;
 		}
 		static Vector3 Divide(Vector3 a, Vector3 b) { return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z); }
-
-		public int GetSiblingIndex() { return parentValue == null ? 0 : parentValue.children.IndexOf(this); }
 		public void SetSiblingIndex(int index) { if (parentValue == null) return; parentValue.children.Remove(this); parentValue.children.Insert(Mathf.Clamp(index, 0, parentValue.children.Count), this); }
 		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void DetachChildren() { foreach (Transform c in children.ToList()) c.SetParent(null, true); }
-		public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentValue) if (t == p) return true; return false; }
 
 		/// <summary>A child by name, or by a path "A/B" below this transform.</summary>
 		public Transform Find(string path)
@@ -64,11 +58,10 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		[System.Obsolete] public Transform FindChild(string path) { return Find(path); }
 
-		public Vector3 localPosition { get { return localPositionValue; } set { localPositionValue = value; hasChanged = true; } }
-		public Quaternion localRotation { get { return localRotationValue; } set { localRotationValue = Normalize(value); hasChanged = true; } }
-		public Vector3 localScale { get { return localScaleValue; } set { localScaleValue = value; hasChanged = true; } }
+		public Vector3 localPosition { get { return localPositionValue; } set { localPositionValue = value; } }
+		public Quaternion localRotation { get { return localRotationValue; } set { localRotationValue = Normalize(value); } }
+		public Vector3 localScale { get { return localScaleValue; } set { localScaleValue = value; } }
 		public Vector3 localEulerAngles { get { return localRotationValue.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
 		public Vector3 position
@@ -87,24 +80,15 @@ namespace UnityEngine
 		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
-		public Matrix4x4 localToWorldMatrix { get { Matrix4x4 m = Matrix4x4.TRS(localPositionValue, localRotationValue, localScaleValue); return parentValue == null ? m : parentValue.localToWorldMatrix * m; } }
-		public Matrix4x4 worldToLocalMatrix { get { return localToWorldMatrix.inverse; } }
 
 		public Vector3 TransformPoint(Vector3 p) { Vector3 v = localRotationValue * Vector3.Scale(localScaleValue, p) + localPositionValue; return parentValue == null ? v : parentValue.TransformPoint(v); }
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 v = parentValue == null ? p : parentValue.InverseTransformPoint(p);
 			return Divide(Quaternion.Inverse(localRotationValue) * (v - localPositionValue), localScaleValue);
 		}
 		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
-		public Vector3 TransformVector(Vector3 v) { return rotation * Vector3.Scale(lossyScale, v); }
 
-		public void Translate(Vector3 t) { Translate(t, Space.Self); }
-		public void Translate(Vector3 t, Space space) { position += space == Space.World ? t : TransformDirection(t); }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Translate(Vector3 t, Transform relativeTo) { position += relativeTo != null ? relativeTo.TransformDirection(t) : t; }
 		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
 		public void Rotate(Vector3 euler, Space space)
 		{
@@ -113,8 +97,6 @@ namespace UnityEngine
 			else rotation = q * rotation;
 		}
 		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
-		public void Rotate(float x, float y, float z, Space space) { Rotate(new Vector3(x, y, z), space); }
-		public void Rotate(Vector3 axis, float angle) { Rotate(axis, angle, Space.Self); }
 		public void Rotate(Vector3 axis, float angle, Space space)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, space == Space.Self ? TransformDirection(axis) : axis);

@@ -41,29 +41,17 @@ namespace UnityEngine
         public bool control { get => Mod(EventModifiers.Control); set => SetMod(EventModifiers.Control, value); }
         public bool alt { get => Mod(EventModifiers.Alt); set => SetMod(EventModifiers.Alt, value); }
         public bool command { get => Mod(EventModifiers.Command); set => SetMod(EventModifiers.Command, value); }
-        public bool capsLock { get => Mod(EventModifiers.CapsLock); set => SetMod(EventModifiers.CapsLock, value); }
         public bool numeric { get => Mod(EventModifiers.Numeric); set => SetMod(EventModifiers.Numeric, value); }
-        public bool functionKey => Mod(EventModifiers.FunctionKey);
 
         public bool isMouse => m_Type == EventType.MouseDown || m_Type == EventType.MouseUp || m_Type == EventType.MouseMove
             || m_Type == EventType.MouseDrag || m_Type == EventType.ContextClick || m_Type == EventType.MouseEnterWindow || m_Type == EventType.MouseLeaveWindow;
         public bool isKey => m_Type == EventType.KeyDown || m_Type == EventType.KeyUp;
-        public bool isScrollWheel => m_Type == EventType.ScrollWheel;
 
         /// <summary>Marks the event used: later OnGUI calls see EventType.Used. Ignored for Layout and Repaint, as in the engine.</summary>
         public void Use()
         {
             if (m_Type == EventType.Repaint || m_Type == EventType.Layout) return;
             m_Type = EventType.Used;
-        }
-
-        /// <summary>The type as one control sees it: mouse events go only to the hot control while one is hot.</summary>
-        public EventType GetTypeForControl(int controlID)
-        {
-            int hot = GUIUtility.hotControl;
-            if (hot != 0 && hot != controlID && (m_Type == EventType.MouseDown || m_Type == EventType.MouseUp || m_Type == EventType.MouseDrag))
-                return EventType.Ignore;
-            return m_Type;
         }
 
         public override string ToString() =>

@@ -292,8 +292,6 @@ namespace UnityEngine
             }
         }
 
-        public static void ScrollTo(Rect position) { }
-
         // ---- focus ----
         public static void SetNextControlName(string name) => GuiState.nextName = name;
 
@@ -307,8 +305,6 @@ namespace UnityEngine
             GUIUtility.keyboardControl = id;
             GuiState.pendingFocus = id == 0 && !string.IsNullOrEmpty(name) ? name : null;
         }
-
-        public static void UnfocusWindow() { }
         public static void DragWindow() { }
         public static void DragWindow(Rect position) { }
     }

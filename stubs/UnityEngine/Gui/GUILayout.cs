@@ -16,12 +16,6 @@ namespace UnityEngine
     {
         public static GUILayoutOption Width(float width) => new GUILayoutOption(GUILayoutOption.Type.fixedWidth, width);
         public static GUILayoutOption Height(float height) => new GUILayoutOption(GUILayoutOption.Type.fixedHeight, height);
-        public static GUILayoutOption MinWidth(float minWidth) => new GUILayoutOption(GUILayoutOption.Type.minWidth, minWidth);
-        public static GUILayoutOption MaxWidth(float maxWidth) => new GUILayoutOption(GUILayoutOption.Type.maxWidth, maxWidth);
-        public static GUILayoutOption MinHeight(float minHeight) => new GUILayoutOption(GUILayoutOption.Type.minHeight, minHeight);
-        public static GUILayoutOption MaxHeight(float maxHeight) => new GUILayoutOption(GUILayoutOption.Type.maxHeight, maxHeight);
-        public static GUILayoutOption ExpandWidth(bool expand) => new GUILayoutOption(GUILayoutOption.Type.stretchWidth, expand ? 1 : 0);
-        public static GUILayoutOption ExpandHeight(bool expand) => new GUILayoutOption(GUILayoutOption.Type.stretchHeight, expand ? 1 : 0);
 
         static GuiState.LayoutGroup Group => GuiState.layout.Count > 0 ? GuiState.layout[GuiState.layout.Count - 1] : null;
 
@@ -112,7 +106,6 @@ namespace UnityEngine
             if (g == null) return;
             if (g.horizontal) g.cx += pixels; else g.cy += pixels;
         }
-        public static void FlexibleSpace() { }
 
         static void BeginGroup(Rect r, bool horizontal) =>
             GuiState.layout.Add(new GuiState.LayoutGroup { rect = r, horizontal = horizontal, cx = r.x, cy = r.y });
@@ -135,10 +128,8 @@ namespace UnityEngine
 
         public static void BeginHorizontal(params GUILayoutOption[] options) => BeginGroup(NextGroupRect(), true);
         public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) => BeginGroup(NextGroupRect(), true);
-        public static void EndHorizontal() => EndGroup();
         public static void BeginVertical(params GUILayoutOption[] options) => BeginGroup(NextGroupRect(), false);
         public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) => BeginGroup(NextGroupRect(), false);
-        public static void EndVertical() => EndGroup();
 
         public static void BeginArea(Rect screenRect)
         {
@@ -146,10 +137,5 @@ namespace UnityEngine
             GuiState.layout.Add(new GuiState.LayoutGroup { rect = new Rect(0, 0, screenRect.width, screenRect.height) });
         }
         public static void BeginArea(Rect screenRect, GUIStyle style) => BeginArea(screenRect);
-        public static void EndArea()
-        {
-            if (GuiState.layout.Count > 1) GuiState.layout.RemoveAt(GuiState.layout.Count - 1);
-            GUI.EndGroup();
-        }
     }
 }

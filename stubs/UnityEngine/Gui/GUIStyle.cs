@@ -104,7 +104,6 @@ namespace UnityEngine
         internal float Size => fontSize > 0 ? fontSize : 14f;
         internal float GlyphWidth => Size * 0.5f;
         public float lineHeight => Size * 1.2f;
-        public bool isHeightDependantOnWidth => fixedHeight == 0 && wordWrap && imagePosition != ImagePosition.ImageOnly;
 
         internal string Plain(string t)
         {
@@ -186,18 +185,12 @@ namespace UnityEngine
             minWidth = Math.Min(maxWidth, Math.Max(longestWord * GlyphWidth, img) + padding.horizontal);
         }
 
-        public Vector2 CalcScreenSize(Vector2 contentSize) =>
-            new Vector2(fixedWidth > 0 ? fixedWidth : contentSize.x + padding.horizontal, fixedHeight > 0 ? fixedHeight : contentSize.y + padding.vertical);
-
         public override string ToString() => "GUIStyle '" + name + "'";
     }
 
     public sealed class GUISettings
     {
-        public bool doubleClickSelectsWord = true;
-        public bool tripleClickSelectsLine = true;
         public Color cursorColor = Color.white;
-        public float cursorFlashSpeed = -1f;
         public Color selectionColor = new Color(0.5f, 0.5f, 1f, 1f);
     }
 

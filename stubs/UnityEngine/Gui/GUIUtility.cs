@@ -19,15 +19,7 @@ namespace UnityEngine
         /// <summary>The object of that type kept for the control id (created on first use).</summary>
         public static object GetStateObject(Type t, int controlID) => GuiState.StateObject(t, controlID);
         public static object QueryStateObject(Type t, int controlID) => GuiState.QueryStateObject(t, controlID);
-
-        public static Vector2 GUIToScreenPoint(Vector2 guiPoint) => GuiState.ToScreen(guiPoint);
-        public static Vector2 ScreenToGUIPoint(Vector2 screenPoint) => GuiState.ToLocal(screenPoint);
-        public static Rect GUIToScreenRect(Rect guiRect) => GuiState.ToScreen(guiRect);
-        public static Rect ScreenToGUIRect(Rect screenRect) { Vector2 p = GuiState.ToLocal(new Vector2(screenRect.x, screenRect.y)); return new Rect(p.x, p.y, screenRect.width, screenRect.height); }
-        public static void ExitGUI() { throw new ExitGUIException(); }
     }
-
-    public sealed class ExitGUIException : Exception { }
 
     /// <summary>Editing state of a text field: text, caret (cursorIndex) and selection start (selectIndex).</summary>
     public class TextEditor
@@ -40,10 +32,7 @@ namespace UnityEngine
         public Rect position { get; set; }
         public GUIStyle style { get; set; } = GUIStyle.none;
         public bool multiline { get; set; }
-        public bool hasHorizontalCursor { get; set; }
         public int controlID { get; set; }
-        public Vector2 scrollOffset { get; set; }
-        public bool isPasswordField { get; set; }
         internal bool hasFocus;
 
         public bool hasSelection => cursorIndex != selectIndex;
@@ -60,10 +49,8 @@ namespace UnityEngine
 
         /// <summary>The engine's focus behaviour: a multi-line field puts the caret at the start, a single-line one selects all.</summary>
         public void OnFocus() { if (multiline) cursorIndex = selectIndex = 0; else SelectAll(); hasFocus = true; }
-        public void OnLostFocus() { hasFocus = false; }
 
         public void SelectAll() { selectIndex = 0; cursorIndex = m_Text.Length; }
-        public void SelectNone() { selectIndex = cursorIndex; }
         public void MoveTextEnd() { cursorIndex = selectIndex = m_Text.Length; }
         public void MoveTextStart() { cursorIndex = selectIndex = 0; }
         public void MoveLineStart() { cursorIndex = selectIndex = LineStart(cursorIndex); }
@@ -161,7 +148,6 @@ namespace UnityEngine
 
         /// <summary>Caret position in the field's GUI space (top-left of the caret).</summary>
         public Vector2 graphicalCursorPos => PosOf(cursorIndex);
-        public Vector2 graphicalSelectCursorPos => PosOf(selectIndex);
 
         /// <summary>Puts the caret at the character nearest to a point in the field's GUI space.</summary>
         public void MoveCursorToPosition(Vector2 p)

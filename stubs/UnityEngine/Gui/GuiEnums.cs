@@ -28,7 +28,6 @@ namespace UnityEngine
     public enum FontStyle { Normal = 0, Bold = 1, Italic = 2, BoldAndItalic = 3 }
     public enum ImagePosition { ImageLeft = 0, ImageAbove = 1, ImageOnly = 2, TextOnly = 3 }
     public enum TouchPhase { Began = 0, Moved = 1, Stationary = 2, Ended = 3, Canceled = 4 }
-    public enum CursorLockMode { None = 0, Locked = 1, Confined = 2 }
     public enum CursorMode { Auto = 0, ForceSoftware = 1 }
 
     public sealed class SleepTimeout

@@ -114,8 +114,6 @@ namespace UnityEngine
         /// <summary>Turns the mouse wheel by an axis amount (0.1 is one notch; positive scrolls up).</summary>
         public static void Scroll(float amount) => Q(InputState.Kind.Scroll, amount: amount);
 
-        /// <summary>The number of queued input steps not yet applied.</summary>
-        public static int Pending => InputState.pending.Count;
         public static void Clear() => InputState.pending.Clear();
     }
 

@@ -14,7 +14,6 @@ namespace UnityEngine
         internal static readonly List<Clip> clips = new List<Clip>();
         internal static readonly List<LayoutGroup> layout = new List<LayoutGroup>();
         internal static MonoBehaviour behaviour;
-        internal static int behaviourDepth;
         static readonly Dictionary<MonoBehaviour, int> ownerIds = new Dictionary<MonoBehaviour, int>();
         static int idBase = 0, idCounter = 0;
         internal static readonly Dictionary<int, string> names = new Dictionary<int, string>();

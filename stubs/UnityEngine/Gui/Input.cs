@@ -9,16 +9,12 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1920;
         public static int height { get; private set; } = 1080;
-        public static float dpi => 96f;
-        public static bool fullScreen { get; set; } = true;
         public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
-        public static void SetResolution(int width, int height, bool fullscreen) { Screen.width = width; Screen.height = height; fullScreen = fullscreen; }
     }
 
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
-        public static CursorLockMode lockState { get; set; }
         internal static Texture2D texture;
         internal static Vector2 hotspot;
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { Cursor.texture = texture; Cursor.hotspot = hotspot; }
@@ -26,12 +22,9 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public Vector2 rawPosition { get; set; }
         public Vector2 deltaPosition { get; set; }
         public float deltaTime { get; set; }
-        public int tapCount { get; set; }
         public TouchPhase phase { get; set; }
         public float pressure { get; set; }
     }
@@ -45,7 +38,6 @@ namespace UnityEngine
         public bool done { get; private set; }
         public bool wasCanceled { get; private set; }
         public static bool isSupported => true;
-        public static bool hideInput { get; set; }
         public static bool visible => current != null && current.active;
 
         public static TouchScreenKeyboard Open(string text) => Open(text, 0, true, false, false, false, "");
@@ -70,7 +62,6 @@ namespace UnityEngine
     public static class Input
     {
         public static Vector3 mousePosition => new Vector3(InputState.mouse.x, Screen.height - InputState.mouse.y, 0f);
-        public static bool mousePresent => true;
         public static bool GetMouseButton(int button) => Check(button) && (InputState.held[button] || InputState.down[button]);
         public static bool GetMouseButtonDown(int button) => Check(button) && InputState.down[button];
         public static bool GetMouseButtonUp(int button) => Check(button) && InputState.up[button];
@@ -86,8 +77,6 @@ namespace UnityEngine
         public static bool GetKey(string name) => GetKey(KeyNames.Parse(name));
         public static bool GetKeyDown(string name) => GetKeyDown(KeyNames.Parse(name));
         public static bool GetKeyUp(string name) => GetKeyUp(KeyNames.Parse(name));
-        public static bool anyKey => InputState.keysHeld.Count > 0 || InputState.keysDown.Count > 0;
-        public static bool anyKeyDown => InputState.keysDown.Count > 0;
         public static string inputString => InputState.inputString;
 
         /// <summary>"Mouse ScrollWheel" (positive = up), "Mouse X"/"Mouse Y" (movement this frame); the keyboard axes stay 0.</summary>
@@ -102,16 +91,9 @@ namespace UnityEngine
             }
             throw new ArgumentException("Input Axis " + axisName + " is not setup.");
         }
-        public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-
-        public static int touchCount => 0;
         public static Touch[] touches => new Touch[0];
         public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
-        public static bool multiTouchEnabled { get; set; } = true;
-        public static bool touchSupported => false;
-        public static bool simulateMouseWithTouches { get; set; } = true;
         public static Vector3 acceleration => Vector3.zero;
-        public static void ResetInputAxes() { InputState.keysDown.Clear(); InputState.keysUp.Clear(); InputState.scroll = 0; }
     }
 
     /// <summary>Input as it stands this frame, built by GuiLoop.BeginFrame from the queued input.</summary>

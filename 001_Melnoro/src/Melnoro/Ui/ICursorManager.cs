@@ -1,4 +1,3 @@
-using System;
 using UnityEngine;
 
 namespace Melnoro.Ui
@@ -8,24 +7,12 @@ namespace Melnoro.Ui
 	/// </summary>
 	public interface ICursorManager
 	{
-		ICursor Cursor { get; set; }
-
-		event CursorChanged OnCursorChanged;
-
-		void AddCursor(ICursor cursor);
-
 		/// <summary>
 		/// The cursor with that name, or null.
 		/// </summary>
 		ICursor FindCursor(string cursorName);
 
 		void SetCursor(string cursorName);
-
-		void SetWaitCursor(string cursorName);
-
-		void SetGUICursor(string cursorName);
-
-		ICursor GetGUICursor();
 
 		/// <summary>
 		/// An interface layer reports the mouse over it; true when it holds the hover.
@@ -44,22 +31,9 @@ namespace Melnoro.Ui
 		void EnableHoverGUIFlag(GameObject gameObject, string hoverText);
 
 		/// <summary>
-		/// A scene object reports the mouse over it; true when it holds the hover.
-		/// </summary>
-		bool NotifyHoverEntered(GameObject gameObject, Type listenerType, string cursorName, string hoverText);
-
-		void NotifyHoverExited(GameObject gameObject, Type listenerType);
-
-		/// <summary>
 		/// True while an interface layer holds the hover.
 		/// </summary>
 		bool IsGUIOpen();
-
-		bool IsGUIBesidesMenuBarOpen();
-
-		void Reset();
-
-		bool HasWalkCursor();
 
 		/// <summary>
 		/// The action type of the named cursor.

@@ -22,10 +22,5 @@ namespace Melnoro.Ui
 		void SetItemActions(InventoryItem invItem, IAction lookAction, IAction handAction);
 
 		void SetCombineAction(InventoryItem oldItem1, InventoryItem oldItem2, InventoryItem newItem, IAction combineAction, bool keepItems);
-
-		/// <summary>
-		/// Forgets every item and combine action.
-		/// </summary>
-		void Clear();
 	}
 }

@@ -7,15 +7,7 @@ namespace Melnoro.Ui
 	/// </summary>
 	public interface IScreenFader
 	{
-		void FadeIn();
-
 		void FadeOut();
-
-		void FadeIn(Color color);
-
-		void FadeOut(Color color);
-
-		void FadeIn(float durationInSeconds);
 
 		void FadeOut(float durationInSeconds);
 
