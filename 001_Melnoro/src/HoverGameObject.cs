@@ -1,0 +1,42 @@
+using UnityEngine;
+using Melnoro.Gameplay;
+using Melnoro.LogicManager;
+
+/// <summary>
+/// A plain hotspot that DynamicLoadEvent puts on a loaded object: hovering shows the hotspot's
+/// text and cursor, a click calls its subroutine, as SubroutineTrigger does.
+/// </summary>
+public class HoverGameObject : PosClickableObject
+{
+	public string HotspotKey;
+	public string SubroutineName;
+	public string HoverCursor = "Pointer";
+
+	/// <summary>
+	/// Not available while the game is busy (e.g. a cutscene runs).
+	/// </summary>
+	public bool HideOnBusy;
+
+	protected override bool IsAvailable()
+	{
+		return !(HideOnBusy && PosGuiLayers.IsBusy);
+	}
+
+	protected override void ClickAction()
+	{
+		if (LogicManager.InterfaceManager != null && SubroutineName != null)
+		{
+			LogicManager.InterfaceManager.CallSubroutine(SubroutineName, new DummyAction());
+		}
+	}
+
+	/// <summary>
+	/// The return action of the call; Trigger does nothing.
+	/// </summary>
+	private class DummyAction : IAction
+	{
+		public string Name { get { return null; } }
+		public string ScriptName { get { return null; } }
+		public void Trigger() { }
+	}
+}
