@@ -10,6 +10,17 @@ public abstract class GameRun : IDisposable
 {
 	protected readonly string DataFolder = Path.Combine(Path.GetTempPath(), "melnoro-tests-" + Guid.NewGuid().ToString("N"));
 
+	/// <summary>
+	/// Resources come from the repo's Resources/ and then the tests' own tests/Data/Resources.
+	/// </summary>
+	static GameRun()
+	{
+		var root = new DirectoryInfo(AppContext.BaseDirectory);
+		while (!File.Exists(Path.Combine(root.FullName, "Game.csproj"))) root = root.Parent;
+		Environment.SetEnvironmentVariable("GAME_RESOURCES_PATH", Path.Combine(root.FullName, "Resources")
+			+ Path.PathSeparator + Path.Combine(root.FullName, "tests", "Data", "Resources"));
+	}
+
 	protected GameRun()
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataFolder);
