@@ -2077,7 +2077,7 @@ public class MelsaRixMainMenu : MonoBehaviour, IMainMenu
                     currentVideoNum = i;
                     IRueInterfaceManager iRueMgrGallery = (LogicManager.LogicManager.InterfaceManager as IRueInterfaceManager);
                     string videoTitle = videoSlots[i].name.Replace("Thumb_", string.Empty);
-                    iRueMgrGallery.BonusVideo.Show(videoTitle, null);
+                    iRueMgrGallery.BonusVideo.Show(videoTitle, null, true);
                 }
             }
         }
@@ -2413,7 +2413,7 @@ public class MelsaRixMainMenu : MonoBehaviour, IMainMenu
             PosScript.GlobalContext.Set("CurrentScene", splashLevelName);
 
             StartMusicFade(3f);
-            screenFader.FadeOut(Color.black, 3f);
+            LogicManager.LogicManager.InterfaceManager.ScreenFader.FadeOut(Color.black, 3f);
             Invoke("LoadSplashLevel", 3f);
         }
         else
@@ -2423,7 +2423,8 @@ public class MelsaRixMainMenu : MonoBehaviour, IMainMenu
     }
 
     /// <summary>
-    /// Keeps the device awake while the menu is open. Dismiss restores the system setting.
+    /// Keeps the device awake while the menu is open. Dismiss restores the system setting unless the
+    /// game keeps the device awake during play (PosGuiLayers.shouldToggleSleep false).
     /// </summary>
     public void Show(bool isStartMenu)
     {
@@ -2460,7 +2461,10 @@ public class MelsaRixMainMenu : MonoBehaviour, IMainMenu
     {
         if (isOpen)
         {
-            Screen.sleepTimeout = SleepTimeout.SystemSetting;
+            if (PosGuiLayers.shouldToggleSleep)
+            {
+                Screen.sleepTimeout = SleepTimeout.SystemSetting;
+            }
 
             isOpen = false;
             isFading = false;

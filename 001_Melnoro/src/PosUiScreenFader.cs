@@ -181,9 +181,12 @@ public class PosUiScreenFader : MonoBehaviour, IScreenFader
 
     #endregion
 
+    /// <summary>
+    /// True while the screen is not clear, whatever maxAlpha the fade uses.
+    /// </summary>
     public bool IsFadingOut()
     {
-        return (alpha != (1 - maxAlpha));
+        return (alpha != 0);
     }
 
     private static PosUiScreenFader posUiScreenFader = null;

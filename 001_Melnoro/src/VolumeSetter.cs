@@ -25,7 +25,8 @@ public class VolumeSetter : MonoBehaviour
 		if (audioMixer != null)
 		{
 			if(Mute) {
-				audioMixer.SetFloat("Master", 0);
+				// A muted mixer goes to the bottom of the dB range, where a level of 0 goes.
+				audioMixer.SetFloat("Master", minDB);
 			}
 			else {
 				// Maps a 0 to 1 level linearly into the dB range, e.g. 0.5 with -80 and 0 gives

@@ -1,4 +1,4 @@
-// Engine stand-in: the player loop. One Frame() runs Start, Update, coroutines, Invoke timers,
+// Engine stand-in: the player loop. One Frame() runs Start, FixedUpdate, Update, coroutines, Invoke timers,
 // LateUpdate, the IMGUI passes, end-of-frame coroutines and destroys, then advances time.
 using System;
 using System.Collections.Generic;
@@ -17,7 +17,7 @@ namespace UnityEngine
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<(Object obj, float due)> pendingDestroys = new List<(Object, float)>();
 		static readonly Dictionary<string, Action> sceneBuilders = new Dictionary<string, Action>();
-		static string pendingScene;
+		static readonly List<string> pendingScenes = new List<string>();
 
 		/// <summary>True once Application.Quit was called.</summary>
 		public static bool QuitRequested { get; internal set; }
@@ -28,18 +28,20 @@ namespace UnityEngine
 		/// <summary>Loads a scene at once, as the engine does for its first scene.</summary>
 		public static void LoadFirstScene(string name) { SceneManager.RequestLoad(name); LoadPendingScene(); }
 
-		internal static void RequestSceneLoad(string name) { pendingScene = name; Application.isLoadingLevel = true; }
+		internal static void RequestSceneLoad(string name) { pendingScenes.Add(name); Application.isLoadingLevel = true; }
 
+		/// <summary>Loads requested in the same frame follow each other in order, as in the engine.</summary>
 		static void LoadPendingScene()
 		{
-			if (pendingScene == null) return;
-			string name = pendingScene;
-			pendingScene = null;
+			if (pendingScenes.Count == 0) return;
+			string name = pendingScenes[0];
+			pendingScenes.RemoveAt(0);
 			foreach (GameObject go in GameObject.Live().Where(g => g.transform.parent == null && !g.keepOnLoad))
 				DestroyNow(go);
 			SceneManager.SetActive(name);
 			if (sceneBuilders.TryGetValue(name, out Action build)) build();
 			else Debug.Log("Loaded scene " + name + " (no builder registered: an empty scene)");
+			if (pendingScenes.Count > 0) { LoadPendingScene(); return; }
 			Application.isLoadingLevel = false;
 		}
 
@@ -70,6 +72,7 @@ namespace UnityEngine
 				foreach (Behaviour b in toStart) { b.started = true; if (!b.destroyed) b.CallMessage("Start"); }
 			}
 			var behaviours = LiveBehaviours().Where(b => b.started).ToList();
+			Each("FixedUpdate", behaviours);
 			Each("Update", behaviours);
 			Physics.UpdateTriggers();
 			RunCoroutines(false);
@@ -157,7 +160,7 @@ namespace UnityEngine
 		public static void Reset()
 		{
 			foreach (GameObject go in GameObject.Live().Where(g => g.transform.parent == null)) DestroyNow(go);
-			coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear(); pendingScene = null;
+			coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear(); pendingScenes.Clear();
 			QuitRequested = false;
 			Time.ResetClock();
 			Application.ResetDataPath();
