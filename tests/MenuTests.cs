@@ -442,6 +442,7 @@ public class MenuTests : GameRun
 		Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING, player.GetCurrentState());
 		Assert.Equal(0f, PosGuiLayers.MusicMultiplier2);
 		Assert.Equal(0f, PosGuiLayers.SFXMultiplier2);
+		Assert.Equal(0f, Volume("MainTrack"));
 		Assert.NotNull(TextScreen.Find("MediaPlayerCtrl frame"));
 
 		Click(TextScreen.Find("Pause"));
@@ -460,6 +461,8 @@ public class MenuTests : GameRun
 		Assert.Equal(1, done.Triggered);
 		Assert.Equal(1f, PosGuiLayers.MusicMultiplier2);
 		Assert.Equal(1f, PosGuiLayers.SFXMultiplier2);
+		Frames(1);
+		Assert.Equal(1f, Volume("MainTrack"));
 		Assert.False(Drawn("MelsaRixBonusVideo"));
 	}
 
