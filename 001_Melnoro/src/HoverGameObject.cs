@@ -22,6 +22,19 @@ public class HoverGameObject : PosClickableObject
 		return !(HideOnBusy && PosGuiLayers.IsBusy);
 	}
 
+	protected override string GetHoverCursor()
+	{
+		return HoverCursor;
+	}
+
+	/// <summary>
+	/// The translated text of the hotspot key, or of its numbered variant.
+	/// </summary>
+	protected override string GetHoverText()
+	{
+		return PosScript.GetHoverText(HotspotKey);
+	}
+
 	protected override void ClickAction()
 	{
 		if (LogicManager.InterfaceManager != null && SubroutineName != null)

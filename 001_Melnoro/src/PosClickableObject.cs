@@ -1,4 +1,6 @@
 using UnityEngine;
+using Melnoro.LogicManager;
+using Melnoro.Ui;
 
 /// <summary>
 /// A scene object the player can hover and click. Every Update checks availability and hover;
@@ -18,13 +20,21 @@ public abstract class PosClickableObject : MonoBehaviour
 		ParseIsAvailableCheck(isAvailable);
 
 		// The hover hit test raycasts from the main camera, so without one nothing is hovered.
-		bool hover = isAvailable && Camera.main != null && PosGuiLayers.IsMouseHover(gameObject);
+		// While hovered the cursor manager is told every update, so the object takes the hover
+		// back once an interface object has let it go; it refuses while another holds it.
+		ICursorManager cursorManager = LogicManager.InterfaceManager != null ? LogicManager.InterfaceManager.CursorManager : null;
+		bool hover = isAvailable && Camera.main != null && PosGuiLayers.IsMouseHover(gameObject)
+			&& (cursorManager == null || cursorManager.NotifyHoverEntered(gameObject, GetType(), GetHoverCursor(), GetHoverText()));
 		if (hover && !isHovered)
 		{
 			Entered();
 		}
 		else if (!hover && isHovered)
 		{
+			if (cursorManager != null)
+			{
+				cursorManager.NotifyHoverExited(gameObject, GetType());
+			}
 			Exited();
 		}
 
@@ -49,6 +59,22 @@ public abstract class PosClickableObject : MonoBehaviour
 	/// </summary>
 	protected virtual void ParseIsAvailableCheck(bool isAvailable)
 	{
+	}
+
+	/// <summary>
+	/// The name of the cursor shown while hovered; null keeps the current cursor.
+	/// </summary>
+	protected virtual string GetHoverCursor()
+	{
+		return null;
+	}
+
+	/// <summary>
+	/// The tooltip shown beside the cursor while hovered; null shows none.
+	/// </summary>
+	protected virtual string GetHoverText()
+	{
+		return null;
 	}
 
 	protected virtual void ClickAction()

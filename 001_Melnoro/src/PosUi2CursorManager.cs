@@ -116,7 +116,7 @@ public class PosUi2CursorManager : MonoBehaviour, ICursorManager
         MemoryManager.OnMemoryLow += OnMemoryLow;
     }
 
-    public virtual void Destroy()
+    public virtual void OnDestroy()
     {
         MemoryManager.OnMemoryLow -= OnMemoryLow;
     }
@@ -623,8 +623,10 @@ public class PosUi2CursorManager : MonoBehaviour, ICursorManager
     }
 
     public string GetActionType( string action ) {
-        // Throws KeyNotFoundException for names without a type in the cursor list.
-        return actionTypeMap [ action ];
+        // Null for names without a type in the cursor list.
+        string actionType;
+        actionTypeMap.TryGetValue( action, out actionType );
+        return actionType;
     }
 
 }

@@ -95,7 +95,7 @@ public class PosUiCursorManager : MonoBehaviour, ICursorManager
 		Melnoro.Utilities.MemoryManager.OnMemoryLow += OnMemoryLow;
 	}
 	
-	public virtual void Destroy() 
+	public virtual void OnDestroy() 
 	{
 		Melnoro.Utilities.MemoryManager.OnMemoryLow -= OnMemoryLow;
 	}
@@ -559,8 +559,10 @@ public class PosUiCursorManager : MonoBehaviour, ICursorManager
 	}
 	
 	public string GetActionType(string action) {
-		// Throws KeyNotFoundException for names without a type in the XML.
-		return actionTypeMap[action];
+		// Null for names without a type in the XML.
+		string actionType;
+		actionTypeMap.TryGetValue(action, out actionType);
+		return actionType;
 	}
 	
 }

@@ -119,7 +119,7 @@ public class PosUiTopicWindow : MonoBehaviour, ITopicWindow
 	public void Start()
 	{
 		// set ourselves to dismissed until we get a topic.
-		dismissed = true;
+		dismissed = topicActions.Count == 0;
 		
 		styleInitialized = false;
 		

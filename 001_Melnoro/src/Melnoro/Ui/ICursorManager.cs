@@ -31,6 +31,14 @@ namespace Melnoro.Ui
 		void EnableHoverGUIFlag(GameObject gameObject, string hoverText);
 
 		/// <summary>
+		/// A scene object (one listener type of it) reports the mouse over it, with the cursor and
+		/// tooltip to show; true when it holds the hover, false while another object holds it.
+		/// </summary>
+		bool NotifyHoverEntered(GameObject gameObject, System.Type listenerType, string cursorName, string hoverText);
+
+		void NotifyHoverExited(GameObject gameObject, System.Type listenerType);
+
+		/// <summary>
 		/// True while an interface layer holds the hover.
 		/// </summary>
 		bool IsGUIOpen();
