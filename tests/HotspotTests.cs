@@ -116,6 +116,13 @@ public class HotspotTests : GameRun
 		Frames(2);
 		Assert.Null(Drawn("Hotspot"));
 		Assert.Null(TextScreen.Find("Coming soon"));
+
+		// A hovered door switched off gives the hover back as well.
+		EngineInput.MoveMouse(door.x, door.y);
+		Frames(2);
+		GameObject.Find("Door").SetActive(false);
+		Frames(1);
+		Assert.Null(TextScreen.Find("Coming soon"));
 	}
 
 	[Fact]
@@ -126,6 +133,18 @@ public class HotspotTests : GameRun
 
 		Click(statue);
 		Click(nothing);
+		Assert.Equal(new[] { "Door_Open", "Statue Out" }, Fired);
+
+		// The door hides while a busy sequence runs.
+		PosGuiLayers.IncrementBusySequenceCounter();
+		try
+		{
+			Click(door);
+		}
+		finally
+		{
+			PosGuiLayers.ResetBusySequenceCounter();
+		}
 		Assert.Equal(new[] { "Door_Open", "Statue Out" }, Fired);
 	}
 

@@ -31,11 +31,7 @@ public abstract class PosClickableObject : MonoBehaviour
 		}
 		else if (!hover && isHovered)
 		{
-			if (cursorManager != null)
-			{
-				cursorManager.NotifyHoverExited(gameObject, GetType());
-			}
-			Exited();
+			LeaveHover(cursorManager);
 		}
 
 		// Event.current is a left press only inside OnGUI, i.e. when ClickUpdate called this for
@@ -44,6 +40,26 @@ public abstract class PosClickableObject : MonoBehaviour
 		{
 			ClickAction();
 		}
+	}
+
+	/// <summary>
+	/// An object switched off or destroyed while hovered gives the hover back.
+	/// </summary>
+	protected virtual void OnDisable()
+	{
+		if (isHovered)
+		{
+			LeaveHover(LogicManager.InterfaceManager != null ? LogicManager.InterfaceManager.CursorManager : null);
+		}
+	}
+
+	private void LeaveHover(ICursorManager cursorManager)
+	{
+		if (cursorManager != null)
+		{
+			cursorManager.NotifyHoverExited(gameObject, GetType());
+		}
+		Exited();
 	}
 
 	/// <summary>
