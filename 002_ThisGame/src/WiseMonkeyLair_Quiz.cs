@@ -108,7 +108,11 @@ public class WiseMonkeyLair_Quiz : MonoBehaviour
 		dormantColor = new Color(153.0f / 255.0f, 153.0f / 255.0f, 153.0f / 255.0f);
 	}
 	
-	public void Start()
+	/// <summary>
+	/// Awake, not Start: OpenQuiz calls Show in the frame the panel is made, and Show picks the
+	/// panel animation by currentQuizNumber.
+	/// </summary>
+	public void Awake()
 	{
 		LoadResources();
 		
