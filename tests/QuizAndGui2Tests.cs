@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.Linq;
 using Melnoro.LogicManager;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class QuizAndGui2Tests : GameRun
@@ -61,5 +63,95 @@ public class QuizAndGui2Tests : GameRun
 		Frames(2);
 		Assert.Equal("PanelCloseupExit", calls[calls.Count - 1]);
 		Assert.Null(TextScreen.Find("Q_2"));
+	}
+	/// <summary>A menu with a fade transition, wired as a scene would wire it: curve and times found by name.</summary>
+	static GUI2TransitionManager Menu(string name, bool visible)
+	{
+		var menu = new GameObject(name);
+		var fade = menu.AddComponent<GUI2TransitionFadeMoveResize>();
+		fade.useFade = true;
+		fade.fadeCurveName = "FadeCurve";
+		fade.totalFadeTimeName = "FadeTime";
+		fade.fadeOutSpeedMultiplierName = "FadeOutSpeed";
+		fade.canvasGroup = menu.AddComponent<CanvasGroup>();
+		fade.isVisible = visible;
+		fade.currentFadeTime = visible ? 0.5f : 0f;
+		var manager = menu.AddComponent<GUI2TransitionManager>();
+		manager.transitionList = new List<GUI2Transition> { fade };
+		menu.SetActive(visible);
+		return manager;
+	}
+
+	[Fact]
+	public void AGroupMenuFadesInAndOutAndTheGroupShowsItsMenuAgain()
+	{
+		new GameObject("FadeCurve").AddComponent<VariableAnimationCurve>().value = AnimationCurve.Linear(0f, 0f, 1f, 1f);
+		new GameObject("FadeTime").AddComponent<VariableFloat>().value = 0.5f;
+		new GameObject("FadeOutSpeed").AddComponent<VariableFloat>().value = 1f;
+		GUI2TransitionManager main = Menu("Main", true), options = Menu("Options", false);
+		var groups = new GameObject("Menus").AddComponent<GUI2GroupManager>();
+		groups.menuGroupList = new List<TournamentMenuList> { new TournamentMenuList { name = "Pause", menuList = new List<TournamentMenuListEntry> {
+			new TournamentMenuListEntry { name = "Main", transitionManager = main },
+			new TournamentMenuListEntry { name = "Options", transitionManager = options } } } };
+		Frames(1);
+
+		groups.Display("Options", true);
+		Frames(5);
+		float halfway = options.GetComponent<CanvasGroup>().alpha;
+		Frames(20);
+		Assert.InRange(halfway, 0.1f, 0.9f);
+		Assert.Equal(1f, options.GetComponent<CanvasGroup>().alpha);
+		Assert.False(main.gameObject.activeSelf);
+
+		groups.DisplayMenuGroup("Pause", false);
+		Frames(20);
+		Assert.False(options.gameObject.activeSelf);
+
+		groups.DisplayMenuGroup("Pause", true);
+		Frames(20);
+		Assert.True(options.gameObject.activeSelf);
+		Assert.Equal(1f, options.GetComponent<CanvasGroup>().alpha);
+		Assert.False(main.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void ATableFillsFromItsRowPrefabFiltersAndSortsWithTheDefaultSortBreakingTies()
+	{
+		var table = new GameObject("Table").AddComponent<GUI2TableManager>();
+		table.rows = new List<GUI2TableRowManager>();
+		table.rowParent = new GameObject("Rows").transform;
+		table.rowPrefabName = "QuizAndGui2Row";
+		int[] order = { 7, 2, 19, 11, 0, 14, 5, 17, 9, 3, 12, 16, 1, 8, 18, 6, 13, 4, 15, 10 };
+		foreach (int n in order)
+		{
+			GUI2TableRowManager row = table.CreateRow("Row" + n.ToString("00"));
+			row.SetTextField(0, "Row" + n.ToString("00"));
+			row.SetTextField(1, n % 2 == 0 ? "Even" : "Odd");
+		}
+
+		table.FilterList("ROW1");
+		Assert.Equal(Enumerable.Range(10, 10).Select(n => "Row" + n), table.rows.Where(r => r.gameObject.activeSelf).Select(r => r.name).OrderBy(n => n));
+
+		table.SortByTextfield(1);
+		var expected = Enumerable.Range(0, 20).Where(n => n % 2 == 0).Concat(Enumerable.Range(0, 20).Where(n => n % 2 == 1)).Select(n => "Row" + n.ToString("00"));
+		Assert.Equal(expected, Enumerable.Range(0, 20).Select(i => table.rowParent.GetChild(i).name));
+
+		table.SortByTextfield(1);
+		Assert.Equal("Row01", table.rowParent.GetChild(0).name);
+		Assert.Equal("Row18", table.rowParent.GetChild(19).name);
+	}
+
+	[Fact]
+	public void APropertiesManagerFindsItsVariableByNameAndCopiesItEveryFrame()
+	{
+		var colour = new GameObject("HeaderColour").AddComponent<VariableColor>();
+		colour.value = Color.red;
+		var text = new GameObject("Header").AddComponent<Text>();
+		text.gameObject.AddComponent<GUI2TextPropertiesManager>().textColorVariableName = "HeaderColour";
+		Frames(1);
+		Assert.Equal(Color.red, text.color);
+		colour.value = Color.green;
+		Frames(1);
+		Assert.Equal(Color.green, text.color);
 	}
 }

@@ -116,15 +116,17 @@ public class GUI2GroupManager : MonoBehaviour {
   }
   
   /// <summary>
-  /// isActive is set before Display, so hiding a group skips the default fallback and clears
-  /// currentMenuIndex; showing it again displays nothing until a menu is shown by name.
+  /// isActive is set before Display, so hiding a group skips the default fallback; the group
+  /// keeps its current menu, which showing the group again restores.
   /// </summary>
   public void DisplayMenuGroup(string inName, bool inState) {
     for (int i = 0; i < menuGroupList.Count; i++) {
       if (menuGroupList[i].name.Equals(inName)) {
         menuGroupList[i].isActive = inState;
-        if (menuGroupList[i].currentMenuIndex != -1) {
-          Display(menuGroupList[i].menuList[menuGroupList[i].currentMenuIndex].name, inState);
+        int currentMenu = menuGroupList[i].currentMenuIndex;
+        if (currentMenu != -1) {
+          Display(menuGroupList[i].menuList[currentMenu].name, inState);
+          menuGroupList[i].currentMenuIndex = currentMenu;
         }
       }
     }

@@ -20,8 +20,13 @@ public class GUI2ImagePropertiesManager : MonoBehaviour {
       imageObj = GetComponent<Image>();
     }
   }
-  // Use this for initialization
+  /// <summary>
+  /// An unassigned variable is found by its GameObject name, as the transitions find theirs.
+  /// </summary>
   void Start () {
+    if (color == null && !string.IsNullOrEmpty(colorVariableName)){
+      color = GameObject.Find(colorVariableName).GetComponent<VariableColor>();
+    }
   }
   
   // Update is called once per frame

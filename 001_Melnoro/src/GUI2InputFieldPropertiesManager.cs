@@ -15,8 +15,16 @@ public class GUI2InputFieldPropertiesManager : MonoBehaviour {
       inputFieldObj = GetComponent<InputField>();
     }
   }
-  // Use this for initialization
+  /// <summary>
+  /// Unassigned variables are found by their GameObject names, as the transitions find theirs.
+  /// </summary>
   void Start () {
+    if (normalColor == null && !string.IsNullOrEmpty(normalColorVariableName)){
+      normalColor = GameObject.Find(normalColorVariableName).GetComponent<VariableColor>();
+    }
+    if (selectionColor == null && !string.IsNullOrEmpty(selectionColorVariableName)){
+      selectionColor = GameObject.Find(selectionColorVariableName).GetComponent<VariableColor>();
+    }
   }
   
   // Update is called once per frame

@@ -14,8 +14,13 @@ public class GUI2ScrollbarPropertiesManager : MonoBehaviour {
     }
   }
   
-  // Use this for initialization
+  /// <summary>
+  /// An unassigned variable is found by its GameObject name, as the transitions find theirs.
+  /// </summary>
   void Start () {
+    if (handleNormalColor == null && !string.IsNullOrEmpty(handleColorVariableName)){
+      handleNormalColor = GameObject.Find(handleColorVariableName).GetComponent<VariableColor>();
+    }
   }
   
   // Update is called once per frame

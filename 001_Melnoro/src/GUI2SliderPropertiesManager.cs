@@ -28,8 +28,16 @@ public class GUI2SliderPropertiesManager : MonoBehaviour {
       sliderObj = GetComponent<Slider>();
     }
   }
-  // Use this for initialization
+  /// <summary>
+  /// Unassigned variables are found by their GameObject names, as the transitions find theirs.
+  /// </summary>
   void Start () {
+    if (floatVariable == null && !string.IsNullOrEmpty(floatVariableName)){
+      floatVariable = GameObject.Find(floatVariableName).GetComponent<VariableFloat>();
+    }
+    if (colorVariable == null && !string.IsNullOrEmpty(colorVariableName)){
+      colorVariable = GameObject.Find(colorVariableName).GetComponent<VariableColor>();
+    }
   }
   
   // Update is called once per frame

@@ -231,8 +231,12 @@ public class GUI2TableManager : MonoBehaviour
 
     public virtual void SortTable()
     {
-        rows.Sort(SortDefault);
-        rows.Sort(SortByTextField);
+        // One comparison with the default sort as its tie-break: List.Sort is not stable.
+        rows.Sort((p1, p2) =>
+        {
+            int result = SortByTextField(p1, p2);
+            return result != 0 ? result : SortDefault(p1, p2);
+        });
         
         SortRows();
     }

@@ -18,9 +18,13 @@ public class GUI2TextPropertiesManager : MonoBehaviour
         }
 	}
 	
-	// Use this for initialization
+	/// <summary>
+	/// An unassigned variable is found by its GameObject name, as the transitions find theirs.
+	/// </summary>
 	void Start () {
-	
+        if (textColor == null && !string.IsNullOrEmpty(textColorVariableName)){
+            textColor = GameObject.Find(textColorVariableName).GetComponent<VariableColor>();
+        }
 	}
 	
 	// Update is called once per frame
