@@ -154,4 +154,31 @@ public class QuizAndGui2Tests : GameRun
 		Frames(1);
 		Assert.Equal(Color.green, text.color);
 	}
+	[Fact]
+	public void ATextMeshSetterFollowsTheLanguageAndKeepsTheKeyATextChangeEventGaveIt()
+	{
+		PosTranslator.Refresh();
+		var label = new GameObject("Sign");
+		label.AddComponent<MeshRenderer>();
+		label.AddComponent<TextMesh>();
+		label.AddComponent<GUITextMeshSetter>().key = "GUI_MainMenu_Back";
+		var change = new GameObject("Change").AddComponent<TextChangeEvent>();
+		change.objName = "Sign";
+		change.newText = "GUI_MainMenu_Continue";
+		Frames(1);
+		Assert.Equal("Back", label.GetComponent<TextMesh>().text);
+
+		PosPrefsManager.SetGameplayLanguage("deu");
+		Frames(1);
+		string german = label.GetComponent<TextMesh>().text;
+		change.Play();
+		string germanChanged = label.GetComponent<TextMesh>().text;
+		PosPrefsManager.SetGameplayLanguage("eng");
+		Frames(1);
+
+		Assert.Equal(PosTranslator.GetValue("GUI_MainMenu_Continue"), label.GetComponent<TextMesh>().text);
+		Assert.Equal("Continue", label.GetComponent<TextMesh>().text);
+		Assert.NotEqual("Back", german);
+		Assert.NotEqual("Continue", germanChanged);
+	}
 }
