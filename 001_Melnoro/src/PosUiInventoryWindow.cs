@@ -52,10 +52,9 @@ public class PosUiInventoryWindow : MonoBehaviour, IInventoryWindow, IDisposable
 
         paramElement = PosXml.FindParameter(xmlInterfaceFile.DocumentElement, "itemButton");
         itemButton = PosXml.ReadStyle(paramElement, "style", string.Empty, new GUIStyle(GUI.skin.button));
-        // This size from the grid is overwritten on the next line by the itemSize read from the
-        // file.
+        // The size from the grid is the default for the itemSize read from the file.
         itemSize = new Vector2(scrollArea.width / columnCount, scrollArea.height / rowCount);
-        itemSize = PosXml.ReadSize(xmlInterfaceFile.DocumentElement, "itemSize");
+        itemSize = PosXml.ReadSize(xmlInterfaceFile.DocumentElement, "itemSize", itemSize);
     }
 
     public virtual void OnGUI()
@@ -69,13 +68,14 @@ public class PosUiInventoryWindow : MonoBehaviour, IInventoryWindow, IDisposable
         {
             LoadInterface();
         }
+        // A refresh rebuilds and shows the window, also while it is hidden.
+        if (refresh)
+        {
+            Recreate();
+            refresh = false;
+        }
         if (fader.SetupAlpha())
         {
-            if (refresh)
-            {
-                Recreate();
-                refresh = false;
-            }
 
             // realRowCount -1 marks the grid layout as stale, set by Recreate and Dispose.
             if (realRowCount < 0)
@@ -83,7 +83,7 @@ public class PosUiInventoryWindow : MonoBehaviour, IInventoryWindow, IDisposable
                 realRowCount = rowCount;
                 // Grows the grid past rowCount only when items overflow it; e.g. 4 columns, 5 rows
                 // and 23 items give 6 rows and 24 cells.
-                if ((objects.Count / columnCount) > realRowCount)
+                if (((objects.Count - 1) / columnCount) + 1 > realRowCount)
                 {
                     realRowCount = ((objects.Count - 1) / columnCount) + 1;
 
@@ -190,7 +190,7 @@ public class PosUiInventoryWindow : MonoBehaviour, IInventoryWindow, IDisposable
     }
 
     /// <summary>
-    /// Defers the rebuild to the next OnGUI, where it runs only while the fader shows the window.
+    /// Defers the rebuild, which also shows the window, to the next OnGUI.
     /// </summary>
     public void Refresh()
     {
