@@ -64,6 +64,37 @@ public class QuizAndGui2Tests : GameRun
 		Assert.Equal("PanelCloseupExit", calls[calls.Count - 1]);
 		Assert.Null(TextScreen.Find("Q_2"));
 	}
+	[Fact]
+	public void TheSecondFailureOffersTheBonusQuestionAndTheThirdClosesThePanel()
+	{
+		List<string> calls = QuizScene("WMQ_Start", "EricaFailsFirstTime", "EricaFailsSecondTime", "EricaFailsAnswersCorrectly",
+			"EricaFailsThirdTime", "PanelCloseupExit");
+		new PosScriptWMQuiz_Open().In();
+		Frames(2);
+		ClickText("Enter");
+		ClickText("Enter");
+		for (int failure = 0; failure < 2; failure++)
+		{
+			ClickText("Q_1_A_A");
+			ClickText("Q_1_A_1");
+			Frames(40);
+		}
+		Assert.Equal(new[] { "EricaFailsFirstTime", "EricaFailsSecondTime" }, calls.Where(c => c.StartsWith("Erica")));
+
+		ClickText("Q_Bonus_A_3");
+		ClickText("Enter");
+		Assert.Equal("EricaFailsAnswersCorrectly", calls[calls.Count - 1]);
+		Assert.NotNull(TextScreen.Find("Q_Bonus_Message"));
+		Frames(70);
+		Assert.NotNull(TextScreen.Find("Q_1"));
+
+		ClickText("Q_1_A_B");
+		ClickText("Q_1_A_1");
+		Frames(40);
+		Assert.Equal(new[] { "EricaFailsThirdTime", "PanelCloseupExit" }, calls.Skip(calls.Count - 2));
+		Assert.Null(TextScreen.Find("Q_1"));
+	}
+
 	/// <summary>A menu with a fade transition, wired as a scene would wire it: curve and times found by name.</summary>
 	static GUI2TransitionManager Menu(string name, bool visible)
 	{

@@ -116,7 +116,7 @@ public class PosUi2CursorManager : MonoBehaviour, ICursorManager
         MemoryManager.OnMemoryLow += OnMemoryLow;
     }
 
-    public virtual void Destroy()
+    public virtual void OnDestroy()
     {
         MemoryManager.OnMemoryLow -= OnMemoryLow;
     }
