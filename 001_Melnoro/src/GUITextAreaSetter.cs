@@ -106,6 +106,8 @@ public class GUITextAreaSetter : MonoBehaviour
         textAreaStyle.fontSize = Mathf.CeilToInt(fontSize * yScaleFactor);
         textAreaStyle.wordWrap = true;
         
+        // The custom thumb width is set before the inner width is measured from it.
+        SetScrollbarStyle();
         //need to pad the scrollbar/thumb from the edge of the screen
         float innerWidth = textAreaRect.width - (GUI.skin.verticalScrollbarThumb.fixedWidth + 15 * yScaleFactor);
         float oneLineHeight = textAreaStyle.CalcHeight(new GUIContent("O"), innerWidth);
@@ -118,7 +120,6 @@ public class GUITextAreaSetter : MonoBehaviour
         bool leftMouseHeldDown = PosGuiLayers.IsLeftMouseHeldDown(true);
         
         //check if the click is in the scrolling area and use it up if so
-        SetScrollbarStyle();
         scrollbarPosition = PosGuiLayers.ScrollFromInput(textAreaRect, scrollbarPosition, innerRect.height, true);
         
         // A mouse-up already used by the scroll input is not treated again.
