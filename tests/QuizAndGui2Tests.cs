@@ -212,4 +212,22 @@ public class QuizAndGui2Tests : GameRun
 		Assert.NotEqual("Back", german);
 		Assert.NotEqual("Continue", germanChanged);
 	}
+	[Fact]
+	public void TheIntroCreditsLeaveForTheStationAfter49SecondsOrAtAClick()
+	{
+		int stationLoads = 0;
+		Engine.RegisterScene("IntroCredits", () => new GameObject("Credits").AddComponent<IntroCreditsToFBI>());
+		Engine.RegisterScene("FBIStation_MainStation", () => stationLoads++);
+		Engine.LoadFirstScene("IntroCredits");
+		Frames(30 * 48);
+		Assert.Equal(0, stationLoads);
+		Frames(40);
+		Assert.Equal(1, stationLoads);
+
+		Engine.LoadFirstScene("IntroCredits");
+		Frames(2);
+		EngineInput.Click(960, 540);
+		Frames(3);
+		Assert.Equal(2, stationLoads);
+	}
 }
