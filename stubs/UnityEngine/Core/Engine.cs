@@ -156,11 +156,11 @@ namespace UnityEngine
 			if (c is MonoBehaviour mb) { invokes.RemoveAll(i => i.owner == mb); foreach (Coroutine co in coroutines.Where(co => co.owner == mb)) co.done = true; }
 		}
 
-		/// <summary>Clears the scene, time, input and timers: a fresh engine for the next run.</summary>
+		/// <summary>Clears the scene, its builders, time, input and timers: a fresh engine for the next run.</summary>
 		public static void Reset()
 		{
 			foreach (GameObject go in GameObject.Live().Where(g => g.transform.parent == null)) DestroyNow(go);
-			coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear(); pendingScenes.Clear();
+			coroutines.Clear(); invokes.Clear(); pendingDestroys.Clear(); pendingScenes.Clear(); sceneBuilders.Clear();
 			QuitRequested = false;
 			Time.ResetClock();
 			Application.ResetDataPath();
