@@ -138,7 +138,7 @@ public class MelsaRixInventoryWindow : MonoBehaviour, IInventoryWindow
 
 		float xFactor = PosUiFitter.GetXScaleFactor();
 
-		if (rueInterfaceManager.CognitionBar.CurrentCognitionMode != CognitionMode.NoPowerSelected)
+		if (rueInterfaceManager.CognitionBar.CurrentCognitionMode != CognitionMode.None)
 		{
 			var innerRueInterfaceManager = rueInterfaceManager.CognitionBar as MelsaRixCognitionBar;
 
@@ -420,9 +420,9 @@ public class MelsaRixInventoryWindow : MonoBehaviour, IInventoryWindow
 			}
 		}
 
-		// The look, hand and combine buttons exist only with no power selected. In synergy mode
-		// the items themselves are toggled instead.
-		if (visiblePaneWidth > 0 && objects != null && objects.Count > 0 && rueInterfaceManager.CognitionBar.CurrentCognitionMode == CognitionMode.NoPowerSelected)
+		// The look, hand and combine buttons exist only outside cognition. In synergy mode the
+		// items themselves are toggled instead.
+		if (visiblePaneWidth > 0 && objects != null && objects.Count > 0 && rueInterfaceManager.CognitionBar.CurrentCognitionMode == CognitionMode.None)
 		{
 			var gameSaveElementWrapper = LogicManager.InterfaceManager.CustomSaveElements as MelsaRixSaveElements;
 			var gameSaveElements = gameSaveElementWrapper.SaveElements;

@@ -305,6 +305,8 @@ public class PosScript : MonoBehaviour
     {
         Context context = GlobalContext;
 
+        // A bag seen for the first time lists every item as not owned, as a new bag starts empty;
+        // only the moving item is made Own in it below.
         if (!inventoryBags.ContainsKey(Index))
         {
             inventoryBags[Index] = new List<InventoryItem>();
@@ -313,8 +315,7 @@ public class PosScript : MonoBehaviour
             for (int j = 0; j < allItems.Length; j++)
             {
                 string itemName = allItems[j].Name;
-                InventoryItem curItem = context.Get<InventoryItem>(itemName);
-                inventoryBags[Index].Add((InventoryItem)curItem.Clone());
+                inventoryBags[Index].Add(new InventoryItem(itemName, InventoryItemStatus.NotOwned, -1, -1));
             }
         }
 
@@ -599,10 +600,12 @@ public class PosScript : MonoBehaviour
 			// exists or belongs to your inventory.
 			globalContext.Set<string>(CURRENT_ITEM_VARIABLE_NAME, value);
 
-			// Get is called with the new value, so the item named by value is expected to exist.
-			// SelectItem runs for it.
-			InventoryItem item = GlobalContext.Get<InventoryItem>(value);
-			item.SelectItem();
+			// A null value clears the selection; there is no item to select.
+			if (value != null)
+			{
+				InventoryItem item = GlobalContext.Get<InventoryItem>(value);
+				item.SelectItem();
+			}
 
 			IInterfaceManager interfaceManager = LogicManager.InterfaceManager;
 			if (interfaceManager != null)
@@ -1210,6 +1213,9 @@ public class PosScript : MonoBehaviour
          */
         if (!SaveGame.IsLoading && !isLoadingFromSave)
         {
+            // This scene starts without a save, so Loaded From Save nodes go False again.
+            LoadedFromSave = false;
+
             if (SaveGame.IsNewGame)
             {
                 FullReset();

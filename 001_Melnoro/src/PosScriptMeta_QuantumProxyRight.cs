@@ -12,6 +12,9 @@ public class PosScriptMeta_QuantumProxyRight : PosScriptLogic
     /// </summary>
     public void In(string ID)
     {
-        Out(this, null);
+        if (Out != null)
+        {
+            Out(this, null);
+        }
     }
 }

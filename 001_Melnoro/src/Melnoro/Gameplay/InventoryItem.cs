@@ -38,7 +38,7 @@ namespace Melnoro.Gameplay
             GlobalSelectedIndex = Mathf.Max(GlobalSelectedIndex, SelectedIndex);
 
             if (Index == -1 && Status == InventoryItemStatus.Own)
-                Index = GlobalIndex++;
+                Index = ++GlobalIndex;
         }
 
         /// <summary>
@@ -67,7 +67,7 @@ namespace Melnoro.Gameplay
             }
 
             if (Index == -1 && Status == InventoryItemStatus.Own)
-                Index = GlobalIndex++;
+                Index = ++GlobalIndex;
         }
 
         static public int GlobalIndex = -1;
@@ -95,7 +95,7 @@ namespace Melnoro.Gameplay
 
             // if changing from not having to having, assign an index
             if (Status != InventoryItemStatus.Own && status == InventoryItemStatus.Own)
-                Index = GlobalIndex++;
+                Index = ++GlobalIndex;
 
             // Own to Own keeps the existing Index, since neither branch above fires.
             Status = status;
