@@ -35,16 +35,29 @@ namespace Melnoro.Script.Generated
 			var require = Node<PosScriptMeta_RequireInputs>();
 			var log = Node<PosScript_DebugLogInt>();
 
-			Action requireIn = () => { require.In(Get<int>("Needed")); if (require.Out) log.Log(5101); };
+			Action requireIn = () =>
+			{
+				require.In(Get<int>("Needed"));
+				if (require.Out)
+				{
+					log.Log(5101);
+				}
+			};
 			loaded.Out += Link(requireIn);
 			loaded.Out += Link(() =>
 			{
-				if (PosScript.IsTriggered("5c-b1-once")) return;
+				if (PosScript.IsTriggered("5c-b1-once"))
+				{
+					return;
+				}
 				PosScript.Trigger("5c-b1-once");
 				string output;
 				launcher.In("TargetRandom", "2", Get<string>("Target"), null, null, out output);
 				Set("Target", output);
-				if (launcher.Out) requireIn();
+				if (launcher.Out)
+				{
+					requireIn();
+				}
 			});
 		}
 	}
@@ -128,14 +141,47 @@ namespace Melnoro.Script.Generated
 			var logFloat = Node<PosScript_DebugLogFloat>();
 
 			loaded.Out += Link(() => rightQ.In("Q"));
-			rightQ.Out += Link(() => { proxy.In(); if (proxy.Out) log.Log(5401); });
+			rightQ.Out += Link(() =>
+			{
+				proxy.In();
+				if (proxy.Out)
+				{
+					log.Log(5401);
+				}
+			});
 			loaded.Out += Link(() => rightUnlinked.In("Nowhere"));
 			loaded.Out += Link(() => log.Log(5402));
 			loaded.Out += Link(() => loadCheck.In());
 			loadCheck.True += Link(() => log.Log(5411));
 			loadCheck.False += Link(() => log.Log(5410));
-			loaded.Out += Link(() => { tutorials.In(); if (tutorials.True) log.Log(5421); if (tutorials.False) log.Log(5420); });
-			loaded.Out += Link(() => { teleport.In(false); if (teleport.Out) overlay.In(); if (overlay.Out) logBool.Log(true); if (logBool.Out) logFloat.Log(2.5f); });
+			loaded.Out += Link(() =>
+			{
+				tutorials.In();
+				if (tutorials.True)
+				{
+					log.Log(5421);
+				}
+				if (tutorials.False)
+				{
+					log.Log(5420);
+				}
+			});
+			loaded.Out += Link(() =>
+			{
+				teleport.In(false);
+				if (teleport.Out)
+				{
+					overlay.In();
+					if (overlay.Out)
+					{
+						logBool.Log(true);
+						if (logBool.Out)
+						{
+							logFloat.Log(2.5f);
+						}
+					}
+				}
+			});
 		}
 	}
 
@@ -343,6 +389,11 @@ public class ScriptTests : GameRun, IDisposable
 
 		new PosScriptInv_Switch().In(2);
 		Assert.Equal(new[] { "Key" }, PosScript.OwnedInventoryItems);
+		var check = new PosScriptInv_Check();
+		bool inBagTwo = false;
+		check.True += (sender, e) => inBagTwo = true;
+		check.In(2);
+		Assert.True(inBagTwo);
 		var select = new PosScriptInv_Select();
 		select.In(Item("Key"));
 		var active = new PosScriptInv_IsActive();
