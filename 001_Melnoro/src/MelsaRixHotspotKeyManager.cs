@@ -1,22 +1,17 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
 /// Sits on the scene object "HotspotKeyManager". The Rue Set Hotspot Key node hands it a hotspot
-/// and the marker it belongs at: the hotspot object is moved onto the marker and the pair is kept.
+/// and the marker it belongs at: the hotspot object is moved onto the marker.
 /// </summary>
 public class MelsaRixHotspotKeyManager : MonoBehaviour
 {
-	private Dictionary<string, string> hotspotMarkers = new Dictionary<string, string>();
-
 	/// <summary>
 	/// Puts the hotspot object with this name at the marker object's position and rotation. A
 	/// missing object leaves it where it is.
 	/// </summary>
 	public void SetHotspotKey(string hotspotName, string markerName)
 	{
-		hotspotMarkers[hotspotName] = markerName;
-
 		GameObject hotspot = GameObject.Find(hotspotName);
 		GameObject marker = GameObject.Find(markerName);
 		if (hotspot == null || marker == null)
