@@ -110,6 +110,10 @@ public class AudioEvent : GameEvent
 	            this.source.Play();
 			}
         }
+        else if (this.isPaused && this.source)
+        {
+            this.source.UnPause();
+        }
         base.Play();
     }
 	

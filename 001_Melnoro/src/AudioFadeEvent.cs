@@ -74,9 +74,9 @@ public class AudioFadeEvent : GameEvent
     {
         if (this.audioObject == null || this.audioObject.GetComponent<VolumeSetter>() == null)
             yield break;
-        this.currentVolume = this.audioObject.GetComponent<VolumeSetter>().FadeMultiplier;
         // The fade-in always begins from silence.
         this.audioObject.GetComponent<VolumeSetter>().FadeMultiplier = 0.0f;
+        this.currentVolume = this.audioObject.GetComponent<VolumeSetter>().FadeMultiplier;
         if (this.useCustomEndVolume)
             this.tempEndVolume = this.customEndVolume;
         else

@@ -62,6 +62,10 @@ public class AudioRandomEvent : GameEvent
 		    this.GetComponent<AudioSource>().volume = PosPrefsManager.GetFullSFXVolume() * volume;
 			this.GetComponent<AudioSource>().PlayOneShot(audioToPlay);
 		}
+		else if (isPaused)
+		{
+			GetComponent<AudioSource>().UnPause();
+		}
 		
 		base.Play();
 	}

@@ -37,7 +37,7 @@ public class FadeEvent : GameEvent
             mat1 = obj.GetComponent<Renderer>().materials[0];
             mat2 = obj.GetComponent<Renderer>().materials[1];
             tex1 = obj.GetComponent<Renderer>().material.mainTexture;
-            tex2 = obj.GetComponent<Renderer>().material.mainTexture;
+            tex2 = obj.GetComponent<Renderer>().materials[1].mainTexture;
             alpha1 = obj.GetComponent<Renderer>().materials[0].color.a;
             alpha2 = obj.GetComponent<Renderer>().materials[1].color.a;
         }

@@ -62,7 +62,7 @@ public class LayerChangeAdvancedEvent : GameEvent {
 
         if(muteEvent == false) {
 
-			if(!obj && !objArgument.ToString().Equals("None")) {
+			if(!obj && objArgument.ToString().Equals("None")) {
 				obj = GameObject.Find(objName);
 			}
 			

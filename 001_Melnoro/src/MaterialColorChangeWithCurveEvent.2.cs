@@ -75,10 +75,7 @@ public class MaterialColorChangeWithCurveEvent : GameEvent
 				if (!muteEvent) {
 						//Set up timers
 						currentTime = 0;
-						// Builds seconds from the TimeSpan parts. For example, 2.5 s gives Seconds
-						// 2 and Milliseconds 500, so 500 / 1000 + 2 = 2.5.
-						totalTime = duration.Milliseconds;
-						totalTime = (totalTime / 1000) + duration.Seconds;
+						totalTime = (float)duration.TotalSeconds;
 						//Determine if using an argument for the object name
 						switch (ArgsNames) {
 						case ArgsEnum.None:
@@ -268,7 +265,7 @@ public class MaterialColorChangeWithCurveEvent : GameEvent
 
 		public override void Stop ()
 		{
-				if (!muteEvent && useBlendCurve && target) {
+				if (!muteEvent && (useMultiMaterialFade || (useBlendCurve && target))) {
 						// Forces the curve's end value so the final colour does not depend on how
 						// far the last frame got.
 						normalizedTime = 1f;

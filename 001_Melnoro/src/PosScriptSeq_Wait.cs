@@ -115,8 +115,13 @@ public class PosScriptSeq_Wait : PosScriptLogic
 
 		private void Cancel()
 		{
-			// Cancel removes the wait without firing the event and without decrementing the
-			// counters raised in Init.
+			// Cancel removes the wait without firing the event, and releases the counters raised
+			// in Init.
+			if ( setBusy )
+			{
+				PosGuiLayers.DecrementBusySequenceCounter();
+				PosGuiLayers.DecrementGUIOffCounter();
+			}
 			waitAction.Remove();
 		}
 		

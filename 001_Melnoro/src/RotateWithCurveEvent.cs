@@ -76,12 +76,9 @@ public class RotateWithCurveEvent : GameEvent {
 			currentTime = 0;
 			
 			//Actual round of seconds to get the total time for each transition 
-			totalTime = duration.Milliseconds;
-			// Only the Seconds and Milliseconds parts of duration are read, so 2 s 500 ms gives
-			// 500/1000 + 2 = 2.5.
-			totalTime = (totalTime / 1000) + duration.Seconds;	
+			totalTime = (float)duration.TotalSeconds;
 			
-			if (!obj && !objArgument.ToString().Equals("None"))
+			if (!obj && objArgument.ToString().Equals("None"))
 				obj = GameObject.Find(objName);
 			
 			// A set argument replaces objName with the name stored in the global context under the
@@ -162,7 +159,7 @@ public class RotateWithCurveEvent : GameEvent {
 				tempRotation.y = startRotation.y + ((transformMarker.transform.localEulerAngles.y + finalRotationOffset) - startRotation.y) * RotYWeightCurve.Evaluate(normalizedTime) + AddRotYWeightCurve.Evaluate(normalizedTime);
 				
 				if (useTargetFootSteps)
-					obj.transform.RotateAround(finalTargetObject.transform.position, Vector3.up, (0.017453292f * (tempRotation.y - previousRotation.y)));
+					obj.transform.RotateAround(finalTargetObject.transform.position, Vector3.up, tempRotation.y - previousRotation.y);
 					
 				else obj.transform.localEulerAngles = tempRotation;
 			}

@@ -715,7 +715,7 @@ public class Sequence : MonoBehaviour, ISequence
            
             isPaused = false;
         }
-        else {
+        else if (!isPlaying) {
             skippingOccurred = false;
             startTime = SystemTime;
         }
@@ -813,16 +813,15 @@ public class Sequence : MonoBehaviour, ISequence
         // start from the beginning.
         Scrub(new TimeSpan());
 
-        // The busy counter is decremented without checking busyCounterIncreased, so a Stop without
-        // a matching Play still lowers it. The same holds for the GUI-off counter below.
-        if (!keepBusy && !IsBackgroundSequence())
+        // Each counter is lowered only if this sequence's Play raised it.
+        if (busyCounterIncreased)
         {
             busyCounterIncreased = false;
             PosGuiLayers.DecrementBusySequenceCounter();
             if(!hideDebugOutput)
 		        Debug.Log("Decreasing busy counter to " + PosGuiLayers.CurrentBusySequences);
         }
-		if(isGUIOff && !IsBackgroundSequence()) {
+		if(guiOffCounterIncreased) {
 			guiOffCounterIncreased = false;
 			PosGuiLayers.DecrementGUIOffCounter();
 		}
@@ -882,6 +881,7 @@ public class Sequence : MonoBehaviour, ISequence
     /// </summary>
     public void Scrub(TimeSpan time) {
         if (time > this.time) {
+            bool wasStopped = isStopped;
 			while (nextEvent < events.Count && events[nextEvent].time <= time) {
 				// time is set to each event's start before DeactivateEvents, so events that ended
 				// earlier stop in timeline order.
@@ -892,6 +892,10 @@ public class Sequence : MonoBehaviour, ISequence
                 var ge = te.id.GetComponent<GameEvent>();
                 ge.SetParent(this);
                 ge.Play();
+                if (isStopped && !wasStopped) {
+                    // The event stopped this sequence (StopSequenceEvent), which rewound it.
+                    return;
+                }
 				if (FixTime(ge, te, time)) {
 					activeEvents.Sort(CompareEventsByEndTime);
 				}
@@ -1048,13 +1052,16 @@ public class Sequence : MonoBehaviour, ISequence
             time = SystemTime - startTime;
             DeactivateEvents();
             int activatedEvents = 0;
-            // At most one event starts per frame, so events sharing a start time activate on
-            // consecutive frames. activatedEvents therefore never exceeds 1 here.
-            if (nextEvent < events.Count && time >= events[nextEvent].time) {
+            // Every event whose start has been reached starts in this frame, until one pauses it.
+            while (isPlaying && nextEvent < events.Count && time >= events[nextEvent].time) {
                 var te = ActivateEvent(nextEvent);
                 var ge = te.id.GetComponent<GameEvent>();
                 ge.SetParent(this);
                 ge.Play();
+                if (isStopped) {
+                    // The event stopped this sequence (StopSequenceEvent), which rewound it.
+                    return;
+                }
                 if (FixTime(ge, te, time)) {
                     activeEvents.Sort(CompareEventsByEndTime);
                 }

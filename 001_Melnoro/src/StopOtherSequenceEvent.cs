@@ -29,7 +29,7 @@ public class StopOtherSequenceEvent : GameEvent {
 			if(sequenceToStop)
 			{
 				// The named object must carry a Sequence component.
-				GameObject.Find(sequenceName).GetComponent<Sequence>().Stop();
+				sequenceToStop.GetComponent<Sequence>().Stop();
 			}
 		}
 		base.Play();
