@@ -45,6 +45,7 @@ public class SequenceTests : GameRun
 		Frames(2);
 		Sequence sequence = Loaded(Cutscene);
 		Assert.True(sequence.IsPlaying);
+		Assert.Equal(2, sequence.GetNextEvent()); // both events at 0 s start in the first frame
 		Assert.Equal(1, PosGuiLayers.CurrentBusySequences);
 		Assert.True(PosGuiLayers.IsGUIOff);
 
@@ -79,5 +80,73 @@ public class SequenceTests : GameRun
 		Frames(30);
 		Assert.Null(TextScreen.Find("Guard: SEQ_TEST_LINE"));
 		Assert.Equal(1, after);
+	}
+
+	[Fact]
+	public void PauseHoldsACutsceneAndItsSoundStopEndsItWithAfterAndCancelWithout()
+	{
+		StartScene();
+		int after = 0;
+		ISequence proxy = PlayByName(Cutscene, () => after++);
+		Frames(20); // 0.6 s
+		Sequence sequence = Loaded(Cutscene);
+		AudioSource sound = GameObject.Find("Sequence Group/" + Cutscene + "/Sound").GetComponent<AudioSource>();
+		sequence.Pause();
+		float x = Box.transform.position.x;
+		Frames(15);
+		Assert.Equal(x, Box.transform.position.x);
+		Assert.False(sound.isPlaying);
+		sequence.Play();
+		Frames(2);
+		Assert.True(sound.isPlaying);
+		Assert.True(Box.transform.position.x > x);
+
+		new PosScriptSeq_Stop().In(proxy);
+		Assert.False(sequence.IsPlaying);
+		Assert.False(sound.isPlaying);
+		Assert.Equal(1, after);
+		Assert.Equal(0, PosGuiLayers.CurrentBusySequences);
+
+		PlayByName(Cutscene, () => after++);
+		Frames(5);
+		Assert.True(sequence.IsPlaying);
+		Assert.Equal(1, PosGuiLayers.CurrentBusySequences);
+		new PosScriptSeq_Cancel().In(proxy);
+		Frames(5);
+		Assert.False(sequence.IsPlaying);
+		Assert.Equal(1, after);
+		Assert.Equal(0, PosGuiLayers.CurrentBusySequences);
+		Assert.False(PosGuiLayers.IsGUIOff);
+	}
+
+	[Fact]
+	public void AClickOnASubtitleFastForwardsTheCutsceneToTheLinesEnd()
+	{
+		StartScene();
+		int after = 0;
+		PlayByName(Cutscene, () => after++);
+		Frames(70); // 2.3 s: the line is shown
+		Assert.NotNull(TextScreen.Find("Guard: SEQ_TEST_LINE"));
+		EngineInput.Click(960, 300);
+		Frames(1);
+		Assert.True(PosGuiLayers.SkippingGameEvent);
+		Assert.True(Time.timeScale > 1f);
+		Frames(12); // 0.7 s left: fast, then a few frames at normal speed just before the end
+		Assert.Equal(1, after);
+		Assert.False(PosGuiLayers.SkippingGameEvent);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void AClickOnAnInstantSkippableJumpsNearItsEnd()
+	{
+		StartScene();
+		PlayByName("SequenceTestShort", () => { });
+		Frames(8); // 0.2 s of a 2 s move
+		EngineInput.Click(960, 300);
+		Frames(3); // scrubbed to 1.5 s
+		Assert.InRange(Box.transform.position.x, 2.2f, 2.5f);
+		Frames(20);
+		Assert.InRange(Box.transform.position.x, 2.8f, 3f);
 	}
 }

@@ -69,11 +69,15 @@ public class GameEvent : MonoBehaviour
     }
 
     /// <summary>
-    /// Sets time directly and leaves startTime alone.
+    /// Sets time directly; a playing event's clock goes on from there.
     /// </summary>
     public void Scrub(TimeSpan time)
     {
         this.time = time;
+        if (isPlaying)
+        {
+            startTime = parent.SystemTime - time;
+        }
         UpdateState();
     }
 
