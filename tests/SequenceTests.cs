@@ -149,4 +149,153 @@ public class SequenceTests : GameRun
 		Frames(20);
 		Assert.InRange(Box.transform.position.x, 2.8f, 3f);
 	}
+
+	[Fact]
+	public void LoadSequencesBringsInEachCinematicSequenceOnceWithItsStoredTiming()
+	{
+		StartScene();
+		new GameObject("Loader").AddComponent<LoadSequences>();
+		Frames(2);
+		new GameObject("Loader 2").AddComponent<LoadSequences>();
+		Frames(2);
+
+		Assert.Single(GameObject.Find("Sequence Group").GetComponentsInChildren<Sequence>(), s => s.name == "SequenceTestShort");
+		Sequence stopping = Loaded("SequenceTestShort");
+		Assert.Equal(TimeSpan.FromSeconds(3.1), stopping.Duration);
+		Assert.Equal(new[] { "Move", "Skip", "Fade", "End", "Never" }, stopping.events.ConvertAll(e => e.id.name));
+		Assert.Equal(TimeSpan.FromSeconds(2.5), stopping.events[3].time);
+		Assert.Equal(TimeSpan.FromSeconds(0.1), stopping.events[3].id.GetComponent<GameEvent>().duration);
+		Assert.Single(stopping.tracks);
+		Assert.Equal(new object[] { 0, 0, 1, 0, 0, 2 }, Loaded(Cutscene).events.ConvertAll(e => (object)e.track));
+		Assert.Equal(3, Loaded(Cutscene).tracks.Count);
+
+		int after = 0;
+		PlayByName("SequenceTestMissing", () => after++);
+		Frames(1);
+		Assert.Equal(1, after);
+	}
+
+	[Fact]
+	public void AStopEventEndsItsCutsceneAndTheNextPlayStartsAgainFromTheFirstEvent()
+	{
+		StartScene();
+		int after = 0;
+		PlayByName("SequenceTestShort", () => after++);
+		Frames(20); // 0.6 s: the music faded in from silence to full
+		Assert.Equal(1f, GameObject.Find("Music").GetComponent<VolumeSetter>().FadeMultiplier);
+		Frames(70); // 2.9 s: stopped at 2.5 s, before the hide at 3 s
+		Assert.Equal(1, after);
+		Assert.False(Loaded("SequenceTestShort").IsPlaying);
+		Assert.True(Box.GetComponent<Renderer>().enabled);
+		Assert.Equal(0, PosGuiLayers.CurrentBusySequences);
+
+		Box.transform.position = Vector3.zero;
+		PlayByName("SequenceTestShort", () => after++);
+		Frames(10);
+		Assert.True(Box.transform.position.x > 0.2f);
+	}
+
+	[Fact]
+	public void StoppingAnIdleCutsceneLeavesAPlayingOnesCountersRaised()
+	{
+		StartScene();
+		new GameObject("Loader").AddComponent<LoadSequences>();
+		Frames(2);
+		Loaded(Cutscene).Play();
+		Frames(2);
+		Loaded("SequenceTestShort").Stop();
+		Loaded("SequenceTestShort").Stop();
+		Assert.Equal(1, PosGuiLayers.CurrentBusySequences);
+		Assert.True(PosGuiLayers.IsBusy);
+		Assert.True(PosGuiLayers.IsGUIOff);
+	}
+
+	[Fact]
+	public void WaitNodesEndOnTimeOnTheirTriggerOrWhenNothingKeepsTheGameBusy()
+	{
+		StartScene();
+		int waited = 0, opened = 0, notBusy = 0;
+		var wait = new PosScriptSeq_Wait();
+		wait.Triggered += (s, e) => waited++;
+		wait.Wait(0, 1, 0, true, "StopWaiting");
+		var waitForDoor = new PosScriptSeq_WaitTrigger();
+		waitForDoor.Triggered += (s, e) => opened++;
+		waitForDoor.Wait("DoorOpened", "DoorLocked");
+		Assert.True(PosGuiLayers.IsBusy);
+		Frames(25);
+		Assert.Equal(0, waited);
+		new PosScriptSeq_SendTrigger().Trigger("DoorOpened");
+		Assert.Equal(1, opened);
+		Frames(8);
+		Assert.Equal(1, waited);
+		Assert.False(PosGuiLayers.IsBusy);
+
+		var cancelled = new PosScriptSeq_Wait();
+		cancelled.Triggered += (s, e) => waited++;
+		cancelled.Wait(0, 2, 0, true, "StopWaiting");
+		new PosScriptSeq_SendTrigger().Trigger("StopWaiting");
+		Assert.False(PosGuiLayers.IsBusy);
+		Frames(70);
+		Assert.Equal(1, waited);
+
+		int after = 0;
+		PlayByName(Cutscene, () => after++);
+		Frames(3);
+		var untilFree = new PosScriptSeq_WaitNonBusy();
+		untilFree.Triggered += (s, e) => notBusy++;
+		untilFree.Wait("Never");
+		Frames(5);
+		Assert.Equal(0, notBusy);
+		new PosScriptSeq_CancelAll().In();
+		Frames(1);
+		Assert.Equal(1, notBusy);
+		Assert.Equal(0, after);
+	}
+
+	/// <summary>A subroutine that counts its calls.</summary>
+	class Subroutine : Melnoro.Gameplay.IAction
+	{
+		public int Calls;
+		public string Name { get; set; }
+		public string ScriptName { get; set; }
+		public void Trigger() { Calls++; }
+	}
+
+	[Fact]
+	public void TriggerZonesStartACutsceneOrASubroutineWhenThePlayerOrMimeEnters()
+	{
+		StartScene();
+		new GameObject("Loader").AddComponent<LoadSequences>();
+		Frames(2);
+		var subroutine = new Subroutine();
+		LogicManager.InterfaceManager.AddSubroutine("SeqTestSubroutine", subroutine);
+		GameObject.Find("ExitZone").GetComponent<ExitTrigger>().ExitSequence = Loaded(Cutscene).gameObject;
+		PosScript.GlobalContext.Set<bool>("InCloseup", false);
+		PosScript.GlobalContext.Set<bool>("MimeReadyToFollowGabe", false);
+		GameObject player = GameObject.Find("Player");
+
+		player.transform.position = new Vector3(10, 0, 0);
+		Frames(2);
+		Assert.True(Loaded(Cutscene).IsPlaying);
+		Assert.True(PosScript.GlobalContext.Get<bool>("InCloseup"));
+
+		player.transform.position = new Vector3(20, 0, 0);
+		Frames(2);
+		Assert.Equal(1, subroutine.Calls);
+		GameObject.Find("Mime").transform.position = new Vector3(30, 0, 0);
+		Frames(2);
+		Assert.Equal(2, subroutine.Calls);
+		Assert.False(GameObject.Find("Mime").GetComponent<Collider>().enabled);
+
+		player.transform.position = new Vector3(40, 0, 0);
+		Frames(20); // the cognition bar gets half a second to close
+		Assert.True(Loaded("SequenceTestShort").IsPlaying);
+
+		int opened = 0;
+		var waitForDoor = new PosScriptSeq_WaitTrigger();
+		waitForDoor.Triggered += (s, e) => opened++;
+		waitForDoor.Wait("DoorOpened", null);
+		GameObject.Find("Door").GetComponent<TriggerSender>().SendTrigger();
+		Assert.Equal(1, opened);
+	}
 }
