@@ -298,4 +298,33 @@ public class SequenceTests : GameRun
 		GameObject.Find("Door").GetComponent<TriggerSender>().SendTrigger();
 		Assert.Equal(1, opened);
 	}
+
+	[Fact]
+	public void EventsPlayAndStopAnotherCutsceneEvenWhenItsStoredNameIsStale()
+	{
+		StartScene();
+		new GameObject("Loader").AddComponent<LoadSequences>();
+		Frames(2);
+		var stop = GameObject.Find("Sequence Group/SequenceTestOther/StopShort").GetComponent<StopOtherSequenceEvent>();
+		stop.sequenceToStop = Loaded("SequenceTestShort").gameObject;
+		stop.sequenceName = "RenamedSince";
+		Loaded("SequenceTestOther").Play();
+		Frames(3);
+		Assert.True(Loaded("SequenceTestShort").IsPlaying);
+		Frames(15);
+		Assert.False(Loaded("SequenceTestShort").IsPlaying);
+		Assert.True(Loaded("SequenceTestOther").IsPlaying);
+	}
+
+	[Fact]
+	public void AMinuteLongTintIsHalfWayAfterHalfAMinute()
+	{
+		StartScene();
+		new GameObject("Loader").AddComponent<LoadSequences>();
+		Frames(2);
+		Loaded("SequenceTestOther").Play();
+		Frames(30 * 30);
+		Color tint = Box.GetComponent<Renderer>().material.color;
+		Assert.InRange(tint.g, 0.45f, 0.55f);
+	}
 }
