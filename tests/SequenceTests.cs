@@ -32,9 +32,16 @@ public class SequenceTests : GameRun
 		return proxy;
 	}
 
-	static Sequence Loaded(string name) { return GameObject.Find("Sequence Group/" + name).GetComponent<Sequence>(); }
+	/// <summary>A sequence in the scene, under the group every Sequence moves itself into.</summary>
+	static Sequence Loaded(string name)
+	{
+		return GameObject.Find("Sequence Group/" + name).GetComponent<Sequence>();
+	}
 
-	static GameObject Box { get { return GameObject.Find("Box"); } }
+	static GameObject Box
+	{
+		get { return GameObject.Find("Box"); }
+	}
 
 	[Fact]
 	public void ACutscenePlayedByNameRunsEachEventAtItsTimeAndFiresAfterOnceAtTheEnd()
@@ -258,7 +265,10 @@ public class SequenceTests : GameRun
 		public int Calls;
 		public string Name { get; set; }
 		public string ScriptName { get; set; }
-		public void Trigger() { Calls++; }
+		public void Trigger()
+		{
+			Calls++;
+		}
 	}
 
 	[Fact]

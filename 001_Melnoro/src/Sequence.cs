@@ -707,7 +707,7 @@ public class Sequence : MonoBehaviour, ISequence
                 GameEvent ge = ae.id.GetComponent<GameEvent>();
                 ge.SetParent(this);
                 ge.Play();
-                fixTime = FixTime(ge, ae, time);
+                fixTime |= FixTime(ge, ae, time);
             }
             if (fixTime) {
                 activeEvents.Sort(CompareEventsByEndTime);
