@@ -693,8 +693,8 @@ public class Sequence : MonoBehaviour, ISequence
 
     /// <summary>
     /// When resuming from pause, startTime is re-anchored and active events play again at the same
-    /// position. A fresh play clears skip mode. The busy and GUI-off counters are raised at most
-    /// once per play, guarded by their flags.
+    /// position. A fresh play clears skip mode; a play while running keeps the clock. The busy and
+    /// GUI-off counters are raised at most once per play, guarded by their flags.
     /// </summary>
     public void Play(SequenceEnded endDelegate) {
 		if(!hideDebugOutput)
