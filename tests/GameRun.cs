@@ -1,6 +1,7 @@
 // Test helper: every test starts a fresh engine with its own data folder and runs the player loop.
 using System;
 using System.IO;
+using Melnoro.LogicManager;
 using UnityEngine;
 using Xunit;
 
@@ -24,7 +25,21 @@ public abstract class GameRun : IDisposable
 	protected GameRun()
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_PATH", DataFolder);
+		NewStart();
+	}
+
+	/// <summary>
+	/// A fresh engine, as at a new start of the program. The game makes its interface manager
+	/// once per run (GameSetup) and keeps it across scenes; the fresh engine destroyed the one an
+	/// earlier start made, so it is made again.
+	/// </summary>
+	protected static void NewStart()
+	{
 		Engine.Reset();
+		if (LogicManager.InterfaceManager != null && !(LogicManager.InterfaceManager as MonoBehaviour))
+		{
+			LogicManager.InterfaceManager = Melnoro.Ui.Rue.InterfaceManager.Create();
+		}
 	}
 
 	protected static void Frames(int count) { Engine.Frames(count); }

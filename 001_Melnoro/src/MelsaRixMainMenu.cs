@@ -675,6 +675,7 @@ public class MelsaRixMainMenu : MonoBehaviour, IMainMenu
                         // Setting isFading blocks further clicks during the 3 s fade before
                         // LoadNewLevel runs.
                         isFading = true;
+                        SaveGame.IsNewGame = true;
 
                         PosScript.GlobalContext.Set("PreviousScene", Application.loadedLevelName);
                         PosScript.GlobalContext.Set("CurrentScene", startLevelName);

@@ -1064,6 +1064,10 @@ public class PosScript : MonoBehaviour
         // handed GlobalContext through SetGlobalVariables before their own values are loaded.
         GlobalContext.Reset();
         GlobalContext.Load(new DictionaryLoader(GlobalContext, scriptData.globalScriptValues, false));
+        // As in a normal scene start (WakeSelfUp): the loaded scene becomes the current one and
+        // its light group is switched on.
+        GlobalContext.Set<string>("CurrentScene", PosUnityHelper.GetLoadedLevelName());
+        SetupLightGroup();
 
         GlobalDiagramContext.Reset();
         GlobalDiagramContext.SetGlobalVariables(GlobalContext);

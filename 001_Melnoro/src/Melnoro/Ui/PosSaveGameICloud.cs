@@ -106,16 +106,11 @@ namespace Melnoro.Ui
 
 		public void Save(string name, XmlDocument xmlDoc)
 		{
-			// The caller's document is modified, and each call appends another name and date pair.
-			XmlElement nameElement = xmlDoc.CreateElement("SaveGameName");
-			PosXml.WriteParameter(nameElement, name);
-			xmlDoc.DocumentElement.AppendChild(nameElement);
-
-			XmlElement dateElement = xmlDoc.CreateElement("SaveGameDate");
+			// Written in place on the root, so a document saved again keeps one name and date.
+			PosXml.WriteParameter(xmlDoc.DocumentElement, "SaveGameName", name);
 			// The date is stored as DateTime.Now ticks (100 ns units, local time) and parsed back
 			// in Saves.
-			PosXml.WriteParameter(dateElement, DateTime.Now.Ticks.ToString());
-			xmlDoc.DocumentElement.AppendChild(dateElement);
+			PosXml.WriteParameter(xmlDoc.DocumentElement, "SaveGameDate", DateTime.Now.Ticks.ToString());
 
 			string path = GetSaveGamePath(name);
 			

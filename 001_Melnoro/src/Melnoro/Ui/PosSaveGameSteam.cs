@@ -104,16 +104,10 @@ namespace Melnoro.Ui
 
 		public void Save(string name, XmlDocument xmlDoc)
 		{
-			// These elements are appended to the caller's document, and every call adds another
-			// pair.
-			XmlElement nameElement = xmlDoc.CreateElement("SaveGameName");
-			PosXml.WriteParameter(nameElement, name);
-			xmlDoc.DocumentElement.AppendChild(nameElement);
-
-			XmlElement dateElement = xmlDoc.CreateElement("SaveGameDate");
+			// Written in place on the root, so a document saved again keeps one name and date.
+			PosXml.WriteParameter(xmlDoc.DocumentElement, "SaveGameName", name);
 			// Ticks of local DateTime.Now, read back by Saves to date and sort the entries.
-			PosXml.WriteParameter(dateElement, DateTime.Now.Ticks.ToString());
-			xmlDoc.DocumentElement.AppendChild(dateElement);
+			PosXml.WriteParameter(xmlDoc.DocumentElement, "SaveGameDate", DateTime.Now.Ticks.ToString());
 
 			string path = GetSaveGamePath(name);
 

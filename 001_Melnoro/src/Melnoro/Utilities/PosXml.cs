@@ -587,9 +587,12 @@ public abstract class PosXml {
 		if (t == "null")
 			return null;
 		else if (t == "IList") {
+			// A list inside a list or an object-valued dictionary has no container to fill.
+			d = d ?? new List<object>();
 			ReadList(e, (IList)d);
 			return d;
         } else if (t == "IDictionary") {
+            d = d ?? new Dictionary<object, object>();
             ReadDictionary(e, (IDictionary)d);
             return d;
         }
@@ -598,8 +601,9 @@ public abstract class PosXml {
         // to elem, which is the entry itself.
         Type type = PosTypes.Resolve(t);
 
+        // The element exists, so no text means an empty string.
         if (type == typeof(String))
-            return ReadParameter(elem, paramName);
+            return ReadParameter(elem, paramName, string.Empty);
         else if (type == typeof(int))
             return ReadInt(elem, paramName);
         else if (type == typeof(byte))
