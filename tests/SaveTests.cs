@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Xml;
+using Melnoro.Gameplay;
 using Melnoro.LogicManager;
 using Melnoro.Script;
 using Melnoro.Ui;
@@ -14,7 +15,7 @@ using Xunit;
 namespace Melnoro.Script.Generated
 {
 	/// <summary>
-	/// The test room's diagram, as the script compiler would give it: one saved scene variable.
+	/// The test room's diagram, as the script compiler would give it: a saved note and item.
 	/// </summary>
 	public class Diagram_5a7e5a7e5a7e5a7e5a7e5a7e5a7e0001 : Context
 	{
@@ -26,6 +27,7 @@ namespace Melnoro.Script.Generated
 		public Diagram_5a7e5a7e5a7e5a7e5a7e5a7e5a7e0001()
 		{
 			Declare<string>("Room Note", "unread", true);
+			DeclareItem("Badge");
 			Current = this;
 		}
 	}
@@ -110,9 +112,9 @@ public class SaveTests : GameRun
 		Frames(60);
 	}
 
-	static void SetState(string friend, string note, string hintGiver, Vector3 erica, int bag)
+	static void SetState(string flirt, string note, string hintGiver, Vector3 erica, int bag)
 	{
-		PosScript.SetGlobalString("FlirtLevelString", friend);
+		PosScript.SetGlobalString("FlirtLevelString", flirt);
 		RoomDiagram.Set("Room Note", note);
 		SaveElements.hintGiver = hintGiver;
 		GameObject.Find("Erica").transform.position = erica;
@@ -129,17 +131,27 @@ public class SaveTests : GameRun
 		SetState("Gabe", "read", "Mom", new Vector3(1, 2, 3), 2);
 		PosScript.AddHintPage("hint-door", 3, 1, 1, false);
 		PosScript.Trigger("node-door");
+		RoomDiagram.Get<InventoryItem>("Badge").SetStatus(InventoryItemStatus.Own);
 		SaveElements.dossierPagesRead.Add("");
 		PosScript.SetGlobalString("CurrentScene", "Hallway");
 
 		SaveFromMenu("First");
-		Assert.Contains(SaveGame.SaveGames, s => s.name == "001_First");
+		// The thumbnail the menu stores for a scene that has one (the test room has none).
+		SaveGame.SaveScreenshot("001_First", Resources.Load<Texture2D>("Save/Thumb"));
 
 		SetState("Sully", "forgotten", "Dad", new Vector3(9, 9, 9), 3);
 		PosScript.ClearHintBook(0);
 		PosScript.Trigger("node-later");
+		RoomDiagram.Get<InventoryItem>("Badge").SetStatus(InventoryItemStatus.EverOwned);
 
-		LoadFromMenu("First");
+		Key(KeyCode.Escape);
+		Click("Load Game");
+		Assert.NotNull(TextScreen.Find("#001"));
+		Click("First");
+		// The selected save shows its 4x2 thumbnail beside the list.
+		Assert.Contains(TextScreen.Items, i => i.Kind == "Texture" && i.Rect.width > 100 && i.Rect.width == 2 * i.Rect.height);
+		Click("Load");
+		Frames(60);
 
 		Assert.Equal(Room, PosUnityHelper.GetLoadedLevelName());
 		Assert.False(SaveGame.IsLoading);
@@ -149,6 +161,7 @@ public class SaveTests : GameRun
 		Assert.Equal("Mom", SaveElements.hintGiver);
 		Assert.Equal(new List<string> { "" }, SaveElements.dossierPagesRead);
 		Assert.Equal(2, PosScript.GetCurrentInventoryBag());
+		Assert.Equal(InventoryItemStatus.Own, RoomDiagram.Get<InventoryItem>("Badge").Status);
 		Assert.Equal(1, PosScript.GetHintPage("hint-door").GetTotalRevealedAnswers());
 		Assert.True(PosScript.IsTriggered("node-door"));
 		Assert.False(PosScript.IsTriggered("node-later"));
