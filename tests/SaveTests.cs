@@ -53,16 +53,9 @@ public class SaveTests : GameRun
 
 	static MelsaRixSaveElementsObject SaveElements => ((MelsaRixSaveElements)LogicManager.InterfaceManager.CustomSaveElements).SaveElements;
 
-	/// <summary>
-	/// The start chain to the start menu, whose New Game leads to the test room. The game makes
-	/// its interface manager once per run; a fresh engine destroyed one an earlier test made.
-	/// </summary>
+	/// <summary>The start chain to the start menu, whose New Game leads to the test room.</summary>
 	static void StartMenu()
 	{
-		if ((LogicManager.InterfaceManager as Object) == null && LogicManager.InterfaceManager != null)
-		{
-			LogicManager.InterfaceManager = Melnoro.Ui.Rue.InterfaceManager.Create();
-		}
 		FirstScene.Register();
 		Engine.RegisterScene(Room, BuildRoom);
 		Engine.LoadFirstScene(FirstScene.Name);
@@ -167,6 +160,7 @@ public class SaveTests : GameRun
 		Assert.False(PosScript.IsTriggered("node-later"));
 		PosScript.LoadTeleportData("Erica", 1);
 		Assert.Equal(new Vector3(1, 2, 3), GameObject.Find("Erica").transform.position);
+		PosScript.SwitchInventoryBag(1);
 	}
 
 	[Fact]
@@ -180,7 +174,7 @@ public class SaveTests : GameRun
 		SetState("Mime", "third", "Mom", Vector3.zero, 1);
 
 		// The program starts again on the same data folder.
-		Engine.Reset();
+		NewStart();
 		StartMenu();
 		Click("Continue");
 		Frames(60);
