@@ -2,6 +2,7 @@
 // components and nodes of CognitionScripts.cs and EvdaZoCognition_*.cs, driven by a diagram in a
 // scene as the game builds them, with clicks queued through EngineInput.
 using System.Collections.Generic;
+using System.Linq;
 using Melnoro.Gameplay;
 using Melnoro.LogicManager;
 using Melnoro.Script;
@@ -33,9 +34,7 @@ namespace Melnoro.Script.Generated
 			PosScriptEvent_Loaded loaded = Node<PosScriptEvent_Loaded>();
 			foreach (string name in new[] { "Cognition_Started", "Cognition_Finished", "Cognition_Canceled" })
 			{
-				PosScriptSubroutine_Add subroutine = Node<PosScriptSubroutine_Add>();
-				subroutine.Triggered += Record(name);
-				loaded.Out += Link(() => subroutine.In(name));
+				Subroutine(name).Triggered += Record(name);
 			}
 
 			PosScriptCognition_SetEffects effects = Node<PosScriptCognition_SetEffects>();
@@ -68,6 +67,27 @@ namespace Melnoro.Script.Generated
 			PosScriptCognition_HoverRegressionObject drawer = Bind<PosScriptCognition_HoverRegressionObject>("Drawer");
 			PosScriptCognition_NotifyRegression passed = Node<PosScriptCognition_NotifyRegression>();
 			drawer.Out += Link(() => passed.True());
+
+			Bind<PosScriptCognition_PreCognitionListener>("Photo");
+			PosScriptCognition_SetPreCognition photo = Node<PosScriptCognition_SetPreCognition>();
+			photo.Triggered += Record("Pre-cognition Photo");
+			loaded.Out += Link(() => photo.In(GameObject.Find("Photo")));
+
+			// Script steps the tests start by name, as subroutines.
+			PosScriptCognition_LockOn lockOn = Node<PosScriptCognition_LockOn>();
+			Subroutine("LockCognition").Triggered += Link(() => lockOn.In());
+			PosScriptCognition_LockOff lockOff = Node<PosScriptCognition_LockOff>();
+			Subroutine("UnlockCognition").Triggered += Link(() => lockOff.In());
+			PosScriptCognition_Exit exit = Node<PosScriptCognition_Exit>();
+			exit.Out += Record("Exit done");
+			Subroutine("ExitCognition").Triggered += Link(() => exit.In(false));
+		}
+
+		private PosScriptSubroutine_Add Subroutine(string name)
+		{
+			PosScriptSubroutine_Add subroutine = Node<PosScriptSubroutine_Add>();
+			Node<PosScriptEvent_Loaded>().Out += Link(() => subroutine.In(name));
+			return subroutine;
 		}
 
 		private static System.EventHandler Record(string call)
@@ -135,6 +155,22 @@ public class CognitionTests : GameRun
 		Frames(2);
 	}
 
+	/// <summary>
+	/// Runs a step of the room's script, as other code calls a subroutine.
+	/// </summary>
+	private static void Run(string subroutine)
+	{
+		LogicManager.InterfaceManager.CallSubroutine(subroutine, new NoReturn());
+		Frames(2);
+	}
+
+	private class NoReturn : IAction
+	{
+		public string Name { get { return null; } }
+		public string ScriptName { get { return null; } }
+		public void Trigger() { }
+	}
+
 	[Fact]
 	public void EnteringCognitionFlashesSwitchesTheModeAndCallsCognitionStarted()
 	{
@@ -146,5 +182,143 @@ public class CognitionTests : GameRun
 		Assert.Equal(CognitionMode.NoPowerSelected, Bar.CurrentCognitionMode);
 		Assert.Equal(new[] { "Cognition_Started", "Effects triggered" }, Calls);
 		Assert.True(Camera.main.GetComponent<DesaturateEffect>().enabled);
+	}
+
+	[Fact]
+	public void PostCognitionConfirmsTheSelectedObjectOrShowsTheErrorFlash()
+	{
+		LoadRoom("Post_Cognition");
+		ClickButton();
+		Calls.Clear();
+
+		ClickButton();
+		Assert.Equal(CognitionMode.NoPowerSelected, Bar.CurrentCognitionMode);
+		Assert.Empty(Calls);
+
+		ClickObject("Clock");
+		Assert.Equal(CognitionMode.PostCognition, Bar.CurrentCognitionMode);
+		ClickButton();
+
+		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
+		Assert.Equal(new[] { "Cognition_Finished", "Post-cognition Clock" }, Calls);
+	}
+
+	[Fact]
+	public void PreCognitionTakesOverTheOtherPowersOnceUnlocked()
+	{
+		LoadRoom("Post_Cognition", "Projection", "Pre_Cognition");
+		ClickButton();
+		Calls.Clear();
+
+		ClickObject("Clock");
+		Assert.Equal(CognitionMode.NoPowerSelected, Bar.CurrentCognitionMode);
+		ClickObject("Photo");
+		Assert.Equal(CognitionMode.PreCognition, Bar.CurrentCognitionMode);
+		ClickButton();
+
+		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
+		Assert.Equal(new[] { "Cognition_Finished", "Pre-cognition Photo" }, Calls);
+	}
+
+	[Fact]
+	public void ProjectionMatchesThreeObjectsInAnyOrder()
+	{
+		LoadRoom("Projection");
+		ClickButton();
+		Calls.Clear();
+
+		ClickObject("Vase");
+		ClickObject("Letter");
+		ClickObject("Clock");
+		ClickObject("Photo");
+		Assert.Equal(new[] { "Vase", "Letter", "Clock" }, PosScriptCognition_ProjectionListener.selectedGameObjects.ConvertAll(o => o.name));
+		ClickObject("Clock");
+		ClickObject("Photo");
+		Assert.Equal(CognitionMode.Projection, Bar.CurrentCognitionMode);
+		ClickButton();
+
+		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
+		Assert.Equal(new[] { "Cognition_Finished", "Projection Letter Photo Vase" }, Calls);
+	}
+
+	[Fact]
+	public void ProjectionOfAnotherSelectionFallsBackToTheDefaultAction()
+	{
+		LoadRoom("Projection");
+		ClickButton();
+		Calls.Clear();
+
+		ClickObject("Letter");
+		ClickObject("Photo");
+		ClickButton();
+
+		Assert.Equal(new[] { "Cognition_Finished", "Projection default" }, Calls);
+	}
+
+	[Fact]
+	public void RegressionRunsInTwoStagesAndEndsOnlyAfterThePuzzleIsPassed()
+	{
+		LoadRoom("Regression");
+		ClickButton();
+		Calls.Clear();
+
+		ClickObject("Desk");
+		ClickButton();
+		Assert.Equal(new[] { "Regression triggered" }, Calls);
+		Assert.True(Bar.IsStageTwoRegression());
+		Assert.Equal(CognitionMode.Regression, Bar.CurrentCognitionMode);
+
+		ClickButton();
+		Assert.Equal(new[] { "Regression triggered", "Regression error" }, Calls);
+
+		ClickObject("Drawer");
+		ClickButton();
+		Assert.False(Bar.IsStageTwoRegression());
+		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
+		Assert.Equal(new[] { "Regression triggered", "Regression error", "Cognition_Finished", "Regression finished" }, Calls);
+	}
+
+	[Fact]
+	public void TheExitButtonCancelsCognitionWithTheCancelEffect()
+	{
+		LoadRoom("Post_Cognition");
+		ClickButton();
+		ClickObject("Clock");
+		Calls.Clear();
+
+		ClickExit();
+
+		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
+		Assert.Equal(new[] { "Cognition_Canceled", "Effects canceled" }, Calls);
+		Assert.False(Camera.main.GetComponent<DesaturateEffect>().enabled);
+		Assert.False(Camera.main.GetComponent<NoiseEffect>().enabled);
+	}
+
+	[Fact]
+	public void TheExitNodeCancelsAndGoesOnAfterASecond()
+	{
+		LoadRoom("Post_Cognition");
+		ClickButton();
+		Calls.Clear();
+
+		Run("ExitCognition");
+		Frames(30);
+
+		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
+		Assert.Equal(new[] { "Cognition_Canceled", "Effects canceled", "Exit done" }, Calls.OrderBy(c => c));
+	}
+
+	[Fact]
+	public void ALockedBarIgnoresItsButtonUntilUnlocked()
+	{
+		LoadRoom("Post_Cognition");
+		Run("LockCognition");
+
+		ClickButton();
+		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
+
+		Run("UnlockCognition");
+		ClickButton();
+		Assert.Equal(CognitionMode.NoPowerSelected, Bar.CurrentCognitionMode);
 	}
 }
