@@ -321,4 +321,45 @@ public class CognitionTests : GameRun
 		ClickButton();
 		Assert.Equal(CognitionMode.NoPowerSelected, Bar.CurrentCognitionMode);
 	}
+
+	[Fact]
+	public void ForceRegressionGivesTheErrorFlashUntilThePuzzleIsPassed()
+	{
+		LoadRoom("Regression");
+		MelsaRixCognitionBar bar = (MelsaRixCognitionBar)Bar;
+		int logged = Debug.Lines.Count;
+
+		bar.ForceRegression(false, GameObject.Find("Desk"));
+		Frames(40);
+		bar.ForceRegression(false, GameObject.Find("Desk"));
+		Frames(40);
+		Assert.Equal(new[] { "Regression triggered", "Regression error" }, Calls);
+
+		// An object without regression actions gets the plain error flash.
+		bar.ForceRegression(false, GameObject.Find("Drawer"));
+		Frames(40);
+		Assert.DoesNotContain(Debug.Lines.Skip(logged), line => line.Contains("Exception"));
+
+		ClickObject("Drawer");
+		bar.ForceRegression(false, GameObject.Find("Desk"));
+		Frames(40);
+		Assert.Equal(new[] { "Regression triggered", "Regression error", "Cognition_Finished", "Regression finished" }, Calls);
+		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
+	}
+
+	[Fact]
+	public void TheTrustMeterShowsTheCurrentFriendAndNotThePreviousFriendsLevel()
+	{
+		LoadRoom();
+		PosScript.SetGlobalString("Friend_Current", "Ada");
+		Frames(240);
+		Assert.NotNull(TextScreen.Find("Ada_Trust_000"));
+
+		PosScript.SetGlobalString("Friend_Current", "Bea");
+		Frames(3);
+		Assert.NotNull(TextScreen.Find("Bea_Trust_000"));
+		Assert.Null(TextScreen.Find("Ada_Trust_000"));
+
+		PosScript.SetGlobalString("Friend_Current", null);
+	}
 }

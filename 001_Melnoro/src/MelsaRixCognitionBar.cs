@@ -341,6 +341,7 @@ public class MelsaRixCognitionBar : MonoBehaviour, ICognitionBar
 				
 				if (!textureName.Equals(currentFriendTextureName))
 				{
+					string lastFriendTextureName = currentFriendTextureName;
 					currentFriendTextureName = textureName;
 					lastFriendTexture = currentFriendTexture;
 					currentFriendTexture = Resources.Load("Interfaces/Cognition/Trust/" + textureName, typeof(Texture2D)) as Texture2D;
@@ -352,13 +353,11 @@ public class MelsaRixCognitionBar : MonoBehaviour, ICognitionBar
 						friendTimer = 7;
 					}
 					
-					// currentFriendTextureName has already been set to textureName just above, so
-					// both splits name the same friend and this comparison never finds a
-					// difference.
-					if (currentFriendTextureName != String.Empty)
+					// Another friend's meter is not shown as the previous level.
+					if (lastFriendTextureName != String.Empty)
 					{
 						// Split by _ and check the friend name
-						if (textureName.Split('_')[1] != currentFriendTextureName.Split('_')[1])
+						if (textureName.Split('_')[0] != lastFriendTextureName.Split('_')[0])
 						{
 							lastFriendTexture = null;
 						}
@@ -576,12 +575,10 @@ public class MelsaRixCognitionBar : MonoBehaviour, ICognitionBar
             }
             else if (screenFader.IsFadedOut())
             {
-				if (isStageTwoRegression)
+				GameObject regressed = PosScriptCognition_RegressionListener.selectedGameObject;
+				if (isStageTwoRegression && regressed != null && regressionErrorMap.ContainsKey(regressed))
 				{
-					// This throws KeyNotFoundException if the selected object has no registered
-					// error action. SetRegressionActions always fills the three regression maps
-					// together, so this holds for any object registered there.
-					regressionErrorMap[PosScriptCognition_RegressionListener.selectedGameObject].Trigger();
+					regressionErrorMap[regressed].Trigger();
 				}
 
                 screenFader.FadeIn(errorColor, fadeTime, 0.5f);
@@ -873,9 +870,10 @@ public class MelsaRixCognitionBar : MonoBehaviour, ICognitionBar
 				GUI.color = tempColor;
 
 				GUI.DrawTexture(memoryRect, memoryMainBlue);
-				// Update supplies memoryTimeStep as the frame's deltaTime, so the strip takes one
-				// second to slide fully in or out.
+				// Update supplies memoryTimeStep as the frame's deltaTime, used once per frame, so
+				// the strip takes one second to slide fully in or out.
 				memoryPosition = Mathf.Clamp01(memoryPosition + memoryDirection * memoryTimeStep);
+				memoryTimeStep = 0;
 			}
 		}
 		
@@ -1138,8 +1136,7 @@ public class MelsaRixCognitionBar : MonoBehaviour, ICognitionBar
 			synergyGlowTimeStep = 0;
 		}
 
-		// This stores the frame's deltaTime for OnGUI. OnGUI may run several times per frame, so
-		// each call adds this step to memoryPosition again.
+		// This stores the frame's deltaTime for OnGUI, which uses it up on its first pass.
 		memoryTimeStep = Time.deltaTime;
 	}
 
@@ -1220,14 +1217,13 @@ public class MelsaRixCognitionBar : MonoBehaviour, ICognitionBar
 		PosScriptCognition_RegressionListener.selectedGameObject = go;
 		
 		// Now do the step 1 or step 2 that we would normally do in the IsLeftMouseUp branch of OnGUI
+		currentAction = null;
 		if (!isStageTwoRegression)
 		{
 			isStageTwoRegression = true;
 			regressionPassed = false;
 
-			// Like the click path, this throws if go has no regression actions. If stage two is
-			// running but not yet passed, currentAction keeps its previous value rather than
-			// becoming null.
+			// Like the click path, this throws if go has no regression actions.
 			currentAction = regressionActionMap[go];
 		}
 		else if (regressionPassed)
