@@ -13,9 +13,25 @@ using Xunit;
 namespace Melnoro.Script.Generated
 {
 	/// <summary>
+	/// The global variables of the test game: the game's own, three items and a
+	/// memory that is available.
+	/// </summary>
+	public class RoomGlobals : GlobalVariableContext
+	{
+		public RoomGlobals()
+		{
+			DeclareItem("Badge");
+			DeclareItem("Key");
+			DeclareItem("Lamp");
+			Declare<bool>("Memory_Lake_Available", true, true);
+		}
+	}
+
+	/// <summary>
 	/// The test room's diagram: subroutines and effects, a post-cognition action on the clock, a
 	/// projection trio and default, regression on the desk with the drawer as its stage-two
-	/// object, and a synergy tag on two items. Every action writes its name to Calls.
+	/// object, pre-cognition on the photo, three items given to the player, and the synergy tag "Door" on the badge and the key.
+	/// Every action writes its name to Calls.
 	/// </summary>
 	public class Diagram_c06a1710c06a1710c06a1710c06a1710 : Context
 	{
@@ -23,11 +39,6 @@ namespace Melnoro.Script.Generated
 
 		public static readonly List<string> Calls = new List<string>();
 
-		public Diagram_c06a1710c06a1710c06a1710c06a1710()
-		{
-			DeclareItem("Badge");
-			DeclareItem("Key");
-		}
 
 		protected override void Wire()
 		{
@@ -73,7 +84,33 @@ namespace Melnoro.Script.Generated
 			photo.Triggered += Record("Pre-cognition Photo");
 			loaded.Out += Link(() => photo.In(GameObject.Find("Photo")));
 
+			foreach (string item in new[] { "Badge", "Key", "Lamp" })
+			{
+				PosScriptInv_AddItem add = Node<PosScriptInv_AddItem>();
+				loaded.Out += Link(() => add.In(Get<InventoryItem>(item)));
+			}
+			EvdaZoCognition_Synergy_SetAction door = Node<EvdaZoCognition_Synergy_SetAction>();
+			door.Triggered += Record("Synergy Door");
+			loaded.Out += Link(() => door.In(2, "Door"));
+			foreach (string item in new[] { "Badge", "Key" })
+			{
+				EvdaZoCognition_Synergy_TagItem tag = Node<EvdaZoCognition_Synergy_TagItem>();
+				loaded.Out += Link(() => tag.In(Get<InventoryItem>(item), "Door"));
+			}
+			EvdaZoCognition_Synergy_ToggleTag toggle = Node<EvdaZoCognition_Synergy_ToggleTag>();
+			loaded.Out += Link(() => toggle.In(true, "Door"));
+			EvdaZoCognition_Synergy_SetDefaultAction synergyDefault = Node<EvdaZoCognition_Synergy_SetDefaultAction>();
+			synergyDefault.Triggered += Record("Synergy default");
+			loaded.Out += Link(() => synergyDefault.In());
+			EvdaZoCognition_Synergy_SetErrorAction synergyError = Node<EvdaZoCognition_Synergy_SetErrorAction>();
+			synergyError.Triggered += Record("Synergy error");
+			loaded.Out += Link(() => synergyError.In());
+
+			Subroutine("EnterVision_Lake").Triggered += Record("EnterVision_Lake");
+
 			// Script steps the tests start by name, as subroutines.
+			PosScriptCognition_EnterSynergy enterSynergy = Node<PosScriptCognition_EnterSynergy>();
+			Subroutine("EnterSynergy").Triggered += Link(() => enterSynergy.In(Get<InventoryItem>("Badge"), false, false));
 			PosScriptCognition_LockOn lockOn = Node<PosScriptCognition_LockOn>();
 			Subroutine("LockCognition").Triggered += Link(() => lockOn.In());
 			PosScriptCognition_LockOff lockOff = Node<PosScriptCognition_LockOff>();
@@ -97,7 +134,7 @@ namespace Melnoro.Script.Generated
 	}
 }
 
-public class CognitionTests : GameRun
+public class CognitionTests : GameRun, System.IDisposable
 {
 	private static List<string> Calls
 	{
@@ -114,6 +151,27 @@ public class CognitionTests : GameRun
 	/// interface manager releases it. Engine.Reset destroys the manager an earlier test made while
 	/// LogicManager keeps it, so a dead one is made again by the game's own factory.
 	/// </summary>
+	private readonly Context gameGlobals = Globals.Swap(new Melnoro.Script.Generated.RoomGlobals());
+
+	/// <summary>
+	/// Puts the test game's global variables in place of the game's for one test.
+	/// </summary>
+	private class Globals : PosScript
+	{
+		public static Context Swap(Context globals)
+		{
+			Context previous = GlobalContext;
+			globalContext = globals;
+			return previous;
+		}
+	}
+
+	public new void Dispose()
+	{
+		Globals.Swap(gameGlobals);
+		base.Dispose();
+	}
+
 	private static void LoadRoom(params string[] unlocked)
 	{
 		Melnoro.Config.GameSetup.Create();
@@ -121,6 +179,7 @@ public class CognitionTests : GameRun
 		{
 			LogicManager.InterfaceManager = Melnoro.Ui.Rue.InterfaceManager.Create();
 		}
+		AddItemCursors();
 		foreach (string power in new[] { "Post_Cognition", "Pre_Cognition", "Projection", "Regression", "Synergy", "Memories" })
 		{
 			PosScript.SetGlobalBool("Unlocked_" + power, System.Array.IndexOf(unlocked, power) >= 0);
@@ -152,6 +211,27 @@ public class CognitionTests : GameRun
 	{
 		Vector3 viewport = Camera.main.WorldToViewportPoint(GameObject.Find(name).transform.position);
 		EngineInput.Click(viewport.x * Screen.width, (1 - viewport.y) * Screen.height);
+		Frames(2);
+	}
+
+	/// <summary>
+	/// The inventory pane draws each held item with its cursor's icon; the room's items get theirs
+	/// here, as the game's cursor list gives them, small enough for the pane that the placeholder
+	/// art makes.
+	/// </summary>
+	private static void AddItemCursors()
+	{
+		foreach (string item in new[] { "Badge", "Key", "Lamp" })
+		{
+			Texture2D icon = new Texture2D(10, 10) { name = item + " icon" };
+			((PosUiCursorManager)LogicManager.InterfaceManager.CursorManager).AddCursor(new Melnoro.Ui.Cursor("Inventory" + item, null, icon, icon, icon, Vector2.zero));
+		}
+	}
+
+	private static void ClickItem(string item)
+	{
+		Vector2 center = TextScreen.Find(item + " icon").Center;
+		EngineInput.Click(center.x, center.y);
 		Frames(2);
 	}
 
@@ -361,5 +441,41 @@ public class CognitionTests : GameRun
 		Assert.Null(TextScreen.Find("Ada_Trust_000"));
 
 		PosScript.SetGlobalString("Friend_Current", null);
+	}
+
+	[Fact]
+	public void SynergyFiresTheTagsActionOnceItsItemsArePicked()
+	{
+		LoadRoom("Synergy");
+		Run("EnterSynergy");
+		Frames(40);
+		Assert.Equal(CognitionMode.Synergy, Bar.CurrentCognitionMode);
+		Calls.Clear();
+
+		ClickItem("Key");
+		ClickButton();
+
+		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
+		Assert.Equal(new[] { "Cognition_Finished", "Synergy Door" }, Calls);
+	}
+
+	[Fact]
+	public void SynergyFallsBackToTheDefaultOrTheErrorAction()
+	{
+		LoadRoom("Synergy");
+		Run("EnterSynergy");
+		Frames(40);
+		Calls.Clear();
+
+		ClickItem("Lamp");
+		ClickButton();
+		Assert.Equal(new[] { "Cognition_Finished", "Synergy default" }, Calls);
+
+		Run("EnterSynergy");
+		Frames(40);
+		Calls.Clear();
+		ClickItem("Badge");
+		ClickButton();
+		Assert.Equal(new[] { "Cognition_Finished", "Synergy error" }, Calls);
 	}
 }
