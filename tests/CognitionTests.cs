@@ -478,4 +478,26 @@ public class CognitionTests : GameRun, System.IDisposable
 		ClickButton();
 		Assert.Equal(new[] { "Cognition_Finished", "Synergy error" }, Calls);
 	}
+
+	[Fact]
+	public void TheMemoryStripSlidesOutInASecondAndEntersTheChosenMemory()
+	{
+		LoadRoom("Post_Cognition", "Memories");
+		// The strip's button sits 130 and 150 units from the cognition button's top left; the one
+		// memory slot follows it once the strip is half out.
+		float scale = PosUiFitter.GetScaleFactor();
+		Vector2 strip = new Vector2(130 * scale + scale / 2, Screen.height - 1 + 150 * scale);
+		Vector2 memory = new Vector2(131 * scale + 1, strip.y);
+
+		EngineInput.Click(strip.x, strip.y);
+		Frames(10);
+		EngineInput.Click(memory.x, memory.y);
+		Frames(1);
+		Assert.Empty(Calls);
+
+		Frames(10);
+		EngineInput.Click(memory.x, memory.y);
+		Frames(1);
+		Assert.Equal(new[] { "EnterVision_Lake" }, Calls);
+	}
 }
