@@ -115,6 +115,11 @@ namespace Melnoro.Script.Generated
 			Subroutine("LockCognition").Triggered += Link(() => lockOn.In());
 			PosScriptCognition_LockOff lockOff = Node<PosScriptCognition_LockOff>();
 			Subroutine("UnlockCognition").Triggered += Link(() => lockOff.In());
+			foreach (string sequence in new[] { "Enter Cognition", "Exit Cognition" })
+			{
+				PosScriptSeq_Play play = Node<PosScriptSeq_Play>();
+				Subroutine("Play " + sequence).Triggered += Link(() => play.In(GameObject.Find(sequence).GetComponent<global::Sequence>()));
+			}
 			PosScriptCognition_Exit exit = Node<PosScriptCognition_Exit>();
 			exit.Out += Record("Exit done");
 			Subroutine("ExitCognition").Triggered += Link(() => exit.In(false));
@@ -499,5 +504,22 @@ public class CognitionTests : GameRun, System.IDisposable
 		EngineInput.Click(memory.x, memory.y);
 		Frames(1);
 		Assert.Equal(new[] { "EnterVision_Lake" }, Calls);
+	}
+
+	[Fact]
+	public void SequenceEventsEnterCognitionWithoutCancelAndLeaveIt()
+	{
+		LoadRoom("Post_Cognition");
+		Run("Play Enter Cognition");
+		Frames(60);
+		Assert.Equal(CognitionMode.NoPowerSelected, Bar.CurrentCognitionMode);
+
+		ClickExit();
+		Assert.Equal(CognitionMode.NoPowerSelected, Bar.CurrentCognitionMode);
+
+		Run("Play Exit Cognition");
+		Frames(60);
+		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
+		Assert.Equal(new[] { "Cognition_Started", "Effects triggered", "Cognition_Canceled", "Effects canceled" }, Calls);
 	}
 }
