@@ -13,8 +13,8 @@ using Xunit;
 namespace Melnoro.Script.Generated
 {
 	/// <summary>
-	/// The global variables of the test game: the game's own, three items and a
-	/// memory that is available.
+	/// The global variables of the test game: the game's own, three items and a memory that is
+	/// available.
 	/// </summary>
 	public class RoomGlobals : GlobalVariableContext
 	{
@@ -30,15 +30,14 @@ namespace Melnoro.Script.Generated
 	/// <summary>
 	/// The test room's diagram: subroutines and effects, a post-cognition action on the clock, a
 	/// projection trio and default, regression on the desk with the drawer as its stage-two
-	/// object, pre-cognition on the photo, three items given to the player, and the synergy tag "Door" on the badge and the key.
-	/// Every action writes its name to Calls.
+	/// object, pre-cognition on the photo, three items given to the player and the synergy tag
+	/// "Door" on the badge and the key. Every action writes its name to Calls.
 	/// </summary>
 	public class Diagram_c06a1710c06a1710c06a1710c06a1710 : Context
 	{
 		public const string Uuid = "c06a1710c06a1710c06a1710c06a1710";
 
 		public static readonly List<string> Calls = new List<string>();
-
 
 		protected override void Wire()
 		{
@@ -151,11 +150,6 @@ public class CognitionTests : GameRun, System.IDisposable
 		get { return ((IRueInterfaceManager)LogicManager.InterfaceManager).CognitionBar; }
 	}
 
-	/// <summary>
-	/// Loads the test room the way a level loads: the scene's PosScript runs the diagram once the
-	/// interface manager releases it. Engine.Reset destroys the manager an earlier test made while
-	/// LogicManager keeps it, so a dead one is made again by the game's own factory.
-	/// </summary>
 	private readonly Context gameGlobals = Globals.Swap(new Melnoro.Script.Generated.RoomGlobals());
 
 	/// <summary>
@@ -177,6 +171,11 @@ public class CognitionTests : GameRun, System.IDisposable
 		base.Dispose();
 	}
 
+	/// <summary>
+	/// Loads the test room the way a level loads: the scene's PosScript runs the diagram once the
+	/// interface manager releases it. Engine.Reset destroys the manager an earlier test made while
+	/// LogicManager keeps it, so a dead one is made again by the game's own factory.
+	/// </summary>
 	private static void LoadRoom(params string[] unlocked)
 	{
 		Melnoro.Config.GameSetup.Create();
@@ -444,8 +443,6 @@ public class CognitionTests : GameRun, System.IDisposable
 		Frames(3);
 		Assert.NotNull(TextScreen.Find("Bea_Trust_000"));
 		Assert.Null(TextScreen.Find("Ada_Trust_000"));
-
-		PosScript.SetGlobalString("Friend_Current", null);
 	}
 
 	[Fact]
