@@ -13,8 +13,8 @@ using Xunit;
 namespace Melnoro.Script.Generated
 {
 	/// <summary>
-	/// The global variables of the test game: the game's own, three items and a memory that is
-	/// available.
+	/// The global variables of the test game: the game's own, three items, a memory that is
+	/// available and the doorway's flag.
 	/// </summary>
 	public class RoomGlobals : GlobalVariableContext
 	{
@@ -24,6 +24,7 @@ namespace Melnoro.Script.Generated
 			DeclareItem("Key");
 			DeclareItem("Lamp");
 			Declare<bool>("Memory_Lake_Available", true, true);
+			Declare<bool>("Corridor_Seen", false, true);
 		}
 	}
 
@@ -518,5 +519,20 @@ public class CognitionTests : GameRun, System.IDisposable
 		Frames(60);
 		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
 		Assert.Equal(new[] { "Cognition_Started", "Effects triggered", "Cognition_Canceled", "Effects canceled" }, Calls);
+	}
+
+	[Fact]
+	public void WalkingIntoASequenceTriggerCancelsCognitionAndPlaysItsSequence()
+	{
+		LoadRoom("Post_Cognition");
+		ClickButton();
+		Calls.Clear();
+
+		GameObject.Find("Player").transform.position = GameObject.Find("Doorway").transform.position;
+		Frames(40);
+
+		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
+		Assert.Equal(new[] { "Cognition_Canceled", "Effects canceled" }, Calls);
+		Assert.True(PosScript.GetGlobalBool("Corridor_Seen"));
 	}
 }
