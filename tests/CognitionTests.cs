@@ -262,7 +262,12 @@ public class CognitionTests : GameRun, System.IDisposable
 		LoadRoom("Post_Cognition");
 		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
 
-		ClickButton();
+		EngineInput.Click(92, Screen.height - 1 + 180);
+		Frames(5);
+		Assert.False(LogicManager.InterfaceManager.ScreenFader.IsFadedIn());
+		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
+		Assert.Empty(Calls);
+		Frames(35);
 
 		Assert.Equal(CognitionMode.NoPowerSelected, Bar.CurrentCognitionMode);
 		Assert.Equal(new[] { "Cognition_Started", "Effects triggered" }, Calls);
