@@ -8,11 +8,6 @@ public class StartTests : GameRun
 	[Fact]
 	public void TheFirstSceneRunsTheStartDiagramAndShowsTheMainMenu()
 	{
-		// A manager made by an earlier test was destroyed by Engine.Reset; make a live one.
-		if (LogicManager.InterfaceManager != null && (LogicManager.InterfaceManager as Object) == null)
-		{
-			LogicManager.InterfaceManager = Melnoro.Ui.Rue.InterfaceManager.Create();
-		}
 		FirstScene.Register();
 		Engine.LoadFirstScene(FirstScene.Name);
 		Frames(30);
