@@ -1,0 +1,102 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Characters and camera: click-to-walk, the walking, animation and face events, camera events
+/// and the scene helpers, each in a small scene run through the player loop.
+/// </summary>
+public class CharacterTests : GameRun
+{
+	GameObject hero, guard, cameraObj, floor;
+
+	/// <summary>
+	/// Builds the test scene the way the engine loads a level: a floor collider, a main camera
+	/// with PanCamera under its group, the player and an NPC under "Characters", and markers.
+	/// </summary>
+	void LoadScene()
+	{
+		PosGuiLayers.ResetPauseTimers();
+		PosGuiLayers.IsBusy = false;
+		PosGuiLayers.NoWalking = false;
+		Engine.RegisterScene("CharacterScene", () =>
+		{
+			floor = new GameObject("Floor");
+			floor.layer = 8;
+			floor.transform.position = new Vector3(0, -0.05f, 0);
+			floor.AddComponent<BoxCollider>().size = new Vector3(40, 0.1f, 40);
+
+			var group = new GameObject("Camera_Main_Group");
+			cameraObj = new GameObject("Camera_Main");
+			cameraObj.tag = "MainCamera";
+			cameraObj.transform.parent = group.transform;
+			cameraObj.transform.position = new Vector3(0, 10, 0);
+			cameraObj.transform.eulerAngles = new Vector3(90, 0, 0);
+			cameraObj.AddComponent<Camera>();
+			cameraObj.AddComponent<PanCamera>();
+
+			var characters = new GameObject("Characters");
+			hero = Spawn("Hero", characters, new Vector3(4, 0, -3));
+			guard = Spawn("Guard", characters, new Vector3(-4, 0, 0));
+		});
+		Engine.LoadFirstScene("CharacterScene");
+	}
+
+	static GameObject Spawn(string name, GameObject parent, Vector3 position)
+	{
+		var obj = (GameObject)Object.Instantiate(Resources.Load("Character/" + name));
+		obj.name = name;
+		obj.transform.parent = parent.transform;
+		obj.transform.position = position;
+		return obj;
+	}
+
+	static float Flat(Vector3 a, Vector3 b)
+	{
+		a.y = 0;
+		b.y = 0;
+		return Vector3.Distance(a, b);
+	}
+
+	[Fact]
+	public void ClickOnTheFloorWalksThePlayerThereFacingTheWayItWalked()
+	{
+		LoadScene();
+		Frames(2);
+		Ray ray = Camera.main.ScreenPointToRay(new Vector3(960, 540, 0));
+		float enter;
+		new Plane(Vector3.up, Vector3.zero).Raycast(ray, out enter);
+		Vector3 clicked = ray.GetPoint(enter);
+
+		EngineInput.Click(960, 540);
+		Frames(20);
+		Assert.True(hero.GetComponent<PathFromCurveController>().isWalking);
+		Frames(250);
+
+		Assert.False(hero.GetComponent<PathFromCurveController>().isWalking);
+		Assert.True(Flat(hero.transform.position, clicked) < 0.05f, "ended at " + hero.transform.position + " not " + clicked);
+		float heading = Quaternion.LookRotation(clicked - new Vector3(4, 0, -3)).eulerAngles.y;
+		Assert.True(Mathf.Abs(Mathf.DeltaAngle(hero.transform.eulerAngles.y, heading)) < 5f, "yaw " + hero.transform.eulerAngles.y + " vs " + heading);
+	}
+
+	[Fact]
+	public void DoubleClickRunsAndTheNextSingleClickWalksAgain()
+	{
+		LoadScene();
+		Frames(2);
+		var controller = hero.GetComponent<ClickCharacterNavMeshController>();
+		var path = hero.GetComponent<PathFromCurveController>();
+
+		EngineInput.Click(900, 500);
+		EngineInput.Click(900, 500);
+		Frames(20);
+		Assert.Equal(controller.motionGroup2Speed, path.walkSpeed);
+		Assert.Equal("MotionGroup2", hero.GetComponent<CharacterProperties>().currentLocomotionGroup);
+		Assert.True(hero.GetComponent<Animation>().IsPlaying("MotionGroup2"));
+
+		Frames(10);
+		EngineInput.Click(1000, 600);
+		Frames(20);
+		Assert.Equal(controller.motionGroup1Speed, path.walkSpeed);
+		Assert.Equal("MotionGroup1", hero.GetComponent<CharacterProperties>().currentLocomotionGroup);
+	}
+}
