@@ -50,6 +50,32 @@ public class CharacterTests : GameRun
 		return obj;
 	}
 
+	/// <summary>
+	/// A sequence as the game loads it: one child per event, entered by Sequence.ReloadEvent
+	/// with its start and duration in seconds.
+	/// </summary>
+	static Sequence NewSequence(string name)
+	{
+		return new GameObject(name).AddComponent<Sequence>();
+	}
+
+	static T AddEvent<T>(Sequence sequence, double start, double duration) where T : GameEvent
+	{
+		var child = new GameObject("Event" + sequence.transform.childCount);
+		child.transform.parent = sequence.transform;
+		T e = child.AddComponent<T>();
+		sequence.ReloadEvent(0, child.name, System.TimeSpan.FromSeconds(start), System.TimeSpan.FromSeconds(duration));
+		return e;
+	}
+
+	static GameObject Marker(string name, Vector3 position, float yaw)
+	{
+		var marker = new GameObject(name);
+		marker.transform.position = position;
+		marker.transform.eulerAngles = new Vector3(0, yaw, 0);
+		return marker;
+	}
+
 	static float Flat(Vector3 a, Vector3 b)
 	{
 		a.y = 0;
@@ -98,5 +124,27 @@ public class CharacterTests : GameRun
 		Frames(20);
 		Assert.Equal(controller.motionGroup1Speed, path.walkSpeed);
 		Assert.Equal("MotionGroup1", hero.GetComponent<CharacterProperties>().currentLocomotionGroup);
+	}
+
+	[Fact]
+	public void WalkEventWalksTheNpcToItsMarkerAndTurnsItToTheMarkersRotation()
+	{
+		LoadScene();
+		Marker("Marker_Door", new Vector3(-4, 0, 5), 90);
+		Sequence cutscene = NewSequence("Cutscene_GuardToDoor");
+		var walk = AddEvent<WalkEvent>(cutscene, 0, 9);
+		walk.objName = "Guard";
+		walk.destinationName = "Marker_Door";
+		Frames(2);
+
+		cutscene.Play();
+		Frames(150);
+		Assert.True(guard.GetComponent<PathFromCurveController>().isWalking);
+		Assert.True(guard.GetComponent<Animation>().IsPlaying("MotionGroup1"));
+		Frames(150);
+
+		Assert.True(Flat(guard.transform.position, new Vector3(-4, 0, 5)) < 0.05f, "ended at " + guard.transform.position);
+		Assert.Equal(90f, guard.transform.eulerAngles.y, 1);
+		Assert.False(cutscene.IsPlaying);
 	}
 }

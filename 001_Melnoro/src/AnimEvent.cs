@@ -235,10 +235,8 @@ public class AnimEvent : GameEvent
         {
             animEventPlaying = true;
 			currentTime = 0;
-			// Only the Milliseconds and Seconds parts are used, so a duration of a minute or more
-			// loses its minutes; 1 min 2.5 s gives 2.5.
-			totalTime = duration.Milliseconds;
-			totalTime = (totalTime/1000)+duration.Seconds;
+			// The whole duration in seconds; 1 min 2.5 s gives 62.5.
+			totalTime = (float)duration.TotalSeconds;
             // These flags are set but never cleared, so an argument chosen on an earlier play
             // stays in force on later plays.
             switch (objectArgument)

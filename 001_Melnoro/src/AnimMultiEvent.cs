@@ -351,11 +351,11 @@ public class AnimMultiEvent : GameEvent
             x = 0;
             while (x < this.AnimationGroup.Length)
             {
-				// An entry with holdAnimation ends the method here. It and the entries after it
-				// keep their pose, and base.Stop is not called.
+				// An entry with holdAnimation keeps its pose; the entries after it still go idle.
 				if(this.AnimationGroup[x].holdAnimation)
 				{
-					return;
+					x++;
+					continue;
 				}
 				
                 if (this.AnimationGroup[x].obj && 

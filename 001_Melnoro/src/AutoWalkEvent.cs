@@ -130,9 +130,8 @@ public class AutoWalkEvent : GameEvent
             }
             distanceToDestination = Vector3.Distance(obj.transform.position, destination.transform.position);
             
-            // Distance is never negative, so this branch always runs; the walk starts even when
-            // the object already stands on the marker.
-            if (distanceToDestination > -0.1f)
+            // An object already standing on the marker does not walk and does not pause the sequence.
+            if (distanceToDestination > 0.1f)
             {
                 Debug.Log("Beginning autowalk for " + objName + " in sequence " + gameObject.transform.parent.name);
                 if (obj.tag == "Player")
@@ -262,7 +261,9 @@ public class AutoWalkEvent : GameEvent
                     }
                     Debug.Log("Unpausing sequence");
                     Debug.Log("IsWalking is set to : " + !obj.GetComponent<PathFromCurveController>().isWalking + " and done is : " + done);
-                    transform.parent.GetComponent<Sequence>().Play();
+                    // Only a paused sequence resumes; Play on a running one would restart its timeline.
+                    if (transform.parent.GetComponent<Sequence>().IsPaused)
+                        transform.parent.GetComponent<Sequence>().Play();
                 }
             }
         }
@@ -307,9 +308,9 @@ public class AutoWalkEvent : GameEvent
                     if (obj.GetComponent<PathFromCurveController>().walkInterupted) {
                         Debug.Log("Stopping autowalk for " + objName + " in sequence " + gameObject.transform.parent.name);
                     }
-                    // Re-resolves the marker by name, because without the marker variable the
-                    // stored reference may have been set from an event argument.
-                    destination = GameObject.Find(destinationName);
+                    // Re-resolves the marker by name, unless an event argument chose it in Play.
+                    if (destinationMarkerArgument.ToString().Equals("None"))
+                        destination = GameObject.Find(destinationName);
                 }
                 if (!destination)
                 {

@@ -12,6 +12,7 @@ public class BlinkEvent : GameEvent
     public float blinkWeight = 1.0f;
     public float blinkStartSpeed = 0.05f;
     public float blinkStopSpeed = 0.05f;
+    private bool previousAutoblinkAllowed = true;
    
     public override void Reload()
 	{  
@@ -52,8 +53,9 @@ public class BlinkEvent : GameEvent
 			} else {
 				
 				// Autoblink is switched off so the character's own cycle does not blend this clip
-				// out. Stop sets it back to true, not to its earlier value.
+				// out. Stop sets it back to its earlier value.
 				if(!objNaturalBlinkAllowed && currentObj.GetComponent<CharacterProperties>() != null){
+                    previousAutoblinkAllowed = currentObj.GetComponent<CharacterProperties>().autoblinkAllowed;
                     currentObj.GetComponent<CharacterProperties>().autoblinkAllowed = false;
                 }
 						
@@ -94,7 +96,7 @@ public class BlinkEvent : GameEvent
             } 
             
             if(!objNaturalBlinkAllowed && currentObj && currentObj.GetComponent<CharacterProperties>() != null){
-                currentObj.GetComponent<CharacterProperties>().autoblinkAllowed = true;
+                currentObj.GetComponent<CharacterProperties>().autoblinkAllowed = previousAutoblinkAllowed;
             }
 		}		
 		base.Stop();

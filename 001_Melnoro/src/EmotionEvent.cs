@@ -77,9 +77,8 @@ public class EmotionEvent : GameEvent {
 		float weight = 0f;
 		float weight2 = 0f;
 		this.currentTime = 0f;
-		// Duration in seconds, from the Seconds and Milliseconds parts: 2 s 500 ms gives 2.5.
-		this.totalTime = (float)this.duration.Milliseconds;
-		this.totalTime = this.totalTime / 1000f + (float)this.duration.Seconds;
+		// The whole duration in seconds: 2 s 500 ms gives 2.5.
+		this.totalTime = (float)this.duration.TotalSeconds;
 		if (!this.useWeightCurve) {
 			weight = this.emotionWeight;
 		}

@@ -47,11 +47,11 @@ public class EyesEvent : GameEvent {
 	}
 
 	/// <summary>
-	/// The resource is loaded only when no scene object has that name. The clip is added to obj
-	/// once, so repeated plays reuse it instead of adding duplicates.
+	/// The resource is loaded once per event. The clip is added to obj once, so repeated plays
+	/// reuse it instead of adding duplicates.
 	/// </summary>
 	public void instantiateClip(string clipName) {
-		if (GameObject.Find("Generic@FacialEyes") == null) {
+		if (this.facialPrefab == null) {
 			this.facialPrefab = (Resources.Load("Animations/Generic@FacialEyes") as GameObject);
 			this.facialPrefab.name = "Generic@FacialEyes";
 		}

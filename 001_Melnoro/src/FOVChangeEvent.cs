@@ -70,8 +70,7 @@ public class FOVChangeEvent : GameEvent {
 	public override void Play() {
 		this.enumTest = this.startFOVArgument.ToString();
 		this.currentTime = 0f;
-		this.totalTime = (float)this.duration.Milliseconds;
-		this.totalTime = this.totalTime / 1000f + (float)this.duration.Seconds;
+		this.totalTime = (float)this.duration.TotalSeconds;
 		if (!this.muteEvent) {
 			if (!this.obj) {
 				this.obj = GameObject.Find(this.objName);

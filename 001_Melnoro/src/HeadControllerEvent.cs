@@ -73,10 +73,8 @@ public class HeadControllerEvent : GameEvent
         if (!muteEvent)
         {
             currentTime = 0f;
-            // Duration in seconds built from its Seconds and Milliseconds parts, e.g. 2.5 s gives
-            // 500 / 1000 + 2 = 2.5.
-            totalTime = duration.Milliseconds;
-            totalTime = (totalTime / 1000) + duration.Seconds;
+            // The whole duration in seconds, e.g. 2.5 s gives 2.5.
+            totalTime = (float)duration.TotalSeconds;
 
             if (!obj && objArgument.ToString().Equals("None")) { obj = GameObject.Find(objName); }
 

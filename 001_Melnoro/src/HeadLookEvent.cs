@@ -46,11 +46,8 @@ public class HeadLookEvent : GameEvent {
 
         // set the beginning of our weight curve
         currentTime = 0.0f;
-        // Duration in seconds from its seconds and milliseconds parts. For example, 2 s 500 ms
-        // gives 500 / 1000 + 2 = 2.5.
-        totalTime = duration.Milliseconds;
-        totalTime = totalTime / 1000f;
-        totalTime += duration.Seconds;
+        // The whole duration in seconds. For example, 2 s 500 ms gives 2.5.
+        totalTime = (float)duration.TotalSeconds;
 
         // we are using a weight curve and it's blending into it,
         // enter this statement and will evaluate and start curve properly

@@ -171,10 +171,8 @@ public class HeadTurnEvent : GameEvent {
 
     public override void Play() {
         currentTime = 0.0f;
-        // Duration in seconds. For example, 1 s 250 ms gives 250 / 1000 + 1 = 1.25.
-        totalTime = duration.Milliseconds;
-        totalTime = totalTime / 1000f;
-        totalTime += duration.Seconds;
+        // The whole duration in seconds. For example, 1 s 250 ms gives 1.25.
+        totalTime = (float)duration.TotalSeconds;
 
         if(GeneralGroup.blendWeightCurve) {
             // Starts the curve where the blend-in ends, e.g. 0.3 / 1.25 = 0.24, so the blended

@@ -64,7 +64,7 @@ public class MountEvent : GameEvent
 				}
 				if (mountPoint && mountPoint.name != mountPointName) {
 						mountPointName = mountPoint.name;
-						parentObj = mountPoint.transform.root.parent;
+						parentObj = mountPoint.transform.root;
 				}
 		}
 

@@ -488,7 +488,7 @@ public class PathFromCurveController : MonoBehaviour {
 
                         // X and Z come from endRotation. Only Y is blended.
                         tempRotation = this.endRotation;
-                        tempRotation.y = this.finalRotationStart + ((this.endRotation.y + finalRotationOffset - this.finalRotationStart) * turnBlendCurve.Evaluate(normalizedFinalRotationBlendTime));
+                        tempRotation.y = this.finalRotationStart + ((this.endRotation.y + finalRotationOffset - this.finalRotationStart) * finalTurnBlendCurve.Evaluate(normalizedFinalRotationBlendTime));
                         this.transform.eulerAngles = tempRotation;
 
                     } else if (rotationReady && Vector3.Distance(this.transform.position, target) > minTurnBlendTargetDistance) {
@@ -517,7 +517,7 @@ public class PathFromCurveController : MonoBehaviour {
                                 tempRotationFinalOffset = 0;
                             }
                         }
-                        if (startRotation.y == this.transform.eulerAngles.y) {
+                        if (startRotation.y == this.turnBlendTarget.transform.eulerAngles.y) {
                             tempRotationFinalOffset = 0;
                         }
                         // Set how long the transition time should be dependent on turn angle

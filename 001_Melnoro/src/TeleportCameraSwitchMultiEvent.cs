@@ -151,10 +151,8 @@ public class TeleportCameraSwitchMultiEvent : GameEvent {
 				}
 				if(CharacterGroup[x].MountGroup[y].mountPoint && CharacterGroup[x].MountGroup[y].mountPoint.name != CharacterGroup[x].MountGroup[y].mountPointName){
 					CharacterGroup[x].MountGroup[y].mountPointName = CharacterGroup[x].MountGroup[y].mountPoint.name;
-					// Changing the mount point also resets the parent to the parent of the mount
-					// point's root; a root has no parent, so this sets it to null, and Play then
-					// falls back to the character found by objName.
-					CharacterGroup[x].MountGroup[y].parentObj = CharacterGroup[x].MountGroup[y].mountPoint.transform.root.parent;
+					// Changing the mount point also resets the parent to the mount point's root.
+					CharacterGroup[x].MountGroup[y].parentObj = CharacterGroup[x].MountGroup[y].mountPoint.transform.root;
 				}
 			}
 			for(y=0;y<CharacterGroup[x].RenderGroup.Length;y++){
@@ -240,9 +238,8 @@ public class TeleportCameraSwitchMultiEvent : GameEvent {
 					if(CharacterGroup[x].useCrossfade){
 						crossTime = CharacterGroup[x].crossfadeTIme;
 					}
-					// When the character has CharacterProperties, this only stores MotionGroup1 as
-					// the idle if none is set yet, and plays nothing; in that case the clip is
-					// stopped and no idle is crossfaded.
+					// A character with CharacterProperties takes MotionGroup1 as its idle if none is
+					// set yet and crossfades to its idle; others crossfade to "Idle".
 					if(CharacterGroup[x].playIdleAnimation){
 						CharacterGroup[x].obj.GetComponent<Animation>().Stop(CharacterGroup[x].clipString);
 						if(CharacterGroup[x].obj.GetComponent<CharacterProperties>()!=null){
@@ -254,9 +251,9 @@ public class TeleportCameraSwitchMultiEvent : GameEvent {
 							if(CharacterGroup[x].obj.GetComponent<Animation>().GetClip("Idle")!=null){
 								CharacterGroup[x].obj.GetComponent<Animation>().CrossFade("Idle",crossTime);
 							}
-							if(CharacterGroup[x].obj.GetComponent<CharacterProperties>()!=null && CharacterGroup[x].obj.GetComponent<CharacterProperties>().currentIdle!=null){
-								CharacterGroup[x].obj.GetComponent<Animation>().CrossFade(CharacterGroup[x].obj.GetComponent<CharacterProperties>().currentIdle.name,crossTime);
-							}
+						}
+						if(CharacterGroup[x].obj.GetComponent<CharacterProperties>()!=null && CharacterGroup[x].obj.GetComponent<CharacterProperties>().currentIdle!=null){
+							CharacterGroup[x].obj.GetComponent<Animation>().CrossFade(CharacterGroup[x].obj.GetComponent<CharacterProperties>().currentIdle.name,crossTime);
 						}
 					}
 					else{

@@ -204,7 +204,7 @@ public class WalkEvent : GameEvent {
 					}
 					
 				}else if(stopAtEndOfEvent) {
-					if ((obj.transform.position != destination.transform.position) && (obj.transform.rotation != obj.transform.rotation)) {
+					if ((obj.transform.position != destination.transform.position) && (obj.transform.rotation != destination.transform.rotation)) {
 						teleportFlag = false;
 					}else {
 						teleportFlag = teleport;
