@@ -147,4 +147,78 @@ public class CharacterTests : GameRun
 		Assert.Equal(90f, guard.transform.eulerAngles.y, 1);
 		Assert.False(cutscene.IsPlaying);
 	}
+
+	[Fact]
+	public void AnimEventBlendsAnAdditiveClipAlongItsWeightCurveAndStopsItAtTheEnd()
+	{
+		LoadScene();
+		Sequence cutscene = NewSequence("Cutscene_Wave");
+		var wave = AddEvent<AnimEvent>(cutscene, 0, 2);
+		wave.objName = "Hero";
+		wave.animationClip = hero.GetComponent<Animation>().GetClip("Wave");
+		wave.additiveAnimation1 = true;
+		wave.useAnimationWeightCurve = true;
+		wave.animationWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
+		Frames(2);
+
+		cutscene.Play();
+		Frames(31);
+		AnimationState state = hero.GetComponent<Animation>()["Wave"];
+		Assert.Equal(10, state.layer);
+		Assert.Equal(AnimationBlendMode.Additive, state.blendMode);
+		Assert.InRange(state.weight, 0.4f, 0.6f);
+
+		Frames(40);
+		Assert.False(state.enabled);
+		Assert.Equal(0f, state.weight);
+	}
+
+	[Fact]
+	public void SwitchCameraEventCutsToTheCameraAndSwitchCameraBackReturns()
+	{
+		LoadScene();
+		var close = new GameObject("Camera_Close");
+		close.tag = "Camera";
+		close.AddComponent<Camera>().enabled = false;
+		close.AddComponent<DynamicLoadProperties>();
+		Camera main = Camera.main;
+		Sequence cutscene = NewSequence("Cutscene_CloseUp");
+		AddEvent<SwitchCameraEvent>(cutscene, 0, 1).cam2Name = "Camera_Close";
+		AddEvent<SwitchCameraBackEvent>(cutscene, 1.5, 0.5);
+		Frames(2);
+
+		cutscene.Play();
+		Frames(10);
+		Assert.Same(close.GetComponent<Camera>(), Camera.main);
+		Assert.False(main.enabled);
+		Assert.Equal("Camera_Main", PosScript.GlobalContext.Get<string>("PreviousCamera"));
+
+		Frames(50);
+		Assert.Same(main, Camera.main);
+		Assert.False(close.GetComponent<Camera>().enabled);
+		Assert.Equal("Camera_Close", PosScript.GlobalContext.Get<string>("PreviousCamera"));
+	}
+
+	[Fact]
+	public void FovChangeEventTakesThePanCameraToItsEndFieldOfViewAndHandsControlBack()
+	{
+		LoadScene();
+		Sequence cutscene = NewSequence("Cutscene_Zoom");
+		var zoom = AddEvent<FOVChangeEvent>(cutscene, 0, 1);
+		zoom.objName = "Camera_Main";
+		zoom.startUseCurrent = true;
+		zoom.endFOV = 30;
+		zoom.FOVWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
+		Frames(2);
+
+		cutscene.Play();
+		Frames(15);
+		Assert.True(cameraObj.GetComponent<PanCamera>().getManualControl());
+		Assert.InRange(Camera.main.fieldOfView, 40f, 50f);
+		Frames(30);
+
+		// The last step of a 1 s event at 30 frames a second leaves at most one frame's share.
+		Assert.InRange(Camera.main.fieldOfView, 30f, 31.01f);
+		Assert.False(cameraObj.GetComponent<PanCamera>().getManualControl());
+	}
 }

@@ -579,9 +579,12 @@ public class AnimEvent : GameEvent
         {
             animEventPlaying = false;
 
-            // Leaves the clip on its last pose; the base Stop is skipped too.
+            // Leaves the clip on its last pose; the weight curve stops with the event.
             if (holdAnimation) //and don't return to idle
+            {
+                base.Stop();
                 return;
+            }
             if (currentObj)
             {
                 // Only Player and NPC objects go back to idle; others keep their last pose.
