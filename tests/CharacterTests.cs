@@ -221,4 +221,189 @@ public class CharacterTests : GameRun
 		Assert.InRange(Camera.main.fieldOfView, 30f, 31.01f);
 		Assert.False(cameraObj.GetComponent<PanCamera>().getManualControl());
 	}
+
+	[Fact]
+	public void AWalkingTurnAcrossNorthTakesTheShortWay()
+	{
+		LoadScene();
+		Frames(2);
+		var path = guard.GetComponent<PathFromCurveController>();
+		guard.transform.eulerAngles = new Vector3(0, 350, 0);
+		Vector3 start = guard.transform.position;
+		Vector3 end = start + Quaternion.Euler(0, 10, 0) * Vector3.forward * 6;
+		path.newPathTrnX = AnimationCurve.Linear(0, start.x, 6, end.x);
+		path.newPathTrnY = AnimationCurve.Linear(0, start.y, 6, end.y);
+		path.newPathTrnZ = AnimationCurve.Linear(0, start.z, 6, end.z);
+		path.newTotalTime = 6;
+		// Already walking: the path time runs on without easing in, as GeneratePath sets it then.
+		path.pathTime = AnimationCurve.Linear(0, 0, 1, 1);
+
+		path.WalkStart(1);
+		path.RotationStart();
+		float widest = 0;
+		for (int i = 0; i < 60; i++)
+		{
+			Frames(1);
+			widest = Mathf.Max(widest, Mathf.Abs(Mathf.DeltaAngle(0, guard.transform.eulerAngles.y)));
+		}
+
+		Assert.True(widest <= 10.5f, "swung out to " + widest);
+		Assert.Equal(0f, Mathf.DeltaAngle(guard.transform.eulerAngles.y, 10), 0);
+	}
+
+	[Fact]
+	public void WalkStopTeleportAndWalkDisableEventsActOnThePlayer()
+	{
+		LoadScene();
+		Marker("Marker_Bench", new Vector3(6, 0, 6), 200);
+		Frames(2);
+		var path = hero.GetComponent<PathFromCurveController>();
+		EngineInput.Click(1300, 300);
+		Frames(60);
+		Assert.True(path.isWalking);
+
+		Sequence cutscene = NewSequence("Cutscene_Bench");
+		AddEvent<WalkStopEvent>(cutscene, 0, 0.2).objName = "Hero";
+		var teleport = AddEvent<TeleportEvent>(cutscene, 1, 0.2);
+		teleport.objName = "Hero";
+		teleport.teleportMarkerName = "Marker_Bench";
+		AddEvent<WalkDisableEvent>(cutscene, 1.3, 0.2).disableWalking = true;
+		cutscene.Play();
+		Frames(5);
+		Assert.False(path.isWalking);
+		Vector3 stopped = hero.transform.position;
+		Assert.NotEqual(new Vector3(4, 0, -3), stopped);
+		Frames(15);
+		Assert.Equal(stopped, hero.transform.position);
+		Frames(20);
+		Assert.Equal(new Vector3(6, 0, 6), hero.transform.position);
+		Assert.Equal(200f, hero.transform.eulerAngles.y, 1);
+
+		EngineInput.Click(960, 540);
+		Frames(40);
+		Assert.True(PosGuiLayers.NoWalking);
+		Assert.False(path.isWalking);
+		Assert.Equal(new Vector3(6, 0, 6), hero.transform.position);
+	}
+
+	[Fact]
+	public void WalkEventEndingBeforeArrivalLeavesTheNpcWhereItStopped()
+	{
+		LoadScene();
+		Marker("Marker_Far", new Vector3(-4, 0, 10), 90);
+		Sequence cutscene = NewSequence("Cutscene_ShortWalk");
+		var walk = AddEvent<WalkEvent>(cutscene, 0, 2);
+		walk.objName = "Guard";
+		walk.destinationName = "Marker_Far";
+		Frames(2);
+
+		cutscene.Play();
+		Frames(90);
+
+		Assert.False(guard.GetComponent<PathFromCurveController>().isWalking);
+		Assert.InRange(guard.transform.position.z, 0.01f, 5f);
+	}
+
+	[Fact]
+	public void AutoWalkEventHoldsTheCutsceneOnlyWhileTheNpcStillHasToWalk()
+	{
+		LoadScene();
+		Marker("Marker_Gate", new Vector3(-4, 0, 4), 0);
+		Marker("Marker_Post", new Vector3(-4, 0, 0), 0);
+		Sequence cutscene = NewSequence("Cutscene_ToGate");
+		var walk = AddEvent<AutoWalkEvent>(cutscene, 0, 1);
+		walk.objName = "Guard";
+		walk.destinationName = "Marker_Gate";
+		var idle = AddEvent<MotionGroupEvent>(cutscene, 1.5, 0.5);
+		idle.objName = "Guard";
+		idle.newMotionGroup = "Idle";
+		Frames(2);
+
+		cutscene.Play();
+		Frames(60);
+		Assert.True(cutscene.IsPaused);
+		Assert.False(guard.GetComponent<Animation>().IsPlaying("Idle"));
+		Frames(180);
+		Assert.True(Flat(guard.transform.position, new Vector3(-4, 0, 4)) < 0.15f, "at " + guard.transform.position);
+		Assert.True(guard.GetComponent<Animation>().IsPlaying("Idle"));
+
+		Sequence stay = NewSequence("Cutscene_StayAtPost");
+		var already = AddEvent<AutoWalkEvent>(stay, 1, 0.5);
+		already.objName = "Guard";
+		already.destinationName = "Marker_Gate";
+		Frames(2);
+		int walks = guard.GetComponent<PathFromCurveController>().walkID;
+		stay.Play();
+		Frames(50);
+		Assert.Equal(walks, guard.GetComponent<PathFromCurveController>().walkID);
+		Assert.False(stay.IsPlaying);
+	}
+
+	[Fact]
+	public void AutoWalkEventTurnsToTheMarkerItsArgumentChose()
+	{
+		LoadScene();
+		guard.AddComponent<UnityEngine.AI.NavMeshAgent>();
+		Marker("Marker_Default", new Vector3(-8, 0, 0), 0);
+		Marker("Marker_Chosen", new Vector3(-4, 0, 3), 270);
+		PosScript.GlobalContext.Set<string>("EventArg1", "Marker_Chosen");
+		Sequence cutscene = NewSequence("Cutscene_Chosen");
+		var walk = AddEvent<AutoWalkEvent>(cutscene, 0, 1);
+		walk.objName = "Guard";
+		walk.destinationName = "Marker_Default";
+		walk.destinationMarkerArgument = AutoWalkEvent.argsEnum.EventArg1;
+		Frames(2);
+
+		cutscene.Play();
+		Frames(300);
+
+		Assert.True(Flat(guard.transform.position, new Vector3(-4, 0, 3)) < 0.15f, "at " + guard.transform.position);
+		Assert.Equal(270f, guard.transform.eulerAngles.y, 0);
+	}
+
+	[Fact]
+	public void FollowEventsMakeTheNpcTrailThePlayerAndStop()
+	{
+		LoadScene();
+		guard.AddComponent<LegAnimator>();
+		guard.AddComponent<FollowBehavior>();
+		Sequence cutscene = NewSequence("Cutscene_Follow");
+		var follow = AddEvent<FollowStartEvent>(cutscene, 0, 0.2);
+		follow.objName = "Guard";
+		follow.followTargetName = "Hero";
+		Frames(2);
+
+		cutscene.Play();
+		Frames(90);
+		Assert.True(guard.GetComponent<PathFromCurveController>().isFollowing);
+		Assert.True(Vector3.Distance(guard.transform.position, hero.transform.position) < 8f - 1f);
+
+		Sequence stop = NewSequence("Cutscene_FollowStop");
+		AddEvent<FollowStopEvent>(stop, 0, 0.2).objName = "Guard";
+		stop.Play();
+		Frames(10);
+		Vector3 held = guard.transform.position;
+		Frames(30);
+		Assert.False(guard.GetComponent<PathFromCurveController>().isFollowing);
+		Assert.Equal(held, guard.transform.position);
+	}
+
+	[Fact]
+	public void WaypointManagerWalksTheNpcRoundItsRoute()
+	{
+		LoadScene();
+		var route = new GameObject("Route_Guard");
+		Marker("Route_A", new Vector3(-4, 0, 4), 0).transform.parent = route.transform;
+		Marker("Route_B", new Vector3(0, 0, 4), 0).transform.parent = route.transform;
+		var patrol = guard.AddComponent<PathFromCurveWaypointManager>();
+		patrol.waypointGroupName = "Route_Guard";
+		patrol.waypointList = new System.Collections.Generic.List<Transform>();
+
+		Frames(240);
+		Assert.True(Flat(guard.transform.position, new Vector3(-4, 0, 4)) < 0.5f, "at " + guard.transform.position);
+		Frames(120);
+		Assert.True(guard.transform.position.x > -2f, "at " + guard.transform.position);
+		Frames(150);
+		Assert.True(guard.transform.position.x < -2f, "at " + guard.transform.position);
+	}
 }

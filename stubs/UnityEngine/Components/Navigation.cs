@@ -44,12 +44,13 @@ namespace UnityEngine.AI
 	}
 
 	/// <summary>Keeps its settings and computes its path (the straight line, ready on the next frame's Update);
-	/// it does not move its transform, except through Warp.</summary>
+	/// from the frame after, it moves its transform along the path at its speed until it is within
+	/// stoppingDistance of the end or is stopped.</summary>
 	public class NavMeshAgent : Behaviour
 	{
 		NavMeshPath pathValue = new NavMeshPath();
 		bool pending, hasDestination;
-		int requestFrame;
+		int requestFrame, nextCorner;
 		Vector3 destinationValue;
 
 		public float speed { get; set; } = 3.5f;
@@ -86,6 +87,7 @@ namespace UnityEngine.AI
 			destinationValue = target;
 			hasDestination = true;
 			pathValue.SetLine(transform.position, target);
+			nextCorner = 1;
 			pending = true;
 			requestFrame = Time.frameCount;
 			isStopped = false;
@@ -95,7 +97,7 @@ namespace UnityEngine.AI
 		{
 			if (p == null || p.cornersValue.Length == 0) { ResetPath(); return false; }
 			pathValue.cornersValue = (Vector3[])p.cornersValue.Clone(); pathValue.status = p.status;
-			destinationValue = p.cornersValue[p.cornersValue.Length - 1]; hasDestination = true; pending = false;
+			destinationValue = p.cornersValue[p.cornersValue.Length - 1]; hasDestination = true; pending = false; nextCorner = 1;
 			return true;
 		}
 		public bool CalculatePath(Vector3 targetPosition, NavMeshPath p) { return NavMesh.CalculatePath(transform.position, targetPosition, areaMask, p); }
@@ -106,7 +108,23 @@ namespace UnityEngine.AI
 		[System.Obsolete] public void Stop() { isStopped = true; velocity = Vector3.zero; }
 		[System.Obsolete] public void Resume() { isStopped = false; }
 
-		void Update() { if (pending && Time.frameCount > requestFrame) pending = false; }
+		void Update()
+		{
+			if (pending) { if (Time.frameCount > requestFrame) pending = false; return; }
+			if (!hasDestination || isStopped) return;
+			float step = speed * Time.deltaTime;
+			Vector3[] corners = pathValue.cornersValue;
+			while (step > 0f && nextCorner < corners.Length)
+			{
+				float left = Vector3.Distance(transform.position, corners[nextCorner]);
+				if (nextCorner == corners.Length - 1) left -= stoppingDistance;
+				if (left <= 0f) return;
+				float move = Mathf.Min(step, left);
+				transform.position = Vector3.MoveTowards(transform.position, corners[nextCorner], move);
+				step -= move;
+				if (move == left) nextCorner++;
+			}
+		}
 
 		internal override void OnCloned() { var p = new NavMeshPath(); p.cornersValue = (Vector3[])pathValue.cornersValue.Clone(); p.status = pathValue.status; pathValue = p; }
 	}
