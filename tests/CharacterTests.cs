@@ -406,4 +406,201 @@ public class CharacterTests : GameRun
 		Frames(150);
 		Assert.True(guard.transform.position.x < -2f, "at " + guard.transform.position);
 	}
+
+	[Fact]
+	public void AnimMultiEventHoldsOneEntryAndSendsTheOthersBackToIdle()
+	{
+		LoadScene();
+		Sequence cutscene = NewSequence("Cutscene_Greeting");
+		var greeting = AddEvent<AnimMultiEvent>(cutscene, 0, 1);
+		greeting.AnimationGroup = new[]
+		{
+			new AnimMultiEventAnimation { objName = "Hero", animationClip = hero.GetComponent<Animation>().GetClip("Wave"), holdAnimation = true },
+			new AnimMultiEventAnimation { objName = "Guard", animationClip = guard.GetComponent<Animation>().GetClip("Idle") },
+		};
+		Frames(2);
+
+		cutscene.Play();
+		Frames(10);
+		Assert.True(hero.GetComponent<Animation>().IsPlaying("Wave"));
+		Assert.True(guard.GetComponent<Animation>().IsPlaying("Idle"));
+		Frames(40);
+
+		Assert.True(hero.GetComponent<Animation>().IsPlaying("Wave"));
+		Assert.True(guard.GetComponent<Animation>().IsPlaying("MotionGroup1"));
+		Assert.False(guard.GetComponent<Animation>().IsPlaying("Idle"));
+	}
+
+	[Fact]
+	public void BlinkEventClosesTheEyesAndLeavesAutoblinkAsItFoundIt()
+	{
+		LoadScene();
+		Sequence cutscene = NewSequence("Cutscene_Blink");
+		var noAutoblink = AddEvent<AutoBlinkStartStopEvent>(cutscene, 0, 0.2);
+		noAutoblink.objName = "Hero";
+		noAutoblink.autoblinkAllowed = false;
+		AddEvent<BlinkEvent>(cutscene, 0.3, 0.5).objName = "Hero";
+		Frames(2);
+
+		cutscene.Play();
+		Frames(20);
+		AnimationState eyes = hero.GetComponent<Animation>()["Facial_EyesClosed"];
+		Assert.Equal(50, eyes.layer);
+		Assert.Equal(1f, eyes.weight);
+		Frames(30);
+
+		Assert.Equal(0f, eyes.weight);
+		Assert.False(hero.GetComponent<CharacterProperties>().autoblinkAllowed);
+	}
+
+	[Fact]
+	public void EyesEventCopiesItsClipFromTheEyeClipsAndBlendsIt()
+	{
+		LoadScene();
+		new GameObject("Generic@FacialEyes");
+		Sequence cutscene = NewSequence("Cutscene_LookUp");
+		var eyes = AddEvent<EyesEvent>(cutscene, 0, 1);
+		eyes.objName = "Hero";
+		eyes.eyes = EyesEvent.eyesEnum.LookUp;
+		eyes.loopEyes = true;
+		Frames(2);
+
+		cutscene.Play();
+		Frames(10);
+
+		AnimationState look = hero.GetComponent<Animation>()["Facial_EyesLookUp"];
+		Assert.NotNull(look);
+		Assert.Equal(40, look.layer);
+		Assert.Equal(1f, look.weight);
+	}
+
+	[Fact]
+	public void EmotionEventCurveSpansADurationOverAMinute()
+	{
+		LoadScene();
+		Sequence cutscene = NewSequence("Cutscene_SlowSmile");
+		var smile = AddEvent<EmotionEvent>(cutscene, 0, 70);
+		smile.objName = "Hero";
+		smile.emotion = EmotionEvent.emotionEnum.Happy;
+		smile.useWeightCurve = true;
+		smile.emotionWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
+		Frames(2);
+
+		cutscene.Play();
+		Frames(35 * 30);
+
+		Assert.InRange(hero.GetComponent<Animation>()["Facial_Happy"].weight, 0.45f, 0.55f);
+	}
+
+	[Fact]
+	public void PanCameraFollowsThePlayerWithinItsOffsetsAndFitsTheOuterGate()
+	{
+		LoadScene();
+		var offset = new GameObject("GateOffset");
+		var pivot = new GameObject("GatePivot");
+		pivot.transform.parent = cameraObj.transform.parent;
+		offset.transform.parent = pivot.transform;
+		new GameObject("Gate_Outer_1440_1080").transform.parent = offset.transform;
+		new GameObject("Gate_Inner_1920_1080").transform.parent = offset.transform;
+		var pan = cameraObj.GetComponent<PanCamera>();
+		Frames(2);
+		Assert.True(pan.HasInnerGate());
+		Assert.Equal(45f, Camera.main.fieldOfView, 2);
+
+		hero.transform.position = new Vector3(5, 0, 0);
+		Frames(90);
+		Assert.Equal(pan.xMaxOffset, pan.currentXOffset, 4);
+		float leftShift = Camera.main.projectionMatrix[0, 2];
+
+		hero.transform.position = new Vector3(-20, 0, 0);
+		Frames(90);
+		Assert.Equal(pan.xMinOffset, pan.currentXOffset, 4);
+		Assert.True(Mathf.Sign(Camera.main.projectionMatrix[0, 2]) == -Mathf.Sign(leftShift) && leftShift != 0);
+	}
+
+	[Fact]
+	public void TeleportCameraSwitchMultiEventPlacesTheCharacterCutsAndReturnsToIdle()
+	{
+		LoadScene();
+		var close = new GameObject("Camera_Close");
+		close.tag = "Camera";
+		close.AddComponent<Camera>().enabled = false;
+		Marker("Marker_Sofa", new Vector3(2, 0, 2), 180);
+		Sequence cutscene = NewSequence("Cutscene_Sofa");
+		var cut = AddEvent<TeleportCameraSwitchMultiEvent>(cutscene, 0, 0.5);
+		cut.CameraGroup = new TeleportCameraSwitchEventCamera { cam2Name = "Camera_Close" };
+		cut.CharacterGroup = new[]
+		{
+			new TeleportCameraSwitchEventCharacter
+			{
+				objName = "Hero", teleportMarkerName = "Marker_Sofa", clipString = "Wave", playIdleAnimation = true,
+				useScaleChange = false, useHeadLookController = false,
+				MountGroup = new TeleportCameraSwitchEventMount[0], RenderGroup = new TeleportCameraSwitchEventRender[0],
+			},
+		};
+		cut.CustomScriptGroup = new TeleportCameraSwitchEventCustomScript[0];
+		hero.GetComponent<Animation>().Play("Wave");
+		Frames(2);
+
+		cutscene.Play();
+		Frames(5);
+
+		Assert.Equal(new Vector3(2, 0, 2), hero.transform.position);
+		Assert.Equal(180f, hero.transform.eulerAngles.y, 1);
+		Assert.Same(close.GetComponent<Camera>(), Camera.main);
+		Assert.Equal("Camera_Main", PosScript.GlobalContext.Get<string>("PreviousCamera"));
+		Assert.False(hero.GetComponent<Animation>().IsPlaying("Wave"));
+		Assert.True(hero.GetComponent<Animation>().IsPlaying("MotionGroup1"));
+	}
+
+	[Fact]
+	public void ThePlayersHelpersBlinkAndBringTheCheatMode()
+	{
+		LoadScene();
+		PosScript.GlobalContext.Set<bool>("InCloseup", false);
+		Frames(2);
+		var cheats = GameObject.Find("CHEATMODE").GetComponent<Cheatmode>();
+		cheats.variablesToSetTrue = new[] { "InCloseup" };
+
+		AnimationState eyes = hero.GetComponent<Animation>()["Facial_EyesClosed"];
+		float closed = 0;
+		for (int i = 0; i < 240; i++)
+		{
+			Frames(1);
+			closed = Mathf.Max(closed, eyes.weight);
+		}
+		Assert.Equal(50, eyes.layer);
+		Assert.Equal(1f, closed);
+		Frames(15);
+		Assert.True(eyes.weight < 1f);
+
+		EngineInput.Key(KeyCode.C);
+		Frames(2);
+		Assert.True(PosScript.GlobalContext.Get<bool>("InCloseup"));
+	}
+
+	[Fact]
+	public void FootstepsPlayFromTheSecondStepOnAtAVariedPitch()
+	{
+		LoadScene();
+		var foot = new GameObject("Hero_FootLeft");
+		foot.transform.position = new Vector3(0, 2, 0);
+		foot.AddComponent<BoxCollider>().isTrigger = true;
+		foot.AddComponent<Rigidbody>();
+		var source = foot.AddComponent<AudioSource>();
+		var steps = foot.AddComponent<FootstepAudioErica>();
+		steps.audioStep1 = steps.audioStep2 = steps.audioStep3 = steps.audioStep4 = AudioClip.Create("step", 22050, 1, 44100, false);
+		Frames(2);
+
+		foot.transform.position = Vector3.zero;
+		Frames(2);
+		Assert.False(source.isPlaying);
+		foot.transform.position = new Vector3(0, 2, 0);
+		Frames(40);
+		foot.transform.position = Vector3.zero;
+		Frames(2);
+
+		Assert.True(source.isPlaying);
+		Assert.InRange(source.pitch, 1f, 1.24f);
+	}
 }
