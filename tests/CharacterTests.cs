@@ -475,6 +475,30 @@ public class CharacterTests : GameRun
 	}
 
 	[Fact]
+	public void HeadTurnEventMovesTheHeadFromOneSideToTheOtherAlongItsCurve()
+	{
+		LoadScene();
+		Sequence cutscene = NewSequence("Cutscene_ShakeHead");
+		var turn = AddEvent<HeadTurnEvent>(cutscene, 0, 2);
+		turn.objName = "Hero";
+		turn.GeneralGroup = new HeadTurnEventGeneral { turnLeftRight = true, layer = HeadTurnEvent.layersEnum.Layer2, turnLeftRightWeightCurve = AnimationCurve.Linear(0, -1, 1, 1) };
+		turn.EyeGroup = new HeadTurnEventEyes();
+		turn.CopyParameters = new HeadTurnEventCopyParameters();
+		Frames(2);
+		Animation anim = hero.GetComponent<Animation>();
+
+		cutscene.Play();
+		Frames(10);
+		Assert.Equal(0f, anim["Script_TalkHead_HeadTurnLeftLayer2"].weight);
+		Assert.InRange(anim["Script_TalkHead_HeadTurnRightLayer2"].weight, 0.6f, 1f);
+		Frames(40);
+
+		Assert.InRange(anim["Script_TalkHead_HeadTurnLeftLayer2"].weight, 0.6f, 1f);
+		Assert.Equal(0f, anim["Script_TalkHead_HeadTurnRightLayer2"].weight);
+		Assert.Equal(60, anim["Script_TalkHead_HeadTurnLeftLayer2"].layer);
+	}
+
+	[Fact]
 	public void EmotionEventCurveSpansADurationOverAMinute()
 	{
 		LoadScene();

@@ -347,8 +347,8 @@ public class HeadTurnEvent : GameEvent {
     }
 
     /// <summary>
-    /// Maps a signed curve value onto one clip of the pair. For example, -0.4 with a global weight
-    /// of 0.5 sets inClip2 to 0.2.
+    /// Maps a signed curve value onto one clip of the pair and zeroes the other. For example, -0.4
+    /// with a global weight of 0.5 sets inClip2 to 0.2 and inClip1 to 0.
     /// </summary>
     private void evaluateCurve(string inClip1, string inClip2, float inWeight, float inGlobalWeight) {
         // each head turn has two clips - one for left, one for right, etc
@@ -356,8 +356,10 @@ public class HeadTurnEvent : GameEvent {
 
         if(inWeight >= 0.0f) {
             currentObj.GetComponent<Animation>()[inClip1].weight = inWeight * inGlobalWeight;
+            currentObj.GetComponent<Animation>()[inClip2].weight = 0.0f;
         } else {
             currentObj.GetComponent<Animation>()[inClip2].weight = (inWeight * -1.0f) * inGlobalWeight;
+            currentObj.GetComponent<Animation>()[inClip1].weight = 0.0f;
         }
     }
 
