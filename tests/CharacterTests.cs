@@ -5,9 +5,20 @@ using Xunit;
 /// Characters and camera: click-to-walk, the walking, animation and face events, camera events
 /// and the scene helpers, each in a small scene run through the player loop.
 /// </summary>
-public class CharacterTests : GameRun
+public class CharacterTests : GameRun, System.IDisposable
 {
 	GameObject hero, guard, cameraObj, floor;
+
+	/// <summary>
+	/// The game's GUI statics outlive the engine: a cutscene cut off by the test's end leaves the
+	/// busy counter raised, so it is cleared for the tests that follow.
+	/// </summary>
+	void System.IDisposable.Dispose()
+	{
+		PosGuiLayers.ResetBusySequenceCounter();
+		PosGuiLayers.NoWalking = false;
+		Dispose();
+	}
 
 	/// <summary>
 	/// Builds the test scene the way the engine loads a level: a floor collider, a main camera
@@ -16,7 +27,7 @@ public class CharacterTests : GameRun
 	void LoadScene()
 	{
 		PosGuiLayers.ResetPauseTimers();
-		PosGuiLayers.IsBusy = false;
+		PosGuiLayers.ResetBusySequenceCounter();
 		PosGuiLayers.NoWalking = false;
 		Engine.RegisterScene("CharacterScene", () =>
 		{
@@ -587,16 +598,15 @@ public class CharacterTests : GameRun
 		cheats.variablesToSetTrue = new[] { "InCloseup" };
 
 		AnimationState eyes = hero.GetComponent<Animation>()["Facial_EyesClosed"];
-		float closed = 0;
-		for (int i = 0; i < 240; i++)
+		bool closed = false, reopened = false;
+		for (int i = 0; i < 120; i++)
 		{
 			Frames(1);
-			closed = Mathf.Max(closed, eyes.weight);
+			closed |= eyes.weight == 1f;
+			reopened |= closed && eyes.weight == 0f;
 		}
 		Assert.Equal(50, eyes.layer);
-		Assert.Equal(1f, closed);
-		Frames(15);
-		Assert.True(eyes.weight < 1f);
+		Assert.True(closed && reopened);
 
 		EngineInput.Key(KeyCode.C);
 		Frames(2);
