@@ -235,10 +235,8 @@ public class AnimEvent : GameEvent
         {
             animEventPlaying = true;
 			currentTime = 0;
-			// Only the Milliseconds and Seconds parts are used, so a duration of a minute or more
-			// loses its minutes; 1 min 2.5 s gives 2.5.
-			totalTime = duration.Milliseconds;
-			totalTime = (totalTime/1000)+duration.Seconds;
+			// The whole duration in seconds; 1 min 2.5 s gives 62.5.
+			totalTime = (float)duration.TotalSeconds;
             // These flags are set but never cleared, so an argument chosen on an earlier play
             // stays in force on later plays.
             switch (objectArgument)
@@ -581,9 +579,12 @@ public class AnimEvent : GameEvent
         {
             animEventPlaying = false;
 
-            // Leaves the clip on its last pose; the base Stop is skipped too.
+            // Leaves the clip on its last pose; the weight curve stops with the event.
             if (holdAnimation) //and don't return to idle
+            {
+                base.Stop();
                 return;
+            }
             if (currentObj)
             {
                 // Only Player and NPC objects go back to idle; others keep their last pose.

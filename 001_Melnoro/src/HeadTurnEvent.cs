@@ -171,10 +171,8 @@ public class HeadTurnEvent : GameEvent {
 
     public override void Play() {
         currentTime = 0.0f;
-        // Duration in seconds. For example, 1 s 250 ms gives 250 / 1000 + 1 = 1.25.
-        totalTime = duration.Milliseconds;
-        totalTime = totalTime / 1000f;
-        totalTime += duration.Seconds;
+        // The whole duration in seconds. For example, 1 s 250 ms gives 1.25.
+        totalTime = (float)duration.TotalSeconds;
 
         if(GeneralGroup.blendWeightCurve) {
             // Starts the curve where the blend-in ends, e.g. 0.3 / 1.25 = 0.24, so the blended
@@ -349,8 +347,8 @@ public class HeadTurnEvent : GameEvent {
     }
 
     /// <summary>
-    /// Maps a signed curve value onto one clip of the pair. For example, -0.4 with a global weight
-    /// of 0.5 sets inClip2 to 0.2.
+    /// Maps a signed curve value onto one clip of the pair and zeroes the other. For example, -0.4
+    /// with a global weight of 0.5 sets inClip2 to 0.2 and inClip1 to 0.
     /// </summary>
     private void evaluateCurve(string inClip1, string inClip2, float inWeight, float inGlobalWeight) {
         // each head turn has two clips - one for left, one for right, etc
@@ -358,8 +356,10 @@ public class HeadTurnEvent : GameEvent {
 
         if(inWeight >= 0.0f) {
             currentObj.GetComponent<Animation>()[inClip1].weight = inWeight * inGlobalWeight;
+            currentObj.GetComponent<Animation>()[inClip2].weight = 0.0f;
         } else {
             currentObj.GetComponent<Animation>()[inClip2].weight = (inWeight * -1.0f) * inGlobalWeight;
+            currentObj.GetComponent<Animation>()[inClip1].weight = 0.0f;
         }
     }
 

@@ -1,0 +1,640 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Characters and camera: click-to-walk, the walking, animation and face events, camera events
+/// and the scene helpers, each in a small scene run through the player loop.
+/// </summary>
+public class CharacterTests : GameRun, System.IDisposable
+{
+	GameObject hero, guard, cameraObj, floor;
+
+	/// <summary>
+	/// The game's GUI statics outlive the engine: a cutscene cut off by the test's end leaves the
+	/// busy counter raised, so it is cleared for the tests that follow.
+	/// </summary>
+	void System.IDisposable.Dispose()
+	{
+		PosGuiLayers.ResetBusySequenceCounter();
+		PosGuiLayers.NoWalking = false;
+		Dispose();
+	}
+
+	/// <summary>
+	/// Builds the test scene the way the engine loads a level: a floor collider, a main camera
+	/// with PanCamera under its group, the player and an NPC under "Characters", and markers.
+	/// </summary>
+	void LoadScene()
+	{
+		PosGuiLayers.ResetPauseTimers();
+		PosGuiLayers.ResetBusySequenceCounter();
+		PosGuiLayers.NoWalking = false;
+		Engine.RegisterScene("CharacterScene", () =>
+		{
+			floor = new GameObject("Floor");
+			floor.layer = 8;
+			floor.transform.position = new Vector3(0, -0.05f, 0);
+			floor.AddComponent<BoxCollider>().size = new Vector3(40, 0.1f, 40);
+
+			var group = new GameObject("Camera_Main_Group");
+			cameraObj = new GameObject("Camera_Main");
+			cameraObj.tag = "MainCamera";
+			cameraObj.transform.parent = group.transform;
+			cameraObj.transform.position = new Vector3(0, 10, 0);
+			cameraObj.transform.eulerAngles = new Vector3(90, 0, 0);
+			cameraObj.AddComponent<Camera>();
+			cameraObj.AddComponent<PanCamera>();
+
+			var characters = new GameObject("Characters");
+			hero = Spawn("Hero", characters, new Vector3(4, 0, -3));
+			guard = Spawn("Guard", characters, new Vector3(-4, 0, 0));
+		});
+		Engine.LoadFirstScene("CharacterScene");
+	}
+
+	static GameObject Spawn(string name, GameObject parent, Vector3 position)
+	{
+		var obj = (GameObject)Object.Instantiate(Resources.Load("Character/" + name));
+		obj.name = name;
+		obj.transform.parent = parent.transform;
+		obj.transform.position = position;
+		return obj;
+	}
+
+	/// <summary>
+	/// A sequence as the game loads it: one child per event, entered by Sequence.ReloadEvent
+	/// with its start and duration in seconds.
+	/// </summary>
+	static Sequence NewSequence(string name)
+	{
+		return new GameObject(name).AddComponent<Sequence>();
+	}
+
+	static T AddEvent<T>(Sequence sequence, double start, double duration) where T : GameEvent
+	{
+		var child = new GameObject("Event" + sequence.transform.childCount);
+		child.transform.parent = sequence.transform;
+		T e = child.AddComponent<T>();
+		sequence.ReloadEvent(0, child.name, System.TimeSpan.FromSeconds(start), System.TimeSpan.FromSeconds(duration));
+		return e;
+	}
+
+	static GameObject Marker(string name, Vector3 position, float yaw)
+	{
+		var marker = new GameObject(name);
+		marker.transform.position = position;
+		marker.transform.eulerAngles = new Vector3(0, yaw, 0);
+		return marker;
+	}
+
+	static float Flat(Vector3 a, Vector3 b)
+	{
+		a.y = 0;
+		b.y = 0;
+		return Vector3.Distance(a, b);
+	}
+
+	[Fact]
+	public void ClickOnTheFloorWalksThePlayerThereFacingTheWayItWalked()
+	{
+		LoadScene();
+		Frames(2);
+		Ray ray = Camera.main.ScreenPointToRay(new Vector3(960, 540, 0));
+		float enter;
+		new Plane(Vector3.up, Vector3.zero).Raycast(ray, out enter);
+		Vector3 clicked = ray.GetPoint(enter);
+
+		EngineInput.Click(960, 540);
+		Frames(20);
+		Assert.True(hero.GetComponent<PathFromCurveController>().isWalking);
+		Frames(250);
+
+		Assert.False(hero.GetComponent<PathFromCurveController>().isWalking);
+		Assert.True(Flat(hero.transform.position, clicked) < 0.05f, "ended at " + hero.transform.position + " not " + clicked);
+		float heading = Quaternion.LookRotation(clicked - new Vector3(4, 0, -3)).eulerAngles.y;
+		Assert.True(Mathf.Abs(Mathf.DeltaAngle(hero.transform.eulerAngles.y, heading)) < 5f, "yaw " + hero.transform.eulerAngles.y + " vs " + heading);
+	}
+
+	[Fact]
+	public void DoubleClickRunsAndTheNextSingleClickWalksAgain()
+	{
+		LoadScene();
+		Frames(2);
+		var controller = hero.GetComponent<ClickCharacterNavMeshController>();
+		var path = hero.GetComponent<PathFromCurveController>();
+
+		EngineInput.Click(900, 500);
+		EngineInput.Click(900, 500);
+		Frames(20);
+		Assert.Equal(controller.motionGroup2Speed, path.walkSpeed);
+		Assert.Equal("MotionGroup2", hero.GetComponent<CharacterProperties>().currentLocomotionGroup);
+		Assert.True(hero.GetComponent<Animation>().IsPlaying("MotionGroup2"));
+
+		Frames(10);
+		EngineInput.Click(1000, 600);
+		Frames(20);
+		Assert.Equal(controller.motionGroup1Speed, path.walkSpeed);
+		Assert.Equal("MotionGroup1", hero.GetComponent<CharacterProperties>().currentLocomotionGroup);
+	}
+
+	[Fact]
+	public void WalkEventWalksTheNpcToItsMarkerAndTurnsItToTheMarkersRotation()
+	{
+		LoadScene();
+		Marker("Marker_Door", new Vector3(-4, 0, 5), 90);
+		Sequence cutscene = NewSequence("Cutscene_GuardToDoor");
+		var walk = AddEvent<WalkEvent>(cutscene, 0, 9);
+		walk.objName = "Guard";
+		walk.destinationName = "Marker_Door";
+		Frames(2);
+
+		cutscene.Play();
+		Frames(150);
+		Assert.True(guard.GetComponent<PathFromCurveController>().isWalking);
+		Assert.True(guard.GetComponent<Animation>().IsPlaying("MotionGroup1"));
+		Frames(150);
+
+		Assert.True(Flat(guard.transform.position, new Vector3(-4, 0, 5)) < 0.05f, "ended at " + guard.transform.position);
+		Assert.Equal(90f, guard.transform.eulerAngles.y, 1);
+		Assert.False(cutscene.IsPlaying);
+	}
+
+	[Fact]
+	public void AnimEventBlendsAnAdditiveClipAlongItsWeightCurveAndStopsItAtTheEnd()
+	{
+		LoadScene();
+		Sequence cutscene = NewSequence("Cutscene_Wave");
+		var wave = AddEvent<AnimEvent>(cutscene, 0, 2);
+		wave.objName = "Hero";
+		wave.animationClip = hero.GetComponent<Animation>().GetClip("Wave");
+		wave.additiveAnimation1 = true;
+		wave.useAnimationWeightCurve = true;
+		wave.animationWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
+		Frames(2);
+
+		cutscene.Play();
+		Frames(31);
+		AnimationState state = hero.GetComponent<Animation>()["Wave"];
+		Assert.Equal(10, state.layer);
+		Assert.Equal(AnimationBlendMode.Additive, state.blendMode);
+		Assert.InRange(state.weight, 0.4f, 0.6f);
+
+		Frames(40);
+		Assert.False(state.enabled);
+		Assert.Equal(0f, state.weight);
+	}
+
+	[Fact]
+	public void SwitchCameraEventCutsToTheCameraAndSwitchCameraBackReturns()
+	{
+		LoadScene();
+		var close = new GameObject("Camera_Close");
+		close.tag = "Camera";
+		close.AddComponent<Camera>().enabled = false;
+		close.AddComponent<DynamicLoadProperties>();
+		Camera main = Camera.main;
+		Sequence cutscene = NewSequence("Cutscene_CloseUp");
+		AddEvent<SwitchCameraEvent>(cutscene, 0, 1).cam2Name = "Camera_Close";
+		AddEvent<SwitchCameraBackEvent>(cutscene, 1.5, 0.5);
+		Frames(2);
+
+		cutscene.Play();
+		Frames(10);
+		Assert.Same(close.GetComponent<Camera>(), Camera.main);
+		Assert.False(main.enabled);
+		Assert.Equal("Camera_Main", PosScript.GlobalContext.Get<string>("PreviousCamera"));
+
+		Frames(50);
+		Assert.Same(main, Camera.main);
+		Assert.False(close.GetComponent<Camera>().enabled);
+		Assert.Equal("Camera_Close", PosScript.GlobalContext.Get<string>("PreviousCamera"));
+	}
+
+	[Fact]
+	public void FovChangeEventTakesThePanCameraToItsEndFieldOfViewAndHandsControlBack()
+	{
+		LoadScene();
+		Sequence cutscene = NewSequence("Cutscene_Zoom");
+		var zoom = AddEvent<FOVChangeEvent>(cutscene, 0, 1);
+		zoom.objName = "Camera_Main";
+		zoom.startUseCurrent = true;
+		zoom.endFOV = 30;
+		zoom.FOVWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
+		Frames(2);
+
+		cutscene.Play();
+		Frames(15);
+		Assert.True(cameraObj.GetComponent<PanCamera>().getManualControl());
+		Assert.InRange(Camera.main.fieldOfView, 40f, 50f);
+		Frames(30);
+
+		// The last step of a 1 s event at 30 frames a second leaves at most one frame's share.
+		Assert.InRange(Camera.main.fieldOfView, 30f, 31.01f);
+		Assert.False(cameraObj.GetComponent<PanCamera>().getManualControl());
+	}
+
+	[Fact]
+	public void AWalkingTurnAcrossNorthTakesTheShortWay()
+	{
+		LoadScene();
+		Frames(2);
+		var path = guard.GetComponent<PathFromCurveController>();
+		guard.transform.eulerAngles = new Vector3(0, 350, 0);
+		Vector3 start = guard.transform.position;
+		Vector3 end = start + Quaternion.Euler(0, 10, 0) * Vector3.forward * 6;
+		path.newPathTrnX = AnimationCurve.Linear(0, start.x, 6, end.x);
+		path.newPathTrnY = AnimationCurve.Linear(0, start.y, 6, end.y);
+		path.newPathTrnZ = AnimationCurve.Linear(0, start.z, 6, end.z);
+		path.newTotalTime = 6;
+		// Already walking: the path time runs on without easing in, as GeneratePath sets it then.
+		path.pathTime = AnimationCurve.Linear(0, 0, 1, 1);
+
+		path.WalkStart(1);
+		path.RotationStart();
+		float widest = 0;
+		for (int i = 0; i < 60; i++)
+		{
+			Frames(1);
+			widest = Mathf.Max(widest, Mathf.Abs(Mathf.DeltaAngle(0, guard.transform.eulerAngles.y)));
+		}
+
+		Assert.True(widest <= 10.5f, "swung out to " + widest);
+		Assert.Equal(0f, Mathf.DeltaAngle(guard.transform.eulerAngles.y, 10), 0);
+	}
+
+	[Fact]
+	public void WalkStopTeleportAndWalkDisableEventsActOnThePlayer()
+	{
+		LoadScene();
+		Marker("Marker_Bench", new Vector3(6, 0, 6), 200);
+		Frames(2);
+		var path = hero.GetComponent<PathFromCurveController>();
+		EngineInput.Click(1300, 300);
+		Frames(60);
+		Assert.True(path.isWalking);
+
+		Sequence cutscene = NewSequence("Cutscene_Bench");
+		AddEvent<WalkStopEvent>(cutscene, 0, 0.2).objName = "Hero";
+		var teleport = AddEvent<TeleportEvent>(cutscene, 1, 0.2);
+		teleport.objName = "Hero";
+		teleport.teleportMarkerName = "Marker_Bench";
+		AddEvent<WalkDisableEvent>(cutscene, 1.3, 0.2).disableWalking = true;
+		cutscene.Play();
+		Frames(5);
+		Assert.False(path.isWalking);
+		Vector3 stopped = hero.transform.position;
+		Assert.NotEqual(new Vector3(4, 0, -3), stopped);
+		Frames(15);
+		Assert.Equal(stopped, hero.transform.position);
+		Frames(20);
+		Assert.Equal(new Vector3(6, 0, 6), hero.transform.position);
+		Assert.Equal(200f, hero.transform.eulerAngles.y, 1);
+
+		EngineInput.Click(960, 540);
+		Frames(40);
+		Assert.True(PosGuiLayers.NoWalking);
+		Assert.False(path.isWalking);
+		Assert.Equal(new Vector3(6, 0, 6), hero.transform.position);
+	}
+
+	[Fact]
+	public void WalkEventEndingBeforeArrivalLeavesTheNpcWhereItStopped()
+	{
+		LoadScene();
+		Marker("Marker_Far", new Vector3(-4, 0, 10), 90);
+		Sequence cutscene = NewSequence("Cutscene_ShortWalk");
+		var walk = AddEvent<WalkEvent>(cutscene, 0, 2);
+		walk.objName = "Guard";
+		walk.destinationName = "Marker_Far";
+		Frames(2);
+
+		cutscene.Play();
+		Frames(90);
+
+		Assert.False(guard.GetComponent<PathFromCurveController>().isWalking);
+		Assert.InRange(guard.transform.position.z, 0.01f, 5f);
+	}
+
+	[Fact]
+	public void AutoWalkEventHoldsTheCutsceneOnlyWhileTheNpcStillHasToWalk()
+	{
+		LoadScene();
+		Marker("Marker_Gate", new Vector3(-4, 0, 4), 0);
+		Marker("Marker_Post", new Vector3(-4, 0, 0), 0);
+		Sequence cutscene = NewSequence("Cutscene_ToGate");
+		var walk = AddEvent<AutoWalkEvent>(cutscene, 0, 1);
+		walk.objName = "Guard";
+		walk.destinationName = "Marker_Gate";
+		var idle = AddEvent<MotionGroupEvent>(cutscene, 1.5, 0.5);
+		idle.objName = "Guard";
+		idle.newMotionGroup = "Idle";
+		Frames(2);
+
+		cutscene.Play();
+		Frames(60);
+		Assert.True(cutscene.IsPaused);
+		Assert.False(guard.GetComponent<Animation>().IsPlaying("Idle"));
+		Frames(180);
+		Assert.True(Flat(guard.transform.position, new Vector3(-4, 0, 4)) < 0.15f, "at " + guard.transform.position);
+		Assert.True(guard.GetComponent<Animation>().IsPlaying("Idle"));
+
+		Sequence stay = NewSequence("Cutscene_StayAtPost");
+		var already = AddEvent<AutoWalkEvent>(stay, 1, 0.5);
+		already.objName = "Guard";
+		already.destinationName = "Marker_Gate";
+		Frames(2);
+		int walks = guard.GetComponent<PathFromCurveController>().walkID;
+		stay.Play();
+		Frames(50);
+		Assert.Equal(walks, guard.GetComponent<PathFromCurveController>().walkID);
+		Assert.False(stay.IsPlaying);
+	}
+
+	[Fact]
+	public void AutoWalkEventTurnsToTheMarkerItsArgumentChose()
+	{
+		LoadScene();
+		guard.AddComponent<UnityEngine.AI.NavMeshAgent>();
+		Marker("Marker_Default", new Vector3(-8, 0, 0), 0);
+		Marker("Marker_Chosen", new Vector3(-4, 0, 3), 270);
+		PosScript.GlobalContext.Set<string>("EventArg1", "Marker_Chosen");
+		Sequence cutscene = NewSequence("Cutscene_Chosen");
+		var walk = AddEvent<AutoWalkEvent>(cutscene, 0, 1);
+		walk.objName = "Guard";
+		walk.destinationName = "Marker_Default";
+		walk.destinationMarkerArgument = AutoWalkEvent.argsEnum.EventArg1;
+		Frames(2);
+
+		cutscene.Play();
+		Frames(300);
+
+		Assert.True(Flat(guard.transform.position, new Vector3(-4, 0, 3)) < 0.15f, "at " + guard.transform.position);
+		Assert.Equal(270f, guard.transform.eulerAngles.y, 0);
+	}
+
+	[Fact]
+	public void FollowEventsMakeTheNpcTrailThePlayerAndStop()
+	{
+		LoadScene();
+		guard.AddComponent<LegAnimator>();
+		guard.AddComponent<FollowBehavior>();
+		Sequence cutscene = NewSequence("Cutscene_Follow");
+		var follow = AddEvent<FollowStartEvent>(cutscene, 0, 0.2);
+		follow.objName = "Guard";
+		follow.followTargetName = "Hero";
+		Frames(2);
+
+		cutscene.Play();
+		Frames(90);
+		Assert.True(guard.GetComponent<PathFromCurveController>().isFollowing);
+		Assert.True(Vector3.Distance(guard.transform.position, hero.transform.position) < 8f - 1f);
+
+		Sequence stop = NewSequence("Cutscene_FollowStop");
+		AddEvent<FollowStopEvent>(stop, 0, 0.2).objName = "Guard";
+		stop.Play();
+		Frames(10);
+		Vector3 held = guard.transform.position;
+		Frames(30);
+		Assert.False(guard.GetComponent<PathFromCurveController>().isFollowing);
+		Assert.Equal(held, guard.transform.position);
+	}
+
+	[Fact]
+	public void WaypointManagerWalksTheNpcRoundItsRoute()
+	{
+		LoadScene();
+		var route = new GameObject("Route_Guard");
+		Marker("Route_A", new Vector3(-4, 0, 4), 0).transform.parent = route.transform;
+		Marker("Route_B", new Vector3(0, 0, 4), 0).transform.parent = route.transform;
+		var patrol = guard.AddComponent<PathFromCurveWaypointManager>();
+		patrol.waypointGroupName = "Route_Guard";
+		patrol.waypointList = new System.Collections.Generic.List<Transform>();
+
+		Frames(240);
+		Assert.True(Flat(guard.transform.position, new Vector3(-4, 0, 4)) < 0.5f, "at " + guard.transform.position);
+		Frames(120);
+		Assert.True(guard.transform.position.x > -2f, "at " + guard.transform.position);
+		Frames(150);
+		Assert.True(guard.transform.position.x < -2f, "at " + guard.transform.position);
+	}
+
+	[Fact]
+	public void AnimMultiEventHoldsOneEntryAndSendsTheOthersBackToIdle()
+	{
+		LoadScene();
+		Sequence cutscene = NewSequence("Cutscene_Greeting");
+		var greeting = AddEvent<AnimMultiEvent>(cutscene, 0, 1);
+		greeting.AnimationGroup = new[]
+		{
+			new AnimMultiEventAnimation { objName = "Hero", animationClip = hero.GetComponent<Animation>().GetClip("Wave"), holdAnimation = true },
+			new AnimMultiEventAnimation { objName = "Guard", animationClip = guard.GetComponent<Animation>().GetClip("Idle") },
+		};
+		Frames(2);
+
+		cutscene.Play();
+		Frames(10);
+		Assert.True(hero.GetComponent<Animation>().IsPlaying("Wave"));
+		Assert.True(guard.GetComponent<Animation>().IsPlaying("Idle"));
+		Frames(40);
+
+		Assert.True(hero.GetComponent<Animation>().IsPlaying("Wave"));
+		Assert.True(guard.GetComponent<Animation>().IsPlaying("MotionGroup1"));
+		Assert.False(guard.GetComponent<Animation>().IsPlaying("Idle"));
+	}
+
+	[Fact]
+	public void BlinkEventClosesTheEyesAndLeavesAutoblinkAsItFoundIt()
+	{
+		LoadScene();
+		Sequence cutscene = NewSequence("Cutscene_Blink");
+		var noAutoblink = AddEvent<AutoBlinkStartStopEvent>(cutscene, 0, 0.2);
+		noAutoblink.objName = "Hero";
+		noAutoblink.autoblinkAllowed = false;
+		AddEvent<BlinkEvent>(cutscene, 0.3, 0.5).objName = "Hero";
+		Frames(2);
+
+		cutscene.Play();
+		Frames(20);
+		AnimationState eyes = hero.GetComponent<Animation>()["Facial_EyesClosed"];
+		Assert.Equal(50, eyes.layer);
+		Assert.Equal(1f, eyes.weight);
+		Frames(30);
+
+		Assert.Equal(0f, eyes.weight);
+		Assert.False(hero.GetComponent<CharacterProperties>().autoblinkAllowed);
+	}
+
+	[Fact]
+	public void EyesEventCopiesItsClipFromTheEyeClipsAndBlendsIt()
+	{
+		LoadScene();
+		new GameObject("Generic@FacialEyes");
+		Sequence cutscene = NewSequence("Cutscene_LookUp");
+		var eyes = AddEvent<EyesEvent>(cutscene, 0, 1);
+		eyes.objName = "Hero";
+		eyes.eyes = EyesEvent.eyesEnum.LookUp;
+		eyes.loopEyes = true;
+		Frames(2);
+
+		cutscene.Play();
+		Frames(10);
+
+		AnimationState look = hero.GetComponent<Animation>()["Facial_EyesLookUp"];
+		Assert.NotNull(look);
+		Assert.Equal(40, look.layer);
+		Assert.Equal(1f, look.weight);
+	}
+
+	[Fact]
+	public void HeadTurnEventMovesTheHeadFromOneSideToTheOtherAlongItsCurve()
+	{
+		LoadScene();
+		Sequence cutscene = NewSequence("Cutscene_ShakeHead");
+		var turn = AddEvent<HeadTurnEvent>(cutscene, 0, 2);
+		turn.objName = "Hero";
+		turn.GeneralGroup = new HeadTurnEventGeneral { turnLeftRight = true, layer = HeadTurnEvent.layersEnum.Layer2, turnLeftRightWeightCurve = AnimationCurve.Linear(0, -1, 1, 1) };
+		turn.EyeGroup = new HeadTurnEventEyes();
+		turn.CopyParameters = new HeadTurnEventCopyParameters();
+		Frames(2);
+		Animation anim = hero.GetComponent<Animation>();
+
+		cutscene.Play();
+		Frames(10);
+		Assert.Equal(0f, anim["Script_TalkHead_HeadTurnLeftLayer2"].weight);
+		Assert.InRange(anim["Script_TalkHead_HeadTurnRightLayer2"].weight, 0.6f, 1f);
+		Frames(40);
+
+		Assert.InRange(anim["Script_TalkHead_HeadTurnLeftLayer2"].weight, 0.6f, 1f);
+		Assert.Equal(0f, anim["Script_TalkHead_HeadTurnRightLayer2"].weight);
+		Assert.Equal(60, anim["Script_TalkHead_HeadTurnLeftLayer2"].layer);
+	}
+
+	[Fact]
+	public void EmotionEventCurveSpansADurationOverAMinute()
+	{
+		LoadScene();
+		Sequence cutscene = NewSequence("Cutscene_SlowSmile");
+		var smile = AddEvent<EmotionEvent>(cutscene, 0, 70);
+		smile.objName = "Hero";
+		smile.emotion = EmotionEvent.emotionEnum.Happy;
+		smile.useWeightCurve = true;
+		smile.emotionWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
+		Frames(2);
+
+		cutscene.Play();
+		Frames(35 * 30);
+
+		Assert.InRange(hero.GetComponent<Animation>()["Facial_Happy"].weight, 0.45f, 0.55f);
+	}
+
+	[Fact]
+	public void PanCameraFollowsThePlayerWithinItsOffsetsAndFitsTheOuterGate()
+	{
+		LoadScene();
+		var offset = new GameObject("GateOffset");
+		var pivot = new GameObject("GatePivot");
+		pivot.transform.parent = cameraObj.transform.parent;
+		offset.transform.parent = pivot.transform;
+		new GameObject("Gate_Outer_1440_1080").transform.parent = offset.transform;
+		new GameObject("Gate_Inner_1920_1080").transform.parent = offset.transform;
+		var pan = cameraObj.GetComponent<PanCamera>();
+		Frames(2);
+		Assert.True(pan.HasInnerGate());
+		Assert.Equal(45f, Camera.main.fieldOfView, 2);
+
+		hero.transform.position = new Vector3(5, 0, 0);
+		Frames(90);
+		Assert.Equal(pan.xMaxOffset, pan.currentXOffset, 4);
+		float leftShift = Camera.main.projectionMatrix[0, 2];
+
+		hero.transform.position = new Vector3(-20, 0, 0);
+		Frames(90);
+		Assert.Equal(pan.xMinOffset, pan.currentXOffset, 4);
+		Assert.True(Mathf.Sign(Camera.main.projectionMatrix[0, 2]) == -Mathf.Sign(leftShift) && leftShift != 0);
+	}
+
+	[Fact]
+	public void TeleportCameraSwitchMultiEventPlacesTheCharacterCutsAndReturnsToIdle()
+	{
+		LoadScene();
+		var close = new GameObject("Camera_Close");
+		close.tag = "Camera";
+		close.AddComponent<Camera>().enabled = false;
+		Marker("Marker_Sofa", new Vector3(2, 0, 2), 180);
+		Sequence cutscene = NewSequence("Cutscene_Sofa");
+		var cut = AddEvent<TeleportCameraSwitchMultiEvent>(cutscene, 0, 0.5);
+		cut.CameraGroup = new TeleportCameraSwitchEventCamera { cam2Name = "Camera_Close" };
+		cut.CharacterGroup = new[]
+		{
+			new TeleportCameraSwitchEventCharacter
+			{
+				objName = "Hero", teleportMarkerName = "Marker_Sofa", clipString = "Wave", playIdleAnimation = true,
+				useScaleChange = false, useHeadLookController = false,
+				MountGroup = new TeleportCameraSwitchEventMount[0], RenderGroup = new TeleportCameraSwitchEventRender[0],
+			},
+		};
+		cut.CustomScriptGroup = new TeleportCameraSwitchEventCustomScript[0];
+		hero.GetComponent<Animation>().Play("Wave");
+		Frames(2);
+
+		cutscene.Play();
+		Frames(5);
+
+		Assert.Equal(new Vector3(2, 0, 2), hero.transform.position);
+		Assert.Equal(180f, hero.transform.eulerAngles.y, 1);
+		Assert.Same(close.GetComponent<Camera>(), Camera.main);
+		Assert.Equal("Camera_Main", PosScript.GlobalContext.Get<string>("PreviousCamera"));
+		Assert.False(hero.GetComponent<Animation>().IsPlaying("Wave"));
+		Assert.True(hero.GetComponent<Animation>().IsPlaying("MotionGroup1"));
+	}
+
+	[Fact]
+	public void ThePlayersHelpersBlinkAndBringTheCheatMode()
+	{
+		LoadScene();
+		PosScript.GlobalContext.Set<bool>("InCloseup", false);
+		Frames(2);
+		var cheats = GameObject.Find("CHEATMODE").GetComponent<Cheatmode>();
+		cheats.variablesToSetTrue = new[] { "InCloseup" };
+
+		AnimationState eyes = hero.GetComponent<Animation>()["Facial_EyesClosed"];
+		bool closed = false, reopened = false;
+		for (int i = 0; i < 120; i++)
+		{
+			Frames(1);
+			closed |= eyes.weight == 1f;
+			reopened |= closed && eyes.weight == 0f;
+		}
+		Assert.Equal(50, eyes.layer);
+		Assert.True(closed && reopened);
+
+		EngineInput.Key(KeyCode.C);
+		Frames(2);
+		Assert.True(PosScript.GlobalContext.Get<bool>("InCloseup"));
+	}
+
+	[Fact]
+	public void FootstepsPlayFromTheSecondStepOnAtAVariedPitch()
+	{
+		LoadScene();
+		var foot = new GameObject("Hero_FootLeft");
+		foot.transform.position = new Vector3(0, 2, 0);
+		foot.AddComponent<BoxCollider>().isTrigger = true;
+		foot.AddComponent<Rigidbody>();
+		var source = foot.AddComponent<AudioSource>();
+		var steps = foot.AddComponent<FootstepAudioErica>();
+		steps.audioStep1 = steps.audioStep2 = steps.audioStep3 = steps.audioStep4 = AudioClip.Create("step", 22050, 1, 44100, false);
+		Frames(2);
+
+		foot.transform.position = Vector3.zero;
+		Frames(2);
+		Assert.False(source.isPlaying);
+		foot.transform.position = new Vector3(0, 2, 0);
+		Frames(40);
+		foot.transform.position = Vector3.zero;
+		Frames(2);
+
+		Assert.True(source.isPlaying);
+		Assert.InRange(source.pitch, 1f, 1.24f);
+	}
+}
