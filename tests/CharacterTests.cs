@@ -5,20 +5,9 @@ using Xunit;
 /// Characters and camera: click-to-walk, the walking, animation and face events, camera events
 /// and the scene helpers, each in a small scene run through the player loop.
 /// </summary>
-public class CharacterTests : GameRun, System.IDisposable
+public class CharacterTests : GameRun
 {
 	GameObject hero, guard, cameraObj, floor;
-
-	/// <summary>
-	/// The game's GUI statics outlive the engine: a cutscene cut off by the test's end leaves the
-	/// busy counter raised, so it is cleared for the tests that follow.
-	/// </summary>
-	void System.IDisposable.Dispose()
-	{
-		PosGuiLayers.ResetBusySequenceCounter();
-		PosGuiLayers.NoWalking = false;
-		Dispose();
-	}
 
 	/// <summary>
 	/// Builds the test scene the way the engine loads a level: a floor collider, a main camera
@@ -26,9 +15,6 @@ public class CharacterTests : GameRun, System.IDisposable
 	/// </summary>
 	void LoadScene()
 	{
-		PosGuiLayers.ResetPauseTimers();
-		PosGuiLayers.ResetBusySequenceCounter();
-		PosGuiLayers.NoWalking = false;
 		Engine.RegisterScene("CharacterScene", () =>
 		{
 			floor = new GameObject("Floor");

@@ -31,15 +31,22 @@ public abstract class GameRun : IDisposable
 	/// <summary>
 	/// A fresh engine, as at a new start of the program. The game makes its interface manager
 	/// once per run (GameSetup) and keeps it across scenes; the fresh engine destroyed the one an
-	/// earlier start made, so it is made again.
+	/// earlier start made, so it is made again. The GUI counters and switches a cut-off cutscene
+	/// or screen left behind start clear, as in a new program.
 	/// </summary>
 	protected static void NewStart()
 	{
 		Engine.Reset();
+		PosGuiLayers.ResetBusySequenceCounter();
+		PosGuiLayers.ResetGUIOffCounter();
+		PosGuiLayers.ResetPauseTimers();
+		PosGuiLayers.NoWalking = false;
+		PosGuiLayers.HideOverlayGUI = false;
 		if (LogicManager.InterfaceManager != null && !(LogicManager.InterfaceManager as MonoBehaviour))
 		{
 			LogicManager.InterfaceManager = Melnoro.Ui.Rue.InterfaceManager.Create();
 		}
+		if (PosGuiLayers.SkippingGameEvent) PosGuiLayers.SkippingGameEvent = false;
 	}
 
 	protected static void Frames(int count) { Engine.Frames(count); }

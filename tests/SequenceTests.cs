@@ -10,15 +10,12 @@ public class SequenceTests : GameRun
 
 	/// <summary>
 	/// The interface manager as the game's Setup makes it (made again when an earlier test's one is
-	/// gone), cleared counters, then the scene the test cutscene acts on.
+	/// gone), then the scene the test cutscene acts on.
 	/// </summary>
 	static void StartScene()
 	{
 		if (!(LogicManager.InterfaceManager as UnityEngine.Object))
 			LogicManager.InterfaceManager = Melnoro.Ui.Rue.InterfaceManager.Create();
-		PosGuiLayers.ResetBusySequenceCounter();
-		PosGuiLayers.ResetGUIOffCounter();
-		PosGuiLayers.SkippingGameEvent = false;
 		UnityEngine.Object.Instantiate(Resources.Load("Sequence/SequenceTestScene"));
 	}
 
