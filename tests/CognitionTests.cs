@@ -281,7 +281,11 @@ public class CognitionTests : GameRun, System.IDisposable
 		ClickButton();
 		Calls.Clear();
 
-		ClickButton();
+		// With nothing selected the button gives the error flash and cognition stays on.
+		EngineInput.Click(92, Screen.height - 1 + 180);
+		Frames(5);
+		Assert.False(LogicManager.InterfaceManager.ScreenFader.IsFadedIn());
+		Frames(35);
 		Assert.Equal(CognitionMode.NoPowerSelected, Bar.CurrentCognitionMode);
 		Assert.Empty(Calls);
 

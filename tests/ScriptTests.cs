@@ -523,7 +523,7 @@ public class ScriptTests : GameRun, IDisposable
 		{
 			Thing("CloseupCam", Vector3.zero).AddComponent<Camera>();
 			Thing("Lamp", Vector3.zero).AddComponent<Light>().transform.parent = Thing("CloseupCam_LightGroup", Vector3.zero).transform;
-			Thing("Lid", Vector3.zero).transform.parent = Thing("Cup", Vector3.zero).transform;
+			Thing("Table", new Vector3(0, 1, 0));
 			Thing("Shelf", new Vector3(4, 0, 0));
 			Thing("Crate", Vector3.zero);
 			Thing("Sign", Vector3.zero).AddComponent<MeshRenderer>();
@@ -534,6 +534,9 @@ public class ScriptTests : GameRun, IDisposable
 			var load = Event<DynamicLoadEvent>("Load");
 			load.objectType = DynamicLoadEvent.LoadOptionsEnum.Item;
 			load.nameOfObject = "Cup";
+			load.subfolderName = "Kitchen";
+			load.newObjectName = "Teacup";
+			load.startingPositionMarkerName = "Table";
 			load.useHoverGameObject = true;
 			load.hoverGameObject = new DynamicLoadEventHoverGameObject { HotspotKey = "Cup", SubroutineName = "UseCup" };
 			var dismount = Event<DisMountEvent>("Dismount");
@@ -552,7 +555,10 @@ public class ScriptTests : GameRun, IDisposable
 
 		Assert.False(GameObject.Find("CloseupCam").GetComponent<Camera>().enabled);
 		Assert.False(GameObject.Find("Lamp").GetComponent<Light>().enabled);
-		Assert.Equal("UseCup", GameObject.Find("Cup").GetComponent<HoverGameObject>().SubroutineName);
+		GameObject cup = GameObject.Find("Teacup");
+		Assert.Equal("Items", cup.transform.parent.name);
+		Assert.Equal(new Vector3(0, 1, 0), cup.transform.position);
+		Assert.Equal("UseCup", cup.GetComponent<HoverGameObject>().SubroutineName);
 		Assert.Null(GameObject.Find("Lid").transform.parent);
 		Assert.Equal(new Vector3(4, 0, 0), GameObject.Find("Lid").transform.position);
 		Assert.Null(GameObject.Find("Crate"));
