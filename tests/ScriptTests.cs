@@ -414,7 +414,7 @@ public class ScriptTests : GameRun, IDisposable
 	}
 
 	[Fact]
-	public void HintPagesFromTheTimelineShowOnTheHintPadWithTheirRevealedAnswer()
+	public void HintPagesFromTheTimelineShowOnTheHintPadAndItsBrainRevealsAnAnswer()
 	{
 		Visit(Room, "5c0000000000000000000000000000d1", () =>
 		{
@@ -424,11 +424,14 @@ public class ScriptTests : GameRun, IDisposable
 			var addSafe = Event<HintPageAddEvent>("Add Safe");
 			addSafe.Uuid = "Safe";
 			addSafe.TotalAnswers = 1;
+			var addGate = Event<HintPageAddEvent>("Add Gate");
+			addGate.Uuid = "Gate";
+			addGate.TotalAnswers = 1;
 			var reveal = Event<HintPageRevealAnswerEvent>("Reveal Door");
 			reveal.Uuid = "Door";
 			var remove = Event<HintPageRemoveEvent>("Remove Safe");
 			remove.Uuid = "Safe";
-			Timeline(addDoor, addSafe, reveal, remove);
+			Timeline(addDoor, addSafe, addGate, reveal, remove);
 		});
 		PosScript.SetGlobalBool("Global_PlayerIsCordelia", true);
 		Frames(30);
@@ -439,6 +442,11 @@ public class ScriptTests : GameRun, IDisposable
 		Assert.NotNull(TextScreen.Find("Hint_Door_Answer1"));
 		Assert.Null(TextScreen.Find("Hint_Door_Answer2"));
 		Assert.Null(TextScreen.Find("Hint_Safe_Question"));
+
+		// The unrevealed page shows the brain; clicking it reveals the answer.
+		Assert.Null(TextScreen.Find("Hint_Gate_Answer1"));
+		ClickOn("Brain");
+		Assert.NotNull(TextScreen.Find("Hint_Gate_Answer1"));
 	}
 
 	[Fact]
