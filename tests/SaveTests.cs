@@ -37,9 +37,14 @@ public class SaveTests : GameRun
 {
 	const string Room = "SaveRoom";
 
-	/// <summary>A scene as the game builds one: its PosScript (woken by the interface manager) and a character.</summary>
+	/// <summary>A scene as the game builds one: its PosScript (woken by the interface manager), a character, and a camera that loads the room's light group.</summary>
 	static void BuildRoom()
 	{
+		new GameObject("Lights");
+		var camera = new GameObject("RoomCamera");
+		camera.tag = "MainCamera";
+		camera.AddComponent<Camera>();
+		camera.AddComponent<DynamicLoadProperties>();
 		var script = new GameObject("PosScript");
 		script.SetActive(false);
 		PosScript posScript = script.AddComponent<PosScript>();
@@ -128,9 +133,8 @@ public class SaveTests : GameRun
 		SaveElements.dossierPagesRead.Add("");
 		PosScript.SetGlobalString("CurrentScene", "Hallway");
 
+		// The menu stores the scene's thumbnail (Interfaces/MainMenu/Thumbnails/SaveRoom) with the save.
 		SaveFromMenu("First");
-		// The thumbnail the menu stores for a scene that has one (the test room has none).
-		SaveGame.SaveScreenshot("001_First", Resources.Load<Texture2D>("Save/Thumb"));
 
 		SetState("Sully", "forgotten", "Dad", new Vector3(9, 9, 9), 3);
 		PosScript.ClearHintBook(0);
@@ -150,6 +154,7 @@ public class SaveTests : GameRun
 		Assert.False(SaveGame.IsLoading);
 		Assert.Equal("Gabe", PosScript.GetGlobalString("FlirtLevelString", null));
 		Assert.Equal(Room, PosScript.GetGlobalString("CurrentScene", null));
+		Assert.True(GameObject.Find("Lamp").GetComponent<Light>().enabled);
 		Assert.Equal("read", RoomDiagram.Get<string>("Room Note"));
 		Assert.Equal("Mom", SaveElements.hintGiver);
 		Assert.Equal(new List<string> { "" }, SaveElements.dossierPagesRead);
