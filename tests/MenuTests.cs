@@ -510,7 +510,9 @@ public class MenuTests : GameRun
 		try
 		{
 			new PosScriptMainMenu_RestartGame().In();
-			Frames(95);
+			Frames(45);
+			Assert.True(PosUiScreenFader.IsScreenFadingOut());
+			Frames(50);
 
 			Assert.Equal("Splash", Application.loadedLevelName);
 			Assert.True(SaveGame.IsNewGame);

@@ -32,7 +32,8 @@ public class PosUiScreenFader : MonoBehaviour, IScreenFader
         // The most negative depth of these layers, so the fade covers the subtitles and inventory.
         GUI.depth = -4;
 
-        // Defaults are set on the first OnGUI: black, fully clear, one second, fading in.
+        // The texture is made on the first OnGUI. The fade starts black, fully clear, one second,
+        // fading in (the fields' defaults), so a fade asked for before this pass is kept.
         if (!isInitialized)
         {
             fadeTexture = new Texture2D(1, 1);
@@ -40,11 +41,7 @@ public class PosUiScreenFader : MonoBehaviour, IScreenFader
             // White pixel so GUI.color alone sets the fade colour.
             fadeTexture.SetPixel(0, 0, Color.white);
             fadeTexture.Apply();
-            color = Color.black;
-            alpha = 0;
-            durationInSeconds = 1;
             isInitialized = true;
-            fadingIn = true;
         }
 
         alpha = Mathf.Clamp(alpha, 0, maxAlpha);
@@ -192,10 +189,10 @@ public class PosUiScreenFader : MonoBehaviour, IScreenFader
     private static PosUiScreenFader posUiScreenFader = null;
 
     private bool isInitialized;
-    private bool fadingIn;
+    private bool fadingIn = true;
     private Texture2D fadeTexture;
-    private Color color;
+    private Color color = Color.black;
     private float alpha;
-    private float durationInSeconds;
+    private float durationInSeconds = 1;
     private float maxAlpha = 1.0f;
 }
