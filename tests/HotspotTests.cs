@@ -31,7 +31,7 @@ public class HotspotTests : GameRun
 {
 	public static readonly List<string> Fired = new List<string>();
 
-	/// <summary>Screen centre: the door; the statue lies to its right.</summary>
+	/// <summary>Screen centre: the door; the statue lies above and to its right.</summary>
 	static readonly Vector2 door = new Vector2(960f, 540f);
 	static Vector2 statue;
 	static readonly Vector2 nothing = new Vector2(200f, 200f);
@@ -71,7 +71,7 @@ public class HotspotTests : GameRun
 		hover.HideOnBusy = true;
 
 		GameObject statueObject = new GameObject("Statue");
-		statueObject.transform.position = new Vector3(5f, 0f, 0f);
+		statueObject.transform.position = new Vector3(5f, 2f, 0f);
 		statueObject.AddComponent<BoxCollider>();
 		Vector3 v = camera.GetComponent<Camera>().WorldToViewportPoint(statueObject.transform.position);
 		statue = new Vector2(v.x * Screen.width, (1f - v.y) * Screen.height);
@@ -185,7 +185,9 @@ public class HotspotTests : GameRun
 		TextScreen.Item[] icons = TextScreen.Items.Where(i => i.Texture == "main_int_iPad_Look" || i.Texture == "main_int_iPad_Talk")
 			.OrderBy(i => i.Center.x).ToArray();
 		Assert.Equal(new[] { "main_int_iPad_Look", "main_int_iPad_Talk", "main_int_iPad_Talk" }, icons.Select(i => i.Texture));
+		// The middle icon sits straight above the click.
 		Assert.InRange(icons[1].Center.x, statue.x - 1f, statue.x + 1f);
+		Assert.InRange(icons[1].Center.y, statue.y - 200f, statue.y);
 
 		Click(icons[2].Center);
 		Assert.Equal(new[] { "Statue Out", "Push" }, Fired);
