@@ -117,6 +117,11 @@ public class CharacterTests : GameRun
 		Assert.True(hero.GetComponent<Animation>().IsPlaying("MotionGroup2"));
 
 		Frames(10);
+		EngineInput.Click(840, 460); // a double click further on keeps running
+		EngineInput.Click(840, 460);
+		Frames(20);
+		Assert.Equal(controller.motionGroup2Speed, path.walkSpeed);
+
 		EngineInput.Click(1000, 600);
 		Frames(20);
 		Assert.Equal(controller.motionGroup1Speed, path.walkSpeed);
@@ -197,7 +202,7 @@ public class CharacterTests : GameRun
 	}
 
 	[Fact]
-	public void FovChangeEventTakesThePanCameraToItsEndFieldOfViewAndHandsControlBack()
+	public void FovChangeEventTakesThePanCameraToItsEndFieldOfViewThroughAPauseAndHandsControlBack()
 	{
 		LoadScene();
 		Sequence cutscene = NewSequence("Cutscene_Zoom");
@@ -212,6 +217,9 @@ public class CharacterTests : GameRun
 		Frames(15);
 		Assert.True(cameraObj.GetComponent<PanCamera>().getManualControl());
 		Assert.InRange(Camera.main.fieldOfView, 40f, 50f);
+		cutscene.Pause(); // as a walk or a subtitle pauses it
+		Frames(5);
+		cutscene.Play();
 		Frames(30);
 
 		// The last step of a 1 s event at 30 frames a second leaves at most one frame's share.

@@ -68,6 +68,11 @@ public class FOVChangeEvent : GameEvent {
 	}
 
 	public override void Play() {
+		// A paused sequence resuming plays its events again: the zoom goes on where it stopped.
+		if (this.isPaused) {
+			base.Play();
+			return;
+		}
 		this.enumTest = this.startFOVArgument.ToString();
 		this.currentTime = 0f;
 		this.totalTime = (float)this.duration.TotalSeconds;

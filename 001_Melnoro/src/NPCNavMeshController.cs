@@ -708,7 +708,8 @@ public class NPCNavMeshController : MonoBehaviour
 	{
 		StartCoroutine("HeadControllerRangeCheck", walkDestination);
 		
-		walkSpeed = motionGroup1Speed;
+		// The speed set for this walk (a run keeps running), as in StartWalking.
+		walkSpeed = xaitMoveComponent.speed;
 		
 		if(targetDistanceTooClose == true)
 			walkSpeed = .25f;
