@@ -522,6 +522,53 @@ public class CharacterTests : GameRun
 	}
 
 	[Fact]
+	public void FaceAndBodyEventsGoOnWhereTheyWereWhenAPausedCutsceneResumes()
+	{
+		LoadScene();
+		hero.AddComponent<Lipsync>().volume = 4;
+		hero.AddComponent<HeadLookControllerAdvanced>().effect = 0;
+		Sequence cutscene = NewSequence("Cutscene_Pause");
+		var wave = AddEvent<AnimEvent>(cutscene, 0, 2);
+		wave.objName = "Hero";
+		wave.animationClip = hero.GetComponent<Animation>().GetClip("Wave");
+		wave.additiveAnimation1 = true;
+		wave.useAnimationWeightCurve = true;
+		wave.animationWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
+		var smile = AddEvent<EmotionEvent>(cutscene, 0, 2);
+		smile.objName = "Hero";
+		smile.emotion = EmotionEvent.emotionEnum.Happy;
+		smile.useWeightCurve = true;
+		smile.emotionWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
+		var turn = AddEvent<HeadTurnEvent>(cutscene, 0, 2);
+		turn.objName = "Hero";
+		turn.GeneralGroup = new HeadTurnEventGeneral { turnLeftRight = true, layer = HeadTurnEvent.layersEnum.Layer2, turnLeftRightWeightCurve = AnimationCurve.Linear(0, 0, 1, 1) };
+		turn.EyeGroup = new HeadTurnEventEyes();
+		turn.CopyParameters = new HeadTurnEventCopyParameters();
+		var head = AddEvent<HeadControllerEvent>(cutscene, 0, 2);
+		head.objName = "Hero";
+		head.useHeadLookControllerEffect = head.blendHeadLookControllerEffect = true;
+		head.headLookControllerEffect = 1;
+		head.headLookControllerEffectBlendCurve = AnimationCurve.Linear(0, 0, 1, 1);
+		AddEvent<LipsyncEvent>(cutscene, 0, 2).characterName = "Hero";
+		Frames(2);
+		Animation anim = hero.GetComponent<Animation>();
+
+		cutscene.Play();
+		Frames(30);
+		cutscene.Pause(); // as a walk or a subtitle pauses it
+		Frames(10);
+		cutscene.Play();
+		Frames(2);
+		Assert.InRange(anim["Wave"].weight, 0.5f, 0.6f);
+		Assert.InRange(anim["Facial_Happy"].weight, 0.5f, 0.6f);
+		Assert.InRange(anim["Script_TalkHead_HeadTurnLeftLayer2"].weight, 0.5f, 0.6f);
+		Frames(40);
+
+		Assert.True(hero.GetComponent<HeadLookControllerAdvanced>().effect > 0.95f);
+		Assert.Equal(4f, hero.GetComponent<Lipsync>().volume);
+	}
+
+	[Fact]
 	public void PanCameraFollowsThePlayerWithinItsOffsetsAndFitsTheOuterGate()
 	{
 		LoadScene();

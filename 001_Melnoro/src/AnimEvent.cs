@@ -225,6 +225,12 @@ public class AnimEvent : GameEvent
     /// </summary>
     public override void Play()
     { 
+        // A paused sequence resuming plays its events again: the clip and its curve go on.
+        if (isPaused)
+        {
+            base.Play();
+            return;
+        }
         // A cached target with the same name as obj is dropped, so the target is found again
         // below.
         if (currentObj && obj && currentObj.name.Equals(obj.name))

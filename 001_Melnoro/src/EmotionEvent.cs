@@ -72,6 +72,11 @@ public class EmotionEvent : GameEvent {
 	}
 
 	public override void Play() {
+		// A paused sequence resuming plays its events again: the curve goes on where it was.
+		if (this.isPaused) {
+			base.Play();
+			return;
+		}
 		// Weights stay 0 when a curve drives them, so the clip fades in from zero and UpdateState
 		// sets the weight every frame.
 		float weight = 0f;

@@ -70,6 +70,12 @@ public class HeadControllerEvent : GameEvent
 
     public override void Play()
     {
+        // A paused sequence resuming plays its events again: the blend goes on where it was.
+        if (isPaused)
+        {
+            base.Play();
+            return;
+        }
         if (!muteEvent)
         {
             currentTime = 0f;

@@ -170,6 +170,11 @@ public class HeadTurnEvent : GameEvent {
     }
 
     public override void Play() {
+        // A paused sequence resuming plays its events again: the turn goes on where it was.
+        if (isPaused) {
+            base.Play();
+            return;
+        }
         currentTime = 0.0f;
         // The whole duration in seconds. For example, 1 s 250 ms gives 1.25.
         totalTime = (float)duration.TotalSeconds;

@@ -35,6 +35,12 @@ public class LipsyncEvent : GameEvent {
 	
 	public override void Play()
 	{
+		// A paused sequence resuming plays its events again: the values kept for Stop stay.
+		if(isPaused)
+		{
+			base.Play();
+			return;
+		}
 		if(!muteEvent)
 		{
 			if(character == null)
