@@ -550,6 +550,10 @@ public class CharacterTests : GameRun
 		head.headLookControllerEffect = 1;
 		head.headLookControllerEffectBlendCurve = AnimationCurve.Linear(0, 0, 1, 1);
 		AddEvent<LipsyncEvent>(cutscene, 0, 2).characterName = "Hero";
+		var look = AddEvent<HeadLookEvent>(cutscene, 0, 2);
+		look.objName = "Guard";
+		look.lookLeft = look.useWeightCurve = true;
+		look.lookWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
 		Frames(2);
 		Animation anim = hero.GetComponent<Animation>();
 
@@ -562,6 +566,7 @@ public class CharacterTests : GameRun
 		Assert.InRange(anim["Wave"].weight, 0.5f, 0.6f);
 		Assert.InRange(anim["Facial_Happy"].weight, 0.5f, 0.6f);
 		Assert.InRange(anim["Script_TalkHead_HeadTurnLeftLayer2"].weight, 0.5f, 0.6f);
+		Assert.InRange(guard.GetComponent<Animation>()["Script_TalkHead_HeadTurnLeftLayer2"].weight, 0.5f, 0.6f);
 		Frames(40);
 
 		Assert.True(hero.GetComponent<HeadLookControllerAdvanced>().effect > 0.95f);

@@ -42,6 +42,11 @@ public class HeadLookEvent : GameEvent {
     }
    
     public override void Play() {
+        // A paused sequence resuming plays its events again: the curve goes on where it was.
+        if (isPaused) {
+            base.Play();
+            return;
+        }
         float initialWeight = 0.0f;
 
         // set the beginning of our weight curve
