@@ -600,6 +600,41 @@ public class CharacterTests : GameRun
 	}
 
 	[Fact]
+	public void MoveCameraGateEventMovesTheInnerGateAndEndsOnACameraWithoutGates()
+	{
+		LoadScene();
+		if (!(Melnoro.LogicManager.LogicManager.InterfaceManager as Object))
+			Melnoro.LogicManager.LogicManager.InterfaceManager = Melnoro.Ui.Rue.InterfaceManager.Create();
+		var pivot = new GameObject("GatePivot");
+		pivot.transform.parent = cameraObj.transform.parent;
+		var offset = new GameObject("GateOffset");
+		offset.transform.parent = pivot.transform;
+		new GameObject("Gate_Outer_1440_1080").transform.parent = offset.transform;
+		new GameObject("Gate_Inner_1920_1080").transform.parent = offset.transform;
+		var plain = new GameObject("Camera_Plain");
+		plain.transform.parent = new GameObject("Camera_Plain_Group").transform;
+		plain.AddComponent<Camera>().enabled = false;
+		plain.AddComponent<PanCamera>();
+		Sequence cutscene = NewSequence("Cutscene_Gate");
+		var gate = AddEvent<MoveCameraGateEvent>(cutscene, 0, 1);
+		gate.panCameraName = "Camera_Main";
+		gate.goalPosition = new Vector3(1, 0.5f, 0);
+		var none = AddEvent<MoveCameraGateEvent>(cutscene, 0, 1);
+		none.panCameraName = "Camera_Plain";
+		none.useGateAnimationCurves = true;
+		none.gateAnimationCurves = new MoveCameraGateEventGateAnimationCurves();
+		Frames(2);
+
+		cutscene.Play();
+		Frames(15);
+		Assert.InRange(cameraObj.GetComponent<PanCamera>().GetInnerGatePosition().x, 0.4f, 0.6f);
+		Frames(30);
+
+		Assert.Equal(1f, cameraObj.GetComponent<PanCamera>().GetInnerGatePosition().x, 1);
+		Assert.False(cutscene.IsPlaying);
+	}
+
+	[Fact]
 	public void TeleportCameraSwitchMultiEventPlacesTheCharacterCutsAndReturnsToIdle()
 	{
 		LoadScene();

@@ -99,11 +99,9 @@ public class MoveCameraGateEvent : GameEvent
 
 		public override void Stop ()
 		{
-				// Cleared first so UpdateState stops moving the gate.
-				cameraFound = false;
-				// Only curve mode snaps to the end value. In lerp mode the gate stays where the
-				// last frame put it.
-				if (useGateAnimationCurves) {
+				// Only curve mode snaps to the end value, and only on a gate Play found. In lerp
+				// mode the gate stays where the last frame put it.
+				if (useGateAnimationCurves && cameraFound) {
 						normalizedTime = 1f;
 						Vector3 newPosition;
 						newPosition.x = actualStartPosition.x + (actualGoalPosition.x - actualStartPosition.x) * gateAnimationCurves.XCurve.Evaluate (normalizedTime);
@@ -111,6 +109,8 @@ public class MoveCameraGateEvent : GameEvent
 						newPosition.z = actualStartPosition.z + (actualGoalPosition.z - actualStartPosition.z) * gateAnimationCurves.ZCurve.Evaluate (normalizedTime);
 						panCamera.SetInnerGatePosition (newPosition);
 				}
+				// Cleared so UpdateState stops moving the gate.
+				cameraFound = false;
 				base.Stop ();
 		}
 }
