@@ -142,6 +142,30 @@ public class SequenceTests : GameRun
 	}
 
 	[Fact]
+	public void ASkippedCutsceneThatEndedLeavesTheNextCutscenesSkipAlone()
+	{
+		StartScene();
+		new GameObject("Loader").AddComponent<LoadSequences>();
+		Frames(2);
+		Loaded(Cutscene).Play();
+		Frames(70);
+		EngineInput.Click(960, 300); // its line is skipped to the end
+		Frames(13);
+		Assert.False(Loaded(Cutscene).IsPlaying);
+
+		Frames(45); // the next cutscene starts 1.5 s later and is skipped by a click
+		Sequence next = Loaded("SequenceTestShort");
+		next.events[1].id.GetComponent<SkippableEvent>().instantSkip = false;
+		next.Play();
+		Frames(6);
+		EngineInput.Click(960, 300);
+		Frames(11); // 1.6 s: the skip runs to the skippable's end at 2 s
+		Assert.True(PosGuiLayers.SkippingGameEvent);
+		Frames(4);
+		Assert.False(PosGuiLayers.SkippingGameEvent);
+	}
+
+	[Fact]
 	public void AClickOnAnInstantSkippableJumpsNearItsEnd()
 	{
 		StartScene();

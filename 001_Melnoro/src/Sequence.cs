@@ -804,6 +804,8 @@ public class Sequence : MonoBehaviour, ISequence
         if (skippingOccurred && PosGuiLayers.SkippingGameEvent) {
            PosGuiLayers.SkippingGameEvent = false;
         }
+        // A stopped sequence no longer watches for the end of its skip.
+        skippingOccurred = false;
 
         if (!isStopped)
         {
