@@ -59,6 +59,7 @@ public class SequenceTests : GameRun
 		Assert.InRange(Box.transform.eulerAngles.y, 35f, 55f);
 		AudioSource sound = GameObject.Find("Sequence Group/" + Cutscene + "/Sound").GetComponent<AudioSource>();
 		Assert.True(sound.isPlaying);
+		Assert.Equal(PosPrefsManager.GetFullSFXVolume() * 0.5f, sound.volume);
 
 		Frames(16); // 1.03 s: at the marker and turned to it (the last step is a frame short)
 		Assert.InRange(Box.transform.position.x, 2.7f, 3f);

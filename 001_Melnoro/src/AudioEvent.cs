@@ -104,9 +104,9 @@ public class AudioEvent : GameEvent
 
 			if(source)
 			{
-            	// Play sets the full SFX volume, and UpdateState then scales it by
-            	// audioEventVolume.
-            	this.source.volume = PosPrefsManager.GetFullSFXVolume();
+            	// The full SFX volume scaled by audioEventVolume, as UpdateState sets it; this
+            	// class's own Update hides the one that would call UpdateState every frame.
+            	this.source.volume = PosPrefsManager.GetFullSFXVolume() * this.audioEventVolume;
 	            this.source.Play();
 			}
         }
