@@ -176,13 +176,19 @@ public class CharacterTests : GameRun
 	}
 
 	[Fact]
-	public void SwitchCameraEventCutsToTheCameraAndSwitchCameraBackReturns()
+	public void SwitchCameraEventCutsToTheCameraWithItsBackgroundAndLightsAndSwitchCameraBackReturns()
 	{
 		LoadScene();
 		var close = new GameObject("Camera_Close");
 		close.tag = "Camera";
 		close.AddComponent<Camera>().enabled = false;
 		close.AddComponent<DynamicLoadProperties>();
+		new GameObject("Geo");
+		var lights = new GameObject("Lights");
+		var mainLights = new GameObject("Camera_Main_LightGroup");
+		mainLights.transform.parent = lights.transform;
+		var mainKey = new GameObject("Key").AddComponent<Light>();
+		mainKey.transform.parent = mainLights.transform;
 		Camera main = Camera.main;
 		Sequence cutscene = NewSequence("Cutscene_CloseUp");
 		AddEvent<SwitchCameraEvent>(cutscene, 0, 1).cam2Name = "Camera_Close";
@@ -194,6 +200,9 @@ public class CharacterTests : GameRun
 		Assert.Same(close.GetComponent<Camera>(), Camera.main);
 		Assert.False(main.enabled);
 		Assert.Equal("Camera_Main", PosScript.GlobalContext.Get<string>("PreviousCamera"));
+		Assert.NotNull(GameObject.Find("Geo/Camera_Close_BGMesh"));
+		Assert.True(GameObject.Find("Lights/Camera_Close_LightGroup/Key").GetComponent<Light>().enabled);
+		Assert.False(mainKey.enabled);
 
 		Frames(50);
 		Assert.Same(main, Camera.main);
