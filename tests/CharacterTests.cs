@@ -192,6 +192,13 @@ public class CharacterTests : GameRun
 		Camera main = Camera.main;
 		Sequence cutscene = NewSequence("Cutscene_CloseUp");
 		AddEvent<SwitchCameraEvent>(cutscene, 0, 1).cam2Name = "Camera_Close";
+		Marker("Marker_Post", new Vector3(-2, 0, 2), 0);
+		var placed = AddEvent<TeleportCameraSwitchEvent>(cutscene, 1.1, 0.2); // no cut: already there
+		placed.objName = "Guard";
+		placed.teleportMarkerName = "Marker_Post";
+		placed.cam2Name = "Camera_Close";
+		placed.clipString = "Idle";
+		placed.useScaleChange = false;
 		AddEvent<SwitchCameraBackEvent>(cutscene, 1.5, 0.5);
 		Frames(2);
 
@@ -205,6 +212,7 @@ public class CharacterTests : GameRun
 		Assert.False(mainKey.enabled);
 
 		Frames(50);
+		Assert.Equal(new Vector3(-2, 0, 2), guard.transform.position);
 		Assert.Same(main, Camera.main);
 		Assert.False(close.GetComponent<Camera>().enabled);
 		Assert.Equal("Camera_Close", PosScript.GlobalContext.Get<string>("PreviousCamera"));

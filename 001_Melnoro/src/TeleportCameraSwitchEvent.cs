@@ -196,8 +196,9 @@ public class TeleportCameraSwitchEvent : GameEvent {
 					}
 				}
 				
-				//Remember previous camera for the cam switch back
-				PosScript.GlobalContext.Set<string>("PreviousCamera", cam1Name);
+				//Remember previous camera for the cam switch back (only when it cut, as SwitchCameraEvent)
+				if (!cam1Name.Equals(cam2Name))
+					PosScript.GlobalContext.Set<string>("PreviousCamera", cam1Name);
 			}
 		}
 		base.Play();
