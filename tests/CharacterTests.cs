@@ -117,6 +117,11 @@ public class CharacterTests : GameRun
 		Assert.True(hero.GetComponent<Animation>().IsPlaying("MotionGroup2"));
 
 		Frames(10);
+		EngineInput.Click(840, 460); // a double click further on keeps running
+		EngineInput.Click(840, 460);
+		Frames(20);
+		Assert.Equal(controller.motionGroup2Speed, path.walkSpeed);
+
 		EngineInput.Click(1000, 600);
 		Frames(20);
 		Assert.Equal(controller.motionGroup1Speed, path.walkSpeed);
@@ -171,16 +176,29 @@ public class CharacterTests : GameRun
 	}
 
 	[Fact]
-	public void SwitchCameraEventCutsToTheCameraAndSwitchCameraBackReturns()
+	public void SwitchCameraEventCutsToTheCameraWithItsBackgroundAndLightsAndSwitchCameraBackReturns()
 	{
 		LoadScene();
 		var close = new GameObject("Camera_Close");
 		close.tag = "Camera";
 		close.AddComponent<Camera>().enabled = false;
 		close.AddComponent<DynamicLoadProperties>();
+		new GameObject("Geo");
+		var lights = new GameObject("Lights");
+		var mainLights = new GameObject("Camera_Main_LightGroup");
+		mainLights.transform.parent = lights.transform;
+		var mainKey = new GameObject("Key").AddComponent<Light>();
+		mainKey.transform.parent = mainLights.transform;
 		Camera main = Camera.main;
 		Sequence cutscene = NewSequence("Cutscene_CloseUp");
 		AddEvent<SwitchCameraEvent>(cutscene, 0, 1).cam2Name = "Camera_Close";
+		Marker("Marker_Post", new Vector3(-2, 0, 2), 0);
+		var placed = AddEvent<TeleportCameraSwitchEvent>(cutscene, 1.1, 0.2); // no cut: already there
+		placed.objName = "Guard";
+		placed.teleportMarkerName = "Marker_Post";
+		placed.cam2Name = "Camera_Close";
+		placed.clipString = "Idle";
+		placed.useScaleChange = false;
 		AddEvent<SwitchCameraBackEvent>(cutscene, 1.5, 0.5);
 		Frames(2);
 
@@ -189,15 +207,19 @@ public class CharacterTests : GameRun
 		Assert.Same(close.GetComponent<Camera>(), Camera.main);
 		Assert.False(main.enabled);
 		Assert.Equal("Camera_Main", PosScript.GlobalContext.Get<string>("PreviousCamera"));
+		Assert.NotNull(GameObject.Find("Geo/Camera_Close_BGMesh"));
+		Assert.True(GameObject.Find("Lights/Camera_Close_LightGroup/Key").GetComponent<Light>().enabled);
+		Assert.False(mainKey.enabled);
 
 		Frames(50);
+		Assert.Equal(new Vector3(-2, 0, 2), guard.transform.position);
 		Assert.Same(main, Camera.main);
 		Assert.False(close.GetComponent<Camera>().enabled);
 		Assert.Equal("Camera_Close", PosScript.GlobalContext.Get<string>("PreviousCamera"));
 	}
 
 	[Fact]
-	public void FovChangeEventTakesThePanCameraToItsEndFieldOfViewAndHandsControlBack()
+	public void FovChangeEventTakesThePanCameraToItsEndFieldOfViewThroughAPauseAndHandsControlBack()
 	{
 		LoadScene();
 		Sequence cutscene = NewSequence("Cutscene_Zoom");
@@ -212,6 +234,9 @@ public class CharacterTests : GameRun
 		Frames(15);
 		Assert.True(cameraObj.GetComponent<PanCamera>().getManualControl());
 		Assert.InRange(Camera.main.fieldOfView, 40f, 50f);
+		cutscene.Pause(); // as a walk or a subtitle pauses it
+		Frames(5);
+		cutscene.Play();
 		Frames(30);
 
 		// The last step of a 1 s event at 30 frames a second leaves at most one frame's share.
@@ -514,6 +539,58 @@ public class CharacterTests : GameRun
 	}
 
 	[Fact]
+	public void FaceAndBodyEventsGoOnWhereTheyWereWhenAPausedCutsceneResumes()
+	{
+		LoadScene();
+		hero.AddComponent<Lipsync>().volume = 4;
+		hero.AddComponent<HeadLookControllerAdvanced>().effect = 0;
+		Sequence cutscene = NewSequence("Cutscene_Pause");
+		var wave = AddEvent<AnimEvent>(cutscene, 0, 2);
+		wave.objName = "Hero";
+		wave.animationClip = hero.GetComponent<Animation>().GetClip("Wave");
+		wave.additiveAnimation1 = true;
+		wave.useAnimationWeightCurve = true;
+		wave.animationWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
+		var smile = AddEvent<EmotionEvent>(cutscene, 0, 2);
+		smile.objName = "Hero";
+		smile.emotion = EmotionEvent.emotionEnum.Happy;
+		smile.useWeightCurve = true;
+		smile.emotionWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
+		var turn = AddEvent<HeadTurnEvent>(cutscene, 0, 2);
+		turn.objName = "Hero";
+		turn.GeneralGroup = new HeadTurnEventGeneral { turnLeftRight = true, layer = HeadTurnEvent.layersEnum.Layer2, turnLeftRightWeightCurve = AnimationCurve.Linear(0, 0, 1, 1) };
+		turn.EyeGroup = new HeadTurnEventEyes();
+		turn.CopyParameters = new HeadTurnEventCopyParameters();
+		var head = AddEvent<HeadControllerEvent>(cutscene, 0, 2);
+		head.objName = "Hero";
+		head.useHeadLookControllerEffect = head.blendHeadLookControllerEffect = true;
+		head.headLookControllerEffect = 1;
+		head.headLookControllerEffectBlendCurve = AnimationCurve.Linear(0, 0, 1, 1);
+		AddEvent<LipsyncEvent>(cutscene, 0, 2).characterName = "Hero";
+		var look = AddEvent<HeadLookEvent>(cutscene, 0, 2);
+		look.objName = "Guard";
+		look.lookLeft = look.useWeightCurve = true;
+		look.lookWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
+		Frames(2);
+		Animation anim = hero.GetComponent<Animation>();
+
+		cutscene.Play();
+		Frames(30);
+		cutscene.Pause(); // as a walk or a subtitle pauses it
+		Frames(10);
+		cutscene.Play();
+		Frames(2);
+		Assert.InRange(anim["Wave"].weight, 0.5f, 0.6f);
+		Assert.InRange(anim["Facial_Happy"].weight, 0.5f, 0.6f);
+		Assert.InRange(anim["Script_TalkHead_HeadTurnLeftLayer2"].weight, 0.5f, 0.6f);
+		Assert.InRange(guard.GetComponent<Animation>()["Script_TalkHead_HeadTurnLeftLayer2"].weight, 0.5f, 0.6f);
+		Frames(40);
+
+		Assert.True(hero.GetComponent<HeadLookControllerAdvanced>().effect > 0.95f);
+		Assert.Equal(4f, hero.GetComponent<Lipsync>().volume);
+	}
+
+	[Fact]
 	public void PanCameraFollowsThePlayerWithinItsOffsetsAndFitsTheOuterGate()
 	{
 		LoadScene();
@@ -537,6 +614,41 @@ public class CharacterTests : GameRun
 		Frames(90);
 		Assert.Equal(pan.xMinOffset, pan.currentXOffset, 4);
 		Assert.True(Mathf.Sign(Camera.main.projectionMatrix[0, 2]) == -Mathf.Sign(leftShift) && leftShift != 0);
+	}
+
+	[Fact]
+	public void MoveCameraGateEventMovesTheInnerGateAndEndsOnACameraWithoutGates()
+	{
+		LoadScene();
+		if (!(Melnoro.LogicManager.LogicManager.InterfaceManager as Object))
+			Melnoro.LogicManager.LogicManager.InterfaceManager = Melnoro.Ui.Rue.InterfaceManager.Create();
+		var pivot = new GameObject("GatePivot");
+		pivot.transform.parent = cameraObj.transform.parent;
+		var offset = new GameObject("GateOffset");
+		offset.transform.parent = pivot.transform;
+		new GameObject("Gate_Outer_1440_1080").transform.parent = offset.transform;
+		new GameObject("Gate_Inner_1920_1080").transform.parent = offset.transform;
+		var plain = new GameObject("Camera_Plain");
+		plain.transform.parent = new GameObject("Camera_Plain_Group").transform;
+		plain.AddComponent<Camera>().enabled = false;
+		plain.AddComponent<PanCamera>();
+		Sequence cutscene = NewSequence("Cutscene_Gate");
+		var gate = AddEvent<MoveCameraGateEvent>(cutscene, 0, 1);
+		gate.panCameraName = "Camera_Main";
+		gate.goalPosition = new Vector3(1, 0.5f, 0);
+		var none = AddEvent<MoveCameraGateEvent>(cutscene, 0, 1);
+		none.panCameraName = "Camera_Plain";
+		none.useGateAnimationCurves = true;
+		none.gateAnimationCurves = new MoveCameraGateEventGateAnimationCurves();
+		Frames(2);
+
+		cutscene.Play();
+		Frames(15);
+		Assert.InRange(cameraObj.GetComponent<PanCamera>().GetInnerGatePosition().x, 0.4f, 0.6f);
+		Frames(30);
+
+		Assert.Equal(1f, cameraObj.GetComponent<PanCamera>().GetInnerGatePosition().x, 1);
+		Assert.False(cutscene.IsPlaying);
 	}
 
 	[Fact]

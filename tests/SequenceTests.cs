@@ -59,6 +59,7 @@ public class SequenceTests : GameRun
 		Assert.InRange(Box.transform.eulerAngles.y, 35f, 55f);
 		AudioSource sound = GameObject.Find("Sequence Group/" + Cutscene + "/Sound").GetComponent<AudioSource>();
 		Assert.True(sound.isPlaying);
+		Assert.Equal(PosPrefsManager.GetFullSFXVolume() * 0.5f, sound.volume);
 
 		Frames(16); // 1.03 s: at the marker and turned to it (the last step is a frame short)
 		Assert.InRange(Box.transform.position.x, 2.7f, 3f);
@@ -139,6 +140,30 @@ public class SequenceTests : GameRun
 		Assert.Equal(1, after);
 		Assert.False(PosGuiLayers.SkippingGameEvent);
 		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void ASkippedCutsceneThatEndedLeavesTheNextCutscenesSkipAlone()
+	{
+		StartScene();
+		new GameObject("Loader").AddComponent<LoadSequences>();
+		Frames(2);
+		Loaded(Cutscene).Play();
+		Frames(70);
+		EngineInput.Click(960, 300); // its line is skipped to the end
+		Frames(13);
+		Assert.False(Loaded(Cutscene).IsPlaying);
+
+		Frames(45); // the next cutscene starts 1.5 s later and is skipped by a click
+		Sequence next = Loaded("SequenceTestShort");
+		next.events[1].id.GetComponent<SkippableEvent>().instantSkip = false;
+		next.Play();
+		Frames(6);
+		EngineInput.Click(960, 300);
+		Frames(11); // 1.6 s: the skip runs to the skippable's end at 2 s
+		Assert.True(PosGuiLayers.SkippingGameEvent);
+		Frames(4);
+		Assert.False(PosGuiLayers.SkippingGameEvent);
 	}
 
 	[Fact]
