@@ -261,9 +261,7 @@ public class AutoWalkEvent : GameEvent
                     }
                     Debug.Log("Unpausing sequence");
                     Debug.Log("IsWalking is set to : " + !obj.GetComponent<PathFromCurveController>().isWalking + " and done is : " + done);
-                    // Only a paused sequence resumes; Play on a running one would restart its timeline.
-                    if (transform.parent.GetComponent<Sequence>().IsPaused)
-                        transform.parent.GetComponent<Sequence>().Play();
+                    transform.parent.GetComponent<Sequence>().Play();
                 }
             }
         }
