@@ -104,9 +104,9 @@ public class AudioEvent : GameEvent
 
 			if(source)
 			{
-            	// The full SFX volume scaled by audioEventVolume, as UpdateState sets it; this
-            	// class's own Update hides the one that would call UpdateState every frame.
-            	this.source.volume = PosPrefsManager.GetFullSFXVolume() * this.audioEventVolume;
+            	// UpdateState scales the SFX volume by audioEventVolume; this class's own Update
+            	// hides the one that would call it every frame.
+            	UpdateState();
 	            this.source.Play();
 			}
         }
