@@ -63,7 +63,7 @@ public class ClickCharacterNavMeshController : NPCNavMeshController
 		PosGuiLayers.ClickCount = Event.current.clickCount;
 		PosGuiLayers.clickedPos = Input.mousePosition;
 
-		if (!PosGuiLayers.IsNotPaused() || PosGuiLayers.IsBusy || PosGuiLayers.NoWalking || Camera.main == null)
+		if (!PosGuiLayers.IsNotPaused() || PosGuiLayers.IsBusy || PosGuiLayers.NoWalking)
 			return;
 
 		Ray ray = Camera.main.ScreenPointToRay(PosGuiLayers.clickedPos);
