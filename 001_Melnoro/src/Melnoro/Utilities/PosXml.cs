@@ -574,8 +574,8 @@ public abstract class PosXml {
 	}
 
 	/// <summary>
-	/// The "type" attribute picks the decoder. For IList and IDictionary, the caller must pass the
-	/// collection to fill as d, and it is returned after being filled.
+	/// The "type" attribute picks the decoder. For IList and IDictionary, d is the collection to
+	/// fill (a new untyped one when d is null), and it is returned after being filled.
 	/// </summary>
 	public static object ReadObject(XmlElement elem, string paramName, object d) {
 		XmlElement e = FindParameter(elem, paramName);
@@ -633,8 +633,8 @@ public abstract class PosXml {
 
     /// <summary>
     /// Rebuilds d from its entry children. For a generic dictionary, the value type picks a fresh
-    /// empty container for ReadObject to fill, since ReadObject needs one for IList and IDictionary
-    /// values.
+    /// empty container of the right type for ReadObject to fill; without one ReadObject fills an
+    /// untyped list or dictionary.
     /// </summary>
     protected static void ReadDictionary(XmlElement e, IDictionary d) {
         Type t = d.GetType();
