@@ -88,9 +88,7 @@ public class ClickCharacterNavMeshController : NPCNavMeshController
 			clickXaitProbeObj.transform.position = destination;
 
 		// Single click walks, a double click runs: the watcher sets the speed before the walk.
-		CharacterWatcher watcher = GetComponent<CharacterWatcher>();
-		if (watcher != null)
-			watcher.WalkCharacter();
+		GetComponent<CharacterWatcher>().WalkCharacter();
 
 		PosGuiLayers.CharacterPathClick = true;
 		startWalkEvent(destination);
