@@ -65,6 +65,72 @@ public class CharacterTests : GameRun
 		return e;
 	}
 
+	/// <summary>Lets the scene's new objects start, then plays the cutscene for that many frames.</summary>
+	static void Play(Sequence cutscene, int frames)
+	{
+		Frames(2);
+		cutscene.Play();
+		Frames(frames);
+	}
+
+	static WalkEvent AddGuardWalk(Sequence cutscene, double duration, string marker)
+	{
+		var walk = AddEvent<WalkEvent>(cutscene, 0, duration);
+		walk.objName = "Guard";
+		walk.destinationName = marker;
+		return walk;
+	}
+
+	static AutoWalkEvent AddGuardAutoWalk(Sequence cutscene, double start, double duration, string marker)
+	{
+		var walk = AddEvent<AutoWalkEvent>(cutscene, start, duration);
+		walk.objName = "Guard";
+		walk.destinationName = marker;
+		return walk;
+	}
+
+	/// <summary>The hero's additive wave, blended in along a rising curve over 2 s.</summary>
+	void AddWave(Sequence cutscene)
+	{
+		var wave = AddEvent<AnimEvent>(cutscene, 0, 2);
+		wave.objName = "Hero";
+		wave.animationClip = hero.GetComponent<Animation>().GetClip("Wave");
+		wave.additiveAnimation1 = true;
+		wave.useAnimationWeightCurve = true;
+		wave.animationWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
+	}
+
+	/// <summary>The hero's smile, blended in along a rising curve.</summary>
+	static void AddSmile(Sequence cutscene, double duration)
+	{
+		var smile = AddEvent<EmotionEvent>(cutscene, 0, duration);
+		smile.objName = "Hero";
+		smile.emotion = EmotionEvent.emotionEnum.Happy;
+		smile.useWeightCurve = true;
+		smile.emotionWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
+	}
+
+	/// <summary>The hero's head turn on layer 2 over 2 s, its left-right curve rising from that value to 1 (full left).</summary>
+	static void AddHeadTurn(Sequence cutscene, float from)
+	{
+		var turn = AddEvent<HeadTurnEvent>(cutscene, 0, 2);
+		turn.objName = "Hero";
+		turn.GeneralGroup = new HeadTurnEventGeneral { turnLeftRight = true, layer = HeadTurnEvent.layersEnum.Layer2, turnLeftRightWeightCurve = AnimationCurve.Linear(0, from, 1, 1) };
+		turn.EyeGroup = new HeadTurnEventEyes();
+		turn.CopyParameters = new HeadTurnEventCopyParameters();
+	}
+
+	/// <summary>The main camera's outer and inner gates, under an offset under a pivot in the camera's group.</summary>
+	void AddGates()
+	{
+		var pivot = new GameObject("GatePivot");
+		pivot.transform.parent = cameraObj.transform.parent;
+		var offset = new GameObject("GateOffset");
+		offset.transform.parent = pivot.transform;
+		new GameObject("Gate_Outer_1440_1080").transform.parent = offset.transform;
+		new GameObject("Gate_Inner_1920_1080").transform.parent = offset.transform;
+	}
+
 	static GameObject Marker(string name, Vector3 position, float yaw)
 	{
 		var marker = new GameObject(name);
@@ -134,13 +200,8 @@ public class CharacterTests : GameRun
 		LoadScene();
 		Marker("Marker_Door", new Vector3(-4, 0, 5), 90);
 		Sequence cutscene = NewSequence("Cutscene_GuardToDoor");
-		var walk = AddEvent<WalkEvent>(cutscene, 0, 9);
-		walk.objName = "Guard";
-		walk.destinationName = "Marker_Door";
-		Frames(2);
-
-		cutscene.Play();
-		Frames(150);
+		AddGuardWalk(cutscene, 9, "Marker_Door");
+		Play(cutscene, 150);
 		Assert.True(guard.GetComponent<PathFromCurveController>().isWalking);
 		Assert.True(guard.GetComponent<Animation>().IsPlaying("MotionGroup1"));
 		Frames(150);
@@ -155,16 +216,8 @@ public class CharacterTests : GameRun
 	{
 		LoadScene();
 		Sequence cutscene = NewSequence("Cutscene_Wave");
-		var wave = AddEvent<AnimEvent>(cutscene, 0, 2);
-		wave.objName = "Hero";
-		wave.animationClip = hero.GetComponent<Animation>().GetClip("Wave");
-		wave.additiveAnimation1 = true;
-		wave.useAnimationWeightCurve = true;
-		wave.animationWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
-		Frames(2);
-
-		cutscene.Play();
-		Frames(31);
+		AddWave(cutscene);
+		Play(cutscene, 31);
 		AnimationState state = hero.GetComponent<Animation>()["Wave"];
 		Assert.Equal(10, state.layer);
 		Assert.Equal(AnimationBlendMode.Additive, state.blendMode);
@@ -200,10 +253,7 @@ public class CharacterTests : GameRun
 		placed.clipString = "Idle";
 		placed.useScaleChange = false;
 		AddEvent<SwitchCameraBackEvent>(cutscene, 1.5, 0.5);
-		Frames(2);
-
-		cutscene.Play();
-		Frames(10);
+		Play(cutscene, 10);
 		Assert.Same(close.GetComponent<Camera>(), Camera.main);
 		Assert.False(main.enabled);
 		Assert.Equal("Camera_Main", PosScript.GlobalContext.Get<string>("PreviousCamera"));
@@ -228,10 +278,7 @@ public class CharacterTests : GameRun
 		zoom.startUseCurrent = true;
 		zoom.endFOV = 30;
 		zoom.FOVWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
-		Frames(2);
-
-		cutscene.Play();
-		Frames(15);
+		Play(cutscene, 15);
 		Assert.True(cameraObj.GetComponent<PanCamera>().getManualControl());
 		Assert.InRange(Camera.main.fieldOfView, 40f, 50f);
 		cutscene.Pause(); // as a walk or a subtitle pauses it
@@ -314,13 +361,8 @@ public class CharacterTests : GameRun
 		LoadScene();
 		Marker("Marker_Far", new Vector3(-4, 0, 10), 90);
 		Sequence cutscene = NewSequence("Cutscene_ShortWalk");
-		var walk = AddEvent<WalkEvent>(cutscene, 0, 2);
-		walk.objName = "Guard";
-		walk.destinationName = "Marker_Far";
-		Frames(2);
-
-		cutscene.Play();
-		Frames(90);
+		AddGuardWalk(cutscene, 2, "Marker_Far");
+		Play(cutscene, 90);
 
 		Assert.False(guard.GetComponent<PathFromCurveController>().isWalking);
 		Assert.InRange(guard.transform.position.z, 0.01f, 5f);
@@ -333,16 +375,11 @@ public class CharacterTests : GameRun
 		Marker("Marker_Gate", new Vector3(-4, 0, 4), 0);
 		Marker("Marker_Post", new Vector3(-4, 0, 0), 0);
 		Sequence cutscene = NewSequence("Cutscene_ToGate");
-		var walk = AddEvent<AutoWalkEvent>(cutscene, 0, 1);
-		walk.objName = "Guard";
-		walk.destinationName = "Marker_Gate";
+		AddGuardAutoWalk(cutscene, 0, 1, "Marker_Gate");
 		var idle = AddEvent<MotionGroupEvent>(cutscene, 1.5, 0.5);
 		idle.objName = "Guard";
 		idle.newMotionGroup = "Idle";
-		Frames(2);
-
-		cutscene.Play();
-		Frames(60);
+		Play(cutscene, 60);
 		Assert.True(cutscene.IsPaused);
 		Assert.False(guard.GetComponent<Animation>().IsPlaying("Idle"));
 		Frames(180);
@@ -350,9 +387,7 @@ public class CharacterTests : GameRun
 		Assert.True(guard.GetComponent<Animation>().IsPlaying("Idle"));
 
 		Sequence stay = NewSequence("Cutscene_StayAtPost");
-		var already = AddEvent<AutoWalkEvent>(stay, 1, 0.5);
-		already.objName = "Guard";
-		already.destinationName = "Marker_Gate";
+		AddGuardAutoWalk(stay, 1, 0.5, "Marker_Gate");
 		Frames(2);
 		int walks = guard.GetComponent<PathFromCurveController>().walkID;
 		stay.Play();
@@ -370,14 +405,8 @@ public class CharacterTests : GameRun
 		Marker("Marker_Chosen", new Vector3(-4, 0, 3), 270);
 		PosScript.GlobalContext.Set<string>("EventArg1", "Marker_Chosen");
 		Sequence cutscene = NewSequence("Cutscene_Chosen");
-		var walk = AddEvent<AutoWalkEvent>(cutscene, 0, 1);
-		walk.objName = "Guard";
-		walk.destinationName = "Marker_Default";
-		walk.destinationMarkerArgument = AutoWalkEvent.argsEnum.EventArg1;
-		Frames(2);
-
-		cutscene.Play();
-		Frames(300);
+		AddGuardAutoWalk(cutscene, 0, 1, "Marker_Default").destinationMarkerArgument = AutoWalkEvent.argsEnum.EventArg1;
+		Play(cutscene, 300);
 
 		Assert.True(Flat(guard.transform.position, new Vector3(-4, 0, 3)) < 0.15f, "at " + guard.transform.position);
 		Assert.Equal(270f, guard.transform.eulerAngles.y, 0);
@@ -393,10 +422,7 @@ public class CharacterTests : GameRun
 		var follow = AddEvent<FollowStartEvent>(cutscene, 0, 0.2);
 		follow.objName = "Guard";
 		follow.followTargetName = "Hero";
-		Frames(2);
-
-		cutscene.Play();
-		Frames(90);
+		Play(cutscene, 90);
 		Assert.True(guard.GetComponent<PathFromCurveController>().isFollowing);
 		Assert.True(Vector3.Distance(guard.transform.position, hero.transform.position) < 8f - 1f);
 
@@ -440,10 +466,7 @@ public class CharacterTests : GameRun
 			new AnimMultiEventAnimation { objName = "Hero", animationClip = hero.GetComponent<Animation>().GetClip("Wave"), holdAnimation = true },
 			new AnimMultiEventAnimation { objName = "Guard", animationClip = guard.GetComponent<Animation>().GetClip("Idle") },
 		};
-		Frames(2);
-
-		cutscene.Play();
-		Frames(10);
+		Play(cutscene, 10);
 		Assert.True(hero.GetComponent<Animation>().IsPlaying("Wave"));
 		Assert.True(guard.GetComponent<Animation>().IsPlaying("Idle"));
 		Frames(40);
@@ -462,10 +485,7 @@ public class CharacterTests : GameRun
 		noAutoblink.objName = "Hero";
 		noAutoblink.autoblinkAllowed = false;
 		AddEvent<BlinkEvent>(cutscene, 0.3, 0.5).objName = "Hero";
-		Frames(2);
-
-		cutscene.Play();
-		Frames(20);
+		Play(cutscene, 20);
 		AnimationState eyes = hero.GetComponent<Animation>()["Facial_EyesClosed"];
 		Assert.Equal(50, eyes.layer);
 		Assert.Equal(1f, eyes.weight);
@@ -485,10 +505,7 @@ public class CharacterTests : GameRun
 		eyes.objName = "Hero";
 		eyes.eyes = EyesEvent.eyesEnum.LookUp;
 		eyes.loopEyes = true;
-		Frames(2);
-
-		cutscene.Play();
-		Frames(10);
+		Play(cutscene, 10);
 
 		AnimationState look = hero.GetComponent<Animation>()["Facial_EyesLookUp"];
 		Assert.NotNull(look);
@@ -501,16 +518,9 @@ public class CharacterTests : GameRun
 	{
 		LoadScene();
 		Sequence cutscene = NewSequence("Cutscene_ShakeHead");
-		var turn = AddEvent<HeadTurnEvent>(cutscene, 0, 2);
-		turn.objName = "Hero";
-		turn.GeneralGroup = new HeadTurnEventGeneral { turnLeftRight = true, layer = HeadTurnEvent.layersEnum.Layer2, turnLeftRightWeightCurve = AnimationCurve.Linear(0, -1, 1, 1) };
-		turn.EyeGroup = new HeadTurnEventEyes();
-		turn.CopyParameters = new HeadTurnEventCopyParameters();
-		Frames(2);
+		AddHeadTurn(cutscene, -1);
 		Animation anim = hero.GetComponent<Animation>();
-
-		cutscene.Play();
-		Frames(10);
+		Play(cutscene, 10);
 		Assert.Equal(0f, anim["Script_TalkHead_HeadTurnLeftLayer2"].weight);
 		Assert.InRange(anim["Script_TalkHead_HeadTurnRightLayer2"].weight, 0.6f, 1f);
 		Frames(40);
@@ -525,15 +535,8 @@ public class CharacterTests : GameRun
 	{
 		LoadScene();
 		Sequence cutscene = NewSequence("Cutscene_SlowSmile");
-		var smile = AddEvent<EmotionEvent>(cutscene, 0, 70);
-		smile.objName = "Hero";
-		smile.emotion = EmotionEvent.emotionEnum.Happy;
-		smile.useWeightCurve = true;
-		smile.emotionWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
-		Frames(2);
-
-		cutscene.Play();
-		Frames(35 * 30);
+		AddSmile(cutscene, 70);
+		Play(cutscene, 35 * 30);
 
 		Assert.InRange(hero.GetComponent<Animation>()["Facial_Happy"].weight, 0.45f, 0.55f);
 	}
@@ -545,22 +548,9 @@ public class CharacterTests : GameRun
 		hero.AddComponent<Lipsync>().volume = 4;
 		hero.AddComponent<HeadLookControllerAdvanced>().effect = 0;
 		Sequence cutscene = NewSequence("Cutscene_Pause");
-		var wave = AddEvent<AnimEvent>(cutscene, 0, 2);
-		wave.objName = "Hero";
-		wave.animationClip = hero.GetComponent<Animation>().GetClip("Wave");
-		wave.additiveAnimation1 = true;
-		wave.useAnimationWeightCurve = true;
-		wave.animationWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
-		var smile = AddEvent<EmotionEvent>(cutscene, 0, 2);
-		smile.objName = "Hero";
-		smile.emotion = EmotionEvent.emotionEnum.Happy;
-		smile.useWeightCurve = true;
-		smile.emotionWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
-		var turn = AddEvent<HeadTurnEvent>(cutscene, 0, 2);
-		turn.objName = "Hero";
-		turn.GeneralGroup = new HeadTurnEventGeneral { turnLeftRight = true, layer = HeadTurnEvent.layersEnum.Layer2, turnLeftRightWeightCurve = AnimationCurve.Linear(0, 0, 1, 1) };
-		turn.EyeGroup = new HeadTurnEventEyes();
-		turn.CopyParameters = new HeadTurnEventCopyParameters();
+		AddWave(cutscene);
+		AddSmile(cutscene, 2);
+		AddHeadTurn(cutscene, 0);
 		var head = AddEvent<HeadControllerEvent>(cutscene, 0, 2);
 		head.objName = "Hero";
 		head.useHeadLookControllerEffect = head.blendHeadLookControllerEffect = true;
@@ -571,11 +561,8 @@ public class CharacterTests : GameRun
 		look.objName = "Guard";
 		look.lookLeft = look.useWeightCurve = true;
 		look.lookWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
-		Frames(2);
 		Animation anim = hero.GetComponent<Animation>();
-
-		cutscene.Play();
-		Frames(30);
+		Play(cutscene, 30);
 		cutscene.Pause(); // as a walk or a subtitle pauses it
 		Frames(10);
 		cutscene.Play();
@@ -594,12 +581,7 @@ public class CharacterTests : GameRun
 	public void PanCameraFollowsThePlayerWithinItsOffsetsAndFitsTheOuterGate()
 	{
 		LoadScene();
-		var offset = new GameObject("GateOffset");
-		var pivot = new GameObject("GatePivot");
-		pivot.transform.parent = cameraObj.transform.parent;
-		offset.transform.parent = pivot.transform;
-		new GameObject("Gate_Outer_1440_1080").transform.parent = offset.transform;
-		new GameObject("Gate_Inner_1920_1080").transform.parent = offset.transform;
+		AddGates();
 		var pan = cameraObj.GetComponent<PanCamera>();
 		Frames(2);
 		Assert.True(pan.HasInnerGate());
@@ -622,12 +604,7 @@ public class CharacterTests : GameRun
 		LoadScene();
 		if (!(Melnoro.LogicManager.LogicManager.InterfaceManager as Object))
 			Melnoro.LogicManager.LogicManager.InterfaceManager = Melnoro.Ui.Rue.InterfaceManager.Create();
-		var pivot = new GameObject("GatePivot");
-		pivot.transform.parent = cameraObj.transform.parent;
-		var offset = new GameObject("GateOffset");
-		offset.transform.parent = pivot.transform;
-		new GameObject("Gate_Outer_1440_1080").transform.parent = offset.transform;
-		new GameObject("Gate_Inner_1920_1080").transform.parent = offset.transform;
+		AddGates();
 		var plain = new GameObject("Camera_Plain");
 		plain.transform.parent = new GameObject("Camera_Plain_Group").transform;
 		plain.AddComponent<Camera>().enabled = false;
@@ -640,10 +617,7 @@ public class CharacterTests : GameRun
 		none.panCameraName = "Camera_Plain";
 		none.useGateAnimationCurves = true;
 		none.gateAnimationCurves = new MoveCameraGateEventGateAnimationCurves();
-		Frames(2);
-
-		cutscene.Play();
-		Frames(15);
+		Play(cutscene, 15);
 		Assert.InRange(cameraObj.GetComponent<PanCamera>().GetInnerGatePosition().x, 0.4f, 0.6f);
 		Frames(30);
 
@@ -673,10 +647,7 @@ public class CharacterTests : GameRun
 		};
 		cut.CustomScriptGroup = new TeleportCameraSwitchEventCustomScript[0];
 		hero.GetComponent<Animation>().Play("Wave");
-		Frames(2);
-
-		cutscene.Play();
-		Frames(5);
+		Play(cutscene, 5);
 
 		Assert.Equal(new Vector3(2, 0, 2), hero.transform.position);
 		Assert.Equal(180f, hero.transform.eulerAngles.y, 1);
