@@ -174,16 +174,11 @@ public class CognitionTests : GameRun, System.IDisposable
 
 	/// <summary>
 	/// Loads the test room the way a level loads: the scene's PosScript runs the diagram once the
-	/// interface manager releases it. Engine.Reset destroys the manager an earlier test made while
-	/// LogicManager keeps it, so a dead one is made again by the game's own factory.
+	/// interface manager (made by GameSetup, or again by GameRun after an earlier test) releases it.
 	/// </summary>
 	private static void LoadRoom(params string[] unlocked)
 	{
 		Melnoro.Config.GameSetup.Create();
-		if ((LogicManager.InterfaceManager as Object) == null)
-		{
-			LogicManager.InterfaceManager = Melnoro.Ui.Rue.InterfaceManager.Create();
-		}
 		AddItemCursors();
 		foreach (string power in new[] { "Post_Cognition", "Pre_Cognition", "Projection", "Regression", "Synergy", "Memories" })
 		{
@@ -200,10 +195,18 @@ public class CognitionTests : GameRun, System.IDisposable
 	/// The button's hotspot is (92, 180) from the top of the button image, which sits on the
 	/// bottom edge of the screen; the placeholder image is 1 px high.
 	/// </summary>
-	private static void ClickButton()
+	private static void ClickButton(int frames = 40)
 	{
 		EngineInput.Click(92, Screen.height - 1 + 180);
-		Frames(40);
+		Frames(frames);
+	}
+
+	/// <summary>The room loaded with those powers, cognition entered and its calls so far cleared.</summary>
+	private static void EnterCognition(params string[] unlocked)
+	{
+		LoadRoom(unlocked);
+		ClickButton();
+		Calls.Clear();
 	}
 
 	private static void ClickExit()
@@ -241,12 +244,12 @@ public class CognitionTests : GameRun, System.IDisposable
 	}
 
 	/// <summary>
-	/// Runs a step of the room's script, as other code calls a subroutine.
+	/// Runs a step of the room's script, as other code calls a subroutine, and waits that many frames more.
 	/// </summary>
-	private static void Run(string subroutine)
+	private static void Run(string subroutine, int wait = 0)
 	{
 		LogicManager.InterfaceManager.CallSubroutine(subroutine, new NoReturn());
-		Frames(2);
+		Frames(2 + wait);
 	}
 
 	private class NoReturn : IAction
@@ -262,8 +265,7 @@ public class CognitionTests : GameRun, System.IDisposable
 		LoadRoom("Post_Cognition");
 		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
 
-		EngineInput.Click(92, Screen.height - 1 + 180);
-		Frames(5);
+		ClickButton(5);
 		Assert.False(LogicManager.InterfaceManager.ScreenFader.IsFadedIn());
 		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
 		Assert.Empty(Calls);
@@ -277,13 +279,10 @@ public class CognitionTests : GameRun, System.IDisposable
 	[Fact]
 	public void PostCognitionConfirmsTheSelectedObjectOrShowsTheErrorFlash()
 	{
-		LoadRoom("Post_Cognition");
-		ClickButton();
-		Calls.Clear();
+		EnterCognition("Post_Cognition");
 
 		// With nothing selected the button gives the error flash and cognition stays on.
-		EngineInput.Click(92, Screen.height - 1 + 180);
-		Frames(5);
+		ClickButton(5);
 		Assert.False(LogicManager.InterfaceManager.ScreenFader.IsFadedIn());
 		Frames(35);
 		Assert.Equal(CognitionMode.NoPowerSelected, Bar.CurrentCognitionMode);
@@ -300,9 +299,7 @@ public class CognitionTests : GameRun, System.IDisposable
 	[Fact]
 	public void PreCognitionTakesOverTheOtherPowersOnceUnlocked()
 	{
-		LoadRoom("Post_Cognition", "Projection", "Pre_Cognition");
-		ClickButton();
-		Calls.Clear();
+		EnterCognition("Post_Cognition", "Projection", "Pre_Cognition");
 
 		ClickObject("Clock");
 		Assert.Equal(CognitionMode.NoPowerSelected, Bar.CurrentCognitionMode);
@@ -317,9 +314,7 @@ public class CognitionTests : GameRun, System.IDisposable
 	[Fact]
 	public void ProjectionMatchesThreeObjectsInAnyOrder()
 	{
-		LoadRoom("Projection");
-		ClickButton();
-		Calls.Clear();
+		EnterCognition("Projection");
 
 		ClickObject("Vase");
 		ClickObject("Letter");
@@ -338,9 +333,7 @@ public class CognitionTests : GameRun, System.IDisposable
 	[Fact]
 	public void ProjectionOfAnotherSelectionFallsBackToTheDefaultAction()
 	{
-		LoadRoom("Projection");
-		ClickButton();
-		Calls.Clear();
+		EnterCognition("Projection");
 
 		ClickObject("Letter");
 		ClickObject("Photo");
@@ -352,9 +345,7 @@ public class CognitionTests : GameRun, System.IDisposable
 	[Fact]
 	public void RegressionRunsInTwoStagesAndEndsOnlyAfterThePuzzleIsPassed()
 	{
-		LoadRoom("Regression");
-		ClickButton();
-		Calls.Clear();
+		EnterCognition("Regression");
 
 		ClickObject("Desk");
 		ClickButton();
@@ -375,10 +366,8 @@ public class CognitionTests : GameRun, System.IDisposable
 	[Fact]
 	public void TheExitButtonCancelsCognitionWithTheCancelEffect()
 	{
-		LoadRoom("Post_Cognition");
-		ClickButton();
+		EnterCognition("Post_Cognition");
 		ClickObject("Clock");
-		Calls.Clear();
 
 		ClickExit();
 
@@ -391,12 +380,9 @@ public class CognitionTests : GameRun, System.IDisposable
 	[Fact]
 	public void TheExitNodeCancelsAndGoesOnAfterASecond()
 	{
-		LoadRoom("Post_Cognition");
-		ClickButton();
-		Calls.Clear();
+		EnterCognition("Post_Cognition");
 
-		Run("ExitCognition");
-		Frames(30);
+		Run("ExitCognition", 30);
 
 		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
 		Assert.Equal(new[] { "Cognition_Canceled", "Effects canceled", "Exit done" }, Calls.OrderBy(c => c));
@@ -459,8 +445,7 @@ public class CognitionTests : GameRun, System.IDisposable
 	public void SynergyFiresTheTagsActionOnceItsItemsArePicked()
 	{
 		LoadRoom("Synergy");
-		Run("EnterSynergy");
-		Frames(40);
+		Run("EnterSynergy", 40);
 		Assert.Equal(CognitionMode.Synergy, Bar.CurrentCognitionMode);
 		Calls.Clear();
 
@@ -475,16 +460,14 @@ public class CognitionTests : GameRun, System.IDisposable
 	public void SynergyFallsBackToTheDefaultOrTheErrorAction()
 	{
 		LoadRoom("Synergy");
-		Run("EnterSynergy");
-		Frames(40);
+		Run("EnterSynergy", 40);
 		Calls.Clear();
 
 		ClickItem("Lamp");
 		ClickButton();
 		Assert.Equal(new[] { "Cognition_Finished", "Synergy default" }, Calls);
 
-		Run("EnterSynergy");
-		Frames(40);
+		Run("EnterSynergy", 40);
 		Calls.Clear();
 		ClickItem("Badge");
 		ClickButton();
@@ -517,15 +500,13 @@ public class CognitionTests : GameRun, System.IDisposable
 	public void SequenceEventsEnterCognitionWithoutCancelAndLeaveIt()
 	{
 		LoadRoom("Post_Cognition");
-		Run("Play Enter Cognition");
-		Frames(60);
+		Run("Play Enter Cognition", 60);
 		Assert.Equal(CognitionMode.NoPowerSelected, Bar.CurrentCognitionMode);
 
 		ClickExit();
 		Assert.Equal(CognitionMode.NoPowerSelected, Bar.CurrentCognitionMode);
 
-		Run("Play Exit Cognition");
-		Frames(60);
+		Run("Play Exit Cognition", 60);
 		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
 		Assert.Equal(new[] { "Cognition_Started", "Effects triggered", "Cognition_Canceled", "Effects canceled" }, Calls);
 	}
@@ -533,9 +514,7 @@ public class CognitionTests : GameRun, System.IDisposable
 	[Fact]
 	public void WalkingIntoASequenceTriggerCancelsCognitionAndPlaysItsSequence()
 	{
-		LoadRoom("Post_Cognition");
-		ClickButton();
-		Calls.Clear();
+		EnterCognition("Post_Cognition");
 
 		GameObject.Find("Player").transform.position = GameObject.Find("Doorway").transform.position;
 		Frames(40);
