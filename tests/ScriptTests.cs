@@ -246,10 +246,6 @@ public class ScriptTests : GameRun, IDisposable
 		ScriptTestScript.UseGlobals(new ScriptTestGlobals());
 		SaveGame.IsNewGame = true;
 		Melnoro.Config.GameSetup.Create();
-		if ((LogicManager.InterfaceManager as UnityEngine.Object) == null)
-		{
-			LogicManager.InterfaceManager = Melnoro.Ui.Rue.InterfaceManager.Create();
-		}
 		var cursors = (PosUiCursorManager)LogicManager.InterfaceManager.CursorManager;
 		foreach (string item in new[] { "Key", "Rope", "Grapple" })
 		{
