@@ -19,6 +19,14 @@ public class SequenceTests : GameRun
 		UnityEngine.Object.Instantiate(Resources.Load("Sequence/SequenceTestScene"));
 	}
 
+	/// <summary>The scene with the cinematic sequences brought in by the level's loader.</summary>
+	static void StartLoadedScene()
+	{
+		StartScene();
+		new GameObject("Loader").AddComponent<LoadSequences>();
+		Frames(2);
+	}
+
 	/// <summary>The cutscene played as a diagram plays it: a proxy by name into the Play node.</summary>
 	static ISequence PlayByName(string name, Action after)
 	{
@@ -145,9 +153,7 @@ public class SequenceTests : GameRun
 	[Fact]
 	public void ASkippedCutsceneThatEndedLeavesTheNextCutscenesSkipAlone()
 	{
-		StartScene();
-		new GameObject("Loader").AddComponent<LoadSequences>();
-		Frames(2);
+		StartLoadedScene();
 		Loaded(Cutscene).Play();
 		Frames(70);
 		EngineInput.Click(960, 300); // its line is skipped to the end
@@ -182,9 +188,7 @@ public class SequenceTests : GameRun
 	[Fact]
 	public void LoadSequencesBringsInEachCinematicSequenceOnceWithItsStoredTiming()
 	{
-		StartScene();
-		new GameObject("Loader").AddComponent<LoadSequences>();
-		Frames(2);
+		StartLoadedScene();
 		new GameObject("Loader 2").AddComponent<LoadSequences>();
 		Frames(2);
 
@@ -227,9 +231,7 @@ public class SequenceTests : GameRun
 	[Fact]
 	public void StoppingAnIdleCutsceneLeavesAPlayingOnesCountersRaised()
 	{
-		StartScene();
-		new GameObject("Loader").AddComponent<LoadSequences>();
-		Frames(2);
+		StartLoadedScene();
 		Loaded(Cutscene).Play();
 		Frames(2);
 		Loaded("SequenceTestShort").Stop();
@@ -296,9 +298,7 @@ public class SequenceTests : GameRun
 	[Fact]
 	public void TriggerZonesStartACutsceneOrASubroutineWhenThePlayerOrMimeEnters()
 	{
-		StartScene();
-		new GameObject("Loader").AddComponent<LoadSequences>();
-		Frames(2);
+		StartLoadedScene();
 		var subroutine = new Subroutine();
 		LogicManager.InterfaceManager.AddSubroutine("SeqTestSubroutine", subroutine);
 		GameObject.Find("ExitZone").GetComponent<ExitTrigger>().ExitSequence = Loaded(Cutscene).gameObject;
@@ -334,9 +334,7 @@ public class SequenceTests : GameRun
 	[Fact]
 	public void EventsPlayAndStopAnotherCutsceneEvenWhenItsStoredNameIsStale()
 	{
-		StartScene();
-		new GameObject("Loader").AddComponent<LoadSequences>();
-		Frames(2);
+		StartLoadedScene();
 		var stop = GameObject.Find("Sequence Group/SequenceTestOther/StopShort").GetComponent<StopOtherSequenceEvent>();
 		stop.sequenceToStop = Loaded("SequenceTestShort").gameObject;
 		stop.sequenceName = "RenamedSince";
@@ -351,9 +349,7 @@ public class SequenceTests : GameRun
 	[Fact]
 	public void AMinuteLongTintIsHalfWayAfterHalfAMinute()
 	{
-		StartScene();
-		new GameObject("Loader").AddComponent<LoadSequences>();
-		Frames(2);
+		StartLoadedScene();
 		Loaded("SequenceTestOther").Play();
 		Frames(30 * 30);
 		Color tint = Box.GetComponent<Renderer>().material.color;
