@@ -83,6 +83,18 @@ public class MenuTests : GameRun
 		Frames(2);
 	}
 
+	/// <summary>Holds the mouse down on the menu bar's button at x: the flag is up while held and down once let go.</summary>
+	static void Hold(float x, System.Func<bool> flag)
+	{
+		EngineInput.MoveMouse(x, 0.5f);
+		EngineInput.MouseDown(0);
+		Frames(2);
+		Assert.True(flag());
+		EngineInput.MouseUp(0);
+		Frames(2);
+		Assert.False(flag());
+	}
+
 	static string LogSince(int line)
 	{
 		return string.Join("\n", UnityEngine.Debug.Lines.Skip(line));
@@ -299,21 +311,8 @@ public class MenuTests : GameRun
 		Assert.True(Drawn("MelsaRixHintPad"));
 		PosScript.SetGlobalBool("Global_PlayerIsCordelia", false);
 
-		EngineInput.MoveMouse(2.5f, 0.5f);
-		EngineInput.MouseDown(0);
-		Frames(2);
-		Assert.True(PosGuiLayers.HotspotTriggerOverride);
-		EngineInput.MouseUp(0);
-		Frames(2);
-		Assert.False(PosGuiLayers.HotspotTriggerOverride);
-
-		EngineInput.MoveMouse(3.5f, 0.5f);
-		EngineInput.MouseDown(0);
-		Frames(2);
-		Assert.True(MelsaRixCognitionBar.ShowTrust);
-		EngineInput.MouseUp(0);
-		Frames(2);
-		Assert.False(MelsaRixCognitionBar.ShowTrust);
+		Hold(2.5f, () => PosGuiLayers.HotspotTriggerOverride);
+		Hold(3.5f, () => MelsaRixCognitionBar.ShowTrust);
 	}
 
 	[Fact]
