@@ -137,14 +137,7 @@ public class HotspotTests : GameRun
 
 		// The door hides while a busy sequence runs.
 		PosGuiLayers.IncrementBusySequenceCounter();
-		try
-		{
-			Click(door);
-		}
-		finally
-		{
-			PosGuiLayers.ResetBusySequenceCounter();
-		}
+		Click(door);
 		Assert.Equal(new[] { "Door_Open", "Statue Out" }, Fired);
 	}
 
