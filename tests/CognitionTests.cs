@@ -139,7 +139,7 @@ namespace Melnoro.Script.Generated
 	}
 }
 
-public class CognitionTests : GameRun, System.IDisposable
+public class CognitionTests : GameRun
 {
 	private static List<string> Calls
 	{
@@ -151,33 +151,14 @@ public class CognitionTests : GameRun, System.IDisposable
 		get { return ((IRueInterfaceManager)LogicManager.InterfaceManager).CognitionBar; }
 	}
 
-	private readonly Context gameGlobals = Globals.Swap(new Melnoro.Script.Generated.RoomGlobals());
-
 	/// <summary>
-	/// Puts the test game's global variables in place of the game's for one test.
-	/// </summary>
-	private class Globals : PosScript
-	{
-		public static Context Swap(Context globals)
-		{
-			Context previous = GlobalContext;
-			globalContext = globals;
-			return previous;
-		}
-	}
-
-	public new void Dispose()
-	{
-		Globals.Swap(gameGlobals);
-		base.Dispose();
-	}
-
-	/// <summary>
-	/// Loads the test room the way a level loads: the scene's PosScript runs the diagram once the
-	/// interface manager (made by GameSetup, or again by GameRun after an earlier test) releases it.
+	/// Loads the test room the way a level loads, with the test game's global variables: the scene's
+	/// PosScript runs the diagram once the interface manager (made by GameSetup, or again by GameRun
+	/// after an earlier test) releases it.
 	/// </summary>
 	private static void LoadRoom(params string[] unlocked)
 	{
+		Globals.Use(new Melnoro.Script.Generated.RoomGlobals());
 		Melnoro.Config.GameSetup.Create();
 		AddItemCursors();
 		foreach (string power in new[] { "Post_Cognition", "Pre_Cognition", "Projection", "Regression", "Synergy", "Memories" })

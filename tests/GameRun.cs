@@ -2,6 +2,7 @@
 using System;
 using System.IO;
 using Melnoro.LogicManager;
+using Melnoro.Script;
 using UnityEngine;
 using Xunit;
 
@@ -32,11 +33,12 @@ public abstract class GameRun : IDisposable
 	/// A fresh engine, as at a new start of the program. The game makes its interface manager
 	/// once per run (GameSetup) and keeps it across scenes; the fresh engine destroyed the one an
 	/// earlier start made, so it is made again. The GUI counters and switches a cut-off cutscene
-	/// or screen left behind start clear, as in a new program.
+	/// or screen left behind start clear, as in a new program, and so do the script's global variables.
 	/// </summary>
 	protected static void NewStart()
 	{
 		Engine.Reset();
+		Globals.Use(null);
 		PosGuiLayers.ResetBusySequenceCounter();
 		PosGuiLayers.ResetGUIOffCounter();
 		PosGuiLayers.ResetPauseTimers();
@@ -47,6 +49,12 @@ public abstract class GameRun : IDisposable
 			LogicManager.InterfaceManager = Melnoro.Ui.Rue.InterfaceManager.Create();
 		}
 		if (PosGuiLayers.SkippingGameEvent) PosGuiLayers.SkippingGameEvent = false;
+	}
+
+	/// <summary>Sets the script runtime's global variables; null gives the game's own, made on first use.</summary>
+	protected class Globals : PosScript
+	{
+		public static void Use(Context globals) { globalContext = globals; }
 	}
 
 	protected static void Frames(int count) { Engine.Frames(count); }

@@ -225,13 +225,7 @@ public class ScriptTestGlobals : GlobalVariableContext
 	}
 }
 
-/// <summary>Hands the script runtime a fresh global context for each test.</summary>
-public class ScriptTestScript : PosScript
-{
-	public static void UseGlobals(Context globals) { globalContext = globals; }
-}
-
-public class ScriptTests : GameRun, IDisposable
+public class ScriptTests : GameRun
 {
 	const string Room = "ScriptRoom";
 	const string Empty = "5c000000000000000000000000000000";
@@ -243,7 +237,7 @@ public class ScriptTests : GameRun, IDisposable
 	/// </summary>
 	public ScriptTests()
 	{
-		ScriptTestScript.UseGlobals(new ScriptTestGlobals());
+		Globals.Use(new ScriptTestGlobals());
 		SaveGame.IsNewGame = true;
 		Melnoro.Config.GameSetup.Create();
 		var cursors = (PosUiCursorManager)LogicManager.InterfaceManager.CursorManager;
@@ -252,12 +246,6 @@ public class ScriptTests : GameRun, IDisposable
 			var icon = new Texture2D(1, 1) { name = item + "Icon" };
 			cursors.AddCursor(new Melnoro.Ui.Cursor("Inventory" + item, "", icon, icon, icon, Vector2.zero));
 		}
-	}
-
-	void IDisposable.Dispose()
-	{
-		ScriptTestScript.UseGlobals(null);
-		Dispose();
 	}
 
 	/// <summary>Loads a scene holding its objects and a PosScript with the given diagram, as a level load does.</summary>
