@@ -677,8 +677,7 @@ public class CharacterTests : GameRun
 		Assert.Equal(50, eyes.layer);
 		Assert.True(closed && reopened);
 
-		EngineInput.Key(KeyCode.C);
-		Frames(2);
+		Press(KeyCode.C);
 		Assert.True(PosScript.GlobalContext.Get<bool>("InCloseup"));
 	}
 

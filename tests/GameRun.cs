@@ -59,6 +59,21 @@ public abstract class GameRun : IDisposable
 
 	protected static void Frames(int count) { Engine.Frames(count); }
 
+	/// <summary>Clicks the control drawn with that text, then runs two frames.</summary>
+	protected static void Click(string text)
+	{
+		TextScreen.Item item = TextScreen.Find(text);
+		Assert.True(item != null, text + " is not drawn:\n" + TextScreen.Dump());
+		EngineInput.Click(item.Center.x, item.Center.y);
+		Frames(2);
+	}
+
+	protected static void Press(KeyCode key)
+	{
+		EngineInput.Key(key);
+		Frames(2);
+	}
+
 	public void Dispose()
 	{
 		Engine.Reset();

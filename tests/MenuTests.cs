@@ -53,11 +53,6 @@ public class MenuTests : GameRun
 		Frames(2);
 	}
 
-	static void Click(string text)
-	{
-		Click(TextScreen.Find(text));
-	}
-
 	/// <summary>
 	/// The control drawn with that text on the row of the label (e.g. a setting's "Off").
 	/// </summary>
@@ -75,12 +70,6 @@ public class MenuTests : GameRun
 	static bool Drawn(string owner)
 	{
 		return TextScreen.Items.Any(i => i.Owner == owner);
-	}
-
-	static void Press(KeyCode key)
-	{
-		EngineInput.Key(key);
-		Frames(2);
 	}
 
 	/// <summary>Holds the mouse down on the menu bar's button at x: the flag is up while held and down once let go.</summary>

@@ -23,14 +23,6 @@ public class QuizAndGui2Tests : GameRun
 		return calls;
 	}
 
-	static void ClickText(string text)
-	{
-		TextScreen.Item item = TextScreen.Find(text);
-		Assert.True(item != null, text + " is not on the screen:\n" + TextScreen.Dump());
-		EngineInput.Click(item.Center.x, item.Center.y);
-		Engine.Frames(2);
-	}
-
 	[Fact]
 	public void TheQuizOpensAnswersReachTheirSubroutinesAndItCloses()
 	{
@@ -40,20 +32,20 @@ public class QuizAndGui2Tests : GameRun
 		Assert.True(GameObject.Find("QuizMachinePanel_mesh").GetComponent<Animation>()["QuizMachinePanel_Start"].enabled);
 		Frames(2);
 		Assert.NotNull(TextScreen.Find("PressEnterToStart"));
-		ClickText("Enter");
-		ClickText("Enter");
+		Click("Enter");
+		Click("Enter");
 		Assert.NotNull(TextScreen.Find("Q_1"));
 
-		ClickText("Q_1_A_A");
-		ClickText("Q_1_A_1");
+		Click("Q_1_A_A");
+		Click("Q_1_A_1");
 		Frames(40);
 		Assert.Contains("EricaFailsFirstTime", calls);
 		Assert.DoesNotContain("EricaAnswersCorrectly", calls);
 
 		foreach (string[] pair in new[] { new[] { "A", "3" }, new[] { "B", "5" }, new[] { "C", "6" }, new[] { "D", "2" }, new[] { "E", "1" }, new[] { "F", "4" } })
 		{
-			ClickText("Q_1_A_" + pair[0]);
-			ClickText("Q_1_A_" + pair[1]);
+			Click("Q_1_A_" + pair[0]);
+			Click("Q_1_A_" + pair[1]);
 		}
 		Frames(40);
 		Assert.Contains("EricaAnswersCorrectly", calls);
@@ -71,25 +63,25 @@ public class QuizAndGui2Tests : GameRun
 			"EricaFailsThirdTime", "PanelCloseupExit");
 		new PosScriptWMQuiz_Open().In();
 		Frames(2);
-		ClickText("Enter");
-		ClickText("Enter");
+		Click("Enter");
+		Click("Enter");
 		for (int failure = 0; failure < 2; failure++)
 		{
-			ClickText("Q_1_A_A");
-			ClickText("Q_1_A_1");
+			Click("Q_1_A_A");
+			Click("Q_1_A_1");
 			Frames(40);
 		}
 		Assert.Equal(new[] { "EricaFailsFirstTime", "EricaFailsSecondTime" }, calls.Where(c => c.StartsWith("Erica")));
 
-		ClickText("Q_Bonus_A_3");
-		ClickText("Enter");
+		Click("Q_Bonus_A_3");
+		Click("Enter");
 		Assert.Equal("EricaFailsAnswersCorrectly", calls[calls.Count - 1]);
 		Assert.NotNull(TextScreen.Find("Q_Bonus_Message"));
 		Frames(70);
 		Assert.NotNull(TextScreen.Find("Q_1"));
 
-		ClickText("Q_1_A_B");
-		ClickText("Q_1_A_1");
+		Click("Q_1_A_B");
+		Click("Q_1_A_1");
 		Frames(40);
 		Assert.Equal(new[] { "EricaFailsThirdTime", "PanelCloseupExit" }, calls.Skip(calls.Count - 2));
 		Assert.Null(TextScreen.Find("Q_1"));

@@ -76,24 +76,10 @@ public class SaveTests : GameRun
 		Assert.Equal(Room, PosUnityHelper.GetLoadedLevelName());
 	}
 
-	static void Click(string text)
-	{
-		TextScreen.Item item = TextScreen.Find(text);
-		Assert.True(item != null, "nothing drawn with the text " + text + "\n" + TextScreen.Dump());
-		EngineInput.Click(item.Center.x, item.Center.y);
-		Frames(2);
-	}
-
-	static void Key(KeyCode key)
-	{
-		EngineInput.Key(key);
-		Frames(2);
-	}
-
 	/// <summary>Escape, Save Game, Save, then the name typed over the suggested one and Return.</summary>
 	static void SaveFromMenu(string label)
 	{
-		Key(KeyCode.Escape);
+		Press(KeyCode.Escape);
 		Click("Save Game");
 		Click("Save");
 		Click(Room);
@@ -103,7 +89,7 @@ public class SaveTests : GameRun
 
 	static void LoadFromMenu(string label)
 	{
-		Key(KeyCode.Escape);
+		Press(KeyCode.Escape);
 		Click("Load Game");
 		Click(label);
 		Click("Load");
@@ -141,7 +127,7 @@ public class SaveTests : GameRun
 		PosScript.Trigger("node-later");
 		RoomDiagram.Get<InventoryItem>("Badge").SetStatus(InventoryItemStatus.EverOwned);
 
-		Key(KeyCode.Escape);
+		Press(KeyCode.Escape);
 		Click("Load Game");
 		Assert.NotNull(TextScreen.Find("#001"));
 		Click("First");
@@ -212,15 +198,15 @@ public class SaveTests : GameRun
 		try
 		{
 			new PosScriptMainMenu_SetSaveEnabled().In(false);
-			Key(KeyCode.F5);
+			Press(KeyCode.F5);
 			Assert.Null(TextScreen.Find("Save Game"));
-			Key(KeyCode.Escape);
+			Press(KeyCode.Escape);
 			Click("Save Game");
 			Assert.Null(TextScreen.Find("Delete"));
 
 			new PosScriptMainMenu_SetSaveEnabled().In(true);
 			Click("Return to Game");
-			Key(KeyCode.F5);
+			Press(KeyCode.F5);
 			Assert.NotNull(TextScreen.Find("Delete"));
 			// Autosaves are kept out of the menu's list.
 			Assert.Null(TextScreen.Find("Bridge"));
@@ -239,7 +225,7 @@ public class SaveTests : GameRun
 		SaveFromMenu("First");
 		SetState("Sully", "overwritten", "Mom", Vector3.zero, 1);
 
-		Key(KeyCode.Escape);
+		Press(KeyCode.Escape);
 		Click("Save Game");
 		Click("First");
 		Click("Save");
@@ -251,7 +237,7 @@ public class SaveTests : GameRun
 		LoadFromMenu("First");
 		Assert.Equal("overwritten", RoomDiagram.Get<string>("Room Note"));
 
-		Key(KeyCode.Escape);
+		Press(KeyCode.Escape);
 		Click("Load Game");
 		Click("First");
 		Click("Delete");

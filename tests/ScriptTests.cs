@@ -293,14 +293,6 @@ public class ScriptTests : GameRun
 		return PosScript.CurrentSceneScript.SaveScriptData().currentSceneScriptValues[name];
 	}
 
-	static void ClickOn(string text)
-	{
-		var item = TextScreen.Find(text);
-		Assert.True(item != null, text + " not drawn:\n" + TextScreen.Dump());
-		EngineInput.Click(item.Center.x, item.Center.y);
-		Frames(2);
-	}
-
 	static InventoryItem Item(string name) { return PosScript.GlobalContext.Get<InventoryItem>(name); }
 
 	[Fact]
@@ -322,22 +314,22 @@ public class ScriptTests : GameRun
 		Visit(Room, "5c0000000000000000000000000000a1");
 		Assert.Equal(new[] { "Key", "Rope" }, PosScript.OwnedInventoryItems);
 
-		ClickOn("inv_frame");
+		Click("inv_frame");
 		Frames(15);
 		Assert.NotNull(TextScreen.Find("RopeIcon"));
-		ClickOn("KeyIcon");
+		Click("KeyIcon");
 		Assert.Equal("Key", PosScript.CurrentItem);
 
 		Frames(15);
-		ClickOn("inv_frame");
+		Click("inv_frame");
 		Frames(15);
-		ClickOn("InventoryCursorLook");
-		ClickOn("KeyIcon");
+		Click("InventoryCursorLook");
+		Click("KeyIcon");
 		Assert.Single(NewLog("5201"));
 
-		ClickOn("InventoryCursorCombine");
-		ClickOn("KeyIcon");
-		ClickOn("RopeIcon");
+		Click("InventoryCursorCombine");
+		Click("KeyIcon");
+		Click("RopeIcon");
 		Assert.Single(NewLog("5203"));
 		Assert.Equal(new[] { "Grapple" }, PosScript.OwnedInventoryItems);
 		Assert.Equal(InventoryItemStatus.EverOwned, Item("Key").Status);
@@ -420,7 +412,7 @@ public class ScriptTests : GameRun
 		PosScript.SetGlobalBool("Global_PlayerIsCordelia", true);
 		Frames(30);
 
-		ClickOn("Hintpad_Trans");
+		Click("Hintpad_Trans");
 
 		Assert.NotNull(TextScreen.Find("Hint_Door_Question"));
 		Assert.NotNull(TextScreen.Find("Hint_Door_Answer1"));
@@ -429,7 +421,7 @@ public class ScriptTests : GameRun
 
 		// The unrevealed page shows the brain; clicking it reveals the answer.
 		Assert.Null(TextScreen.Find("Hint_Gate_Answer1"));
-		ClickOn("Brain");
+		Click("Brain");
 		Assert.NotNull(TextScreen.Find("Hint_Gate_Answer1"));
 	}
 
@@ -481,7 +473,7 @@ public class ScriptTests : GameRun
 		Assert.NotNull(picture);
 		Assert.Equal(1080f, picture.Rect.height);
 
-		ClickOn("X");
+		Click("X");
 		Assert.Null(TextScreen.Find("Picture"));
 
 		new PosScriptImageDisplayer_Open().In("Script/Picture", false, true, false, false, false, 0, true);
