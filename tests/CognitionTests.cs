@@ -229,15 +229,8 @@ public class CognitionTests : GameRun
 	/// </summary>
 	private static void Run(string subroutine, int wait = 0)
 	{
-		LogicManager.InterfaceManager.CallSubroutine(subroutine, new NoReturn());
+		LogicManager.InterfaceManager.CallSubroutine(subroutine, new CountingAction());
 		Frames(2 + wait);
-	}
-
-	private class NoReturn : IAction
-	{
-		public string Name { get { return null; } }
-		public string ScriptName { get { return null; } }
-		public void Trigger() { }
 	}
 
 	[Fact]

@@ -1,6 +1,7 @@
 // Test helper: every test starts a fresh engine with its own data folder and runs the player loop.
 using System;
 using System.IO;
+using Melnoro.Gameplay;
 using Melnoro.LogicManager;
 using Melnoro.Script;
 using UnityEngine;
@@ -55,6 +56,15 @@ public abstract class GameRun : IDisposable
 	protected class Globals : PosScript
 	{
 		public static void Use(Context globals) { globalContext = globals; }
+	}
+
+	/// <summary>An action (a subroutine, or what a screen calls when it closes) that counts its calls.</summary>
+	protected class CountingAction : IAction
+	{
+		public int Calls;
+		public string Name { get; set; }
+		public string ScriptName { get; set; }
+		public void Trigger() { Calls++; }
 	}
 
 	protected static void Frames(int count) { Engine.Frames(count); }

@@ -99,14 +99,6 @@ public class MenuTests : GameRun
 		Frames(95);
 	}
 
-	private class RecordingAction : IAction
-	{
-		public int Triggered;
-		public string Name { get { return "Recording"; } }
-		public string ScriptName { get { return null; } }
-		public void Trigger() { Triggered++; }
-	}
-
 	private class LanguageProbe : PosClickableObject
 	{
 		public int Changes;
@@ -422,7 +414,7 @@ public class MenuTests : GameRun
 	public void TheBonusVideoPlaysPausesEndsAndReplaysThroughThePlayerAndExitRestoresTheSound()
 	{
 		StartGame();
-		var done = new RecordingAction();
+		var done = new CountingAction();
 		Manager.BonusVideo.Show("Interview", done, false);
 		Frames(3);
 		MediaPlayerCtrl player = Object.FindObjectOfType<MediaPlayerCtrl>();
@@ -446,7 +438,7 @@ public class MenuTests : GameRun
 		Assert.NotNull(TextScreen.Find("Pause"));
 
 		Click(TextScreen.Find("Exit"));
-		Assert.Equal(1, done.Triggered);
+		Assert.Equal(1, done.Calls);
 		Assert.Equal(1f, PosGuiLayers.MusicMultiplier2);
 		Assert.Equal(1f, PosGuiLayers.SFXMultiplier2);
 		Frames(1);
@@ -458,14 +450,14 @@ public class MenuTests : GameRun
 	public void TheBonusContentScreenShowsItsTitleAndTextUntilClosed()
 	{
 		StartGame();
-		var done = new RecordingAction();
+		var done = new CountingAction();
 		Manager.BonusContent.Show(done, "Concept_Erica", "Early sketches of Erica.");
 		Frames(2);
 		Assert.NotNull(TextScreen.Find("Concept_Erica"));
 		Assert.NotNull(TextScreen.Find("Early sketches of Erica."));
 
 		Click(TextScreen.Items.Last(i => i.Owner == "MelsaRixBonusContent" && i.Texture == "Exit"));
-		Assert.Equal(1, done.Triggered);
+		Assert.Equal(1, done.Calls);
 		Assert.False(Drawn("MelsaRixBonusContent"));
 	}
 

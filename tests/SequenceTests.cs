@@ -283,23 +283,11 @@ public class SequenceTests : GameRun
 		Assert.Equal(0, after);
 	}
 
-	/// <summary>A subroutine that counts its calls.</summary>
-	class Subroutine : Melnoro.Gameplay.IAction
-	{
-		public int Calls;
-		public string Name { get; set; }
-		public string ScriptName { get; set; }
-		public void Trigger()
-		{
-			Calls++;
-		}
-	}
-
 	[Fact]
 	public void TriggerZonesStartACutsceneOrASubroutineWhenThePlayerOrMimeEnters()
 	{
 		StartLoadedScene();
-		var subroutine = new Subroutine();
+		var subroutine = new CountingAction();
 		LogicManager.InterfaceManager.AddSubroutine("SeqTestSubroutine", subroutine);
 		GameObject.Find("ExitZone").GetComponent<ExitTrigger>().ExitSequence = Loaded(Cutscene).gameObject;
 		PosScript.GlobalContext.Set<bool>("InCloseup", false);
