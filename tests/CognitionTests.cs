@@ -160,7 +160,7 @@ public class CognitionTests : GameRun
 	{
 		Globals.Use(new Melnoro.Script.Generated.RoomGlobals());
 		Melnoro.Config.GameSetup.Create();
-		AddItemCursors();
+		AddItemCursors("Badge", "Key", "Lamp");
 		foreach (string power in new[] { "Post_Cognition", "Pre_Cognition", "Projection", "Regression", "Synergy", "Memories" })
 		{
 			PosScript.SetGlobalBool("Unlocked_" + power, System.Array.IndexOf(unlocked, power) >= 0);
@@ -200,27 +200,6 @@ public class CognitionTests : GameRun
 	{
 		Vector3 viewport = Camera.main.WorldToViewportPoint(GameObject.Find(name).transform.position);
 		EngineInput.Click(viewport.x * Screen.width, (1 - viewport.y) * Screen.height);
-		Frames(2);
-	}
-
-	/// <summary>
-	/// The inventory pane draws each held item with its cursor's icon; the room's items get theirs
-	/// here, as the game's cursor list gives them, small enough for the pane that the placeholder
-	/// art makes.
-	/// </summary>
-	private static void AddItemCursors()
-	{
-		foreach (string item in new[] { "Badge", "Key", "Lamp" })
-		{
-			Texture2D icon = new Texture2D(10, 10) { name = item + " icon" };
-			((PosUiCursorManager)LogicManager.InterfaceManager.CursorManager).AddCursor(new Melnoro.Ui.Cursor("Inventory" + item, null, icon, icon, icon, Vector2.zero));
-		}
-	}
-
-	private static void ClickItem(string item)
-	{
-		Vector2 center = TextScreen.Find(item + " icon").Center;
-		EngineInput.Click(center.x, center.y);
 		Frames(2);
 	}
 
@@ -423,7 +402,7 @@ public class CognitionTests : GameRun
 		Assert.Equal(CognitionMode.Synergy, Bar.CurrentCognitionMode);
 		Calls.Clear();
 
-		ClickItem("Key");
+		Click("KeyIcon");
 		ClickButton();
 
 		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
@@ -437,13 +416,13 @@ public class CognitionTests : GameRun
 		Run("EnterSynergy", 40);
 		Calls.Clear();
 
-		ClickItem("Lamp");
+		Click("LampIcon");
 		ClickButton();
 		Assert.Equal(new[] { "Cognition_Finished", "Synergy default" }, Calls);
 
 		Run("EnterSynergy", 40);
 		Calls.Clear();
-		ClickItem("Badge");
+		Click("BadgeIcon");
 		ClickButton();
 		Assert.Equal(new[] { "Cognition_Finished", "Synergy error" }, Calls);
 	}

@@ -67,6 +67,20 @@ public abstract class GameRun : IDisposable
 		public void Trigger() { Calls++; }
 	}
 
+	/// <summary>
+	/// The inventory pane draws each held item with its cursor's icon (named item + "Icon"); the
+	/// items get theirs here, as the game's cursor list gives them, small enough for the pane that
+	/// the placeholder art makes.
+	/// </summary>
+	protected static void AddItemCursors(params string[] items)
+	{
+		foreach (string item in items)
+		{
+			Texture2D icon = new Texture2D(10, 10) { name = item + "Icon" };
+			((PosUiCursorManager)LogicManager.InterfaceManager.CursorManager).AddCursor(new Melnoro.Ui.Cursor("Inventory" + item, null, icon, icon, icon, Vector2.zero));
+		}
+	}
+
 	protected static void Frames(int count) { Engine.Frames(count); }
 
 	/// <summary>Clicks the control drawn with that text, then runs two frames.</summary>

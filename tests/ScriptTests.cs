@@ -240,12 +240,7 @@ public class ScriptTests : GameRun
 		Globals.Use(new ScriptTestGlobals());
 		SaveGame.IsNewGame = true;
 		Melnoro.Config.GameSetup.Create();
-		var cursors = (PosUiCursorManager)LogicManager.InterfaceManager.CursorManager;
-		foreach (string item in new[] { "Key", "Rope", "Grapple" })
-		{
-			var icon = new Texture2D(1, 1) { name = item + "Icon" };
-			cursors.AddCursor(new Melnoro.Ui.Cursor("Inventory" + item, "", icon, icon, icon, Vector2.zero));
-		}
+		AddItemCursors("Key", "Rope", "Grapple");
 	}
 
 	/// <summary>Loads a scene holding its objects and a PosScript with the given diagram, as a level load does.</summary>
