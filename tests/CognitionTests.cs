@@ -165,7 +165,6 @@ public class CognitionTests : GameRun
 		{
 			PosScript.SetGlobalBool("Unlocked_" + power, System.Array.IndexOf(unlocked, power) >= 0);
 		}
-		PosGuiLayers.SpecialSelectionMode = false;
 		Calls.Clear();
 		Engine.RegisterScene("CognitionRoom", () => Object.Instantiate(Resources.Load("Cognition/CognitionRoom")));
 		Engine.LoadFirstScene("CognitionRoom");

@@ -45,6 +45,9 @@ public abstract class GameRun : IDisposable
 		PosGuiLayers.ResetPauseTimers();
 		PosGuiLayers.NoWalking = false;
 		PosGuiLayers.HideOverlayGUI = false;
+		PosGuiLayers.SpecialSelectionMode = false;
+		PosGuiLayers.NoTeleporting = false;
+		PosGuiLayers.IsSavingDisabled = false;
 		if (LogicManager.InterfaceManager != null && !(LogicManager.InterfaceManager as MonoBehaviour))
 		{
 			LogicManager.InterfaceManager = Melnoro.Ui.Rue.InterfaceManager.Create();

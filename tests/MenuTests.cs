@@ -327,7 +327,6 @@ public class MenuTests : GameRun
 		{
 			MelsaRixMainMenu.directorsCutOn = false;
 			MelsaRixMainMenu.commentaryModeOn = false;
-			PosGuiLayers.SpecialSelectionMode = false;
 		}
 	}
 

@@ -195,26 +195,19 @@ public class SaveTests : GameRun
 		Assert.Equal("autosaved", RoomDiagram.Get<string>("Room Note"));
 		Assert.Equal(new[] { "AutoSave2", "AutoSave_Bridge" }, SaveGame.SaveGames.Select(s => s.name).OrderBy(n => n, System.StringComparer.Ordinal));
 
-		try
-		{
-			new PosScriptMainMenu_SetSaveEnabled().In(false);
-			Press(KeyCode.F5);
-			Assert.Null(TextScreen.Find("Save Game"));
-			Press(KeyCode.Escape);
-			Click("Save Game");
-			Assert.Null(TextScreen.Find("Delete"));
+		new PosScriptMainMenu_SetSaveEnabled().In(false);
+		Press(KeyCode.F5);
+		Assert.Null(TextScreen.Find("Save Game"));
+		Press(KeyCode.Escape);
+		Click("Save Game");
+		Assert.Null(TextScreen.Find("Delete"));
 
-			new PosScriptMainMenu_SetSaveEnabled().In(true);
-			Click("Return to Game");
-			Press(KeyCode.F5);
-			Assert.NotNull(TextScreen.Find("Delete"));
-			// Autosaves are kept out of the menu's list.
-			Assert.Null(TextScreen.Find("Bridge"));
-		}
-		finally
-		{
-			PosGuiLayers.IsSavingDisabled = false;
-		}
+		new PosScriptMainMenu_SetSaveEnabled().In(true);
+		Click("Return to Game");
+		Press(KeyCode.F5);
+		Assert.NotNull(TextScreen.Find("Delete"));
+		// Autosaves are kept out of the menu's list.
+		Assert.Null(TextScreen.Find("Bridge"));
 	}
 
 	[Fact]

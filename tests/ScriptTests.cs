@@ -442,20 +442,13 @@ public class ScriptTests : GameRun
 	{
 		PosScript.LoadedFromSave = true;
 		PosGuiLayers.HideOverlayGUI = true;
-		try
-		{
-			Visit(Room, "5c0000000000000000000000000000e1");
+		Visit(Room, "5c0000000000000000000000000000e1");
 
-			Assert.Equal(new[] { "5401", "5402", "5410", "5421" }, NewLog("54"));
-			Assert.Single(NewLog("True"));
-			Assert.Single(NewLog("2.5"));
-			Assert.True(PosGuiLayers.NoTeleporting);
-			Assert.False(PosGuiLayers.HideOverlayGUI);
-		}
-		finally
-		{
-			PosGuiLayers.NoTeleporting = false;
-		}
+		Assert.Equal(new[] { "5401", "5402", "5410", "5421" }, NewLog("54"));
+		Assert.Single(NewLog("True"));
+		Assert.Single(NewLog("2.5"));
+		Assert.True(PosGuiLayers.NoTeleporting);
+		Assert.False(PosGuiLayers.HideOverlayGUI);
 	}
 
 	[Fact]
