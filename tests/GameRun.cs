@@ -11,7 +11,7 @@ using Xunit;
 
 public abstract class GameRun : IDisposable
 {
-	protected readonly string DataFolder = Path.Combine(Path.GetTempPath(), "melnoro-tests-" + Guid.NewGuid().ToString("N"));
+	readonly string DataFolder = Path.Combine(Path.GetTempPath(), "melnoro-tests-" + Guid.NewGuid().ToString("N"));
 
 	/// <summary>
 	/// Resources come from the repo's Resources/ and then the tests' own tests/Data/Resources.
@@ -82,6 +82,17 @@ public abstract class GameRun : IDisposable
 			Texture2D icon = new Texture2D(10, 10) { name = item + "Icon" };
 			((PosUiCursorManager)LogicManager.InterfaceManager.CursorManager).AddCursor(new Melnoro.Ui.Cursor("Inventory" + item, null, icon, icon, icon, Vector2.zero));
 		}
+	}
+
+	/// <summary>The scene's PosScript with that diagram, its fields set before it wakes, as a level load does.</summary>
+	protected static void AddSceneScript(string scene, string uuid)
+	{
+		var go = new GameObject("PosScript");
+		go.SetActive(false);
+		PosScript script = go.AddComponent<PosScript>();
+		script.VisualScriptName = scene;
+		script.VisualScriptUuid = uuid;
+		go.SetActive(true);
 	}
 
 	protected static void Frames(int count) { Engine.Frames(count); }

@@ -76,12 +76,7 @@ public class HotspotTests : GameRun
 		Vector3 v = camera.GetComponent<Camera>().WorldToViewportPoint(statueObject.transform.position);
 		statue = new Vector2(v.x * Screen.width, (1f - v.y) * Screen.height);
 
-		GameObject script = new GameObject("PosScript");
-		script.SetActive(false);
-		PosScript posScript = script.AddComponent<PosScript>();
-		posScript.VisualScriptName = "HotspotRoom";
-		posScript.VisualScriptUuid = Melnoro.Script.Generated.Diagram_686f7473706f74726f6f6d0000000000.Uuid;
-		script.SetActive(true);
+		AddSceneScript("HotspotRoom", Melnoro.Script.Generated.Diagram_686f7473706f74726f6f6d0000000000.Uuid);
 	}
 
 	static void Click(Vector2 at)

@@ -45,12 +45,7 @@ public class SaveTests : GameRun
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
 		camera.AddComponent<DynamicLoadProperties>();
-		var script = new GameObject("PosScript");
-		script.SetActive(false);
-		PosScript posScript = script.AddComponent<PosScript>();
-		posScript.VisualScriptName = Room;
-		posScript.VisualScriptUuid = Melnoro.Script.Generated.Diagram_5a7e5a7e5a7e5a7e5a7e5a7e5a7e0001.Uuid;
-		script.SetActive(true);
+		AddSceneScript(Room, Melnoro.Script.Generated.Diagram_5a7e5a7e5a7e5a7e5a7e5a7e5a7e0001.Uuid);
 		new GameObject("Erica");
 	}
 

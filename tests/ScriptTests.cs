@@ -249,12 +249,7 @@ public class ScriptTests : GameRun
 		Engine.RegisterScene(scene, () =>
 		{
 			if (objects != null) objects();
-			var go = new GameObject("PosScript");
-			go.SetActive(false);
-			var script = go.AddComponent<PosScript>();
-			script.VisualScriptName = scene;
-			script.VisualScriptUuid = uuid;
-			go.SetActive(true);
+			AddSceneScript(scene, uuid);
 		});
 		UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
 		Frames(3);
