@@ -73,12 +73,11 @@ public class CharacterTests : GameRun
 		Frames(frames);
 	}
 
-	static WalkEvent AddGuardWalk(Sequence cutscene, double duration, string marker)
+	static void AddGuardWalk(Sequence cutscene, double duration, string marker)
 	{
 		var walk = AddEvent<WalkEvent>(cutscene, 0, duration);
 		walk.objName = "Guard";
 		walk.destinationName = marker;
-		return walk;
 	}
 
 	static AutoWalkEvent AddGuardAutoWalk(Sequence cutscene, double start, double duration, string marker)
