@@ -34,12 +34,14 @@ public abstract class GameRun : IDisposable
 	/// A fresh engine, as at a new start of the program. The game makes its interface manager
 	/// once per run (GameSetup) and keeps it across scenes; the fresh engine destroyed the one an
 	/// earlier start made, so it is made again. The GUI counters and switches a cut-off cutscene
-	/// or screen left behind start clear, as in a new program, and so do the script's global variables.
+	/// or screen left behind start clear, as in a new program, and so do the script's global variables;
+	/// the translator reads its language from the prefs again.
 	/// </summary>
 	protected static void NewStart()
 	{
 		Engine.Reset();
 		Globals.Use(null);
+		PosTranslator.Refresh();
 		PosGuiLayers.ResetBusySequenceCounter();
 		PosGuiLayers.ResetGUIOffCounter();
 		PosGuiLayers.ResetPauseTimers();

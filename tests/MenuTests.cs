@@ -212,46 +212,32 @@ public class MenuTests : GameRun
 	{
 		StartGame();
 		LanguageProbe probe = new GameObject("Probe").AddComponent<LanguageProbe>();
-		try
-		{
-			Click("Settings");
-			Click("Deutsch");
-			Assert.Equal("deu", PosPrefsManager.GetGameplayLanguage());
-			Assert.NotNull(TextScreen.Find("Einstellungen"));
-			Assert.NotNull(TextScreen.Find("Untertitel"));
-			Assert.Equal(1, probe.Changes);
+		Click("Settings");
+		Click("Deutsch");
+		Assert.Equal("deu", PosPrefsManager.GetGameplayLanguage());
+		Assert.NotNull(TextScreen.Find("Einstellungen"));
+		Assert.NotNull(TextScreen.Find("Untertitel"));
+		Assert.Equal(1, probe.Changes);
 
-			Click(TextScreen.Find("ExitButton"));
-			Assert.NotNull(TextScreen.Find("Neues Spiel"));
-		}
-		finally
-		{
-			PosPrefsManager.SetGameplayLanguage("eng");
-		}
+		Click(TextScreen.Find("ExitButton"));
+		Assert.NotNull(TextScreen.Find("Neues Spiel"));
 	}
 
 	[Fact]
 	public void TheTranslatorFallsBackToEnglishForAnUnknownLanguageAndForMissingKeys()
 	{
-		try
-		{
-			PlayerPrefs.SetString("Gameplay_Language", "xyz");
-			PosTranslator.Refresh();
-			Assert.Equal("eng", PosPrefsManager.GetGameplayLanguage());
-			Assert.Equal("New Game", PosTranslator.GetValue("GUI_MainMenu_New_Game"));
+		PlayerPrefs.SetString("Gameplay_Language", "xyz");
+		PosTranslator.Refresh();
+		Assert.Equal("eng", PosPrefsManager.GetGameplayLanguage());
+		Assert.Equal("New Game", PosTranslator.GetValue("GUI_MainMenu_New_Game"));
 
-			PosPrefsManager.SetGameplayLanguage("deu");
-			Assert.Equal("Neues Spiel", PosTranslator.GetValue("GUI_MainMenu_New_Game"));
-			Assert.Equal("Google Log-In", PosTranslator.GetValue("GUI_MainMenu_Google Log-In"));
-			Assert.Equal("no such key", PosTranslator.GetValue("GUI_NoSuchKey", "no such key"));
-			Assert.True(PosTranslator.HasTexture("ConceptArt_menu_header"));
-			Assert.NotNull(PosTranslator.GetTexture2D("ConceptArt_menu_header"));
-			Assert.Equal(new[] { "deu", "eng" }, PosTranslator.GetLanguageKeys());
-		}
-		finally
-		{
-			PosPrefsManager.SetGameplayLanguage("eng");
-		}
+		PosPrefsManager.SetGameplayLanguage("deu");
+		Assert.Equal("Neues Spiel", PosTranslator.GetValue("GUI_MainMenu_New_Game"));
+		Assert.Equal("Google Log-In", PosTranslator.GetValue("GUI_MainMenu_Google Log-In"));
+		Assert.Equal("no such key", PosTranslator.GetValue("GUI_NoSuchKey", "no such key"));
+		Assert.True(PosTranslator.HasTexture("ConceptArt_menu_header"));
+		Assert.NotNull(PosTranslator.GetTexture2D("ConceptArt_menu_header"));
+		Assert.Equal(new[] { "deu", "eng" }, PosTranslator.GetLanguageKeys());
 	}
 
 	[Fact]

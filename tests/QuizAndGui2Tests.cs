@@ -180,7 +180,6 @@ public class QuizAndGui2Tests : GameRun
 	[Fact]
 	public void ATextMeshSetterFollowsTheLanguageAndKeepsTheKeyATextChangeEventGaveIt()
 	{
-		PosTranslator.Refresh();
 		var label = new GameObject("Sign");
 		label.AddComponent<MeshRenderer>();
 		label.AddComponent<TextMesh>();
