@@ -34,14 +34,16 @@ public abstract class GameRun : IDisposable
 	/// A fresh engine, as at a new start of the program. The game makes its interface manager
 	/// once per run (GameSetup) and keeps it across scenes; the fresh engine destroyed the one an
 	/// earlier start made, so it is made again. The GUI counters and switches a cut-off cutscene
-	/// or screen left behind start clear, as in a new program, and so do the script's global variables;
-	/// the translator reads its language from the prefs again.
+	/// or screen left behind start clear, as in a new program, and so do the script's global variables
+	/// and the save store; the translator reads its language from the prefs again.
 	/// </summary>
 	protected static void NewStart()
 	{
 		Engine.Reset();
 		Globals.Use(null);
 		PosTranslator.Refresh();
+		SaveGame.SetSaveGameType(new Melnoro.Ui.PosSaveGameFile());
+		SaveGame.IsNewGame = false;
 		PosGuiLayers.ResetBusySequenceCounter();
 		PosGuiLayers.ResetGUIOffCounter();
 		PosGuiLayers.ResetPauseTimers();

@@ -472,19 +472,12 @@ public class MenuTests : GameRun
 		}
 		Assert.True((bool)(LogicManager.InterfaceManager as MonoBehaviour));
 
-		try
-		{
-			new PosScriptMainMenu_RestartGame().In();
-			Frames(45);
-			Assert.True(PosUiScreenFader.IsScreenFadingOut());
-			Frames(50);
+		new PosScriptMainMenu_RestartGame().In();
+		Frames(45);
+		Assert.True(PosUiScreenFader.IsScreenFadingOut());
+		Frames(50);
 
-			Assert.Equal("Splash", Application.loadedLevelName);
-			Assert.True(SaveGame.IsNewGame);
-		}
-		finally
-		{
-			SaveGame.IsNewGame = false;
-		}
+		Assert.Equal("Splash", Application.loadedLevelName);
+		Assert.True(SaveGame.IsNewGame);
 	}
 }

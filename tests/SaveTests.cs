@@ -250,35 +250,28 @@ public class SaveTests : GameRun
 	public void TheCloudStoreKeepsSavesInSteamRemoteStorageApartFromTheLocalFiles()
 	{
 		NewGame();
-		try
-		{
-			SaveGame.SetSaveGameType(new PosSaveGameSteam());
-			SetState("Gabe", "in the cloud", "Mom", Vector3.zero, 1);
-			Assert.Equal("Cloud", SaveGame.Save("Cloud"));
-			string folder = new DirectoryInfo(Application.persistentDataPath).Name.ToLower();
-			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "SteamRemoteStorage", folder, "cloud.sav")));
+		SaveGame.SetSaveGameType(new PosSaveGameSteam());
+		SetState("Gabe", "in the cloud", "Mom", Vector3.zero, 1);
+		Assert.Equal("Cloud", SaveGame.Save("Cloud"));
+		string folder = new DirectoryInfo(Application.persistentDataPath).Name.ToLower();
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "SteamRemoteStorage", folder, "cloud.sav")));
 
-			// One document stored twice under two names: each save keeps its own name.
-			XmlDocument doc = new XmlDocument();
-			doc.AppendChild(doc.CreateElement("SaveGame"));
-			ISaveGames cloud = new PosSaveGameSteam();
-			cloud.Save("Again1", doc);
-			cloud.Save("Again2", doc);
-			Assert.Equal(new[] { "Again1", "Again2", "Cloud" }, SaveGame.SaveGames.Select(s => s.name).OrderBy(n => n, System.StringComparer.Ordinal));
+		// One document stored twice under two names: each save keeps its own name.
+		XmlDocument doc = new XmlDocument();
+		doc.AppendChild(doc.CreateElement("SaveGame"));
+		ISaveGames cloud = new PosSaveGameSteam();
+		cloud.Save("Again1", doc);
+		cloud.Save("Again2", doc);
+		Assert.Equal(new[] { "Again1", "Again2", "Cloud" }, SaveGame.SaveGames.Select(s => s.name).OrderBy(n => n, System.StringComparer.Ordinal));
 
-			SaveGame.SetSaveGameType(new PosSaveGameFile());
-			Assert.Empty(SaveGame.SaveGames);
+		SaveGame.SetSaveGameType(new PosSaveGameFile());
+		Assert.Empty(SaveGame.SaveGames);
 
-			SaveGame.SetSaveGameType(new PosSaveGameSteam());
-			SetState("Sully", "local", "Mom", Vector3.zero, 1);
-			LogicManager.InterfaceManager.MainMenu.Load("Cloud");
-			Frames(60);
-			Assert.Equal("in the cloud", RoomDiagram.Get<string>("Room Note"));
-		}
-		finally
-		{
-			SaveGame.SetSaveGameType(new PosSaveGameFile());
-		}
+		SaveGame.SetSaveGameType(new PosSaveGameSteam());
+		SetState("Sully", "local", "Mom", Vector3.zero, 1);
+		LogicManager.InterfaceManager.MainMenu.Load("Cloud");
+		Frames(60);
+		Assert.Equal("in the cloud", RoomDiagram.Get<string>("Room Note"));
 	}
 
 	[Fact]
