@@ -69,8 +69,8 @@ public abstract class GameRun : IDisposable
 	protected class CountingAction : IAction
 	{
 		public int Calls;
-		public string Name { get; set; }
-		public string ScriptName { get; set; }
+		public string Name => null;
+		public string ScriptName => null;
 		public void Trigger() { Calls++; }
 	}
 
