@@ -139,7 +139,7 @@ namespace Melnoro.Script.Generated
 	}
 }
 
-public class CognitionTests : GameRun, System.IDisposable
+public class CognitionTests : GameRun
 {
 	private static List<string> Calls
 	{
@@ -151,45 +151,20 @@ public class CognitionTests : GameRun, System.IDisposable
 		get { return ((IRueInterfaceManager)LogicManager.InterfaceManager).CognitionBar; }
 	}
 
-	private readonly Context gameGlobals = Globals.Swap(new Melnoro.Script.Generated.RoomGlobals());
-
 	/// <summary>
-	/// Puts the test game's global variables in place of the game's for one test.
-	/// </summary>
-	private class Globals : PosScript
-	{
-		public static Context Swap(Context globals)
-		{
-			Context previous = GlobalContext;
-			globalContext = globals;
-			return previous;
-		}
-	}
-
-	public new void Dispose()
-	{
-		Globals.Swap(gameGlobals);
-		base.Dispose();
-	}
-
-	/// <summary>
-	/// Loads the test room the way a level loads: the scene's PosScript runs the diagram once the
-	/// interface manager releases it. Engine.Reset destroys the manager an earlier test made while
-	/// LogicManager keeps it, so a dead one is made again by the game's own factory.
+	/// Loads the test room the way a level loads, with the test game's global variables: the scene's
+	/// PosScript runs the diagram once the interface manager (made by GameSetup, or again by GameRun
+	/// after an earlier test) releases it.
 	/// </summary>
 	private static void LoadRoom(params string[] unlocked)
 	{
+		Globals.Use(new Melnoro.Script.Generated.RoomGlobals());
 		Melnoro.Config.GameSetup.Create();
-		if ((LogicManager.InterfaceManager as Object) == null)
-		{
-			LogicManager.InterfaceManager = Melnoro.Ui.Rue.InterfaceManager.Create();
-		}
-		AddItemCursors();
+		AddItemCursors("Badge", "Key", "Lamp");
 		foreach (string power in new[] { "Post_Cognition", "Pre_Cognition", "Projection", "Regression", "Synergy", "Memories" })
 		{
 			PosScript.SetGlobalBool("Unlocked_" + power, System.Array.IndexOf(unlocked, power) >= 0);
 		}
-		PosGuiLayers.SpecialSelectionMode = false;
 		Calls.Clear();
 		Engine.RegisterScene("CognitionRoom", () => Object.Instantiate(Resources.Load("Cognition/CognitionRoom")));
 		Engine.LoadFirstScene("CognitionRoom");
@@ -200,10 +175,18 @@ public class CognitionTests : GameRun, System.IDisposable
 	/// The button's hotspot is (92, 180) from the top of the button image, which sits on the
 	/// bottom edge of the screen; the placeholder image is 1 px high.
 	/// </summary>
-	private static void ClickButton()
+	private static void ClickButton(int frames = 40)
 	{
 		EngineInput.Click(92, Screen.height - 1 + 180);
-		Frames(40);
+		Frames(frames);
+	}
+
+	/// <summary>The room loaded with those powers, cognition entered and its calls so far cleared.</summary>
+	private static void EnterCognition(params string[] unlocked)
+	{
+		LoadRoom(unlocked);
+		ClickButton();
+		Calls.Clear();
 	}
 
 	private static void ClickExit()
@@ -220,40 +203,12 @@ public class CognitionTests : GameRun, System.IDisposable
 	}
 
 	/// <summary>
-	/// The inventory pane draws each held item with its cursor's icon; the room's items get theirs
-	/// here, as the game's cursor list gives them, small enough for the pane that the placeholder
-	/// art makes.
+	/// Runs a step of the room's script, as other code calls a subroutine, and waits that many frames more.
 	/// </summary>
-	private static void AddItemCursors()
+	private static void Run(string subroutine, int wait = 0)
 	{
-		foreach (string item in new[] { "Badge", "Key", "Lamp" })
-		{
-			Texture2D icon = new Texture2D(10, 10) { name = item + " icon" };
-			((PosUiCursorManager)LogicManager.InterfaceManager.CursorManager).AddCursor(new Melnoro.Ui.Cursor("Inventory" + item, null, icon, icon, icon, Vector2.zero));
-		}
-	}
-
-	private static void ClickItem(string item)
-	{
-		Vector2 center = TextScreen.Find(item + " icon").Center;
-		EngineInput.Click(center.x, center.y);
-		Frames(2);
-	}
-
-	/// <summary>
-	/// Runs a step of the room's script, as other code calls a subroutine.
-	/// </summary>
-	private static void Run(string subroutine)
-	{
-		LogicManager.InterfaceManager.CallSubroutine(subroutine, new NoReturn());
-		Frames(2);
-	}
-
-	private class NoReturn : IAction
-	{
-		public string Name { get { return null; } }
-		public string ScriptName { get { return null; } }
-		public void Trigger() { }
+		LogicManager.InterfaceManager.CallSubroutine(subroutine, new CountingAction());
+		Frames(2 + wait);
 	}
 
 	[Fact]
@@ -262,8 +217,7 @@ public class CognitionTests : GameRun, System.IDisposable
 		LoadRoom("Post_Cognition");
 		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
 
-		EngineInput.Click(92, Screen.height - 1 + 180);
-		Frames(5);
+		ClickButton(5);
 		Assert.False(LogicManager.InterfaceManager.ScreenFader.IsFadedIn());
 		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
 		Assert.Empty(Calls);
@@ -277,13 +231,10 @@ public class CognitionTests : GameRun, System.IDisposable
 	[Fact]
 	public void PostCognitionConfirmsTheSelectedObjectOrShowsTheErrorFlash()
 	{
-		LoadRoom("Post_Cognition");
-		ClickButton();
-		Calls.Clear();
+		EnterCognition("Post_Cognition");
 
 		// With nothing selected the button gives the error flash and cognition stays on.
-		EngineInput.Click(92, Screen.height - 1 + 180);
-		Frames(5);
+		ClickButton(5);
 		Assert.False(LogicManager.InterfaceManager.ScreenFader.IsFadedIn());
 		Frames(35);
 		Assert.Equal(CognitionMode.NoPowerSelected, Bar.CurrentCognitionMode);
@@ -300,9 +251,7 @@ public class CognitionTests : GameRun, System.IDisposable
 	[Fact]
 	public void PreCognitionTakesOverTheOtherPowersOnceUnlocked()
 	{
-		LoadRoom("Post_Cognition", "Projection", "Pre_Cognition");
-		ClickButton();
-		Calls.Clear();
+		EnterCognition("Post_Cognition", "Projection", "Pre_Cognition");
 
 		ClickObject("Clock");
 		Assert.Equal(CognitionMode.NoPowerSelected, Bar.CurrentCognitionMode);
@@ -317,9 +266,7 @@ public class CognitionTests : GameRun, System.IDisposable
 	[Fact]
 	public void ProjectionMatchesThreeObjectsInAnyOrder()
 	{
-		LoadRoom("Projection");
-		ClickButton();
-		Calls.Clear();
+		EnterCognition("Projection");
 
 		ClickObject("Vase");
 		ClickObject("Letter");
@@ -338,9 +285,7 @@ public class CognitionTests : GameRun, System.IDisposable
 	[Fact]
 	public void ProjectionOfAnotherSelectionFallsBackToTheDefaultAction()
 	{
-		LoadRoom("Projection");
-		ClickButton();
-		Calls.Clear();
+		EnterCognition("Projection");
 
 		ClickObject("Letter");
 		ClickObject("Photo");
@@ -352,9 +297,7 @@ public class CognitionTests : GameRun, System.IDisposable
 	[Fact]
 	public void RegressionRunsInTwoStagesAndEndsOnlyAfterThePuzzleIsPassed()
 	{
-		LoadRoom("Regression");
-		ClickButton();
-		Calls.Clear();
+		EnterCognition("Regression");
 
 		ClickObject("Desk");
 		ClickButton();
@@ -375,10 +318,8 @@ public class CognitionTests : GameRun, System.IDisposable
 	[Fact]
 	public void TheExitButtonCancelsCognitionWithTheCancelEffect()
 	{
-		LoadRoom("Post_Cognition");
-		ClickButton();
+		EnterCognition("Post_Cognition");
 		ClickObject("Clock");
-		Calls.Clear();
 
 		ClickExit();
 
@@ -391,12 +332,9 @@ public class CognitionTests : GameRun, System.IDisposable
 	[Fact]
 	public void TheExitNodeCancelsAndGoesOnAfterASecond()
 	{
-		LoadRoom("Post_Cognition");
-		ClickButton();
-		Calls.Clear();
+		EnterCognition("Post_Cognition");
 
-		Run("ExitCognition");
-		Frames(30);
+		Run("ExitCognition", 30);
 
 		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
 		Assert.Equal(new[] { "Cognition_Canceled", "Effects canceled", "Exit done" }, Calls.OrderBy(c => c));
@@ -459,12 +397,11 @@ public class CognitionTests : GameRun, System.IDisposable
 	public void SynergyFiresTheTagsActionOnceItsItemsArePicked()
 	{
 		LoadRoom("Synergy");
-		Run("EnterSynergy");
-		Frames(40);
+		Run("EnterSynergy", 40);
 		Assert.Equal(CognitionMode.Synergy, Bar.CurrentCognitionMode);
 		Calls.Clear();
 
-		ClickItem("Key");
+		Click("KeyIcon");
 		ClickButton();
 
 		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
@@ -475,18 +412,16 @@ public class CognitionTests : GameRun, System.IDisposable
 	public void SynergyFallsBackToTheDefaultOrTheErrorAction()
 	{
 		LoadRoom("Synergy");
-		Run("EnterSynergy");
-		Frames(40);
+		Run("EnterSynergy", 40);
 		Calls.Clear();
 
-		ClickItem("Lamp");
+		Click("LampIcon");
 		ClickButton();
 		Assert.Equal(new[] { "Cognition_Finished", "Synergy default" }, Calls);
 
-		Run("EnterSynergy");
-		Frames(40);
+		Run("EnterSynergy", 40);
 		Calls.Clear();
-		ClickItem("Badge");
+		Click("BadgeIcon");
 		ClickButton();
 		Assert.Equal(new[] { "Cognition_Finished", "Synergy error" }, Calls);
 	}
@@ -517,15 +452,13 @@ public class CognitionTests : GameRun, System.IDisposable
 	public void SequenceEventsEnterCognitionWithoutCancelAndLeaveIt()
 	{
 		LoadRoom("Post_Cognition");
-		Run("Play Enter Cognition");
-		Frames(60);
+		Run("Play Enter Cognition", 60);
 		Assert.Equal(CognitionMode.NoPowerSelected, Bar.CurrentCognitionMode);
 
 		ClickExit();
 		Assert.Equal(CognitionMode.NoPowerSelected, Bar.CurrentCognitionMode);
 
-		Run("Play Exit Cognition");
-		Frames(60);
+		Run("Play Exit Cognition", 60);
 		Assert.Equal(CognitionMode.None, Bar.CurrentCognitionMode);
 		Assert.Equal(new[] { "Cognition_Started", "Effects triggered", "Cognition_Canceled", "Effects canceled" }, Calls);
 	}
@@ -533,9 +466,7 @@ public class CognitionTests : GameRun, System.IDisposable
 	[Fact]
 	public void WalkingIntoASequenceTriggerCancelsCognitionAndPlaysItsSequence()
 	{
-		LoadRoom("Post_Cognition");
-		ClickButton();
-		Calls.Clear();
+		EnterCognition("Post_Cognition");
 
 		GameObject.Find("Player").transform.position = GameObject.Find("Doorway").transform.position;
 		Frames(40);

@@ -53,11 +53,6 @@ public class MenuTests : GameRun
 		Frames(2);
 	}
 
-	static void Click(string text)
-	{
-		Click(TextScreen.Find(text));
-	}
-
 	/// <summary>
 	/// The control drawn with that text on the row of the label (e.g. a setting's "Off").
 	/// </summary>
@@ -77,10 +72,16 @@ public class MenuTests : GameRun
 		return TextScreen.Items.Any(i => i.Owner == owner);
 	}
 
-	static void Press(KeyCode key)
+	/// <summary>Holds the mouse down on the menu bar's button at x: the flag is up while held and down once let go.</summary>
+	static void Hold(float x, System.Func<bool> flag)
 	{
-		EngineInput.Key(key);
+		EngineInput.MoveMouse(x, 0.5f);
+		EngineInput.MouseDown(0);
 		Frames(2);
+		Assert.True(flag());
+		EngineInput.MouseUp(0);
+		Frames(2);
+		Assert.False(flag());
 	}
 
 	static string LogSince(int line)
@@ -96,14 +97,6 @@ public class MenuTests : GameRun
 		StartGame();
 		Click("New Game");
 		Frames(95);
-	}
-
-	private class RecordingAction : IAction
-	{
-		public int Triggered;
-		public string Name { get { return "Recording"; } }
-		public string ScriptName { get { return null; } }
-		public void Trigger() { Triggered++; }
 	}
 
 	private class LanguageProbe : PosClickableObject
@@ -219,46 +212,32 @@ public class MenuTests : GameRun
 	{
 		StartGame();
 		LanguageProbe probe = new GameObject("Probe").AddComponent<LanguageProbe>();
-		try
-		{
-			Click("Settings");
-			Click("Deutsch");
-			Assert.Equal("deu", PosPrefsManager.GetGameplayLanguage());
-			Assert.NotNull(TextScreen.Find("Einstellungen"));
-			Assert.NotNull(TextScreen.Find("Untertitel"));
-			Assert.Equal(1, probe.Changes);
+		Click("Settings");
+		Click("Deutsch");
+		Assert.Equal("deu", PosPrefsManager.GetGameplayLanguage());
+		Assert.NotNull(TextScreen.Find("Einstellungen"));
+		Assert.NotNull(TextScreen.Find("Untertitel"));
+		Assert.Equal(1, probe.Changes);
 
-			Click(TextScreen.Find("ExitButton"));
-			Assert.NotNull(TextScreen.Find("Neues Spiel"));
-		}
-		finally
-		{
-			PosPrefsManager.SetGameplayLanguage("eng");
-		}
+		Click(TextScreen.Find("ExitButton"));
+		Assert.NotNull(TextScreen.Find("Neues Spiel"));
 	}
 
 	[Fact]
 	public void TheTranslatorFallsBackToEnglishForAnUnknownLanguageAndForMissingKeys()
 	{
-		try
-		{
-			PlayerPrefs.SetString("Gameplay_Language", "xyz");
-			PosTranslator.Refresh();
-			Assert.Equal("eng", PosPrefsManager.GetGameplayLanguage());
-			Assert.Equal("New Game", PosTranslator.GetValue("GUI_MainMenu_New_Game"));
+		PlayerPrefs.SetString("Gameplay_Language", "xyz");
+		PosTranslator.Refresh();
+		Assert.Equal("eng", PosPrefsManager.GetGameplayLanguage());
+		Assert.Equal("New Game", PosTranslator.GetValue("GUI_MainMenu_New_Game"));
 
-			PosPrefsManager.SetGameplayLanguage("deu");
-			Assert.Equal("Neues Spiel", PosTranslator.GetValue("GUI_MainMenu_New_Game"));
-			Assert.Equal("Google Log-In", PosTranslator.GetValue("GUI_MainMenu_Google Log-In"));
-			Assert.Equal("no such key", PosTranslator.GetValue("GUI_NoSuchKey", "no such key"));
-			Assert.True(PosTranslator.HasTexture("ConceptArt_menu_header"));
-			Assert.NotNull(PosTranslator.GetTexture2D("ConceptArt_menu_header"));
-			Assert.Equal(new[] { "deu", "eng" }, PosTranslator.GetLanguageKeys());
-		}
-		finally
-		{
-			PosPrefsManager.SetGameplayLanguage("eng");
-		}
+		PosPrefsManager.SetGameplayLanguage("deu");
+		Assert.Equal("Neues Spiel", PosTranslator.GetValue("GUI_MainMenu_New_Game"));
+		Assert.Equal("Google Log-In", PosTranslator.GetValue("GUI_MainMenu_Google Log-In"));
+		Assert.Equal("no such key", PosTranslator.GetValue("GUI_NoSuchKey", "no such key"));
+		Assert.True(PosTranslator.HasTexture("ConceptArt_menu_header"));
+		Assert.NotNull(PosTranslator.GetTexture2D("ConceptArt_menu_header"));
+		Assert.Equal(new[] { "deu", "eng" }, PosTranslator.GetLanguageKeys());
 	}
 
 	[Fact]
@@ -299,21 +278,8 @@ public class MenuTests : GameRun
 		Assert.True(Drawn("MelsaRixHintPad"));
 		PosScript.SetGlobalBool("Global_PlayerIsCordelia", false);
 
-		EngineInput.MoveMouse(2.5f, 0.5f);
-		EngineInput.MouseDown(0);
-		Frames(2);
-		Assert.True(PosGuiLayers.HotspotTriggerOverride);
-		EngineInput.MouseUp(0);
-		Frames(2);
-		Assert.False(PosGuiLayers.HotspotTriggerOverride);
-
-		EngineInput.MoveMouse(3.5f, 0.5f);
-		EngineInput.MouseDown(0);
-		Frames(2);
-		Assert.True(MelsaRixCognitionBar.ShowTrust);
-		EngineInput.MouseUp(0);
-		Frames(2);
-		Assert.False(MelsaRixCognitionBar.ShowTrust);
+		Hold(2.5f, () => PosGuiLayers.HotspotTriggerOverride);
+		Hold(3.5f, () => MelsaRixCognitionBar.ShowTrust);
 	}
 
 	[Fact]
@@ -347,7 +313,6 @@ public class MenuTests : GameRun
 		{
 			MelsaRixMainMenu.directorsCutOn = false;
 			MelsaRixMainMenu.commentaryModeOn = false;
-			PosGuiLayers.SpecialSelectionMode = false;
 		}
 	}
 
@@ -434,7 +399,7 @@ public class MenuTests : GameRun
 	public void TheBonusVideoPlaysPausesEndsAndReplaysThroughThePlayerAndExitRestoresTheSound()
 	{
 		StartGame();
-		var done = new RecordingAction();
+		var done = new CountingAction();
 		Manager.BonusVideo.Show("Interview", done, false);
 		Frames(3);
 		MediaPlayerCtrl player = Object.FindObjectOfType<MediaPlayerCtrl>();
@@ -458,7 +423,7 @@ public class MenuTests : GameRun
 		Assert.NotNull(TextScreen.Find("Pause"));
 
 		Click(TextScreen.Find("Exit"));
-		Assert.Equal(1, done.Triggered);
+		Assert.Equal(1, done.Calls);
 		Assert.Equal(1f, PosGuiLayers.MusicMultiplier2);
 		Assert.Equal(1f, PosGuiLayers.SFXMultiplier2);
 		Frames(1);
@@ -470,14 +435,14 @@ public class MenuTests : GameRun
 	public void TheBonusContentScreenShowsItsTitleAndTextUntilClosed()
 	{
 		StartGame();
-		var done = new RecordingAction();
+		var done = new CountingAction();
 		Manager.BonusContent.Show(done, "Concept_Erica", "Early sketches of Erica.");
 		Frames(2);
 		Assert.NotNull(TextScreen.Find("Concept_Erica"));
 		Assert.NotNull(TextScreen.Find("Early sketches of Erica."));
 
 		Click(TextScreen.Items.Last(i => i.Owner == "MelsaRixBonusContent" && i.Texture == "Exit"));
-		Assert.Equal(1, done.Triggered);
+		Assert.Equal(1, done.Calls);
 		Assert.False(Drawn("MelsaRixBonusContent"));
 	}
 
@@ -507,19 +472,12 @@ public class MenuTests : GameRun
 		}
 		Assert.True((bool)(LogicManager.InterfaceManager as MonoBehaviour));
 
-		try
-		{
-			new PosScriptMainMenu_RestartGame().In();
-			Frames(45);
-			Assert.True(PosUiScreenFader.IsScreenFadingOut());
-			Frames(50);
+		new PosScriptMainMenu_RestartGame().In();
+		Frames(45);
+		Assert.True(PosUiScreenFader.IsScreenFadingOut());
+		Frames(50);
 
-			Assert.Equal("Splash", Application.loadedLevelName);
-			Assert.True(SaveGame.IsNewGame);
-		}
-		finally
-		{
-			SaveGame.IsNewGame = false;
-		}
+		Assert.Equal("Splash", Application.loadedLevelName);
+		Assert.True(SaveGame.IsNewGame);
 	}
 }

@@ -45,12 +45,7 @@ public class SaveTests : GameRun
 		camera.tag = "MainCamera";
 		camera.AddComponent<Camera>();
 		camera.AddComponent<DynamicLoadProperties>();
-		var script = new GameObject("PosScript");
-		script.SetActive(false);
-		PosScript posScript = script.AddComponent<PosScript>();
-		posScript.VisualScriptName = Room;
-		posScript.VisualScriptUuid = Melnoro.Script.Generated.Diagram_5a7e5a7e5a7e5a7e5a7e5a7e5a7e0001.Uuid;
-		script.SetActive(true);
+		AddSceneScript(Room, Melnoro.Script.Generated.Diagram_5a7e5a7e5a7e5a7e5a7e5a7e5a7e0001.Uuid);
 		new GameObject("Erica");
 	}
 
@@ -76,24 +71,10 @@ public class SaveTests : GameRun
 		Assert.Equal(Room, PosUnityHelper.GetLoadedLevelName());
 	}
 
-	static void Click(string text)
-	{
-		TextScreen.Item item = TextScreen.Find(text);
-		Assert.True(item != null, "nothing drawn with the text " + text + "\n" + TextScreen.Dump());
-		EngineInput.Click(item.Center.x, item.Center.y);
-		Frames(2);
-	}
-
-	static void Key(KeyCode key)
-	{
-		EngineInput.Key(key);
-		Frames(2);
-	}
-
 	/// <summary>Escape, Save Game, Save, then the name typed over the suggested one and Return.</summary>
 	static void SaveFromMenu(string label)
 	{
-		Key(KeyCode.Escape);
+		Press(KeyCode.Escape);
 		Click("Save Game");
 		Click("Save");
 		Click(Room);
@@ -103,7 +84,7 @@ public class SaveTests : GameRun
 
 	static void LoadFromMenu(string label)
 	{
-		Key(KeyCode.Escape);
+		Press(KeyCode.Escape);
 		Click("Load Game");
 		Click(label);
 		Click("Load");
@@ -141,7 +122,7 @@ public class SaveTests : GameRun
 		PosScript.Trigger("node-later");
 		RoomDiagram.Get<InventoryItem>("Badge").SetStatus(InventoryItemStatus.EverOwned);
 
-		Key(KeyCode.Escape);
+		Press(KeyCode.Escape);
 		Click("Load Game");
 		Assert.NotNull(TextScreen.Find("#001"));
 		Click("First");
@@ -209,26 +190,19 @@ public class SaveTests : GameRun
 		Assert.Equal("autosaved", RoomDiagram.Get<string>("Room Note"));
 		Assert.Equal(new[] { "AutoSave2", "AutoSave_Bridge" }, SaveGame.SaveGames.Select(s => s.name).OrderBy(n => n, System.StringComparer.Ordinal));
 
-		try
-		{
-			new PosScriptMainMenu_SetSaveEnabled().In(false);
-			Key(KeyCode.F5);
-			Assert.Null(TextScreen.Find("Save Game"));
-			Key(KeyCode.Escape);
-			Click("Save Game");
-			Assert.Null(TextScreen.Find("Delete"));
+		new PosScriptMainMenu_SetSaveEnabled().In(false);
+		Press(KeyCode.F5);
+		Assert.Null(TextScreen.Find("Save Game"));
+		Press(KeyCode.Escape);
+		Click("Save Game");
+		Assert.Null(TextScreen.Find("Delete"));
 
-			new PosScriptMainMenu_SetSaveEnabled().In(true);
-			Click("Return to Game");
-			Key(KeyCode.F5);
-			Assert.NotNull(TextScreen.Find("Delete"));
-			// Autosaves are kept out of the menu's list.
-			Assert.Null(TextScreen.Find("Bridge"));
-		}
-		finally
-		{
-			PosGuiLayers.IsSavingDisabled = false;
-		}
+		new PosScriptMainMenu_SetSaveEnabled().In(true);
+		Click("Return to Game");
+		Press(KeyCode.F5);
+		Assert.NotNull(TextScreen.Find("Delete"));
+		// Autosaves are kept out of the menu's list.
+		Assert.Null(TextScreen.Find("Bridge"));
 	}
 
 	[Fact]
@@ -239,7 +213,7 @@ public class SaveTests : GameRun
 		SaveFromMenu("First");
 		SetState("Sully", "overwritten", "Mom", Vector3.zero, 1);
 
-		Key(KeyCode.Escape);
+		Press(KeyCode.Escape);
 		Click("Save Game");
 		Click("First");
 		Click("Save");
@@ -251,7 +225,7 @@ public class SaveTests : GameRun
 		LoadFromMenu("First");
 		Assert.Equal("overwritten", RoomDiagram.Get<string>("Room Note"));
 
-		Key(KeyCode.Escape);
+		Press(KeyCode.Escape);
 		Click("Load Game");
 		Click("First");
 		Click("Delete");
@@ -276,35 +250,28 @@ public class SaveTests : GameRun
 	public void TheCloudStoreKeepsSavesInSteamRemoteStorageApartFromTheLocalFiles()
 	{
 		NewGame();
-		try
-		{
-			SaveGame.SetSaveGameType(new PosSaveGameSteam());
-			SetState("Gabe", "in the cloud", "Mom", Vector3.zero, 1);
-			Assert.Equal("Cloud", SaveGame.Save("Cloud"));
-			string folder = new DirectoryInfo(Application.persistentDataPath).Name.ToLower();
-			Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "SteamRemoteStorage", folder, "cloud.sav")));
+		SaveGame.SetSaveGameType(new PosSaveGameSteam());
+		SetState("Gabe", "in the cloud", "Mom", Vector3.zero, 1);
+		Assert.Equal("Cloud", SaveGame.Save("Cloud"));
+		string folder = new DirectoryInfo(Application.persistentDataPath).Name.ToLower();
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "SteamRemoteStorage", folder, "cloud.sav")));
 
-			// One document stored twice under two names: each save keeps its own name.
-			XmlDocument doc = new XmlDocument();
-			doc.AppendChild(doc.CreateElement("SaveGame"));
-			ISaveGames cloud = new PosSaveGameSteam();
-			cloud.Save("Again1", doc);
-			cloud.Save("Again2", doc);
-			Assert.Equal(new[] { "Again1", "Again2", "Cloud" }, SaveGame.SaveGames.Select(s => s.name).OrderBy(n => n, System.StringComparer.Ordinal));
+		// One document stored twice under two names: each save keeps its own name.
+		XmlDocument doc = new XmlDocument();
+		doc.AppendChild(doc.CreateElement("SaveGame"));
+		ISaveGames cloud = new PosSaveGameSteam();
+		cloud.Save("Again1", doc);
+		cloud.Save("Again2", doc);
+		Assert.Equal(new[] { "Again1", "Again2", "Cloud" }, SaveGame.SaveGames.Select(s => s.name).OrderBy(n => n, System.StringComparer.Ordinal));
 
-			SaveGame.SetSaveGameType(new PosSaveGameFile());
-			Assert.Empty(SaveGame.SaveGames);
+		SaveGame.SetSaveGameType(new PosSaveGameFile());
+		Assert.Empty(SaveGame.SaveGames);
 
-			SaveGame.SetSaveGameType(new PosSaveGameSteam());
-			SetState("Sully", "local", "Mom", Vector3.zero, 1);
-			LogicManager.InterfaceManager.MainMenu.Load("Cloud");
-			Frames(60);
-			Assert.Equal("in the cloud", RoomDiagram.Get<string>("Room Note"));
-		}
-		finally
-		{
-			SaveGame.SetSaveGameType(new PosSaveGameFile());
-		}
+		SaveGame.SetSaveGameType(new PosSaveGameSteam());
+		SetState("Sully", "local", "Mom", Vector3.zero, 1);
+		LogicManager.InterfaceManager.MainMenu.Load("Cloud");
+		Frames(60);
+		Assert.Equal("in the cloud", RoomDiagram.Get<string>("Room Note"));
 	}
 
 	[Fact]

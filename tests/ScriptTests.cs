@@ -225,13 +225,7 @@ public class ScriptTestGlobals : GlobalVariableContext
 	}
 }
 
-/// <summary>Hands the script runtime a fresh global context for each test.</summary>
-public class ScriptTestScript : PosScript
-{
-	public static void UseGlobals(Context globals) { globalContext = globals; }
-}
-
-public class ScriptTests : GameRun, IDisposable
+public class ScriptTests : GameRun
 {
 	const string Room = "ScriptRoom";
 	const string Empty = "5c000000000000000000000000000000";
@@ -243,25 +237,10 @@ public class ScriptTests : GameRun, IDisposable
 	/// </summary>
 	public ScriptTests()
 	{
-		ScriptTestScript.UseGlobals(new ScriptTestGlobals());
+		Globals.Use(new ScriptTestGlobals());
 		SaveGame.IsNewGame = true;
 		Melnoro.Config.GameSetup.Create();
-		if ((LogicManager.InterfaceManager as UnityEngine.Object) == null)
-		{
-			LogicManager.InterfaceManager = Melnoro.Ui.Rue.InterfaceManager.Create();
-		}
-		var cursors = (PosUiCursorManager)LogicManager.InterfaceManager.CursorManager;
-		foreach (string item in new[] { "Key", "Rope", "Grapple" })
-		{
-			var icon = new Texture2D(1, 1) { name = item + "Icon" };
-			cursors.AddCursor(new Melnoro.Ui.Cursor("Inventory" + item, "", icon, icon, icon, Vector2.zero));
-		}
-	}
-
-	void IDisposable.Dispose()
-	{
-		ScriptTestScript.UseGlobals(null);
-		Dispose();
+		AddItemCursors("Key", "Rope", "Grapple");
 	}
 
 	/// <summary>Loads a scene holding its objects and a PosScript with the given diagram, as a level load does.</summary>
@@ -270,12 +249,7 @@ public class ScriptTests : GameRun, IDisposable
 		Engine.RegisterScene(scene, () =>
 		{
 			if (objects != null) objects();
-			var go = new GameObject("PosScript");
-			go.SetActive(false);
-			var script = go.AddComponent<PosScript>();
-			script.VisualScriptName = scene;
-			script.VisualScriptUuid = uuid;
-			go.SetActive(true);
+			AddSceneScript(scene, uuid);
 		});
 		UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
 		Frames(3);
@@ -309,14 +283,6 @@ public class ScriptTests : GameRun, IDisposable
 		return PosScript.CurrentSceneScript.SaveScriptData().currentSceneScriptValues[name];
 	}
 
-	static void ClickOn(string text)
-	{
-		var item = TextScreen.Find(text);
-		Assert.True(item != null, text + " not drawn:\n" + TextScreen.Dump());
-		EngineInput.Click(item.Center.x, item.Center.y);
-		Frames(2);
-	}
-
 	static InventoryItem Item(string name) { return PosScript.GlobalContext.Get<InventoryItem>(name); }
 
 	[Fact]
@@ -338,22 +304,22 @@ public class ScriptTests : GameRun, IDisposable
 		Visit(Room, "5c0000000000000000000000000000a1");
 		Assert.Equal(new[] { "Key", "Rope" }, PosScript.OwnedInventoryItems);
 
-		ClickOn("inv_frame");
+		Click("inv_frame");
 		Frames(15);
 		Assert.NotNull(TextScreen.Find("RopeIcon"));
-		ClickOn("KeyIcon");
+		Click("KeyIcon");
 		Assert.Equal("Key", PosScript.CurrentItem);
 
 		Frames(15);
-		ClickOn("inv_frame");
+		Click("inv_frame");
 		Frames(15);
-		ClickOn("InventoryCursorLook");
-		ClickOn("KeyIcon");
+		Click("InventoryCursorLook");
+		Click("KeyIcon");
 		Assert.Single(NewLog("5201"));
 
-		ClickOn("InventoryCursorCombine");
-		ClickOn("KeyIcon");
-		ClickOn("RopeIcon");
+		Click("InventoryCursorCombine");
+		Click("KeyIcon");
+		Click("RopeIcon");
 		Assert.Single(NewLog("5203"));
 		Assert.Equal(new[] { "Grapple" }, PosScript.OwnedInventoryItems);
 		Assert.Equal(InventoryItemStatus.EverOwned, Item("Key").Status);
@@ -436,7 +402,7 @@ public class ScriptTests : GameRun, IDisposable
 		PosScript.SetGlobalBool("Global_PlayerIsCordelia", true);
 		Frames(30);
 
-		ClickOn("Hintpad_Trans");
+		Click("Hintpad_Trans");
 
 		Assert.NotNull(TextScreen.Find("Hint_Door_Question"));
 		Assert.NotNull(TextScreen.Find("Hint_Door_Answer1"));
@@ -445,7 +411,7 @@ public class ScriptTests : GameRun, IDisposable
 
 		// The unrevealed page shows the brain; clicking it reveals the answer.
 		Assert.Null(TextScreen.Find("Hint_Gate_Answer1"));
-		ClickOn("Brain");
+		Click("Brain");
 		Assert.NotNull(TextScreen.Find("Hint_Gate_Answer1"));
 	}
 
@@ -471,20 +437,13 @@ public class ScriptTests : GameRun, IDisposable
 	{
 		PosScript.LoadedFromSave = true;
 		PosGuiLayers.HideOverlayGUI = true;
-		try
-		{
-			Visit(Room, "5c0000000000000000000000000000e1");
+		Visit(Room, "5c0000000000000000000000000000e1");
 
-			Assert.Equal(new[] { "5401", "5402", "5410", "5421" }, NewLog("54"));
-			Assert.Single(NewLog("True"));
-			Assert.Single(NewLog("2.5"));
-			Assert.True(PosGuiLayers.NoTeleporting);
-			Assert.False(PosGuiLayers.HideOverlayGUI);
-		}
-		finally
-		{
-			PosGuiLayers.NoTeleporting = false;
-		}
+		Assert.Equal(new[] { "5401", "5402", "5410", "5421" }, NewLog("54"));
+		Assert.Single(NewLog("True"));
+		Assert.Single(NewLog("2.5"));
+		Assert.True(PosGuiLayers.NoTeleporting);
+		Assert.False(PosGuiLayers.HideOverlayGUI);
 	}
 
 	[Fact]
@@ -497,7 +456,7 @@ public class ScriptTests : GameRun, IDisposable
 		Assert.NotNull(picture);
 		Assert.Equal(1080f, picture.Rect.height);
 
-		ClickOn("X");
+		Click("X");
 		Assert.Null(TextScreen.Find("Picture"));
 
 		new PosScriptImageDisplayer_Open().In("Script/Picture", false, true, false, false, false, 0, true);
