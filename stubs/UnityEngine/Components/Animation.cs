@@ -31,11 +31,8 @@ namespace UnityEngine
 		float lengthValue;
 		/// <summary>Length in seconds; the stand-in's clips carry it as data (the prefab field "length").</summary>
 		public float length { get { return lengthValue; } internal set { lengthValue = value; } }
-		public float frameRate { get; set; } = 30f;
 		public WrapMode wrapMode { get; set; }
 		public bool legacy { get; set; }
-		public bool empty { get { return lengthValue <= 0f; } }
-		public Bounds localBounds { get; set; }
 		public void SampleAnimation(GameObject go, float time) { }
 	}
 
@@ -57,7 +54,6 @@ namespace UnityEngine
 		public float speed { get; set; } = 1f;
 		public float length { get { return clip != null ? clip.length : 0f; } }
 		public float time { get { return timeValue; } set { timeValue = value; } }
-		public float normalizedTime { get { return length > 0f ? timeValue / length : 0f; } set { timeValue = value * length; } }
 		/// <summary>Setting the weight ends a fade in progress.</summary>
 		public float weight { get { return weightValue; } set { weightValue = value; targetWeight = value; fadeRate = 0f; } }
 		public bool enabled { get { return enabledValue; } set { enabledValue = value; if (!value) stopWhenFaded = false; } }
@@ -109,11 +105,8 @@ namespace UnityEngine
 
 		public AnimationClip clip { get; set; }
 		public bool playAutomatically { get; set; } = true;
-		public Bounds localBounds { get; set; }
 
 		WrapMode wrapModeValue;
-		/// <summary>Setting it sets every state's wrap mode too, as in the engine.</summary>
-		public WrapMode wrapMode { get { return wrapModeValue; } set { wrapModeValue = value; foreach (AnimationState s in States) s.wrapMode = value; } }
 
 		List<AnimationState> States
 		{
@@ -141,13 +134,10 @@ namespace UnityEngine
 			States.RemoveAll(s => s.name == newName);
 			States.Add(new AnimationState { owner = this, name = newName, clip = clip, wrapMode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : wrapModeValue });
 		}
-		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame) { AddClip(clip, newName); }
-		public void AddClip(AnimationClip clip, string newName, int firstFrame, int lastFrame, bool addLoopFrame) { AddClip(clip, newName); }
 		public void RemoveClip(AnimationClip clip) { States.RemoveAll(s => s.clip == clip); }
 		public void RemoveClip(string clipName) { States.RemoveAll(s => s.name == clipName); }
 
 		public bool Play() { return clip != null && Play(clip.name, PlayMode.StopSameLayer); }
-		public bool Play(PlayMode mode) { return clip != null && Play(clip.name, mode); }
 		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
 		/// <summary>Starts the state at full weight and stops the others of its layer (or all); it does not rewind a playing state.</summary>
 		public bool Play(string animation, PlayMode mode)
@@ -159,7 +149,6 @@ namespace UnityEngine
 			return true;
 		}
 
-		public void CrossFade(string animation) { CrossFade(animation, 0.3f, PlayMode.StopSameLayer); }
 		public void CrossFade(string animation, float fadeLength) { CrossFade(animation, fadeLength, PlayMode.StopSameLayer); }
 		/// <summary>Fades the state in to weight 1 and the others of its layer (or all) out, stopping them when faded.</summary>
 		public void CrossFade(string animation, float fadeLength, PlayMode mode)
@@ -172,8 +161,6 @@ namespace UnityEngine
 			s.FadeTo(1f, fadeLength, false);
 		}
 
-		public void Blend(string animation) { Blend(animation, 1f, 0.3f); }
-		public void Blend(string animation, float targetWeight) { Blend(animation, targetWeight, 0.3f); }
 		/// <summary>Fades the state's weight toward the target; other states are left alone.</summary>
 		public void Blend(string animation, float targetWeight, float fadeLength)
 		{
@@ -183,14 +170,7 @@ namespace UnityEngine
 			s.FadeTo(targetWeight, fadeLength, false);
 		}
 
-		public AnimationState PlayQueued(string animation) { return PlayQueued(animation, QueueMode.CompleteOthers, PlayMode.StopSameLayer); }
-		public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode = PlayMode.StopSameLayer) { return Play(animation, mode) ? this[animation] : null; }
-
-		/// <summary>Stops every state: disabled, weight 0, rewound.</summary>
-		public void Stop() { foreach (AnimationState s in States) s.Halt(); }
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) s.Halt(); }
-		public void Rewind() { foreach (AnimationState s in States) s.time = 0f; }
-		public void Rewind(string name) { AnimationState s = this[name]; if (s != null) s.time = 0f; }
 		/// <summary>Applies the current pose; there is no skeleton to pose.</summary>
 		public void Sample() { }
 

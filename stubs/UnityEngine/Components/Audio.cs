@@ -10,7 +10,6 @@ namespace UnityEngine.Audio
 	public class AudioMixer : Object
 	{
 		readonly Dictionary<string, float> values = new Dictionary<string, float>();
-		public AudioMixerGroup outputAudioMixerGroup { get; set; }
 		public bool SetFloat(string name, float value) { values[name] = value; return true; }
 		/// <summary>False for a parameter never set.</summary>
 		public bool GetFloat(string name, out float value) { return values.TryGetValue(name, out value); }
@@ -80,9 +79,6 @@ namespace UnityEngine
 		public bool playOnAwake { get; set; } = true;
 		public float spatialBlend { get; set; }
 		public float minDistance { get; set; } = 1f;
-		public float maxDistance { get; set; } = 500f;
-		public int priority { get; set; } = 128;
-		public AudioMixerGroup outputAudioMixerGroup { get; set; }
 		public bool ignoreListenerPause { get; set; }
 
 		float timeValue;
@@ -92,23 +88,11 @@ namespace UnityEngine
 
 		/// <summary>Starts the clip from its current position; a source already playing starts over.</summary>
 		public void Play() { if (playing && !paused) timeValue = 0f; playing = clip != null; paused = false; delay = 0f; }
-		public void Play(ulong delaySamples) { PlayDelayed(clip != null ? (float)delaySamples / clip.frequency : 0f); }
-		public void PlayDelayed(float seconds) { Play(); delay = Math.Max(0f, seconds); }
 		public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
 		public void PlayOneShot(AudioClip oneShot, float volumeScale) { if (oneShot != null) oneShotLeft = Math.Max(oneShotLeft, oneShot.length / Math.Max(0.01f, Math.Abs(pitch))); }
 		public void Stop() { playing = false; paused = false; delay = 0f; timeValue = 0f; oneShotLeft = 0f; }
 		public void Pause() { if (playing) { playing = false; paused = true; } }
 		public void UnPause() { if (paused) { paused = false; playing = true; } }
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
-		{
-			var go = new GameObject("One shot audio");
-			go.transform.position = position;
-			var source = go.AddComponent<AudioSource>();
-			source.clip = clip; source.volume = volume; source.Play();
-			Object.Destroy(go, clip != null ? clip.length : 0f);
-		}
 
 		void OnEnable() { if (playOnAwake && clip != null && !playing) Play(); }
 		void OnDisable() { Stop(); }
@@ -133,7 +117,6 @@ namespace UnityEngine
 
 	public class AudioListener : Behaviour
 	{
-		public static float volume { get; set; } = 1f;
 		public static bool pause { get; set; }
 	}
 }

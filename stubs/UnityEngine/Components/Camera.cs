@@ -4,7 +4,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-
 	public class Camera : Behaviour
 	{
 		public float fieldOfView { get; set; } = 60f;
@@ -14,8 +13,6 @@ namespace UnityEngine
 		public float orthographicSize { get; set; } = 5f;
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public int cullingMask { get; set; } = -1;
-		public float depth { get; set; }
-		public Color backgroundColor { get; set; } = new Color(0.19f, 0.3f, 0.47f, 0f);
 
 		bool customAspect; float aspectValue;
 		bool customProjection; Matrix4x4 projectionValue;
@@ -33,7 +30,6 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		public static Camera current { get { return null; } }
 
 		public Rect pixelRect
 		{

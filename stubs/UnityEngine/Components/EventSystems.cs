@@ -14,11 +14,6 @@ namespace UnityEngine.EventSystems
 	public class EventSystem : UIBehaviour
 	{
 		public static EventSystem current { get; set; }
-		public GameObject currentSelectedGameObject { get; private set; }
-		public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
-		/// <summary>No uGUI raycasting: the pointer is never over a uGUI object.</summary>
-		public bool IsPointerOverGameObject() { return false; }
-		public bool IsPointerOverGameObject(int pointerId) { return false; }
 		protected virtual void OnEnable() { if (current == null) current = this; }
 		protected virtual void OnDisable() { if (current == this) current = null; }
 	}
@@ -29,7 +24,6 @@ namespace UnityEngine.EventSystems
 		public EventSystem currentEventSystem { get; private set; }
 		public bool used { get; private set; }
 		public void Use() { used = true; }
-		public void Reset() { used = false; }
 	}
 
 	public class PointerEventData : BaseEventData
@@ -37,9 +31,7 @@ namespace UnityEngine.EventSystems
 		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public Vector2 position { get; set; }
-		public Vector2 delta { get; set; }
 		public InputButton button { get; set; }
 		public int clickCount { get; set; }
-		public int pointerId { get; set; } = -1;
 	}
 }

@@ -6,12 +6,6 @@ namespace UnityEngine
 		public string text { get; set; } = "";
 		public Font font { get; set; }
 		public int fontSize { get; set; }
-		public FontStyle fontStyle { get; set; }
-		public Color color { get; set; } = Color.white;
-		public TextAnchor anchor { get; set; } = TextAnchor.UpperLeft;
-		public float lineSpacing { get; set; } = 1f;
-		public float offsetZ { get; set; }
-		public bool richText { get; set; } = true;
 	}
 
 	/// <summary>Placed in viewport space by its transform (position, and scale as size), plus pixel offsets.</summary>
@@ -20,8 +14,6 @@ namespace UnityEngine
 		/// <summary>The screen pixels it covers, origin bottom-left; without a camera, the whole screen is the viewport.</summary>
 		public virtual Rect GetScreenRect() { return GetScreenRect(null); }
 		public virtual Rect GetScreenRect(Camera camera) { return new Rect(Anchor(camera), Vector2.zero); }
-		public bool HitTest(Vector3 screenPosition) { return HitTest(screenPosition, null); }
-		public bool HitTest(Vector3 screenPosition, Camera camera) { return isActiveAndEnabled && GetScreenRect(camera).Contains(screenPosition); }
 
 		internal static Rect Viewport(Camera camera) { return camera != null ? camera.pixelRect : new Rect(0f, 0f, Screen.width, Screen.height); }
 		internal Vector2 Anchor(Camera camera) { Rect v = Viewport(camera); Vector3 p = transform.position; return new Vector2(v.x + p.x * v.width, v.y + p.y * v.height); }
@@ -29,10 +21,7 @@ namespace UnityEngine
 
 	public class GUITexture : GUIElement
 	{
-		public Texture texture { get; set; }
-		public Color color { get; set; } = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		public Rect pixelInset { get; set; }
-		public RectOffset border { get; set; } = new RectOffset();
 
 		public override Rect GetScreenRect(Camera camera)
 		{
@@ -46,14 +35,10 @@ namespace UnityEngine
 	{
 		Material materialValue;
 		public string text { get; set; } = "";
-		public Font font { get; set; }
 		public int fontSize { get; set; }
-		public FontStyle fontStyle { get; set; }
-		public Color color { get; set; } = Color.white;
 		public Vector2 pixelOffset { get; set; }
 		public TextAnchor anchor { get; set; } = TextAnchor.UpperLeft;
 		public float lineSpacing { get; set; } = 1f;
-		public bool richText { get; set; } = true;
 		/// <summary>The element's own material, made on first use.</summary>
 		public Material material { get { return materialValue ?? (materialValue = new Material((Shader)null) { name = "Font Material" }); } set { materialValue = value; } }
 

@@ -13,9 +13,7 @@ namespace UnityEngine
 	/// <summary>No bundles are built for the stand-in: loading one gives null.</summary>
 	public class AssetBundle : Object
 	{
-		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
 		public Object LoadAsset(string name, Type type) { return null; }
-		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
 		public bool Contains(string name) { return false; }
 		public void Unload(bool unloadAllLoadedObjects) { Object.DestroyImmediate(this); }
 	}

@@ -31,16 +31,6 @@ namespace UnityEngine.AI
 			hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, distance = 0f, mask = 1, hit = true };
 			return true;
 		}
-		public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
-		{
-			path.SetLine(sourcePosition, targetPosition);
-			return true;
-		}
-		public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, int areaMask)
-		{
-			hit = new NavMeshHit { position = targetPosition, normal = Vector3.up, distance = Vector3.Distance(sourcePosition, targetPosition), mask = 1 };
-			return false;
-		}
 	}
 
 	/// <summary>Keeps its settings and computes its path (the straight line, ready on the next frame's Update);
@@ -56,10 +46,8 @@ namespace UnityEngine.AI
 		public float speed { get; set; } = 3.5f;
 		public float acceleration { get; set; } = 8f;
 		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2f;
 		public float stoppingDistance { get; set; }
 		public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
-		public int areaMask { get; set; } = NavMesh.AllAreas;
 		public bool isStopped { get; set; }
 		public bool pathPending { get { return pending; } }
 		public bool hasPath { get { return hasDestination && !pending; } }
@@ -77,7 +65,6 @@ namespace UnityEngine.AI
 			}
 			set { SetPath(value); }
 		}
-		public Vector3 destination { get { return hasDestination ? destinationValue : transform.position; } set { SetDestination(value); } }
 
 		/// <summary>Asks for the straight path from the agent's position; pathPending holds until the next frame's Update.
 		/// It works after Stop() as well.</summary>
@@ -100,13 +87,10 @@ namespace UnityEngine.AI
 			destinationValue = p.cornersValue[p.cornersValue.Length - 1]; hasDestination = true; pending = false; nextCorner = 1;
 			return true;
 		}
-		public bool CalculatePath(Vector3 targetPosition, NavMeshPath p) { return NavMesh.CalculatePath(transform.position, targetPosition, areaMask, p); }
 		public void ResetPath() { hasDestination = false; pending = false; pathValue.ClearCorners(); }
 		/// <summary>Moves the agent (and its transform) at once and drops its path.</summary>
 		public bool Warp(Vector3 newPosition) { transform.position = newPosition; ResetPath(); return true; }
-		public void Move(Vector3 offset) { transform.position += offset; }
 		[System.Obsolete] public void Stop() { isStopped = true; velocity = Vector3.zero; }
-		[System.Obsolete] public void Resume() { isStopped = false; }
 
 		void Update()
 		{

@@ -16,9 +16,7 @@ namespace UnityEngine
 		List<Material> instances = new List<Material>();
 
 		public bool enabled { get; set; } = true;
-		public bool isVisible { get { return enabled && gameObject != null && gameObject.activeInHierarchy; } }
 		public ShadowCastingMode shadowCastingMode { get; set; } = ShadowCastingMode.On;
-		public int sortingOrder { get; set; }
 		/// <summary>The unit cube of the object's transform, the stand-in's mesh.</summary>
 		public Bounds bounds { get { return Collider.WorldBox(transform, new Bounds(Vector3.zero, Vector3.one)); } }
 
@@ -59,16 +57,6 @@ namespace UnityEngine
 
 	public class Shader : Object
 	{
-		static readonly Dictionary<string, Shader> found = new Dictionary<string, Shader>();
-		public int renderQueue { get; set; } = 2000;
-		public bool isSupported { get { return true; } }
-		/// <summary>Any name is a shader; the same name gives the same shader.</summary>
-		public static Shader Find(string name)
-		{
-			if (name == null) return null;
-			if (!found.TryGetValue(name, out Shader s) || !s) found[name] = s = new Shader { name = name };
-			return s;
-		}
 	}
 
 	public class Material : Object
@@ -91,9 +79,6 @@ namespace UnityEngine
 		public void SetColor(string name, Color value) { colors[name] = value; }
 		public Color GetColor(string name) { return colors.TryGetValue(name, out Color c) ? c : new Color(0f, 0f, 0f, 0f); }
 		public void SetFloat(string name, float value) { floats[name] = value; }
-		public float GetFloat(string name) { return floats.TryGetValue(name, out float f) ? f : 0f; }
-		public void SetInt(string name, int value) { floats[name] = value; }
-		public int GetInt(string name) { return (int)GetFloat(name); }
 		public void SetVector(string name, Vector4 value) { vectors[name] = value; }
 		public void SetTexture(string name, Texture value) { textures[name] = value; }
 		public Texture GetTexture(string name) { return textures.TryGetValue(name, out Texture t) ? t : null; }
@@ -104,11 +89,6 @@ namespace UnityEngine
 			colors = new Dictionary<string, Color>(source.colors); floats = new Dictionary<string, float>(source.floats);
 			vectors = new Dictionary<string, Vector4>(source.vectors); textures = new Dictionary<string, Texture>(source.textures);
 		}
-		public void Lerp(Material start, Material end, float t)
-		{
-			foreach (string k in start.colors.Keys.Intersect(end.colors.Keys).ToList()) colors[k] = Color.Lerp(start.colors[k], end.colors[k], t);
-			foreach (string k in start.floats.Keys.Intersect(end.floats.Keys).ToList()) floats[k] = Mathf.Lerp(start.floats[k], end.floats[k], t);
-		}
 		internal override Object CloneObject() { var m = (Material)base.CloneObject(); m.CopyPropertiesFromMaterial(this); return m; }
 	}
 
@@ -117,11 +97,6 @@ namespace UnityEngine
 
 	public class Light : Behaviour
 	{
-		public LightType type { get; set; } = LightType.Point;
-		public Color color { get; set; } = Color.white;
-		public float range { get; set; } = 10f;
-		public LightShadows shadows { get; set; }
-		public int cullingMask { get; set; } = -1;
 	}
 
 	/// <summary>Keeps its start values and play state; it emits nothing.</summary>
@@ -129,21 +104,6 @@ namespace UnityEngine
 	{
 		bool playing, paused;
 		public Color startColor { get; set; } = Color.white;
-		public bool playOnAwake { get; set; } = true;
-		public bool loop { get; set; } = true;
-		public bool isPlaying { get { return playing; } }
-		public bool isPaused { get { return paused; } }
-		public bool isStopped { get { return !playing && !paused; } }
-
-		IEnumerable<ParticleSystem> Systems(bool withChildren) { return withChildren ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
-		public void Play() { Play(true); }
-		public void Play(bool withChildren) { foreach (var p in Systems(withChildren)) { p.playing = true; p.paused = false; } }
-		public void Stop() { Stop(true); }
-		public void Stop(bool withChildren) { foreach (var p in Systems(withChildren)) { p.playing = false; p.paused = false; } }
-		public void Pause() { Pause(true); }
-		public void Pause(bool withChildren) { foreach (var p in Systems(withChildren)) if (p.playing) { p.playing = false; p.paused = true; } }
-		public void Clear() { }
-		public void Clear(bool withChildren) { }
 	}
 
 	public static class QualitySettings

@@ -8,8 +8,6 @@ namespace UnityEngine.UI
 	{
 		public virtual Color color { get; set; } = Color.white;
 		public bool raycastTarget { get; set; } = true;
-		public virtual Material material { get; set; }
-		public Canvas canvas { get { return GetComponentInParent<Canvas>(); } }
 	}
 
 	public class MaskableGraphic : Graphic
@@ -20,18 +18,11 @@ namespace UnityEngine.UI
 	{
 		string textValue = "";
 		public virtual string text { get { return textValue; } set { textValue = value ?? ""; } }
-		public Font font { get; set; }
-		public int fontSize { get; set; } = 14;
-		public FontStyle fontStyle { get; set; }
-		public TextAnchor alignment { get; set; } = TextAnchor.UpperLeft;
-		public float lineSpacing { get; set; } = 1f;
 	}
 
 	public class Image : MaskableGraphic
 	{
 		public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
-		public Sprite sprite { get; set; }
-		public Type type { get; set; }
 	}
 
 	public struct ColorBlock
@@ -62,14 +53,12 @@ namespace UnityEngine.UI
 		public enum Transition { None = 0, ColorTint = 1, SpriteSwap = 2, Animation = 3 }
 		public bool interactable { get; set; } = true;
 		public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
-		public Transition transition { get; set; } = Transition.ColorTint;
 		public virtual bool IsInteractable()
 		{
 			for (Transform t = transform; t != null; t = t.parent)
 				foreach (CanvasGroup g in t.GetComponents<CanvasGroup>()) { if (g.enabled && !g.interactable) return false; if (g.ignoreParentGroups) return interactable; }
 			return interactable;
 		}
-		public virtual void Select() { if (EventSystem.current != null) EventSystem.current.SetSelectedGameObject(gameObject); }
 	}
 
 	public class Button : Selectable, IPointerClickHandler
@@ -103,7 +92,6 @@ namespace UnityEngine.UI
 		float minValueF, maxValueF = 1f, valueF;
 		bool whole;
 		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-		public bool wholeNumbers { get { return whole; } set { whole = value; Set(valueF, true); } }
 		/// <summary>Clamped to the range (rounded with wholeNumbers); a change fires onValueChanged.</summary>
 		public virtual float value { get { return whole ? Mathf.Round(valueF) : valueF; } set { Set(value, true); } }
 		public float normalizedValue
@@ -125,45 +113,16 @@ namespace UnityEngine.UI
 	{
 		public class ScrollEvent : UnityEvent<float> { }
 		float valueF, sizeF = 0.2f;
-		public ScrollEvent onValueChanged { get; set; } = new ScrollEvent();
-		public int numberOfSteps { get; set; }
-		public float size { get { return sizeF; } set { sizeF = Mathf.Clamp01(value); } }
-		/// <summary>Clamped to 0..1 (snapped to the steps); a change fires onValueChanged.</summary>
-		public float value
-		{
-			get { float v = valueF; if (numberOfSteps > 1) v = Mathf.Round(v * (numberOfSteps - 1)) / (numberOfSteps - 1); return v; }
-			set { float v = Mathf.Clamp01(value); if (v == valueF) return; valueF = v; onValueChanged.Invoke(this.value); }
-		}
 	}
 
 	public class InputField : Selectable
 	{
 		public class OnChangeEvent : UnityEvent<string> { }
-		string textValue = "";
-		public OnChangeEvent onValueChanged { get; set; } = new OnChangeEvent();
 		public Color selectionColor { get; set; } = new Color(0.65882355f, 0.80784315f, 1f, 0.7529412f);
-		public int characterLimit { get; set; }
-		public Text textComponent { get; set; }
-		public Graphic placeholder { get; set; }
-		/// <summary>Cut to characterLimit; a change fires onValueChanged and shows in textComponent.</summary>
-		public string text
-		{
-			get { return textValue; }
-			set
-			{
-				string v = value ?? "";
-				if (characterLimit > 0 && v.Length > characterLimit) v = v.Substring(0, characterLimit);
-				if (v == textValue) return;
-				textValue = v;
-				if (textComponent != null) textComponent.text = v;
-				onValueChanged.Invoke(v);
-			}
-		}
 	}
 
 	public class LayoutElement : UIBehaviour
 	{
-		public float minWidth { get; set; } = -1f;
 		public float minHeight { get; set; } = -1f;
 		public float preferredHeight { get; set; } = -1f;
 	}
@@ -177,5 +136,4 @@ namespace UnityEngine.UI
 	{
 		public float spacing { get; set; }
 	}
-
 }

@@ -94,18 +94,12 @@ namespace UnityEngine
 
 	public class Font : Object
 	{
-		public Font() { }
 		public Font(string name) { this.name = name; }
-		public Material material { get; set; }
-		public int fontSize { get; set; }
-		public bool dynamic { get { return true; } }
 	}
 
 	public class TextAsset : Object
 	{
 		readonly byte[] data;
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text); }
 		internal TextAsset(string name, byte[] data) { this.name = name; this.data = data; }
 		public string text { get { return Encoding.UTF8.GetString(data).TrimStart('\uFEFF'); } }
 		public byte[] bytes { get { return data; } }

@@ -15,12 +15,9 @@ namespace UnityEngine
 		public string tag { get { return gameObjectValue.tag; } set { gameObjectValue.tag = value; } }
 		public bool CompareTag(string t) { return gameObjectValue.CompareTag(t); }
 
-		public Component GetComponent(Type type) { return gameObjectValue.GetComponent(type); }
 		public T GetComponent<T>() { return gameObjectValue.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return gameObjectValue.GetComponents<T>(); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return gameObjectValue.GetComponentsInChildren<T>(includeInactive); }
 		public T[] GetComponentsInChildren<T>() { return gameObjectValue.GetComponentsInChildren<T>(false); }
-		public T GetComponentInParent<T>() { return gameObjectValue.GetComponentInParent<T>(); }
 		public void SendMessage(string methodName) { gameObjectValue.SendMessage(methodName); }
 
 		/// <summary>Called on a clone after Instantiate copied its fields; stand-in components deep-copy their own state.</summary>

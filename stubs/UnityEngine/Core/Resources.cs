@@ -94,7 +94,6 @@ namespace UnityEngine
 			}
 			return found.ToArray();
 		}
-		public static T[] LoadAll<T>(string path) where T : Object { return LoadAll(path, typeof(T)).Cast<T>().ToArray(); }
 
 		public static void UnloadAsset(Object assetToUnload)
 		{

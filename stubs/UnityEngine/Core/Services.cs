@@ -55,15 +55,11 @@ namespace UnityEngine
 		}
 		internal static void ResetDataPath() { dataFolder = null; }
 		public static string dataPath { get { return AppContext.BaseDirectory; } }
-		public static bool isPlaying { get { return true; } }
 		public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-		public static string version { get { return "1.0"; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static bool isLoadingLevel { get; internal set; }
 		[Obsolete] public static string loadedLevelName { get { return SceneManager.GetActiveScene().name; } }
-		[Obsolete] public static int loadedLevel { get { return SceneManager.GetActiveScene().buildIndex; } }
 		[Obsolete] public static void LoadLevel(string name) { SceneManager.LoadScene(name); }
-		[Obsolete] public static void LoadLevel(int index) { SceneManager.LoadScene(index); }
 		public static void OpenURL(string url) { Console.WriteLine("OpenURL " + url); }
 		public static void Quit() { PlayerPrefs.Save(); Engine.QuitRequested = true; }
 	}
@@ -73,7 +69,6 @@ namespace UnityEngine
 		public bool isDone { get; internal set; } = true;
 		public float progress { get { return isDone ? 1f : 0f; } }
 		public bool allowSceneActivation { get; set; } = true;
-		public int priority { get; set; }
 	}
 
 	public static class Debug
@@ -89,13 +84,9 @@ namespace UnityEngine
 			Application.Report(text, "", type);
 		}
 		public static void Log(object message) { Write(LogType.Log, message); }
-		public static void Log(object message, Object context) { Write(LogType.Log, message); }
 		public static void LogWarning(object message) { Write(LogType.Warning, message); }
-		public static void LogWarning(object message, Object context) { Write(LogType.Warning, message); }
 		public static void LogError(object message) { Write(LogType.Error, message); }
-		public static void LogError(object message, Object context) { Write(LogType.Error, message); }
 		public static void LogException(Exception exception) { Write(LogType.Exception, exception); }
-		public static void LogException(Exception exception, Object context) { Write(LogType.Exception, exception); }
 		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 
@@ -135,19 +126,15 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Values[key] = "i" + value.ToString(CultureInfo.InvariantCulture); }
 		public static void SetFloat(string key, float value) { Values[key] = "f" + value.ToString("R", CultureInfo.InvariantCulture); }
 		public static void SetString(string key, string value) { Values[key] = "s" + value; }
-		public static int GetInt(string key) { return GetInt(key, 0); }
 		public static int GetInt(string key, int defaultValue)
 		{
 			return Values.TryGetValue(key, out string v) && v[0] == 'i' ? int.Parse(v.Substring(1), CultureInfo.InvariantCulture) : defaultValue;
 		}
-		public static float GetFloat(string key) { return GetFloat(key, 0f); }
 		public static float GetFloat(string key, float defaultValue)
 		{
 			return Values.TryGetValue(key, out string v) && v[0] == 'f' ? float.Parse(v.Substring(1), CultureInfo.InvariantCulture) : defaultValue;
 		}
-		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out string v) && v[0] == 's' ? v.Substring(1) : defaultValue; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
 		public static void Save() { File.WriteAllLines(FilePath, Values.Select(p => Escape(p.Key) + "\t" + Escape(p.Value))); }
 		/// <summary>Forgets the values in memory, so the next read comes from the file (a new start).</summary>
 		internal static void Reload() { values = null; }
@@ -161,7 +148,6 @@ namespace UnityEngine.SceneManagement
 		internal string sceneName;
 		internal int index;
 		public string name { get { return sceneName; } }
-		public int buildIndex { get { return index; } }
 	}
 
 	public static class SceneManager
@@ -172,7 +158,6 @@ namespace UnityEngine.SceneManagement
 		public static void LoadScene(string sceneName) { RequestLoad(sceneName); }
 		public static void LoadScene(int sceneBuildIndex) { RequestLoad(sceneBuildIndex >= 0 && sceneBuildIndex < names.Count ? names[sceneBuildIndex] : "Scene" + sceneBuildIndex); }
 		public static AsyncOperation LoadSceneAsync(string sceneName) { RequestLoad(sceneName); return new AsyncOperation(); }
-		public static AsyncOperation LoadSceneAsync(int sceneBuildIndex) { LoadScene(sceneBuildIndex); return new AsyncOperation(); }
 		internal static void RequestLoad(string name) { Engine.RequestSceneLoad(name); }
 		internal static void SetActive(string name)
 		{

@@ -8,14 +8,6 @@ namespace UnityEngine
 
         public Event() { }
         internal Event(EventType t, Vector2 screenPos) { m_Type = t; rawType = t; screenMouse = screenPos; }
-        public Event(int displayIndex) { }
-        public Event(Event other)
-        {
-            if (other == null) return;
-            m_Type = other.m_Type; rawType = other.rawType; screenMouse = other.screenMouse; delta = other.delta;
-            button = other.button; clickCount = other.clickCount; keyCode = other.keyCode; character = other.character;
-            modifiers = other.modifiers; pressure = other.pressure; commandName = other.commandName;
-        }
 
         /// <summary>The event OnGUI is processing; null outside OnGUI.</summary>
         public static Event current { get; set; }
@@ -31,17 +23,12 @@ namespace UnityEngine
         public KeyCode keyCode { get; set; }
         public char character { get; set; }
         public EventModifiers modifiers { get; set; }
-        public float pressure { get; set; }
-        public string commandName { get; set; } = "";
-        public int displayIndex { get; set; }
 
         bool Mod(EventModifiers m) => (modifiers & m) != 0;
         void SetMod(EventModifiers m, bool on) { if (on) modifiers |= m; else modifiers &= ~m; }
         public bool shift { get => Mod(EventModifiers.Shift); set => SetMod(EventModifiers.Shift, value); }
         public bool control { get => Mod(EventModifiers.Control); set => SetMod(EventModifiers.Control, value); }
         public bool alt { get => Mod(EventModifiers.Alt); set => SetMod(EventModifiers.Alt, value); }
-        public bool command { get => Mod(EventModifiers.Command); set => SetMod(EventModifiers.Command, value); }
-        public bool numeric { get => Mod(EventModifiers.Numeric); set => SetMod(EventModifiers.Numeric, value); }
 
         public bool isMouse => m_Type == EventType.MouseDown || m_Type == EventType.MouseUp || m_Type == EventType.MouseMove
             || m_Type == EventType.MouseDrag || m_Type == EventType.ContextClick || m_Type == EventType.MouseEnterWindow || m_Type == EventType.MouseLeaveWindow;

@@ -37,23 +37,14 @@ namespace UnityEngine
         }
 
         // ---- labels, boxes, textures ----
-        public static void Label(Rect position, string text) => Label(position, GUIContent.Of(text), skin.label);
-        public static void Label(Rect position, Texture image) => Label(position, GUIContent.Of(image), skin.label);
-        public static void Label(Rect position, GUIContent content) => Label(position, content, skin.label);
         public static void Label(Rect position, string text, GUIStyle style) => Label(position, GUIContent.Of(text), style);
-        public static void Label(Rect position, Texture image, GUIStyle style) => Label(position, GUIContent.Of(image), style);
         public static void Label(Rect position, GUIContent content, GUIStyle style) { if (IsRepaint) Draw("Label", position, content, style); }
 
-        public static void Box(Rect position, string text) => Box(position, GUIContent.Of(text), skin.box);
-        public static void Box(Rect position, Texture image) => Box(position, GUIContent.Of(image), skin.box);
         public static void Box(Rect position, GUIContent content) => Box(position, content, skin.box);
         public static void Box(Rect position, string text, GUIStyle style) => Box(position, GUIContent.Of(text), style);
-        public static void Box(Rect position, Texture image, GUIStyle style) => Box(position, GUIContent.Of(image), style);
         public static void Box(Rect position, GUIContent content, GUIStyle style) { if (IsRepaint) Draw("Box", position, content, style); }
 
         public static void DrawTexture(Rect position, Texture image) => DrawTexture(position, image, ScaleMode.StretchToFill, true, 0f);
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) => DrawTexture(position, image, scaleMode, true, 0f);
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) => DrawTexture(position, image, scaleMode, alphaBlend, 0f);
         public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect)
         {
             if (!IsRepaint) return;
@@ -70,14 +61,8 @@ namespace UnityEngine
 
         // ---- buttons ----
         public static bool Button(Rect position, string text) => Button(position, GUIContent.Of(text), skin.button);
-        public static bool Button(Rect position, Texture image) => Button(position, GUIContent.Of(image), skin.button);
-        public static bool Button(Rect position, GUIContent content) => Button(position, content, skin.button);
         public static bool Button(Rect position, string text, GUIStyle style) => Button(position, GUIContent.Of(text), style);
-        public static bool Button(Rect position, Texture image, GUIStyle style) => Button(position, GUIContent.Of(image), style);
         public static bool Button(Rect position, GUIContent content, GUIStyle style) => DoButton(position, content, style, false, "Button", null);
-
-        public static bool RepeatButton(Rect position, string text) => DoButton(position, GUIContent.Of(text), skin.button, true, "RepeatButton", null);
-        public static bool RepeatButton(Rect position, GUIContent content, GUIStyle style) => DoButton(position, content, style, true, "RepeatButton", null);
 
         /// <summary>Mouse down inside makes it the hot control; mouse up on the hot control inside is the click.</summary>
         static bool DoButton(Rect r, GUIContent c, GUIStyle s, bool repeat, string kind, string textOverride)
@@ -112,28 +97,9 @@ namespace UnityEngine
             return false;
         }
 
-        public static bool Toggle(Rect position, bool value, string text) => Toggle(position, value, GUIContent.Of(text), skin.toggle);
-        public static bool Toggle(Rect position, bool value, GUIContent content) => Toggle(position, value, content, skin.toggle);
-        public static bool Toggle(Rect position, bool value, string text, GUIStyle style) => Toggle(position, value, GUIContent.Of(text), style);
-        public static bool Toggle(Rect position, bool value, GUIContent content, GUIStyle style)
-        {
-            bool clicked = DoButton(position, content, style, false, "Toggle", (value ? "[x] " : "[ ] ") + content?.text);
-            return clicked ? !value : value;
-        }
-
         // ---- text fields ----
-        public static string TextField(Rect position, string text) => DoTextField(position, text, -1, skin.textField, false, null);
-        public static string TextField(Rect position, string text, int maxLength) => DoTextField(position, text, maxLength, skin.textField, false, null);
         public static string TextField(Rect position, string text, GUIStyle style) => DoTextField(position, text, -1, style, false, null);
-        public static string TextField(Rect position, string text, int maxLength, GUIStyle style) => DoTextField(position, text, maxLength, style, false, null);
-        public static string TextArea(Rect position, string text) => DoTextField(position, text, -1, skin.textArea, true, null);
-        public static string TextArea(Rect position, string text, int maxLength) => DoTextField(position, text, maxLength, skin.textArea, true, null);
         public static string TextArea(Rect position, string text, GUIStyle style) => DoTextField(position, text, -1, style, true, null);
-        public static string TextArea(Rect position, string text, int maxLength, GUIStyle style) => DoTextField(position, text, maxLength, style, true, null);
-        public static string PasswordField(Rect position, string password, char maskChar) => DoTextField(position, password, -1, skin.textField, false, maskChar);
-        public static string PasswordField(Rect position, string password, char maskChar, int maxLength) => DoTextField(position, password, maxLength, skin.textField, false, maskChar);
-        public static string PasswordField(Rect position, string password, char maskChar, GUIStyle style) => DoTextField(position, password, -1, style, false, maskChar);
-        public static string PasswordField(Rect position, string password, char maskChar, int maxLength, GUIStyle style) => DoTextField(position, password, maxLength, style, false, maskChar);
 
         internal static string DoTextField(Rect r, string text, int maxLength, GUIStyle style, bool multiline, char? mask)
         {
@@ -185,10 +151,6 @@ namespace UnityEngine
             => HorizontalSlider(position, value, leftValue, rightValue, skin.horizontalSlider, skin.horizontalSliderThumb);
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb)
             => DoSlider(position, value, leftValue, rightValue, slider, thumb, true);
-        public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue)
-            => DoSlider(position, value, topValue, bottomValue, skin.verticalSlider, skin.verticalSliderThumb, false);
-        public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue, GUIStyle slider, GUIStyle thumb)
-            => DoSlider(position, value, topValue, bottomValue, slider, thumb, false);
 
         /// <summary>A mouse down inside sets the value under the mouse and grabs the slider; drags move it until mouse up.</summary>
         static float DoSlider(Rect r, float value, float start, float end, GUIStyle slider, GUIStyle thumb, bool horiz)
@@ -226,25 +188,11 @@ namespace UnityEngine
         }
 
         // ---- groups and scroll views ----
-        public static void BeginGroup(Rect position) => BeginGroup(position, GUIContent.none, GUIStyle.none);
-        public static void BeginGroup(Rect position, GUIContent content, GUIStyle style)
-        {
-            if (IsRepaint && (content.text.Length > 0 || content.image != null || style.normal.background != null)) Draw("Group", position, content, style);
-            Rect s = GuiState.ToScreen(position);
-            GuiState.PushClip(s, new Vector2(s.x, s.y));
-        }
-        public static void EndGroup() => GuiState.PopClip();
 
         internal sealed class ScrollViewState { public Vector2 scroll; public bool apply; public Rect position, viewRect; }
 
         public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
             => BeginScrollView(position, scrollPosition, viewRect, false, false, skin.horizontalScrollbar, skin.verticalScrollbar, skin.scrollView);
-        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical)
-            => BeginScrollView(position, scrollPosition, viewRect, alwaysShowHorizontal, alwaysShowVertical, skin.horizontalScrollbar, skin.verticalScrollbar, skin.scrollView);
-        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar)
-            => BeginScrollView(position, scrollPosition, viewRect, false, false, horizontalScrollbar, verticalScrollbar, skin.scrollView);
-        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar)
-            => BeginScrollView(position, scrollPosition, viewRect, alwaysShowHorizontal, alwaysShowVertical, horizontalScrollbar, verticalScrollbar, skin.scrollView);
 
         /// <summary>Clamps the scroll to the content, applies the wheel scroll taken by the last EndScrollView,
         /// and offsets what follows by the scroll; hit tests are clipped to the view.</summary>
@@ -305,7 +253,5 @@ namespace UnityEngine
             GUIUtility.keyboardControl = id;
             GuiState.pendingFocus = id == 0 && !string.IsNullOrEmpty(name) ? name : null;
         }
-        public static void DragWindow() { }
-        public static void DragWindow(Rect position) { }
     }
 }

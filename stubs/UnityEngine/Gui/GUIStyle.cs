@@ -13,8 +13,6 @@ namespace UnityEngine
         public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
         public int horizontal => left + right;
         public int vertical => top + bottom;
-        public Rect Add(Rect r) => new Rect(r.x - left, r.y - top, r.width + horizontal, r.height + vertical);
-        public Rect Remove(Rect r) => new Rect(r.x + left, r.y + top, r.width - horizontal, r.height - vertical);
         internal RectOffset Copy() => new RectOffset(left, right, top, bottom);
         public override string ToString() => "RectOffset (l:" + left + " r:" + right + " t:" + top + " b:" + bottom + ")";
     }
@@ -33,18 +31,11 @@ namespace UnityEngine
         public GUIContent() { }
         public GUIContent(string text) { this.text = text; }
         public GUIContent(Texture image) { this.image = image; }
-        public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
-        public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
-        public GUIContent(Texture image, string tooltip) { this.image = image; this.tooltip = tooltip; }
-        public GUIContent(string text, Texture image, string tooltip) { this.text = text; this.image = image; this.tooltip = tooltip; }
-        public GUIContent(GUIContent src) { if (src != null) { text = src.text; image = src.image; tooltip = src.tooltip; } }
 
         public string text { get => m_Text; set => m_Text = value ?? ""; }
         public Texture image { get; set; }
-        public string tooltip { get; set; } = "";
         public static GUIContent none => new GUIContent("");
         internal static GUIContent Of(string t) => new GUIContent(t);
-        internal static GUIContent Of(Texture t) => new GUIContent(t);
         public override string ToString() => text;
     }
 
@@ -98,7 +89,6 @@ namespace UnityEngine
 
         /// <summary>The empty style: no background, no padding.</summary>
         public static GUIStyle none => new GUIStyle { name = "none" };
-        public static implicit operator GUIStyle(string styleName) => GUI.skin.GetStyle(styleName);
 
         // ---- measurement ----
         internal float Size => fontSize > 0 ? fontSize : 14f;
@@ -196,37 +186,12 @@ namespace UnityEngine
 
     public sealed class GUISkin : Object
     {
-        public Font font { get; set; }
         public GUIStyle box, button, toggle, label, textField, textArea, window;
         public GUIStyle horizontalSlider, horizontalSliderThumb, verticalSlider, verticalSliderThumb;
         public GUIStyle horizontalScrollbar, horizontalScrollbarThumb, horizontalScrollbarLeftButton, horizontalScrollbarRightButton;
         public GUIStyle verticalScrollbar, verticalScrollbarThumb, verticalScrollbarUpButton, verticalScrollbarDownButton;
         public GUIStyle scrollView;
-        public GUIStyle[] customStyles = new GUIStyle[0];
         public GUISettings settings { get; } = new GUISettings();
-
-        IEnumerable<GUIStyle> All()
-        {
-            foreach (var s in new[] { box, button, toggle, label, textField, textArea, window, horizontalSlider, horizontalSliderThumb,
-                verticalSlider, verticalSliderThumb, horizontalScrollbar, horizontalScrollbarThumb, horizontalScrollbarLeftButton,
-                horizontalScrollbarRightButton, verticalScrollbar, verticalScrollbarThumb, verticalScrollbarUpButton,
-                verticalScrollbarDownButton, scrollView }) yield return s;
-            if (customStyles != null) foreach (var s in customStyles) yield return s;
-        }
-
-        public GUIStyle FindStyle(string styleName)
-        {
-            foreach (var s in All()) if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
-            return null;
-        }
-
-        public GUIStyle GetStyle(string styleName)
-        {
-            GUIStyle s = FindStyle(styleName);
-            if (s != null) return s;
-            Debug.LogWarning("Unable to find style '" + styleName + "' in skin '" + name + "'");
-            return GUIStyle.none;
-        }
 
         static GUIStyle Make(string n, TextAnchor a, bool wrap, RectOffset pad, RectOffset mar, float fw = 0, float fh = 0, float grey = 0.9f)
         {

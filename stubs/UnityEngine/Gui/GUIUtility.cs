@@ -11,14 +11,8 @@ namespace UnityEngine
         public static int keyboardControl { get; set; }
         public static string systemCopyBuffer { get; set; } = "";
 
-        public static int GetControlID(FocusType focus) => GuiState.NextId();
-        public static int GetControlID(int hint, FocusType focus) => GuiState.NextId();
-        public static int GetControlID(FocusType focus, Rect position) => GuiState.NextId();
-        public static int GetControlID(int hint, FocusType focus, Rect position) => GuiState.NextId();
-
         /// <summary>The object of that type kept for the control id (created on first use).</summary>
         public static object GetStateObject(Type t, int controlID) => GuiState.StateObject(t, controlID);
-        public static object QueryStateObject(Type t, int controlID) => GuiState.QueryStateObject(t, controlID);
     }
 
     /// <summary>Editing state of a text field: text, caret (cursorIndex) and selection start (selectIndex).</summary>
@@ -26,7 +20,6 @@ namespace UnityEngine
     {
         string m_Text = "";
         public string text { get => m_Text; set { m_Text = value ?? ""; ClampCursor(); } }
-        public GUIContent content { get => new GUIContent(m_Text); set => text = value?.text; }
         public int cursorIndex { get; set; }
         public int selectIndex { get; set; }
         public Rect position { get; set; }

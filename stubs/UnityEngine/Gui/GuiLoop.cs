@@ -83,21 +83,6 @@ namespace UnityEngine
         /// <summary>Key down and up in the same frame.</summary>
         public static void Key(KeyCode key) { KeyDown(key); KeyUp(key); }
 
-        /// <summary>A key by name: an engine key name ("escape", "f5", "left ctrl", "c"), a KeyCode name ("Escape", "F5"),
-        /// or a chord with '+' ("ctrl+alt+f4"; the modifiers are held around the key). False if a name is unknown.</summary>
-        public static bool Key(string name)
-        {
-            if (string.IsNullOrEmpty(name)) return false;
-            string[] parts = name.Length > 1 && name.Contains('+') && !name.EndsWith("[+]") ? name.Split('+') : new[] { name };
-            if (parts.Any(p => p.Length == 0)) parts = new[] { name };
-            var keys = parts.Select(p => KeyNames.Lookup(p.Trim())).ToList();
-            if (keys.Contains(KeyCode.None)) return false;
-            for (int i = 0; i < keys.Count - 1; i++) KeyDown(keys[i]);
-            Key(keys[keys.Count - 1]);
-            for (int i = keys.Count - 2; i >= 0; i--) KeyUp(keys[i]);
-            return true;
-        }
-
         /// <summary>Types text: one key-down event per character, carrying the character (and its key, pressed and released).</summary>
         public static void Type(string text)
         {
@@ -110,9 +95,6 @@ namespace UnityEngine
                 if (k != KeyCode.None) Q(InputState.Kind.KeyUp, key: k);
             }
         }
-
-        /// <summary>Turns the mouse wheel by an axis amount (0.1 is one notch; positive scrolls up).</summary>
-        public static void Scroll(float amount) => Q(InputState.Kind.Scroll, amount: amount);
 
         public static void Clear() => InputState.pending.Clear();
     }

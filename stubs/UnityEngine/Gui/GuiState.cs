@@ -88,8 +88,6 @@ namespace UnityEngine
             return o;
         }
 
-        internal static object QueryStateObject(Type t, int id) => stateObjects.TryGetValue((t, id), out object o) ? o : null;
-
         internal static int FindNamed(string name)
         {
             foreach (var kv in names) if (kv.Value == name) return kv.Key;

@@ -15,18 +15,12 @@ namespace UnityEngine
     public static class Cursor
     {
         public static bool visible { get; set; } = true;
-        internal static Texture2D texture;
-        internal static Vector2 hotspot;
-        public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { Cursor.texture = texture; Cursor.hotspot = hotspot; }
     }
 
     public struct Touch
     {
         public Vector2 position { get; set; }
         public Vector2 deltaPosition { get; set; }
-        public float deltaTime { get; set; }
-        public TouchPhase phase { get; set; }
-        public float pressure { get; set; }
     }
 
     /// <summary>The on-screen keyboard: while it is active, typed characters go into its text; Return finishes, Escape cancels.</summary>
@@ -37,11 +31,8 @@ namespace UnityEngine
         public bool active { get; set; }
         public bool done { get; private set; }
         public bool wasCanceled { get; private set; }
-        public static bool isSupported => true;
-        public static bool visible => current != null && current.active;
 
         public static TouchScreenKeyboard Open(string text) => Open(text, 0, true, false, false, false, "");
-        public static TouchScreenKeyboard Open(string text, int keyboardType) => Open(text, keyboardType, true, false, false, false, "");
         public static TouchScreenKeyboard Open(string text, int keyboardType, bool autocorrection, bool multiline, bool secure, bool alert, string textPlaceholder)
         {
             current = new TouchScreenKeyboard { text = text ?? "", active = true };
@@ -74,10 +65,8 @@ namespace UnityEngine
         public static bool GetKey(KeyCode key) => InputState.keysHeld.Contains(key) || InputState.keysDown.Contains(key);
         public static bool GetKeyDown(KeyCode key) => InputState.keysDown.Contains(key);
         public static bool GetKeyUp(KeyCode key) => InputState.keysUp.Contains(key);
-        public static bool GetKey(string name) => GetKey(KeyNames.Parse(name));
         public static bool GetKeyDown(string name) => GetKeyDown(KeyNames.Parse(name));
         public static bool GetKeyUp(string name) => GetKeyUp(KeyNames.Parse(name));
-        public static string inputString => InputState.inputString;
 
         /// <summary>"Mouse ScrollWheel" (positive = up), "Mouse X"/"Mouse Y" (movement this frame); the keyboard axes stay 0.</summary>
         public static float GetAxis(string axisName)
@@ -93,7 +82,6 @@ namespace UnityEngine
         }
         public static Touch[] touches => new Touch[0];
         public static Touch GetTouch(int index) => throw new ArgumentException("Index out of bounds.");
-        public static Vector3 acceleration => Vector3.zero;
     }
 
     /// <summary>Input as it stands this frame, built by GuiLoop.BeginFrame from the queued input.</summary>
@@ -230,24 +218,6 @@ namespace UnityEngine
         {
             if (name != null && Map().TryGetValue(name, out KeyCode k)) return k;
             throw new ArgumentException("Input Key named: " + name + " is unknown");
-        }
-
-        /// <summary>Engine key name, else KeyCode name (any case), else a few short aliases; None when unknown.</summary>
-        internal static KeyCode Lookup(string name)
-        {
-            if (string.IsNullOrEmpty(name)) return KeyCode.None;
-            if (Map().TryGetValue(name.ToLowerInvariant(), out KeyCode k)) return k;
-            if (Enum.TryParse(name, true, out k) && !int.TryParse(name, out _)) return k;
-            switch (name.ToLowerInvariant())
-            {
-                case "esc": return KeyCode.Escape;
-                case "ctrl": case "control": return KeyCode.LeftControl;
-                case "alt": return KeyCode.LeftAlt;
-                case "shift": return KeyCode.LeftShift;
-                case "cmd": case "command": return KeyCode.LeftCommand;
-                case "backquote": case "tilde": return KeyCode.BackQuote;
-            }
-            return KeyCode.None;
         }
 
         /// <summary>The key that types a character (letters lower-cased), None if there is none.</summary>
