@@ -8,7 +8,6 @@ namespace UnityEngine
 	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
 	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
 	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
-	public enum QueueMode { CompleteOthers = 0, PlayNow = 2 }
 
 	/// <summary>A handle that compares equal to null (and is false) once what it tracks is gone.</summary>
 	public class TrackedReference

@@ -14,7 +14,6 @@ namespace UnityEngine.Audio
 		/// <summary>False for a parameter never set.</summary>
 		public bool GetFloat(string name, out float value) { return values.TryGetValue(name, out value); }
 	}
-	public class AudioMixerGroup : Object { public AudioMixer audioMixer { get; internal set; } }
 }
 
 namespace UnityEngine

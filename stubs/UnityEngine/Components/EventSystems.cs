@@ -8,7 +8,6 @@ namespace UnityEngine.EventSystems
 
 	public class UIBehaviour : MonoBehaviour
 	{
-		public virtual bool IsActive() { return isActiveAndEnabled; }
 	}
 
 	public class EventSystem : UIBehaviour
@@ -31,7 +30,6 @@ namespace UnityEngine.EventSystems
 		public enum InputButton { Left = 0, Right = 1, Middle = 2 }
 		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
 		public Vector2 position { get; set; }
-		public InputButton button { get; set; }
 		public int clickCount { get; set; }
 	}
 }

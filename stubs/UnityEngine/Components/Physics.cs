@@ -57,9 +57,7 @@ namespace UnityEngine
 		internal override Bounds LocalBox() { return new Bounds(center, size); }
 	}
 
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-
-	/// <summary>Keeps its settings; there is no physics simulation.</summary>
+	/// <summary>There is no physics simulation.</summary>
 	public class Rigidbody : Component
 	{
 	}

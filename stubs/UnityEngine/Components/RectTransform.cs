@@ -1,11 +1,8 @@
-// Part of the engine stand-in: RectTransform (anchors, pivot and size over the local position), Canvas, CanvasGroup, Sprite.
+// Part of the engine stand-in: RectTransform (anchors, pivot and size over the local position), Canvas, CanvasGroup.
 namespace UnityEngine
 {
 	public class RectTransform : Transform
 	{
-		public enum Axis { Horizontal = 0, Vertical = 1 }
-		public enum Edge { Left = 0, Right = 1, Top = 2, Bottom = 3 }
-
 		Vector2 anchorMinValue = new Vector2(0.5f, 0.5f), anchorMaxValue = new Vector2(0.5f, 0.5f), pivotValue = new Vector2(0.5f, 0.5f);
 		public Vector2 sizeDelta { get; set; } = new Vector2(100f, 100f);
 
@@ -60,12 +57,6 @@ namespace UnityEngine
 	{
 		float alphaValue = 1f;
 		public float alpha { get { return alphaValue; } set { alphaValue = Mathf.Clamp01(value); } }
-		public bool interactable { get; set; } = true;
 		public bool blocksRaycasts { get; set; } = true;
-		public bool ignoreParentGroups { get; set; }
-	}
-
-	public sealed class Sprite : Object
-	{
 	}
 }

@@ -92,17 +92,13 @@ namespace UnityEngine
 		internal override Object CloneObject() { var m = (Material)base.CloneObject(); m.CopyPropertiesFromMaterial(this); return m; }
 	}
 
-	public enum LightType { Spot = 0, Directional = 1, Point = 2, Area = 3 }
-	public enum LightShadows { None = 0, Hard = 1, Soft = 2 }
-
 	public class Light : Behaviour
 	{
 	}
 
-	/// <summary>Keeps its start values and play state; it emits nothing.</summary>
+	/// <summary>Keeps its start color; it emits nothing.</summary>
 	public class ParticleSystem : Component
 	{
-		bool playing, paused;
 		public Color startColor { get; set; } = Color.white;
 	}
 

@@ -1,5 +1,4 @@
-// Part of the engine stand-in: the uGUI components (UnityEngine.UI); they keep their values and fire their events.
-using UnityEngine.Events;
+// Part of the engine stand-in: the uGUI components (UnityEngine.UI); they keep their values.
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -22,7 +21,6 @@ namespace UnityEngine.UI
 
 	public class Image : MaskableGraphic
 	{
-		public enum Type { Simple = 0, Sliced = 1, Tiled = 2, Filled = 3 }
 	}
 
 	public struct ColorBlock
@@ -50,74 +48,28 @@ namespace UnityEngine.UI
 
 	public class Selectable : UIBehaviour
 	{
-		public enum Transition { None = 0, ColorTint = 1, SpriteSwap = 2, Animation = 3 }
-		public bool interactable { get; set; } = true;
 		public ColorBlock colors { get; set; } = ColorBlock.defaultColorBlock;
-		public virtual bool IsInteractable()
-		{
-			for (Transform t = transform; t != null; t = t.parent)
-				foreach (CanvasGroup g in t.GetComponents<CanvasGroup>()) { if (g.enabled && !g.interactable) return false; if (g.ignoreParentGroups) return interactable; }
-			return interactable;
-		}
 	}
 
-	public class Button : Selectable, IPointerClickHandler
+	public class Toggle : Selectable
 	{
-		public class ButtonClickedEvent : UnityEvent { }
-		public ButtonClickedEvent onClick { get; set; } = new ButtonClickedEvent();
-		/// <summary>A left click on an active, interactable button invokes onClick.</summary>
-		public virtual void OnPointerClick(PointerEventData eventData)
-		{
-			if (eventData.button != PointerEventData.InputButton.Left || !IsActive() || !IsInteractable()) return;
-			onClick.Invoke();
-		}
-	}
-
-	public class Toggle : Selectable, IPointerClickHandler
-	{
-		public class ToggleEvent : UnityEvent<bool> { }
-		bool isOnValue;
-		public ToggleEvent onValueChanged { get; set; } = new ToggleEvent();
-		/// <summary>Setting a new value fires onValueChanged.</summary>
-		public bool isOn { get { return isOnValue; } set { if (isOnValue == value) return; isOnValue = value; onValueChanged.Invoke(value); } }
-		public virtual void OnPointerClick(PointerEventData eventData)
-		{
-			if (eventData.button == PointerEventData.InputButton.Left && IsActive() && IsInteractable()) isOn = !isOn;
-		}
+		public bool isOn { get; set; }
 	}
 
 	public class Slider : Selectable
 	{
-		public class SliderEvent : UnityEvent<float> { }
-		float minValueF, maxValueF = 1f, valueF;
-		bool whole;
-		public SliderEvent onValueChanged { get; set; } = new SliderEvent();
-		/// <summary>Clamped to the range (rounded with wholeNumbers); a change fires onValueChanged.</summary>
-		public virtual float value { get { return whole ? Mathf.Round(valueF) : valueF; } set { Set(value, true); } }
-		public float normalizedValue
-		{
-			get { return Mathf.Approximately(minValueF, maxValueF) ? 0f : Mathf.InverseLerp(minValueF, maxValueF, value); }
-			set { this.value = Mathf.Lerp(minValueF, maxValueF, value); }
-		}
-		void Set(float input, bool notify)
-		{
-			float v = Mathf.Clamp(input, Mathf.Min(minValueF, maxValueF), Mathf.Max(minValueF, maxValueF));
-			if (whole) v = Mathf.Round(v);
-			if (v == valueF) return;
-			valueF = v;
-			if (notify) onValueChanged.Invoke(v);
-		}
+		float valueF;
+		/// <summary>Clamped to the range, which nothing changes from 0..1: normalizedValue is the value.</summary>
+		public virtual float value { get { return valueF; } set { valueF = Mathf.Clamp01(value); } }
+		public float normalizedValue { get { return value; } set { this.value = value; } }
 	}
 
 	public class Scrollbar : Selectable
 	{
-		public class ScrollEvent : UnityEvent<float> { }
-		float valueF, sizeF = 0.2f;
 	}
 
 	public class InputField : Selectable
 	{
-		public class OnChangeEvent : UnityEvent<string> { }
 		public Color selectionColor { get; set; } = new Color(0.65882355f, 0.80784315f, 1f, 0.7529412f);
 	}
 

@@ -16,7 +16,6 @@ namespace UnityEngine
 		public bool CompareTag(string t) { return gameObjectValue.CompareTag(t); }
 
 		public T GetComponent<T>() { return gameObjectValue.GetComponent<T>(); }
-		public T[] GetComponents<T>() { return gameObjectValue.GetComponents<T>(); }
 		public T[] GetComponentsInChildren<T>() { return gameObjectValue.GetComponentsInChildren<T>(false); }
 		public void SendMessage(string methodName) { gameObjectValue.SendMessage(methodName); }
 

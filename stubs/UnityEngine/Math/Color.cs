@@ -1,6 +1,5 @@
-// Part of the engine stand-in: Color (only fields are r, g, b, a) and Color32.
+// Part of the engine stand-in: Color (only fields are r, g, b, a).
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -30,12 +29,5 @@ namespace UnityEngine
         public override bool Equals(object o) => o is Color c && Equals(c);
         public override int GetHashCode() => ((Vector4)this).GetHashCode();
         public override string ToString() => "RGBA(" + Mathf.Fmt(r, "F3") + ", " + Mathf.Fmt(g, "F3") + ", " + Mathf.Fmt(b, "F3") + ", " + Mathf.Fmt(a, "F3") + ")";
-    }
-
-    public struct Color32
-    {
-        public byte r, g, b, a;
-
-        public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0}, {1}, {2}, {3})", r, g, b, a);
     }
 }
