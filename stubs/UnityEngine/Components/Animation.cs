@@ -67,7 +67,7 @@ namespace UnityEngine
 		void Finish() { weightValue = targetWeight; fadeRate = 0f; if (stopWhenFaded && weightValue <= 0f) Halt(); }
 
 		/// <summary>One step: the weight moves toward its target, time advances and wraps or ends by wrap mode.</summary>
-		internal void Step(float dt, WrapMode fallback)
+		internal void Step(float dt)
 		{
 			if (!enabledValue) return;
 			if (fadeRate > 0f)
@@ -78,8 +78,7 @@ namespace UnityEngine
 			}
 			timeValue += dt * speed;
 			float len = length;
-			WrapMode mode = wrapMode != WrapMode.Default ? wrapMode : fallback;
-			switch (mode)
+			switch (wrapMode)
 			{
 				case WrapMode.Loop: timeValue = len > 0f ? Mathf.Repeat(timeValue, len) : 0f; break;
 				case WrapMode.PingPong: timeValue = len > 0f ? Mathf.Repeat(timeValue, len * 2f) : 0f; break;
@@ -105,8 +104,6 @@ namespace UnityEngine
 		public AnimationClip clip { get; set; }
 		public bool playAutomatically { get; set; } = true;
 
-		WrapMode wrapModeValue;
-
 		List<AnimationState> States
 		{
 			get
@@ -131,7 +128,7 @@ namespace UnityEngine
 		{
 			if (clip == null) { Debug.LogError("Animation.AddClip: clip is null"); return; }
 			States.RemoveAll(s => s.name == newName);
-			States.Add(new AnimationState { owner = this, name = newName, clip = clip, wrapMode = clip.wrapMode != WrapMode.Default ? clip.wrapMode : wrapModeValue });
+			States.Add(new AnimationState { owner = this, name = newName, clip = clip, wrapMode = clip.wrapMode });
 		}
 		public void RemoveClip(AnimationClip clip) { States.RemoveAll(s => s.clip == clip); }
 		public void RemoveClip(string clipName) { States.RemoveAll(s => s.name == clipName); }
@@ -178,7 +175,7 @@ namespace UnityEngine
 		void Update()
 		{
 			float dt = Time.deltaTime;
-			foreach (AnimationState s in States.ToList()) s.Step(dt, wrapModeValue);
+			foreach (AnimationState s in States.ToList()) s.Step(dt);
 		}
 
 		internal override void OnCloned() { if (states != null) states = states.Select(s => s.Copy(this)).ToList(); }

@@ -1,5 +1,5 @@
 // Part of the engine stand-in: the shared IMGUI state (clip stack of groups and scroll views, control ids,
-// control names, state objects, layout groups) behind GUI, GUILayout and GUIUtility.
+// control names, state objects, the layout cursor) behind GUI, GUILayout and GUIUtility.
 using System;
 using System.Collections.Generic;
 
@@ -8,11 +8,11 @@ namespace UnityEngine
     internal static class GuiState
     {
         internal struct Clip { public Vector2 offset; public Rect rect; }
-        internal sealed class LayoutGroup { public Rect rect; public bool horizontal; public float cx, cy, maxW, maxH; }
 
         static readonly Rect Unlimited = new Rect(-100000f, -100000f, 200000f, 200000f);
         internal static readonly List<Clip> clips = new List<Clip>();
-        internal static readonly List<LayoutGroup> layout = new List<LayoutGroup>();
+        /// <summary>Where GUILayout puts its next control: one screen-wide vertical layout per OnGUI call.</summary>
+        internal static float layoutY;
         internal static MonoBehaviour behaviour;
         static readonly Dictionary<MonoBehaviour, int> ownerIds = new Dictionary<MonoBehaviour, int>();
         static int idBase = 0, idCounter = 0;
@@ -28,11 +28,10 @@ namespace UnityEngine
             idCounter = 0;
             nextName = null;
             clips.Clear();
-            layout.Clear();
-            layout.Add(new LayoutGroup { rect = new Rect(0, 0, Screen.width, Screen.height) });
+            layoutY = 0f;
         }
 
-        internal static void EndBehaviour() { behaviour = null; clips.Clear(); layout.Clear(); nextName = null; }
+        internal static void EndBehaviour() { behaviour = null; clips.Clear(); layoutY = 0f; nextName = null; }
 
         static Clip Top => clips.Count > 0 ? clips[clips.Count - 1] : new Clip { offset = Vector2.zero, rect = Unlimited };
         internal static Vector2 ToLocal(Vector2 screen) => screen - Top.offset;
