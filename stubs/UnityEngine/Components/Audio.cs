@@ -23,14 +23,13 @@ namespace UnityEngine
 		public float length { get; private set; }
 		public int samples { get; private set; }
 		public int frequency { get; private set; } = 44100;
-		public int channels { get; private set; } = 1;
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, samples = lengthSamples, channels = Math.Max(1, channels), frequency = Math.Max(1, frequency), length = (float)lengthSamples / Math.Max(1, frequency) };
+			return new AudioClip { name = name, samples = lengthSamples, frequency = Math.Max(1, frequency), length = (float)lengthSamples / Math.Max(1, frequency) };
 		}
 
-		/// <summary>A clip from a file's bytes: a WAV header gives frequency, channels and samples; an empty or
+		/// <summary>A clip from a file's bytes: a WAV header gives frequency and samples; an empty or
 		/// unreadable file gives a clip of length 0.</summary>
 		internal static AudioClip FromFile(string name, byte[] data)
 		{
@@ -45,7 +44,6 @@ namespace UnityEngine
 					int size = BitConverter.ToInt32(data, pos + 4);
 					if (id == "fmt " && pos + 22 <= data.Length)
 					{
-						clip.channels = Math.Max(1, (int)BitConverter.ToInt16(data, pos + 10));
 						clip.frequency = Math.Max(1, BitConverter.ToInt32(data, pos + 12));
 						blockAlign = BitConverter.ToInt16(data, pos + 20);
 					}

@@ -19,8 +19,7 @@ namespace UnityEngine.EventSystems
 
 	public class BaseEventData
 	{
-		public BaseEventData(EventSystem eventSystem) { currentEventSystem = eventSystem; }
-		public EventSystem currentEventSystem { get; private set; }
+		public BaseEventData(EventSystem eventSystem) { }
 		public bool used { get; private set; }
 		public void Use() { used = true; }
 	}

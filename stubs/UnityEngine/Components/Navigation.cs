@@ -7,10 +7,6 @@ namespace UnityEngine.AI
 	public struct NavMeshHit
 	{
 		public Vector3 position { get; set; }
-		public Vector3 normal { get; set; }
-		public float distance { get; set; }
-		public int mask { get; set; }
-		public bool hit { get; set; }
 	}
 
 	public sealed class NavMeshPath
@@ -28,7 +24,7 @@ namespace UnityEngine.AI
 		/// <summary>Every point is on the mesh: the hit is the point itself.</summary>
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
 		{
-			hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, distance = 0f, mask = 1, hit = true };
+			hit = new NavMeshHit { position = sourcePosition };
 			return true;
 		}
 	}
@@ -41,7 +37,6 @@ namespace UnityEngine.AI
 		NavMeshPath pathValue = new NavMeshPath();
 		bool pending, hasDestination;
 		int requestFrame, nextCorner;
-		Vector3 destinationValue;
 
 		public float speed { get; set; } = 3.5f;
 		public float acceleration { get; set; } = 8f;
@@ -71,7 +66,6 @@ namespace UnityEngine.AI
 		public bool SetDestination(Vector3 target)
 		{
 			if (!isActiveAndEnabled) { Debug.LogError("\"SetDestination\" can only be called on an active agent that has been placed on a NavMesh."); return false; }
-			destinationValue = target;
 			hasDestination = true;
 			pathValue.SetLine(transform.position, target);
 			nextCorner = 1;
@@ -84,7 +78,7 @@ namespace UnityEngine.AI
 		{
 			if (p == null || p.cornersValue.Length == 0) { ResetPath(); return false; }
 			pathValue.cornersValue = (Vector3[])p.cornersValue.Clone(); pathValue.status = p.status;
-			destinationValue = p.cornersValue[p.cornersValue.Length - 1]; hasDestination = true; pending = false; nextCorner = 1;
+			hasDestination = true; pending = false; nextCorner = 1;
 			return true;
 		}
 		public void ResetPath() { hasDestination = false; pending = false; pathValue.ClearCorners(); }

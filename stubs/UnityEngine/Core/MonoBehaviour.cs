@@ -15,14 +15,13 @@ namespace UnityEngine
 	{
 		internal readonly MonoBehaviour owner;
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal readonly IEnumerator root;
 		internal string methodName;
 		internal float waitUntil;
 		internal bool atEndOfFrame, done;
 		internal int stepFrame;
 		internal Coroutine waitFor;
 		internal object waitAsync;
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; root = routine; stack.Push(routine); }
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 
 		/// <summary>Runs the routine up to its next yield and records what it waits for.</summary>
 		internal void Step()

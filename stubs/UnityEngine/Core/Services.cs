@@ -146,13 +146,12 @@ namespace UnityEngine.SceneManagement
 	public struct Scene
 	{
 		internal string sceneName;
-		internal int index;
 		public string name { get { return sceneName; } }
 	}
 
 	public static class SceneManager
 	{
-		static Scene active = new Scene { sceneName = "", index = -1 };
+		static Scene active = new Scene { sceneName = "" };
 		static readonly List<string> names = new List<string>();
 		public static Scene GetActiveScene() { return active; }
 		public static void LoadScene(string sceneName) { RequestLoad(sceneName); }
@@ -162,7 +161,7 @@ namespace UnityEngine.SceneManagement
 		internal static void SetActive(string name)
 		{
 			if (!names.Contains(name)) names.Add(name);
-			active = new Scene { sceneName = name, index = names.IndexOf(name) };
+			active = new Scene { sceneName = name };
 		}
 	}
 }

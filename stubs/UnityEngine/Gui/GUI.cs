@@ -16,7 +16,6 @@ namespace UnityEngine
         public static Color contentColor { get; set; } = Color.white;
         public static bool enabled { get; set; } = true;
         public static bool changed { get; set; }
-        public static string tooltip { get; set; } = "";
         /// <summary>The GUI depth of the behaviour whose OnGUI runs: lower depths get input first and paint on top.</summary>
         public static int depth { get; set; }
 
@@ -24,7 +23,7 @@ namespace UnityEngine
         internal static void ResetState(int behaviourDepth)
         {
             s_Skin = null; color = Color.white; backgroundColor = Color.white; contentColor = Color.white;
-            enabled = true; changed = false; tooltip = ""; depth = behaviourDepth;
+            enabled = true; changed = false; depth = behaviourDepth;
         }
 
         static Event Cur => Event.current;
@@ -109,7 +108,7 @@ namespace UnityEngine
             if (maxLength >= 0 && text.Length > maxLength) text = text.Substring(0, maxLength);
             int id = GuiState.NextId();
             var ed = (TextEditor)GUIUtility.GetStateObject(typeof(TextEditor), id);
-            ed.position = r; ed.style = style; ed.multiline = multiline; ed.controlID = id;
+            ed.position = r; ed.style = style; ed.multiline = multiline;
             bool focused = GUIUtility.keyboardControl == id;
             if (focused && !ed.hasFocus) { ed.text = text; ed.OnFocus(); }
             else if (ed.text != text) { ed.text = text; ed.ClampCursor(); }

@@ -186,10 +186,10 @@ namespace UnityEngine
 
     public sealed class GUISkin : Object
     {
-        public GUIStyle box, button, toggle, label, textField, textArea, window;
-        public GUIStyle horizontalSlider, horizontalSliderThumb, verticalSlider, verticalSliderThumb;
-        public GUIStyle horizontalScrollbar, horizontalScrollbarThumb, horizontalScrollbarLeftButton, horizontalScrollbarRightButton;
-        public GUIStyle verticalScrollbar, verticalScrollbarThumb, verticalScrollbarUpButton, verticalScrollbarDownButton;
+        public GUIStyle box, button, label, textField, textArea, window;
+        public GUIStyle horizontalSlider, horizontalSliderThumb;
+        public GUIStyle horizontalScrollbar, horizontalScrollbarThumb;
+        public GUIStyle verticalScrollbar, verticalScrollbarThumb;
         public GUIStyle scrollView;
         public GUISettings settings { get; } = new GUISettings();
 
@@ -208,7 +208,6 @@ namespace UnityEngine
             k.box.border = O(6, 6, 6, 6);
             k.button = Make("button", TextAnchor.MiddleCenter, false, O(6, 6, 3, 3), O(4, 4, 4, 4));
             k.button.border = O(6, 6, 4, 4);
-            k.toggle = Make("toggle", TextAnchor.UpperLeft, false, O(15, 0, 3, 0), O(4, 4, 4, 4));
             k.label = Make("label", TextAnchor.UpperLeft, true, O(2, 2, 1, 2), O(4, 4, 2, 2));
             k.textField = Make("textfield", TextAnchor.UpperLeft, false, O(3, 3, 1, 2), O(4, 4, 2, 2), grey: 0.8f);
             k.textField.clipping = TextClipping.Clip;
@@ -220,16 +219,10 @@ namespace UnityEngine
             k.window.contentOffset = new Vector2(0, -18);
             k.horizontalSlider = Make("horizontalslider", TextAnchor.UpperLeft, false, O(-1, -1, 0, 0), O(4, 4, 4, 4), fh: 12);
             k.horizontalSliderThumb = Make("horizontalsliderthumb", TextAnchor.UpperLeft, false, O(7, 7, 0, 0), O(0, 0, 0, 0), fw: 12, fh: 12);
-            k.verticalSlider = Make("verticalslider", TextAnchor.UpperLeft, false, O(0, 0, -1, -1), O(4, 4, 4, 4), fw: 12);
-            k.verticalSliderThumb = Make("verticalsliderthumb", TextAnchor.UpperLeft, false, O(0, 0, 7, 7), O(0, 0, 0, 0), fw: 12, fh: 12);
             k.horizontalScrollbar = Make("horizontalscrollbar", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(4, 4, 1, 4), fh: 15);
             k.horizontalScrollbarThumb = Make("horizontalscrollbarthumb", TextAnchor.UpperLeft, false, O(6, 6, 0, 0), O(0, 0, 0, 0), fh: 13);
-            k.horizontalScrollbarLeftButton = Make("horizontalscrollbarleftbutton", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(0, 0, 0, 0));
-            k.horizontalScrollbarRightButton = Make("horizontalscrollbarrightbutton", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(0, 0, 0, 0));
             k.verticalScrollbar = Make("verticalscrollbar", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(1, 4, 4, 4), fw: 15);
             k.verticalScrollbarThumb = Make("verticalscrollbarthumb", TextAnchor.UpperLeft, false, O(0, 0, 6, 6), O(0, 0, 0, 0), fw: 15);
-            k.verticalScrollbarUpButton = Make("verticalscrollbarupbutton", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(0, 0, 0, 0));
-            k.verticalScrollbarDownButton = Make("verticalscrollbardownbutton", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(0, 0, 0, 0));
             k.scrollView = Make("scrollview", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(0, 0, 0, 0));
             return k;
         }

@@ -25,7 +25,6 @@ namespace UnityEngine
         public Rect position { get; set; }
         public GUIStyle style { get; set; } = GUIStyle.none;
         public bool multiline { get; set; }
-        public int controlID { get; set; }
         internal bool hasFocus;
 
         public bool hasSelection => cursorIndex != selectIndex;

@@ -30,7 +30,6 @@ namespace UnityEngine
         public string text { get; set; } = "";
         public bool active { get; set; }
         public bool done { get; private set; }
-        public bool wasCanceled { get; private set; }
 
         public static TouchScreenKeyboard Open(string text) => Open(text, 0, true, false, false, false, "");
         public static TouchScreenKeyboard Open(string text, int keyboardType, bool autocorrection, bool multiline, bool secure, bool alert, string textPlaceholder)
@@ -44,7 +43,7 @@ namespace UnityEngine
             var kb = current;
             if (kb == null || !kb.active) return;
             if (k == KeyCode.Return || k == KeyCode.KeypadEnter || c == '\n') { kb.done = true; kb.active = false; }
-            else if (k == KeyCode.Escape) { kb.wasCanceled = true; kb.active = false; }
+            else if (k == KeyCode.Escape) { kb.active = false; }
             else if (k == KeyCode.Backspace) { if (kb.text.Length > 0) kb.text = kb.text.Substring(0, kb.text.Length - 1); }
             else if (c >= ' ') kb.text += c;
         }
