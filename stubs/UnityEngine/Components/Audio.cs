@@ -26,38 +26,34 @@ namespace UnityEngine
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, samples = lengthSamples, frequency = Math.Max(1, frequency), length = (float)lengthSamples / Math.Max(1, frequency) };
+			return new AudioClip { name = name, samples = lengthSamples, frequency = frequency, length = (float)lengthSamples / frequency };
 		}
 
 		/// <summary>A clip from a file's bytes: a WAV header gives frequency and samples; an empty or
-		/// unreadable file gives a clip of length 0.</summary>
+		/// other file gives a clip of length 0.</summary>
 		internal static AudioClip FromFile(string name, byte[] data)
 		{
 			var clip = new AudioClip { name = name };
-			try
+			if (data.Length < 12 || Encoding.ASCII.GetString(data, 0, 4) != "RIFF" || Encoding.ASCII.GetString(data, 8, 4) != "WAVE") return clip;
+			int blockAlign = 0;
+			for (int pos = 12; pos + 8 <= data.Length;)
 			{
-				if (data == null || data.Length < 12 || Encoding.ASCII.GetString(data, 0, 4) != "RIFF" || Encoding.ASCII.GetString(data, 8, 4) != "WAVE") return clip;
-				int blockAlign = 0;
-				for (int pos = 12; pos + 8 <= data.Length;)
+				string id = Encoding.ASCII.GetString(data, pos, 4);
+				int size = BitConverter.ToInt32(data, pos + 4);
+				if (id == "fmt " && pos + 22 <= data.Length)
 				{
-					string id = Encoding.ASCII.GetString(data, pos, 4);
-					int size = BitConverter.ToInt32(data, pos + 4);
-					if (id == "fmt " && pos + 22 <= data.Length)
-					{
-						clip.frequency = Math.Max(1, BitConverter.ToInt32(data, pos + 12));
-						blockAlign = BitConverter.ToInt16(data, pos + 20);
-					}
-					else if (id == "data")
-					{
-						int bytes = Math.Min(size < 0 ? int.MaxValue : size, data.Length - pos - 8);
-						if (blockAlign > 0) clip.samples = bytes / blockAlign;
-					}
-					if (size < 0) break;
-					pos += 8 + size + (size & 1);
+					clip.frequency = Math.Max(1, BitConverter.ToInt32(data, pos + 12));
+					blockAlign = BitConverter.ToInt16(data, pos + 20);
 				}
-				clip.length = (float)clip.samples / clip.frequency;
+				else if (id == "data")
+				{
+					int bytes = Math.Min(size < 0 ? int.MaxValue : size, data.Length - pos - 8);
+					if (blockAlign > 0) clip.samples = bytes / blockAlign;
+				}
+				if (size < 0) break;
+				pos += 8 + size + (size & 1);
 			}
-			catch (ArgumentException) { }
+			clip.length = (float)clip.samples / clip.frequency;
 			return clip;
 		}
 	}

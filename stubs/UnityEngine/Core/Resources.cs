@@ -10,7 +10,7 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		static readonly string[] textExtensions = { ".txt", ".xml", ".csv", ".bytes", ".json", ".htm", ".html", ".yaml" };
+		static readonly string[] textExtensions = { ".txt", ".xml", ".csv", ".bytes" };
 		static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 		static List<string> roots;
 
@@ -42,7 +42,7 @@ namespace UnityEngine
 				string dir = Path.GetDirectoryName(full), file = Path.GetFileName(full);
 				if (!Directory.Exists(dir)) continue;
 				foreach (string f in Directory.GetFiles(dir).OrderBy(f => f, StringComparer.Ordinal))
-					if (Path.GetFileNameWithoutExtension(f) == file && !f.EndsWith(".meta")) yield return f;
+					if (Path.GetFileNameWithoutExtension(f) == file) yield return f;
 			}
 		}
 
@@ -52,14 +52,14 @@ namespace UnityEngine
 			string ext = Path.GetExtension(file).ToLowerInvariant(), name = Path.GetFileNameWithoutExtension(file);
 			Object asset = null;
 			if (textExtensions.Contains(ext)) asset = new TextAsset(name, File.ReadAllBytes(file));
-			else if (ext == ".png" || ext == ".jpg" || ext == ".jpeg" || ext == ".tga" || ext == ".psd")
+			else if (ext == ".png")
 			{
 				var t = new Texture2D(1, 1) { name = name };
 				t.LoadImage(File.ReadAllBytes(file));
 				asset = t;
 			}
-			else if (ext == ".ttf" || ext == ".otf") asset = new Font(name);
-			else if (ext == ".wav" || ext == ".ogg" || ext == ".mp3") asset = AudioClip.FromFile(name, File.ReadAllBytes(file));
+			else if (ext == ".ttf") asset = new Font(name);
+			else if (ext == ".wav") asset = AudioClip.FromFile(name, File.ReadAllBytes(file));
 			else if (ext == ".prefab") asset = Prefab.Read(file);
 			if (asset != null) cache[file] = asset;
 			return asset;
@@ -88,7 +88,7 @@ namespace UnityEngine
 				IEnumerable<string> files = Directory.Exists(dir) ? Directory.GetFiles(dir, "*", SearchOption.AllDirectories).OrderBy(f => f, StringComparer.Ordinal) : FilesFor(path);
 				foreach (string f in files)
 				{
-					Object o = f.EndsWith(".meta") ? null : LoadFile(f);
+					Object o = LoadFile(f);
 					if (o != null && systemTypeInstance.IsInstanceOfType(o)) found.Add(o);
 				}
 			}
