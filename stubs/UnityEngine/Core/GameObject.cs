@@ -18,7 +18,6 @@ namespace UnityEngine
 		bool activeSelfValue = true;
 		Transform transformValue;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, false) { }
 		internal GameObject(string name, bool asset, Type transformType = null)
 		{

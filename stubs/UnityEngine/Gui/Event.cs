@@ -6,7 +6,6 @@ namespace UnityEngine
         internal Vector2 screenMouse;   // position in screen GUI space (top-left origin), before groups/scroll views
         EventType m_Type;
 
-        public Event() { }
         internal Event(EventType t, Vector2 screenPos) { m_Type = t; rawType = t; screenMouse = screenPos; }
 
         /// <summary>The event OnGUI is processing; null outside OnGUI.</summary>
