@@ -11,7 +11,6 @@ namespace UnityEngine
 	{
 		internal Collider m_Collider;
 		public Vector3 point { get; set; }
-		public Vector3 normal { get; set; }
 		public float distance { get; set; }
 		public Transform transform { get { return m_Collider != null ? m_Collider.transform : null; } }
 	}
@@ -90,21 +89,19 @@ namespace UnityEngine
 		internal static bool HitBounds(Collider c, Ray ray, float maxDistance, ref RaycastHit hit)
 		{
 			Bounds b = c.bounds; Vector3 o = ray.origin, d = ray.direction, lo = b.min, hi = b.max;
-			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity; int axis = -1; float sign = 0f;
+			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
 			for (int i = 0; i < 3; i++)
 			{
 				if (Mathf.Abs(d[i]) < 1e-12f) { if (o[i] < lo[i] || o[i] > hi[i]) return false; continue; }
-				float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i], s = -1f;
-				if (t1 > t2) { float t = t1; t1 = t2; t2 = t; s = 1f; }
-				if (t1 > tmin) { tmin = t1; axis = i; sign = s; }
+				float t1 = (lo[i] - o[i]) / d[i], t2 = (hi[i] - o[i]) / d[i];
+				if (t1 > t2) { float t = t1; t1 = t2; t2 = t; }
+				tmin = Mathf.Max(tmin, t1);
 				tmax = Mathf.Min(tmax, t2);
 			}
 			if (tmax < 0f || tmin > tmax) return false;
 			float dist = Mathf.Max(tmin, 0f);
 			if (dist > maxDistance) return false;
-			Vector3 n = Vector3.zero;
-			if (axis >= 0 && tmin >= 0f) n[axis] = sign; else n = -d;
-			hit.m_Collider = c; hit.distance = dist; hit.point = ray.GetPoint(dist); hit.normal = n;
+			hit.m_Collider = c; hit.distance = dist; hit.point = ray.GetPoint(dist);
 			return true;
 		}
 
