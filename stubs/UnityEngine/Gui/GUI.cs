@@ -186,17 +186,15 @@ namespace UnityEngine
             return value;
         }
 
-        // ---- groups and scroll views ----
+        // ---- scroll views ----
 
         internal sealed class ScrollViewState { public Vector2 scroll; public bool apply; public Rect position, viewRect; }
 
-        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
-            => BeginScrollView(position, scrollPosition, viewRect, false, false, skin.horizontalScrollbar, skin.verticalScrollbar, skin.scrollView);
-
         /// <summary>Clamps the scroll to the content, applies the wheel scroll taken by the last EndScrollView,
         /// and offsets what follows by the scroll; hit tests are clipped to the view.</summary>
-        static Vector2 BeginScrollView(Rect position, Vector2 scroll, Rect viewRect, bool alwaysH, bool alwaysV, GUIStyle hbar, GUIStyle vbar, GUIStyle background)
+        public static Vector2 BeginScrollView(Rect position, Vector2 scroll, Rect viewRect)
         {
+            GUIStyle vbar = skin.verticalScrollbar;
             int id = Cur != null ? GuiState.NextId() : 0;
             var st = (ScrollViewState)GUIUtility.GetStateObject(typeof(ScrollViewState), id);
             if (st.apply) { scroll = st.scroll; st.apply = false; }
@@ -207,8 +205,8 @@ namespace UnityEngine
             st.scroll = scroll;
             if (IsRepaint)
             {
-                TextScreen.Add("ScrollView", position, "", background?.normal.background?.name, false);
-                if (maxY > 0 || alwaysV)
+                TextScreen.Add("ScrollView", position, "", skin.scrollView?.normal.background?.name, false);
+                if (maxY > 0)
                     TextScreen.Add("VerticalScrollbar", new Rect(position.xMax - (vbar?.fixedWidth ?? 15f), position.y, vbar?.fixedWidth ?? 15f, position.height),
                         scroll.y.ToString("0.#", CultureInfo.InvariantCulture) + "/" + maxY.ToString("0.#", CultureInfo.InvariantCulture), vbar?.normal.background?.name, false);
             }
@@ -221,15 +219,14 @@ namespace UnityEngine
         static readonly System.Collections.Generic.List<ScrollViewState> scrollViews = new System.Collections.Generic.List<ScrollViewState>();
         internal static void ClearScrollViews() => scrollViews.Clear();
 
-        public static void EndScrollView() => EndScrollView(true);
-        public static void EndScrollView(bool handleScrollWheel)
+        public static void EndScrollView()
         {
             GuiState.PopClip();
             if (scrollViews.Count == 0) return;
             var st = scrollViews[scrollViews.Count - 1];
             scrollViews.RemoveAt(scrollViews.Count - 1);
             Event e = Cur;
-            if (handleScrollWheel && e != null && e.type == EventType.ScrollWheel && GuiState.Hit(st.position))
+            if (e != null && e.type == EventType.ScrollWheel && GuiState.Hit(st.position))
             {
                 float maxX = Math.Max(0f, st.viewRect.width - st.position.width), maxY = Math.Max(0f, st.viewRect.height - st.position.height);
                 Vector2 sc = st.scroll + e.delta * 20f;

@@ -188,7 +188,6 @@ namespace UnityEngine
     {
         public GUIStyle box, button, label, textField, textArea, window;
         public GUIStyle horizontalSlider, horizontalSliderThumb;
-        public GUIStyle horizontalScrollbar, horizontalScrollbarThumb;
         public GUIStyle verticalScrollbar, verticalScrollbarThumb;
         public GUIStyle scrollView;
         public GUISettings settings { get; } = new GUISettings();
@@ -219,8 +218,6 @@ namespace UnityEngine
             k.window.contentOffset = new Vector2(0, -18);
             k.horizontalSlider = Make("horizontalslider", TextAnchor.UpperLeft, false, O(-1, -1, 0, 0), O(4, 4, 4, 4), fh: 12);
             k.horizontalSliderThumb = Make("horizontalsliderthumb", TextAnchor.UpperLeft, false, O(7, 7, 0, 0), O(0, 0, 0, 0), fw: 12, fh: 12);
-            k.horizontalScrollbar = Make("horizontalscrollbar", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(4, 4, 1, 4), fh: 15);
-            k.horizontalScrollbarThumb = Make("horizontalscrollbarthumb", TextAnchor.UpperLeft, false, O(6, 6, 0, 0), O(0, 0, 0, 0), fh: 13);
             k.verticalScrollbar = Make("verticalscrollbar", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(1, 4, 4, 4), fw: 15);
             k.verticalScrollbarThumb = Make("verticalscrollbarthumb", TextAnchor.UpperLeft, false, O(0, 0, 6, 6), O(0, 0, 0, 0), fw: 15);
             k.scrollView = Make("scrollview", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(0, 0, 0, 0));

@@ -1,4 +1,4 @@
-// Part of the engine stand-in: the shared IMGUI state (clip stack of groups and scroll views, control ids,
+// Part of the engine stand-in: the shared IMGUI state (clip stack of scroll views, control ids,
 // control names, state objects, the layout cursor) behind GUI, GUILayout and GUIUtility.
 using System;
 using System.Collections.Generic;

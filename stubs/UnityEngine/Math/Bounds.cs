@@ -1,4 +1,4 @@
-// Part of the engine stand-in: Bounds (axis-aligned box) with the ray test used for raycasts.
+// Part of the engine stand-in: Bounds (axis-aligned box).
 using System;
 using System.Globalization;
 
@@ -22,8 +22,6 @@ namespace UnityEngine
             Vector3 a0 = min, a1 = max, b0 = b.min, b1 = b.max;
             return a0.x <= b1.x && a1.x >= b0.x && a0.y <= b1.y && a1.y >= b0.y && a0.z <= b1.z && a1.z >= b0.z;
         }
-
-        // Slab test; distance is 0 when the ray starts inside the box.
 
         public bool Equals(Bounds o) => m_Center.Equals(o.m_Center) && m_Extents.Equals(o.m_Extents);
         public override bool Equals(object o) => o is Bounds b && Equals(b);
