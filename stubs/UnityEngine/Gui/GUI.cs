@@ -43,16 +43,14 @@ namespace UnityEngine
         public static void Box(Rect position, string text, GUIStyle style) => Box(position, GUIContent.Of(text), style);
         public static void Box(Rect position, GUIContent content, GUIStyle style) { if (IsRepaint) Draw("Box", position, content, style); }
 
-        public static void DrawTexture(Rect position, Texture image) => DrawTexture(position, image, ScaleMode.StretchToFill, true, 0f);
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect)
+        public static void DrawTexture(Rect position, Texture image)
         {
             if (!IsRepaint) return;
             if (image == null) { Debug.LogWarning("null texture passed to GUI.DrawTexture"); return; }
             TextScreen.Add("Texture", position, "", image.name, false);
         }
 
-        public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) => DrawTextureWithTexCoords(position, image, texCoords, true);
-        public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords, bool alphaBlend)
+        public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords)
         {
             if (!IsRepaint || image == null) return;
             TextScreen.Add("Texture", position, "", image.name, false);

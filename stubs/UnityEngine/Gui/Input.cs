@@ -31,8 +31,7 @@ namespace UnityEngine
         public bool active { get; set; }
         public bool done { get; private set; }
 
-        public static TouchScreenKeyboard Open(string text) => Open(text, 0, true, false, false, false, "");
-        public static TouchScreenKeyboard Open(string text, int keyboardType, bool autocorrection, bool multiline, bool secure, bool alert, string textPlaceholder)
+        public static TouchScreenKeyboard Open(string text)
         {
             current = new TouchScreenKeyboard { text = text ?? "", active = true };
             return current;
