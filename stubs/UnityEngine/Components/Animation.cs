@@ -7,7 +7,6 @@ namespace UnityEngine
 {
 	public enum WrapMode { Once = 1, Loop = 2, PingPong = 4, Default = 0, ClampForever = 8, Clamp = 1 }
 	public enum AnimationBlendMode { Blend = 0, Additive = 1 }
-	public enum PlayMode { StopSameLayer = 0, StopAll = 4 }
 
 	/// <summary>A handle that compares equal to null (and is false) once what it tracks is gone.</summary>
 	public class TrackedReference
@@ -133,26 +132,24 @@ namespace UnityEngine
 		public void RemoveClip(AnimationClip clip) { States.RemoveAll(s => s.clip == clip); }
 		public void RemoveClip(string clipName) { States.RemoveAll(s => s.name == clipName); }
 
-		public bool Play() { return clip != null && Play(clip.name, PlayMode.StopSameLayer); }
-		public bool Play(string animation) { return Play(animation, PlayMode.StopSameLayer); }
-		/// <summary>Starts the state at full weight and stops the others of its layer (or all); it does not rewind a playing state.</summary>
-		public bool Play(string animation, PlayMode mode)
+		public bool Play() { return clip != null && Play(clip.name); }
+		/// <summary>Starts the state at full weight and stops the others of its layer; it does not rewind a playing state.</summary>
+		public bool Play(string animation)
 		{
 			AnimationState s = this[animation];
 			if (s == null) { Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!"); return false; }
-			foreach (AnimationState o in States) if (o != s && (mode == PlayMode.StopAll || o.layer == s.layer)) o.Halt();
+			foreach (AnimationState o in States) if (o != s && o.layer == s.layer) o.Halt();
 			s.enabled = true; s.weight = 1f; s.stopWhenFaded = false;
 			return true;
 		}
 
-		public void CrossFade(string animation, float fadeLength) { CrossFade(animation, fadeLength, PlayMode.StopSameLayer); }
-		/// <summary>Fades the state in to weight 1 and the others of its layer (or all) out, stopping them when faded.</summary>
-		public void CrossFade(string animation, float fadeLength, PlayMode mode)
+		/// <summary>Fades the state in to weight 1 and the others of its layer out, stopping them when faded.</summary>
+		public void CrossFade(string animation, float fadeLength)
 		{
 			AnimationState s = this[animation];
 			if (s == null) { Debug.LogWarning("The animation state " + animation + " could not be played because it couldn't be found!"); return; }
 			foreach (AnimationState o in States)
-				if (o != s && o.enabled && (mode == PlayMode.StopAll || o.layer == s.layer)) o.FadeTo(0f, fadeLength, true);
+				if (o != s && o.enabled && o.layer == s.layer) o.FadeTo(0f, fadeLength, true);
 			s.enabled = true;
 			s.FadeTo(1f, fadeLength, false);
 		}

@@ -81,8 +81,7 @@ namespace UnityEngine
 
 		/// <summary>Starts the clip from its current position; a source already playing starts over.</summary>
 		public void Play() { if (playing && !paused) timeValue = 0f; playing = clip != null; paused = false; delay = 0f; }
-		public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
-		public void PlayOneShot(AudioClip oneShot, float volumeScale) { if (oneShot != null) oneShotLeft = Math.Max(oneShotLeft, oneShot.length / Math.Max(0.01f, Math.Abs(pitch))); }
+		public void PlayOneShot(AudioClip oneShot) { if (oneShot != null) oneShotLeft = Math.Max(oneShotLeft, oneShot.length / Math.Max(0.01f, Math.Abs(pitch))); }
 		public void Stop() { playing = false; paused = false; delay = 0f; timeValue = 0f; oneShotLeft = 0f; }
 		public void Pause() { if (playing) { playing = false; paused = true; } }
 		public void UnPause() { if (paused) { paused = false; playing = true; } }

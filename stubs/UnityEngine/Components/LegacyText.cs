@@ -11,22 +11,20 @@ namespace UnityEngine
 	/// <summary>Placed in viewport space by its transform (position, and scale as size), plus pixel offsets.</summary>
 	public class GUIElement : Behaviour
 	{
-		/// <summary>The screen pixels it covers, origin bottom-left; without a camera, the whole screen is the viewport.</summary>
-		public virtual Rect GetScreenRect() { return GetScreenRect(null); }
-		public virtual Rect GetScreenRect(Camera camera) { return new Rect(Anchor(camera), Vector2.zero); }
+		/// <summary>The screen pixels it covers, origin bottom-left; the whole screen is the viewport.</summary>
+		public virtual Rect GetScreenRect() { return new Rect(Anchor(), Vector2.zero); }
 
-		internal static Rect Viewport(Camera camera) { return camera != null ? camera.pixelRect : new Rect(0f, 0f, Screen.width, Screen.height); }
-		internal Vector2 Anchor(Camera camera) { Rect v = Viewport(camera); Vector3 p = transform.position; return new Vector2(v.x + p.x * v.width, v.y + p.y * v.height); }
+		internal Vector2 Anchor() { Vector3 p = transform.position; return new Vector2(p.x * Screen.width, p.y * Screen.height); }
 	}
 
 	public class GUITexture : GUIElement
 	{
 		public Rect pixelInset { get; set; }
 
-		public override Rect GetScreenRect(Camera camera)
+		public override Rect GetScreenRect()
 		{
-			Rect v = Viewport(camera); Vector2 a = Anchor(camera); Vector3 s = transform.localScale;
-			float w = s.x * v.width, h = s.y * v.height;
+			Vector2 a = Anchor(); Vector3 s = transform.localScale;
+			float w = s.x * Screen.width, h = s.y * Screen.height;
 			return new Rect(a.x - w * 0.5f + pixelInset.x, a.y - h * 0.5f + pixelInset.y, w + pixelInset.width, h + pixelInset.height);
 		}
 	}
@@ -43,9 +41,9 @@ namespace UnityEngine
 		public Material material { get { return materialValue ?? (materialValue = new Material((Shader)null) { name = "Font Material" }); } set { materialValue = value; } }
 
 		/// <summary>Text extent at a fixed glyph size (0.6 em wide, 1.2 em per line), placed by the anchor.</summary>
-		public override Rect GetScreenRect(Camera camera)
+		public override Rect GetScreenRect()
 		{
-			Vector2 a = Anchor(camera) + pixelOffset;
+			Vector2 a = Anchor() + pixelOffset;
 			string[] lines = (text ?? "").Split('\n');
 			float em = fontSize > 0 ? fontSize : 16f, w = 0f;
 			foreach (string l in lines) w = Mathf.Max(w, l.Length * em * 0.6f);

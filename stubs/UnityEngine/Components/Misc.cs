@@ -22,12 +22,11 @@ namespace UnityEngine
 	/// engine objects by {"instanceID": n}; properties are not serialized.</summary>
 	public static class JsonUtility
 	{
-		public static string ToJson(object obj) { return ToJson(obj, false); }
-		public static string ToJson(object obj, bool prettyPrint)
+		public static string ToJson(object obj)
 		{
 			if (obj == null) return "";
 			JsonNode node = Write(obj, obj.GetType(), 0);
-			return node.ToJsonString(new JsonSerializerOptions { WriteIndented = prettyPrint, NumberHandling = System.Text.Json.Serialization.JsonNumberHandling.AllowNamedFloatingPointLiterals });
+			return node.ToJsonString(new JsonSerializerOptions { NumberHandling = System.Text.Json.Serialization.JsonNumberHandling.AllowNamedFloatingPointLiterals });
 		}
 		public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
 		public static object FromJson(string json, Type type)

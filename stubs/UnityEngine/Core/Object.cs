@@ -29,12 +29,7 @@ namespace UnityEngine
 		}
 		public static bool operator !=(Object a, Object b) { return !(a == b); }
 
-		public static void Destroy(Object obj) { Destroy(obj, 0f); }
-		public static void Destroy(Object obj, float t)
-		{
-			if (IsNull(obj)) return;
-			Engine.ScheduleDestroy(obj, t);
-		}
+		public static void Destroy(Object obj) { if (!IsNull(obj)) Engine.ScheduleDestroy(obj, 0f); }
 		public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{

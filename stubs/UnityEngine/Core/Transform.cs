@@ -5,7 +5,6 @@ using System.Linq;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
 
 	public class Transform : Component, IEnumerable
 	{
@@ -40,8 +39,7 @@ namespace UnityEngine
 			localPositionValue = other.localPositionValue; localRotationValue = other.localRotationValue; localScaleValue = other.localScaleValue;
 		}
 		static Vector3 Divide(Vector3 a, Vector3 b) { return new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z); }
-		public void SetSiblingIndex(int index) { if (parentValue == null) return; parentValue.children.Remove(this); parentValue.children.Insert(Mathf.Clamp(index, 0, parentValue.children.Count), this); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
+		public void SetAsLastSibling() { if (parentValue == null) return; parentValue.children.Remove(this); parentValue.children.Add(this); }
 
 		/// <summary>A child by name, or by a path "A/B" below this transform.</summary>
 		public Transform Find(string path)
@@ -85,14 +83,8 @@ namespace UnityEngine
 			return Divide(Quaternion.Inverse(localRotationValue) * (v - localPositionValue), localScaleValue);
 		}
 
-		public void Rotate(Vector3 euler) { Rotate(euler, Space.Self); }
-		public void Rotate(Vector3 euler, Space space)
-		{
-			Quaternion q = Quaternion.Euler(euler);
-			if (space == Space.Self) localRotation = localRotationValue * q;
-			else rotation = q * rotation;
-		}
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z), Space.Self); }
+		public void Rotate(Vector3 euler) { localRotation = localRotationValue * Quaternion.Euler(euler); }
+		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 		public void RotateAround(Vector3 point, Vector3 axis, float angle)
 		{
 			Quaternion q = Quaternion.AngleAxis(angle, axis);

@@ -145,12 +145,10 @@ namespace UnityEngine
 
         // ---- sliders ----
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
-            => HorizontalSlider(position, value, leftValue, rightValue, skin.horizontalSlider, skin.horizontalSliderThumb);
-        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb)
-            => DoSlider(position, value, leftValue, rightValue, slider, thumb, true);
+            => DoSlider(position, value, leftValue, rightValue, skin.horizontalSlider, skin.horizontalSliderThumb);
 
         /// <summary>A mouse down inside sets the value under the mouse and grabs the slider; drags move it until mouse up.</summary>
-        static float DoSlider(Rect r, float value, float start, float end, GUIStyle slider, GUIStyle thumb, bool horiz)
+        static float DoSlider(Rect r, float value, float start, float end, GUIStyle slider, GUIStyle thumb)
         {
             Event e = Cur;
             float lo = Math.Min(start, end), hi = Math.Max(start, end);
@@ -160,9 +158,9 @@ namespace UnityEngine
             float At()
             {
                 Vector2 m = e.mousePosition;
-                float thumbSize = horiz ? (thumb != null && thumb.fixedWidth > 0 ? thumb.fixedWidth : r.height) : (thumb != null && thumb.fixedHeight > 0 ? thumb.fixedHeight : r.width);
-                float span = (horiz ? r.width : r.height) - thumbSize;
-                float t = span <= 0 ? 0 : ((horiz ? m.x - r.x : m.y - r.y) - thumbSize / 2f) / span;
+                float thumbSize = thumb != null && thumb.fixedWidth > 0 ? thumb.fixedWidth : r.height;
+                float span = r.width - thumbSize;
+                float t = span <= 0 ? 0 : (m.x - r.x - thumbSize / 2f) / span;
                 t = Math.Max(0f, Math.Min(1f, t));
                 return start + (end - start) * t;
             }
@@ -178,7 +176,7 @@ namespace UnityEngine
                     if (GUIUtility.hotControl == id) { GUIUtility.hotControl = 0; e.Use(); }
                     break;
                 case EventType.Repaint:
-                    Draw(horiz ? "HorizontalSlider" : "VerticalSlider", r, null, slider, false, value.ToString("0.###", CultureInfo.InvariantCulture));
+                    Draw("HorizontalSlider", r, null, slider, false, value.ToString("0.###", CultureInfo.InvariantCulture));
                     break;
             }
             return value;

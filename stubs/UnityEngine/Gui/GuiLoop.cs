@@ -74,8 +74,7 @@ namespace UnityEngine
         public static void MouseUp(int button) => Q(InputState.Kind.Up, button: Math.Max(0, Math.Min(6, button)));
 
         /// <summary>Move, press and release in the same frame.</summary>
-        public static void Click(float guiX, float guiY) => Click(guiX, guiY, 0);
-        public static void Click(float guiX, float guiY, int button) { MoveMouse(guiX, guiY); MouseDown(button); MouseUp(button); }
+        public static void Click(float guiX, float guiY) { MoveMouse(guiX, guiY); MouseDown(0); MouseUp(0); }
 
         public static void KeyDown(KeyCode key) => Q(InputState.Kind.KeyDown, key: key);
         public static void KeyUp(KeyCode key) => Q(InputState.Kind.KeyUp, key: key);
