@@ -10,12 +10,10 @@ namespace UnityEngine.Audio
 	public class AudioMixer : Object
 	{
 		readonly Dictionary<string, float> values = new Dictionary<string, float>();
-		public AudioMixerGroup outputAudioMixerGroup { get; set; }
 		public bool SetFloat(string name, float value) { values[name] = value; return true; }
 		/// <summary>False for a parameter never set.</summary>
 		public bool GetFloat(string name, out float value) { return values.TryGetValue(name, out value); }
 	}
-	public class AudioMixerGroup : Object { public AudioMixer audioMixer { get; internal set; } }
 }
 
 namespace UnityEngine
@@ -25,43 +23,37 @@ namespace UnityEngine
 		public float length { get; private set; }
 		public int samples { get; private set; }
 		public int frequency { get; private set; } = 44100;
-		public int channels { get; private set; } = 1;
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, samples = lengthSamples, channels = Math.Max(1, channels), frequency = Math.Max(1, frequency), length = (float)lengthSamples / Math.Max(1, frequency) };
+			return new AudioClip { name = name, samples = lengthSamples, frequency = frequency, length = (float)lengthSamples / frequency };
 		}
 
-		/// <summary>A clip from a file's bytes: a WAV header gives frequency, channels and samples; an empty or
-		/// unreadable file gives a clip of length 0.</summary>
+		/// <summary>A clip from a file's bytes: a WAV header gives frequency and samples; an empty or
+		/// other file gives a clip of length 0.</summary>
 		internal static AudioClip FromFile(string name, byte[] data)
 		{
 			var clip = new AudioClip { name = name };
-			try
+			if (data.Length < 12 || Encoding.ASCII.GetString(data, 0, 4) != "RIFF" || Encoding.ASCII.GetString(data, 8, 4) != "WAVE") return clip;
+			int blockAlign = 0;
+			for (int pos = 12; pos + 8 <= data.Length;)
 			{
-				if (data == null || data.Length < 12 || Encoding.ASCII.GetString(data, 0, 4) != "RIFF" || Encoding.ASCII.GetString(data, 8, 4) != "WAVE") return clip;
-				int blockAlign = 0;
-				for (int pos = 12; pos + 8 <= data.Length;)
+				string id = Encoding.ASCII.GetString(data, pos, 4);
+				int size = BitConverter.ToInt32(data, pos + 4);
+				if (id == "fmt " && pos + 22 <= data.Length)
 				{
-					string id = Encoding.ASCII.GetString(data, pos, 4);
-					int size = BitConverter.ToInt32(data, pos + 4);
-					if (id == "fmt " && pos + 22 <= data.Length)
-					{
-						clip.channels = Math.Max(1, (int)BitConverter.ToInt16(data, pos + 10));
-						clip.frequency = Math.Max(1, BitConverter.ToInt32(data, pos + 12));
-						blockAlign = BitConverter.ToInt16(data, pos + 20);
-					}
-					else if (id == "data")
-					{
-						int bytes = Math.Min(size < 0 ? int.MaxValue : size, data.Length - pos - 8);
-						if (blockAlign > 0) clip.samples = bytes / blockAlign;
-					}
-					if (size < 0) break;
-					pos += 8 + size + (size & 1);
+					clip.frequency = Math.Max(1, BitConverter.ToInt32(data, pos + 12));
+					blockAlign = BitConverter.ToInt16(data, pos + 20);
 				}
-				clip.length = (float)clip.samples / clip.frequency;
+				else if (id == "data")
+				{
+					int bytes = Math.Min(size < 0 ? int.MaxValue : size, data.Length - pos - 8);
+					if (blockAlign > 0) clip.samples = bytes / blockAlign;
+				}
+				if (size < 0) break;
+				pos += 8 + size + (size & 1);
 			}
-			catch (ArgumentException) { }
+			clip.length = (float)clip.samples / clip.frequency;
 			return clip;
 		}
 	}
@@ -80,9 +72,6 @@ namespace UnityEngine
 		public bool playOnAwake { get; set; } = true;
 		public float spatialBlend { get; set; }
 		public float minDistance { get; set; } = 1f;
-		public float maxDistance { get; set; } = 500f;
-		public int priority { get; set; } = 128;
-		public AudioMixerGroup outputAudioMixerGroup { get; set; }
 		public bool ignoreListenerPause { get; set; }
 
 		float timeValue;
@@ -92,23 +81,10 @@ namespace UnityEngine
 
 		/// <summary>Starts the clip from its current position; a source already playing starts over.</summary>
 		public void Play() { if (playing && !paused) timeValue = 0f; playing = clip != null; paused = false; delay = 0f; }
-		public void Play(ulong delaySamples) { PlayDelayed(clip != null ? (float)delaySamples / clip.frequency : 0f); }
-		public void PlayDelayed(float seconds) { Play(); delay = Math.Max(0f, seconds); }
-		public void PlayOneShot(AudioClip oneShot) { PlayOneShot(oneShot, 1f); }
-		public void PlayOneShot(AudioClip oneShot, float volumeScale) { if (oneShot != null) oneShotLeft = Math.Max(oneShotLeft, oneShot.length / Math.Max(0.01f, Math.Abs(pitch))); }
+		public void PlayOneShot(AudioClip oneShot) { if (oneShot != null) oneShotLeft = Math.Max(oneShotLeft, oneShot.length / Math.Max(0.01f, Math.Abs(pitch))); }
 		public void Stop() { playing = false; paused = false; delay = 0f; timeValue = 0f; oneShotLeft = 0f; }
 		public void Pause() { if (playing) { playing = false; paused = true; } }
 		public void UnPause() { if (paused) { paused = false; playing = true; } }
-
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position) { PlayClipAtPoint(clip, position, 1f); }
-		public static void PlayClipAtPoint(AudioClip clip, Vector3 position, float volume)
-		{
-			var go = new GameObject("One shot audio");
-			go.transform.position = position;
-			var source = go.AddComponent<AudioSource>();
-			source.clip = clip; source.volume = volume; source.Play();
-			Object.Destroy(go, clip != null ? clip.length : 0f);
-		}
 
 		void OnEnable() { if (playOnAwake && clip != null && !playing) Play(); }
 		void OnDisable() { Stop(); }
@@ -133,7 +109,6 @@ namespace UnityEngine
 
 	public class AudioListener : Behaviour
 	{
-		public static float volume { get; set; } = 1f;
 		public static bool pause { get; set; }
 	}
 }

@@ -13,9 +13,7 @@ namespace UnityEngine
 	/// <summary>No bundles are built for the stand-in: loading one gives null.</summary>
 	public class AssetBundle : Object
 	{
-		public Object LoadAsset(string name) { return LoadAsset(name, typeof(Object)); }
 		public Object LoadAsset(string name, Type type) { return null; }
-		public T LoadAsset<T>(string name) where T : Object { return (T)LoadAsset(name, typeof(T)); }
 		public bool Contains(string name) { return false; }
 		public void Unload(bool unloadAllLoadedObjects) { Object.DestroyImmediate(this); }
 	}
@@ -24,12 +22,11 @@ namespace UnityEngine
 	/// engine objects by {"instanceID": n}; properties are not serialized.</summary>
 	public static class JsonUtility
 	{
-		public static string ToJson(object obj) { return ToJson(obj, false); }
-		public static string ToJson(object obj, bool prettyPrint)
+		public static string ToJson(object obj)
 		{
 			if (obj == null) return "";
 			JsonNode node = Write(obj, obj.GetType(), 0);
-			return node.ToJsonString(new JsonSerializerOptions { WriteIndented = prettyPrint, NumberHandling = System.Text.Json.Serialization.JsonNumberHandling.AllowNamedFloatingPointLiterals });
+			return node.ToJsonString(new JsonSerializerOptions { NumberHandling = System.Text.Json.Serialization.JsonNumberHandling.AllowNamedFloatingPointLiterals });
 		}
 		public static T FromJson<T>(string json) { return (T)FromJson(json, typeof(T)); }
 		public static object FromJson(string json, Type type)

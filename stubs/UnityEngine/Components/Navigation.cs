@@ -7,10 +7,6 @@ namespace UnityEngine.AI
 	public struct NavMeshHit
 	{
 		public Vector3 position { get; set; }
-		public Vector3 normal { get; set; }
-		public float distance { get; set; }
-		public int mask { get; set; }
-		public bool hit { get; set; }
 	}
 
 	public sealed class NavMeshPath
@@ -28,18 +24,8 @@ namespace UnityEngine.AI
 		/// <summary>Every point is on the mesh: the hit is the point itself.</summary>
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
 		{
-			hit = new NavMeshHit { position = sourcePosition, normal = Vector3.up, distance = 0f, mask = 1, hit = true };
+			hit = new NavMeshHit { position = sourcePosition };
 			return true;
-		}
-		public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
-		{
-			path.SetLine(sourcePosition, targetPosition);
-			return true;
-		}
-		public static bool Raycast(Vector3 sourcePosition, Vector3 targetPosition, out NavMeshHit hit, int areaMask)
-		{
-			hit = new NavMeshHit { position = targetPosition, normal = Vector3.up, distance = Vector3.Distance(sourcePosition, targetPosition), mask = 1 };
-			return false;
 		}
 	}
 
@@ -51,15 +37,12 @@ namespace UnityEngine.AI
 		NavMeshPath pathValue = new NavMeshPath();
 		bool pending, hasDestination;
 		int requestFrame, nextCorner;
-		Vector3 destinationValue;
 
 		public float speed { get; set; } = 3.5f;
 		public float acceleration { get; set; } = 8f;
 		public float radius { get; set; } = 0.5f;
-		public float height { get; set; } = 2f;
 		public float stoppingDistance { get; set; }
 		public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
-		public int areaMask { get; set; } = NavMesh.AllAreas;
 		public bool isStopped { get; set; }
 		public bool pathPending { get { return pending; } }
 		public bool hasPath { get { return hasDestination && !pending; } }
@@ -77,14 +60,12 @@ namespace UnityEngine.AI
 			}
 			set { SetPath(value); }
 		}
-		public Vector3 destination { get { return hasDestination ? destinationValue : transform.position; } set { SetDestination(value); } }
 
 		/// <summary>Asks for the straight path from the agent's position; pathPending holds until the next frame's Update.
 		/// It works after Stop() as well.</summary>
 		public bool SetDestination(Vector3 target)
 		{
 			if (!isActiveAndEnabled) { Debug.LogError("\"SetDestination\" can only be called on an active agent that has been placed on a NavMesh."); return false; }
-			destinationValue = target;
 			hasDestination = true;
 			pathValue.SetLine(transform.position, target);
 			nextCorner = 1;
@@ -97,16 +78,13 @@ namespace UnityEngine.AI
 		{
 			if (p == null || p.cornersValue.Length == 0) { ResetPath(); return false; }
 			pathValue.cornersValue = (Vector3[])p.cornersValue.Clone(); pathValue.status = p.status;
-			destinationValue = p.cornersValue[p.cornersValue.Length - 1]; hasDestination = true; pending = false; nextCorner = 1;
+			hasDestination = true; pending = false; nextCorner = 1;
 			return true;
 		}
-		public bool CalculatePath(Vector3 targetPosition, NavMeshPath p) { return NavMesh.CalculatePath(transform.position, targetPosition, areaMask, p); }
 		public void ResetPath() { hasDestination = false; pending = false; pathValue.ClearCorners(); }
 		/// <summary>Moves the agent (and its transform) at once and drops its path.</summary>
 		public bool Warp(Vector3 newPosition) { transform.position = newPosition; ResetPath(); return true; }
-		public void Move(Vector3 offset) { transform.position += offset; }
 		[System.Obsolete] public void Stop() { isStopped = true; velocity = Vector3.zero; }
-		[System.Obsolete] public void Resume() { isStopped = false; }
 
 		void Update()
 		{

@@ -16,7 +16,6 @@ namespace UnityEngine
         public static Color contentColor { get; set; } = Color.white;
         public static bool enabled { get; set; } = true;
         public static bool changed { get; set; }
-        public static string tooltip { get; set; } = "";
         /// <summary>The GUI depth of the behaviour whose OnGUI runs: lower depths get input first and paint on top.</summary>
         public static int depth { get; set; }
 
@@ -24,7 +23,7 @@ namespace UnityEngine
         internal static void ResetState(int behaviourDepth)
         {
             s_Skin = null; color = Color.white; backgroundColor = Color.white; contentColor = Color.white;
-            enabled = true; changed = false; tooltip = ""; depth = behaviourDepth;
+            enabled = true; changed = false; depth = behaviourDepth;
         }
 
         static Event Cur => Event.current;
@@ -37,32 +36,21 @@ namespace UnityEngine
         }
 
         // ---- labels, boxes, textures ----
-        public static void Label(Rect position, string text) => Label(position, GUIContent.Of(text), skin.label);
-        public static void Label(Rect position, Texture image) => Label(position, GUIContent.Of(image), skin.label);
-        public static void Label(Rect position, GUIContent content) => Label(position, content, skin.label);
         public static void Label(Rect position, string text, GUIStyle style) => Label(position, GUIContent.Of(text), style);
-        public static void Label(Rect position, Texture image, GUIStyle style) => Label(position, GUIContent.Of(image), style);
         public static void Label(Rect position, GUIContent content, GUIStyle style) { if (IsRepaint) Draw("Label", position, content, style); }
 
-        public static void Box(Rect position, string text) => Box(position, GUIContent.Of(text), skin.box);
-        public static void Box(Rect position, Texture image) => Box(position, GUIContent.Of(image), skin.box);
         public static void Box(Rect position, GUIContent content) => Box(position, content, skin.box);
         public static void Box(Rect position, string text, GUIStyle style) => Box(position, GUIContent.Of(text), style);
-        public static void Box(Rect position, Texture image, GUIStyle style) => Box(position, GUIContent.Of(image), style);
         public static void Box(Rect position, GUIContent content, GUIStyle style) { if (IsRepaint) Draw("Box", position, content, style); }
 
-        public static void DrawTexture(Rect position, Texture image) => DrawTexture(position, image, ScaleMode.StretchToFill, true, 0f);
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode) => DrawTexture(position, image, scaleMode, true, 0f);
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend) => DrawTexture(position, image, scaleMode, alphaBlend, 0f);
-        public static void DrawTexture(Rect position, Texture image, ScaleMode scaleMode, bool alphaBlend, float imageAspect)
+        public static void DrawTexture(Rect position, Texture image)
         {
             if (!IsRepaint) return;
             if (image == null) { Debug.LogWarning("null texture passed to GUI.DrawTexture"); return; }
             TextScreen.Add("Texture", position, "", image.name, false);
         }
 
-        public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords) => DrawTextureWithTexCoords(position, image, texCoords, true);
-        public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords, bool alphaBlend)
+        public static void DrawTextureWithTexCoords(Rect position, Texture image, Rect texCoords)
         {
             if (!IsRepaint || image == null) return;
             TextScreen.Add("Texture", position, "", image.name, false);
@@ -70,14 +58,8 @@ namespace UnityEngine
 
         // ---- buttons ----
         public static bool Button(Rect position, string text) => Button(position, GUIContent.Of(text), skin.button);
-        public static bool Button(Rect position, Texture image) => Button(position, GUIContent.Of(image), skin.button);
-        public static bool Button(Rect position, GUIContent content) => Button(position, content, skin.button);
         public static bool Button(Rect position, string text, GUIStyle style) => Button(position, GUIContent.Of(text), style);
-        public static bool Button(Rect position, Texture image, GUIStyle style) => Button(position, GUIContent.Of(image), style);
         public static bool Button(Rect position, GUIContent content, GUIStyle style) => DoButton(position, content, style, false, "Button", null);
-
-        public static bool RepeatButton(Rect position, string text) => DoButton(position, GUIContent.Of(text), skin.button, true, "RepeatButton", null);
-        public static bool RepeatButton(Rect position, GUIContent content, GUIStyle style) => DoButton(position, content, style, true, "RepeatButton", null);
 
         /// <summary>Mouse down inside makes it the hot control; mouse up on the hot control inside is the click.</summary>
         static bool DoButton(Rect r, GUIContent c, GUIStyle s, bool repeat, string kind, string textOverride)
@@ -112,28 +94,9 @@ namespace UnityEngine
             return false;
         }
 
-        public static bool Toggle(Rect position, bool value, string text) => Toggle(position, value, GUIContent.Of(text), skin.toggle);
-        public static bool Toggle(Rect position, bool value, GUIContent content) => Toggle(position, value, content, skin.toggle);
-        public static bool Toggle(Rect position, bool value, string text, GUIStyle style) => Toggle(position, value, GUIContent.Of(text), style);
-        public static bool Toggle(Rect position, bool value, GUIContent content, GUIStyle style)
-        {
-            bool clicked = DoButton(position, content, style, false, "Toggle", (value ? "[x] " : "[ ] ") + content?.text);
-            return clicked ? !value : value;
-        }
-
         // ---- text fields ----
-        public static string TextField(Rect position, string text) => DoTextField(position, text, -1, skin.textField, false, null);
-        public static string TextField(Rect position, string text, int maxLength) => DoTextField(position, text, maxLength, skin.textField, false, null);
         public static string TextField(Rect position, string text, GUIStyle style) => DoTextField(position, text, -1, style, false, null);
-        public static string TextField(Rect position, string text, int maxLength, GUIStyle style) => DoTextField(position, text, maxLength, style, false, null);
-        public static string TextArea(Rect position, string text) => DoTextField(position, text, -1, skin.textArea, true, null);
-        public static string TextArea(Rect position, string text, int maxLength) => DoTextField(position, text, maxLength, skin.textArea, true, null);
         public static string TextArea(Rect position, string text, GUIStyle style) => DoTextField(position, text, -1, style, true, null);
-        public static string TextArea(Rect position, string text, int maxLength, GUIStyle style) => DoTextField(position, text, maxLength, style, true, null);
-        public static string PasswordField(Rect position, string password, char maskChar) => DoTextField(position, password, -1, skin.textField, false, maskChar);
-        public static string PasswordField(Rect position, string password, char maskChar, int maxLength) => DoTextField(position, password, maxLength, skin.textField, false, maskChar);
-        public static string PasswordField(Rect position, string password, char maskChar, GUIStyle style) => DoTextField(position, password, -1, style, false, maskChar);
-        public static string PasswordField(Rect position, string password, char maskChar, int maxLength, GUIStyle style) => DoTextField(position, password, maxLength, style, false, maskChar);
 
         internal static string DoTextField(Rect r, string text, int maxLength, GUIStyle style, bool multiline, char? mask)
         {
@@ -143,7 +106,7 @@ namespace UnityEngine
             if (maxLength >= 0 && text.Length > maxLength) text = text.Substring(0, maxLength);
             int id = GuiState.NextId();
             var ed = (TextEditor)GUIUtility.GetStateObject(typeof(TextEditor), id);
-            ed.position = r; ed.style = style; ed.multiline = multiline; ed.controlID = id;
+            ed.position = r; ed.style = style; ed.multiline = multiline;
             bool focused = GUIUtility.keyboardControl == id;
             if (focused && !ed.hasFocus) { ed.text = text; ed.OnFocus(); }
             else if (ed.text != text) { ed.text = text; ed.ClampCursor(); }
@@ -182,16 +145,10 @@ namespace UnityEngine
 
         // ---- sliders ----
         public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue)
-            => HorizontalSlider(position, value, leftValue, rightValue, skin.horizontalSlider, skin.horizontalSliderThumb);
-        public static float HorizontalSlider(Rect position, float value, float leftValue, float rightValue, GUIStyle slider, GUIStyle thumb)
-            => DoSlider(position, value, leftValue, rightValue, slider, thumb, true);
-        public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue)
-            => DoSlider(position, value, topValue, bottomValue, skin.verticalSlider, skin.verticalSliderThumb, false);
-        public static float VerticalSlider(Rect position, float value, float topValue, float bottomValue, GUIStyle slider, GUIStyle thumb)
-            => DoSlider(position, value, topValue, bottomValue, slider, thumb, false);
+            => DoSlider(position, value, leftValue, rightValue, skin.horizontalSlider, skin.horizontalSliderThumb);
 
         /// <summary>A mouse down inside sets the value under the mouse and grabs the slider; drags move it until mouse up.</summary>
-        static float DoSlider(Rect r, float value, float start, float end, GUIStyle slider, GUIStyle thumb, bool horiz)
+        static float DoSlider(Rect r, float value, float start, float end, GUIStyle slider, GUIStyle thumb)
         {
             Event e = Cur;
             float lo = Math.Min(start, end), hi = Math.Max(start, end);
@@ -201,9 +158,9 @@ namespace UnityEngine
             float At()
             {
                 Vector2 m = e.mousePosition;
-                float thumbSize = horiz ? (thumb != null && thumb.fixedWidth > 0 ? thumb.fixedWidth : r.height) : (thumb != null && thumb.fixedHeight > 0 ? thumb.fixedHeight : r.width);
-                float span = (horiz ? r.width : r.height) - thumbSize;
-                float t = span <= 0 ? 0 : ((horiz ? m.x - r.x : m.y - r.y) - thumbSize / 2f) / span;
+                float thumbSize = thumb != null && thumb.fixedWidth > 0 ? thumb.fixedWidth : r.height;
+                float span = r.width - thumbSize;
+                float t = span <= 0 ? 0 : (m.x - r.x - thumbSize / 2f) / span;
                 t = Math.Max(0f, Math.Min(1f, t));
                 return start + (end - start) * t;
             }
@@ -219,37 +176,21 @@ namespace UnityEngine
                     if (GUIUtility.hotControl == id) { GUIUtility.hotControl = 0; e.Use(); }
                     break;
                 case EventType.Repaint:
-                    Draw(horiz ? "HorizontalSlider" : "VerticalSlider", r, null, slider, false, value.ToString("0.###", CultureInfo.InvariantCulture));
+                    Draw("HorizontalSlider", r, null, slider, false, value.ToString("0.###", CultureInfo.InvariantCulture));
                     break;
             }
             return value;
         }
 
-        // ---- groups and scroll views ----
-        public static void BeginGroup(Rect position) => BeginGroup(position, GUIContent.none, GUIStyle.none);
-        public static void BeginGroup(Rect position, GUIContent content, GUIStyle style)
-        {
-            if (IsRepaint && (content.text.Length > 0 || content.image != null || style.normal.background != null)) Draw("Group", position, content, style);
-            Rect s = GuiState.ToScreen(position);
-            GuiState.PushClip(s, new Vector2(s.x, s.y));
-        }
-        public static void EndGroup() => GuiState.PopClip();
+        // ---- scroll views ----
 
         internal sealed class ScrollViewState { public Vector2 scroll; public bool apply; public Rect position, viewRect; }
 
-        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect)
-            => BeginScrollView(position, scrollPosition, viewRect, false, false, skin.horizontalScrollbar, skin.verticalScrollbar, skin.scrollView);
-        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical)
-            => BeginScrollView(position, scrollPosition, viewRect, alwaysShowHorizontal, alwaysShowVertical, skin.horizontalScrollbar, skin.verticalScrollbar, skin.scrollView);
-        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar)
-            => BeginScrollView(position, scrollPosition, viewRect, false, false, horizontalScrollbar, verticalScrollbar, skin.scrollView);
-        public static Vector2 BeginScrollView(Rect position, Vector2 scrollPosition, Rect viewRect, bool alwaysShowHorizontal, bool alwaysShowVertical, GUIStyle horizontalScrollbar, GUIStyle verticalScrollbar)
-            => BeginScrollView(position, scrollPosition, viewRect, alwaysShowHorizontal, alwaysShowVertical, horizontalScrollbar, verticalScrollbar, skin.scrollView);
-
         /// <summary>Clamps the scroll to the content, applies the wheel scroll taken by the last EndScrollView,
         /// and offsets what follows by the scroll; hit tests are clipped to the view.</summary>
-        static Vector2 BeginScrollView(Rect position, Vector2 scroll, Rect viewRect, bool alwaysH, bool alwaysV, GUIStyle hbar, GUIStyle vbar, GUIStyle background)
+        public static Vector2 BeginScrollView(Rect position, Vector2 scroll, Rect viewRect)
         {
+            GUIStyle vbar = skin.verticalScrollbar;
             int id = Cur != null ? GuiState.NextId() : 0;
             var st = (ScrollViewState)GUIUtility.GetStateObject(typeof(ScrollViewState), id);
             if (st.apply) { scroll = st.scroll; st.apply = false; }
@@ -260,8 +201,8 @@ namespace UnityEngine
             st.scroll = scroll;
             if (IsRepaint)
             {
-                TextScreen.Add("ScrollView", position, "", background?.normal.background?.name, false);
-                if (maxY > 0 || alwaysV)
+                TextScreen.Add("ScrollView", position, "", skin.scrollView?.normal.background?.name, false);
+                if (maxY > 0)
                     TextScreen.Add("VerticalScrollbar", new Rect(position.xMax - (vbar?.fixedWidth ?? 15f), position.y, vbar?.fixedWidth ?? 15f, position.height),
                         scroll.y.ToString("0.#", CultureInfo.InvariantCulture) + "/" + maxY.ToString("0.#", CultureInfo.InvariantCulture), vbar?.normal.background?.name, false);
             }
@@ -274,15 +215,14 @@ namespace UnityEngine
         static readonly System.Collections.Generic.List<ScrollViewState> scrollViews = new System.Collections.Generic.List<ScrollViewState>();
         internal static void ClearScrollViews() => scrollViews.Clear();
 
-        public static void EndScrollView() => EndScrollView(true);
-        public static void EndScrollView(bool handleScrollWheel)
+        public static void EndScrollView()
         {
             GuiState.PopClip();
             if (scrollViews.Count == 0) return;
             var st = scrollViews[scrollViews.Count - 1];
             scrollViews.RemoveAt(scrollViews.Count - 1);
             Event e = Cur;
-            if (handleScrollWheel && e != null && e.type == EventType.ScrollWheel && GuiState.Hit(st.position))
+            if (e != null && e.type == EventType.ScrollWheel && GuiState.Hit(st.position))
             {
                 float maxX = Math.Max(0f, st.viewRect.width - st.position.width), maxY = Math.Max(0f, st.viewRect.height - st.position.height);
                 Vector2 sc = st.scroll + e.delta * 20f;
@@ -305,7 +245,5 @@ namespace UnityEngine
             GUIUtility.keyboardControl = id;
             GuiState.pendingFocus = id == 0 && !string.IsNullOrEmpty(name) ? name : null;
         }
-        public static void DragWindow() { }
-        public static void DragWindow(Rect position) { }
     }
 }

@@ -13,8 +13,6 @@ namespace UnityEngine
         public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
         public int horizontal => left + right;
         public int vertical => top + bottom;
-        public Rect Add(Rect r) => new Rect(r.x - left, r.y - top, r.width + horizontal, r.height + vertical);
-        public Rect Remove(Rect r) => new Rect(r.x + left, r.y + top, r.width - horizontal, r.height - vertical);
         internal RectOffset Copy() => new RectOffset(left, right, top, bottom);
         public override string ToString() => "RectOffset (l:" + left + " r:" + right + " t:" + top + " b:" + bottom + ")";
     }
@@ -33,18 +31,11 @@ namespace UnityEngine
         public GUIContent() { }
         public GUIContent(string text) { this.text = text; }
         public GUIContent(Texture image) { this.image = image; }
-        public GUIContent(string text, Texture image) { this.text = text; this.image = image; }
-        public GUIContent(string text, string tooltip) { this.text = text; this.tooltip = tooltip; }
-        public GUIContent(Texture image, string tooltip) { this.image = image; this.tooltip = tooltip; }
-        public GUIContent(string text, Texture image, string tooltip) { this.text = text; this.image = image; this.tooltip = tooltip; }
-        public GUIContent(GUIContent src) { if (src != null) { text = src.text; image = src.image; tooltip = src.tooltip; } }
 
         public string text { get => m_Text; set => m_Text = value ?? ""; }
         public Texture image { get; set; }
-        public string tooltip { get; set; } = "";
         public static GUIContent none => new GUIContent("");
         internal static GUIContent Of(string t) => new GUIContent(t);
-        internal static GUIContent Of(Texture t) => new GUIContent(t);
         public override string ToString() => text;
     }
 
@@ -98,7 +89,6 @@ namespace UnityEngine
 
         /// <summary>The empty style: no background, no padding.</summary>
         public static GUIStyle none => new GUIStyle { name = "none" };
-        public static implicit operator GUIStyle(string styleName) => GUI.skin.GetStyle(styleName);
 
         // ---- measurement ----
         internal float Size => fontSize > 0 ? fontSize : 14f;
@@ -196,37 +186,11 @@ namespace UnityEngine
 
     public sealed class GUISkin : Object
     {
-        public Font font { get; set; }
-        public GUIStyle box, button, toggle, label, textField, textArea, window;
-        public GUIStyle horizontalSlider, horizontalSliderThumb, verticalSlider, verticalSliderThumb;
-        public GUIStyle horizontalScrollbar, horizontalScrollbarThumb, horizontalScrollbarLeftButton, horizontalScrollbarRightButton;
-        public GUIStyle verticalScrollbar, verticalScrollbarThumb, verticalScrollbarUpButton, verticalScrollbarDownButton;
+        public GUIStyle box, button, label, textField, textArea, window;
+        public GUIStyle horizontalSlider, horizontalSliderThumb;
+        public GUIStyle verticalScrollbar, verticalScrollbarThumb;
         public GUIStyle scrollView;
-        public GUIStyle[] customStyles = new GUIStyle[0];
         public GUISettings settings { get; } = new GUISettings();
-
-        IEnumerable<GUIStyle> All()
-        {
-            foreach (var s in new[] { box, button, toggle, label, textField, textArea, window, horizontalSlider, horizontalSliderThumb,
-                verticalSlider, verticalSliderThumb, horizontalScrollbar, horizontalScrollbarThumb, horizontalScrollbarLeftButton,
-                horizontalScrollbarRightButton, verticalScrollbar, verticalScrollbarThumb, verticalScrollbarUpButton,
-                verticalScrollbarDownButton, scrollView }) yield return s;
-            if (customStyles != null) foreach (var s in customStyles) yield return s;
-        }
-
-        public GUIStyle FindStyle(string styleName)
-        {
-            foreach (var s in All()) if (s != null && string.Equals(s.name, styleName, StringComparison.OrdinalIgnoreCase)) return s;
-            return null;
-        }
-
-        public GUIStyle GetStyle(string styleName)
-        {
-            GUIStyle s = FindStyle(styleName);
-            if (s != null) return s;
-            Debug.LogWarning("Unable to find style '" + styleName + "' in skin '" + name + "'");
-            return GUIStyle.none;
-        }
 
         static GUIStyle Make(string n, TextAnchor a, bool wrap, RectOffset pad, RectOffset mar, float fw = 0, float fh = 0, float grey = 0.9f)
         {
@@ -243,7 +207,6 @@ namespace UnityEngine
             k.box.border = O(6, 6, 6, 6);
             k.button = Make("button", TextAnchor.MiddleCenter, false, O(6, 6, 3, 3), O(4, 4, 4, 4));
             k.button.border = O(6, 6, 4, 4);
-            k.toggle = Make("toggle", TextAnchor.UpperLeft, false, O(15, 0, 3, 0), O(4, 4, 4, 4));
             k.label = Make("label", TextAnchor.UpperLeft, true, O(2, 2, 1, 2), O(4, 4, 2, 2));
             k.textField = Make("textfield", TextAnchor.UpperLeft, false, O(3, 3, 1, 2), O(4, 4, 2, 2), grey: 0.8f);
             k.textField.clipping = TextClipping.Clip;
@@ -255,16 +218,8 @@ namespace UnityEngine
             k.window.contentOffset = new Vector2(0, -18);
             k.horizontalSlider = Make("horizontalslider", TextAnchor.UpperLeft, false, O(-1, -1, 0, 0), O(4, 4, 4, 4), fh: 12);
             k.horizontalSliderThumb = Make("horizontalsliderthumb", TextAnchor.UpperLeft, false, O(7, 7, 0, 0), O(0, 0, 0, 0), fw: 12, fh: 12);
-            k.verticalSlider = Make("verticalslider", TextAnchor.UpperLeft, false, O(0, 0, -1, -1), O(4, 4, 4, 4), fw: 12);
-            k.verticalSliderThumb = Make("verticalsliderthumb", TextAnchor.UpperLeft, false, O(0, 0, 7, 7), O(0, 0, 0, 0), fw: 12, fh: 12);
-            k.horizontalScrollbar = Make("horizontalscrollbar", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(4, 4, 1, 4), fh: 15);
-            k.horizontalScrollbarThumb = Make("horizontalscrollbarthumb", TextAnchor.UpperLeft, false, O(6, 6, 0, 0), O(0, 0, 0, 0), fh: 13);
-            k.horizontalScrollbarLeftButton = Make("horizontalscrollbarleftbutton", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(0, 0, 0, 0));
-            k.horizontalScrollbarRightButton = Make("horizontalscrollbarrightbutton", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(0, 0, 0, 0));
             k.verticalScrollbar = Make("verticalscrollbar", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(1, 4, 4, 4), fw: 15);
             k.verticalScrollbarThumb = Make("verticalscrollbarthumb", TextAnchor.UpperLeft, false, O(0, 0, 6, 6), O(0, 0, 0, 0), fw: 15);
-            k.verticalScrollbarUpButton = Make("verticalscrollbarupbutton", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(0, 0, 0, 0));
-            k.verticalScrollbarDownButton = Make("verticalscrollbardownbutton", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(0, 0, 0, 0));
             k.scrollView = Make("scrollview", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(0, 0, 0, 0));
             return k;
         }
