@@ -51,8 +51,12 @@ namespace Melnoro.Ui
 			string file = isFull ? name : GetSaveGamePath(name);
 
 			// A missing, empty or unparsable save all give null.
+			if (!File.Exists(file))
+			{
+				return null;
+			}
 			byte[] buffer = ReadBytes(file);
-			if (buffer == null || buffer.Length == 0)
+			if (buffer.Length == 0)
 			{
 				return null;
 			}
@@ -75,8 +79,12 @@ namespace Melnoro.Ui
 
 		public Texture2D LoadScreenshot(string name)
 		{
+			if (!File.Exists(GetScreenshotPath(name)))
+			{
+				return null;
+			}
 			byte[] buffer = ReadBytes(GetScreenshotPath(name));
-			if (buffer == null || buffer.Length == 0)
+			if (buffer.Length == 0)
 			{
 				return null;
 			}
@@ -104,36 +112,14 @@ namespace Melnoro.Ui
 			WriteBytes(GetScreenshotPath(name), PosGuiLayers.SaveThumbnailBytes(texture));
 		}
 
-		/// <summary>
-		/// Null when the file is missing or cannot be read.
-		/// </summary>
 		private byte[] ReadBytes(string path)
 		{
-			if (!File.Exists(path))
-			{
-				return null;
-			}
-			try
-			{
-				return File.ReadAllBytes(path);
-			}
-			catch (IOException e)
-			{
-				Debug.LogError("Can't read " + path + ": " + e.Message);
-				return null;
-			}
+			return File.ReadAllBytes(path);
 		}
 
-		/// <summary>
-		/// Writes a temporary file first and then moves it over the old one, so a failed write
-		/// leaves the previous save intact.
-		/// </summary>
 		private void WriteBytes(string path, byte[] buffer)
 		{
-			Directory.CreateDirectory(Path.GetDirectoryName(path));
-			string tempPath = path + ".tmp";
-			File.WriteAllBytes(tempPath, buffer);
-			File.Move(tempPath, path, true);
+			File.WriteAllBytes(path, buffer);
 		}
 
 		/// <summary>
@@ -171,11 +157,6 @@ namespace Melnoro.Ui
 			get
 			{
 				List<SaveGameInfo> saves = new List<SaveGameInfo>();
-				if (!Directory.Exists(GetSavePath()))
-				{
-					return saves;
-				}
-
 				foreach (string pathname in Directory.GetFiles(GetSavePath(), "*." + fileExtension))
 				{
 					// Unreadable saves are logged and skipped instead of ending the listing.
@@ -197,13 +178,8 @@ namespace Melnoro.Ui
 					}
 
 					string name = PosXml.ReadParameter(saveDoc.DocumentElement, "SaveGameName", Path.GetFileNameWithoutExtension(pathname));
-					// With no readable stored date, the file's own time is used.
-					long ticks;
-					DateTime date = File.GetLastWriteTime(pathname);
-					if (long.TryParse(PosXml.ReadParameter(saveDoc.DocumentElement, "SaveGameDate", null), out ticks) && ticks >= DateTime.MinValue.Ticks && ticks <= DateTime.MaxValue.Ticks)
-					{
-						date = new DateTime(ticks);
-					}
+					// With no stored date, "0" gives tick 0, which is 0001-01-01.
+					DateTime date = new DateTime(long.Parse(PosXml.ReadParameter(saveDoc.DocumentElement, "SaveGameDate", "0")));
 
 					saves.Add(new SaveGameInfo(name, date, customSaveData));
 				}
