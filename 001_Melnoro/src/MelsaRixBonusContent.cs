@@ -104,10 +104,7 @@ public class MelsaRixBonusContent : MonoBehaviour, IBonusContent
 		GUI.DrawTexture(new Rect(0f, 0f, Screen.width, Screen.height), blackBackground);
 
 		GUIStyle style = new GUIStyle(GUI.skin.label);
-		if (interfaceFont != null)
-		{
-			interfaceFont.ForSize(style, Mathf.CeilToInt(fontSize * scaleFactor));
-		}
+		interfaceFont.ForSize(style, Mathf.CeilToInt(fontSize * scaleFactor));
 		style.wordWrap = true;
 		style.alignment = TextAnchor.UpperCenter;
 		style.normal.textColor = Color.white;
@@ -119,7 +116,7 @@ public class MelsaRixBonusContent : MonoBehaviour, IBonusContent
 
 		// The picture keeps its aspect ratio in the room above the description.
 		Rect pictureArea = new Rect(fullRect.x + margin, fullRect.y + margin, fullRect.width - 2f * margin, fullRect.height - 3f * margin - textHeight);
-		if (picture != null && picture.width > 0 && picture.height > 0)
+		if (picture != null)
 		{
 			float scale = Mathf.Min(pictureArea.width / picture.width, pictureArea.height / picture.height);
 			float w = picture.width * scale;
@@ -136,16 +133,9 @@ public class MelsaRixBonusContent : MonoBehaviour, IBonusContent
 			GUI.Label(new Rect(fullRect.x + margin, pictureArea.yMax + margin, fullRect.width - 2f * margin, textHeight), content, style);
 		}
 
-		float exitSize = (exit != null ? exit.width * 1.5f : 64f) * scaleFactor;
+		float exitSize = exit.width * 1.5f * scaleFactor;
 		Rect exitRect = new Rect(fullRect.xMax - margin - exitSize, fullRect.y + margin / 2f, exitSize, exitSize);
-		if (exit != null)
-		{
-			GUI.DrawTexture(exitRect, exit);
-		}
-		else
-		{
-			GUI.Label(exitRect, "X", style);
-		}
+		GUI.DrawTexture(exitRect, exit);
 
 		if (exitRect.Contains(e.mousePosition))
 		{

@@ -19,8 +19,6 @@ public class MelsaRixCellphone : MonoBehaviour, ICellphone
 	private UniversalFont interfaceFont;
 	private Texture2D phone;
 
-	private const float phoneWidth = 480f;
-	private const float phoneHeight = 860f;
 	private const float fontSize = 24f;
 
 	public static MelsaRixCellphone Create()
@@ -98,24 +96,12 @@ public class MelsaRixCellphone : MonoBehaviour, ICellphone
 		bool leftMouseDown = PosGuiLayers.IsLeftMouseDown(true);
 		bool leftMouseUp = PosGuiLayers.IsLeftMouseUp(true);
 
-		float width = (phone != null ? phone.width : phoneWidth) * scaleFactor;
-		float height = (phone != null ? phone.height : phoneHeight) * scaleFactor;
+		float width = phone.width * scaleFactor;
+		float height = phone.height * scaleFactor;
 		Rect phoneRect = new Rect(fullRect.center.x - width / 2f, fullRect.center.y - height / 2f, width, height);
-		if (phone != null)
-		{
-			GUI.DrawTexture(phoneRect, phone);
-		}
-		else
-		{
-			GUI.Box(phoneRect, GUIContent.none);
-		}
+		GUI.DrawTexture(phoneRect, phone);
 
-		string hintGiver = "Dad";
-		MelsaRixSaveElements saveElements = LogicManager.InterfaceManager.CustomSaveElements as MelsaRixSaveElements;
-		if (saveElements != null && saveElements.SaveElements != null && !string.IsNullOrEmpty(saveElements.SaveElements.hintGiver))
-		{
-			hintGiver = saveElements.SaveElements.hintGiver;
-		}
+		string hintGiver = (LogicManager.InterfaceManager.CustomSaveElements as MelsaRixSaveElements).SaveElements.hintGiver;
 
 		float x = phoneRect.x + 40f * scaleFactor;
 		float y = phoneRect.y + 100f * scaleFactor;
@@ -173,10 +159,7 @@ public class MelsaRixCellphone : MonoBehaviour, ICellphone
 	private Rect DisplayLabel(float x, float y, string text, Color color, float size, float width)
 	{
 		GUIStyle style = new GUIStyle(GUI.skin.label);
-		if (interfaceFont != null)
-		{
-			interfaceFont.ForSize(style, Mathf.CeilToInt(size * PosUiFitter.GetScaleFactor() * PosPrefsManager.GetFontSize()));
-		}
+		interfaceFont.ForSize(style, Mathf.CeilToInt(size * PosUiFitter.GetScaleFactor() * PosPrefsManager.GetFontSize()));
 		style.wordWrap = true;
 		style.normal.textColor = color;
 		GUIContent content = new GUIContent(text);
