@@ -102,7 +102,7 @@ public class HeadLookControllerAdvanced : MonoBehaviour {
 		for (int i = 0; i < segments.Length; i++)
 		{
 			HeadLookControllerAdvancedSegment segment = segments[i];
-			if (segment == null || segment.firstTransform == null)
+			if (segment.firstTransform == null)
 				continue;
 
 			float hAngle = 0f;

@@ -11,9 +11,6 @@ public static class PosNaviHelper
 	/// </summary>
 	public static void StopWalking(GameObject obj)
 	{
-		if (obj == null)
-			return;
-
 		// ClickCharacterNavMeshController derives from NPCNavMeshController, so this finds either.
 		NPCNavMeshController controller = obj.GetComponent<NPCNavMeshController>();
 		if (controller != null)
@@ -25,13 +22,6 @@ public static class PosNaviHelper
 		NavMeshAgent agent = obj.GetComponent<NavMeshAgent>();
 		if (agent != null)
 			agent.isStopped = true;
-
-		PathFromCurveController path = obj.GetComponent<PathFromCurveController>();
-		if (path != null)
-		{
-			path.isWalking = false;
-			path.isFollowing = false;
-		}
 	}
 
 	/// <summary>
@@ -39,8 +29,7 @@ public static class PosNaviHelper
 	/// </summary>
 	public static void StopWalking(ClickCharacterNavMeshController controller)
 	{
-		if (controller != null)
-			controller.StopWalking();
+		controller.StopWalking();
 	}
 
 	/// <summary>
@@ -48,9 +37,6 @@ public static class PosNaviHelper
 	/// </summary>
 	public static void SetSpeed(GameObject obj, float speed)
 	{
-		if (obj == null)
-			return;
-
 		NPCNavMeshController controller = obj.GetComponent<NPCNavMeshController>();
 		NavMeshAgent agent = (controller != null) ? controller.xaitMoveComponent : null;
 		if (agent == null)
