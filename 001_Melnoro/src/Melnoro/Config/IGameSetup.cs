@@ -1,4 +1,3 @@
-using Melnoro.Sequence;
 using Melnoro.Ui;
 
 namespace Melnoro.Config
@@ -9,7 +8,5 @@ namespace Melnoro.Config
 	public interface IGameSetup
 	{
 		IInterfaceManager CreateInterfaceManager();
-
-		ISequenceHandler CreateSequenceHandler();
 	}
 }

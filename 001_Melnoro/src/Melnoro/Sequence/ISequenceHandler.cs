@@ -1,14 +1,10 @@
-using System;
-
 namespace Melnoro.Sequence
 {
 	/// <summary>
-	/// Creates sequences for the game; the game's IGameSetup supplies it.
+	/// Creates sequences for the game (SequenceHandler). Nothing calls it through the interface,
+	/// so it has no members.
 	/// </summary>
 	public interface ISequenceHandler
 	{
-		ISequence AddSequence(Guid identifier, string name, int numTrack, TimeSpan duration);
-
-		string FilterSequenceName(string name);
 	}
 }
