@@ -7,14 +7,8 @@ namespace Melnoro.Ui
 	/// </summary>
 	public interface ITopicWindow
 	{
-		void Show();
-
-		void Dismiss();
-
 		void ClearTopics(bool useMousePos, int topicStyleIndex, bool canDismiss);
 
 		void AddAndShowTopic(IAction action, bool keepVisible, bool addToBottom, int style);
-
-		void RemoveTopic(string topicName);
 	}
 }

@@ -14,10 +14,6 @@ namespace Melnoro.Ui.Rue
 
 		void AddAction(IAction action);
 
-		void AddUseItem(InventoryItem invItem, IAction action);
-
-		void Dismiss();
-
 		bool Visible { get; }
 	}
 }
