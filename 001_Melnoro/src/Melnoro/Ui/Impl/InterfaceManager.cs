@@ -25,7 +25,6 @@ namespace Melnoro.Ui.Impl
 		private IFitter fitter = null;
 		private Dictionary<string, IAction> subroutines = new Dictionary<string, IAction>();
 		private List<PosUi2EventListener> eventListeners = new List<PosUi2EventListener>();
-		private Dictionary<string, InteractionProperties> lineIDPositions = new Dictionary<string, InteractionProperties>();
 
 		/// <summary>
 		/// Runs on every Create of the game's manager, so each step may run more than once: the
@@ -51,77 +50,37 @@ namespace Melnoro.Ui.Impl
 			CreateCustomSaveElements();
 		}
 
-		protected virtual void CreateMainMenu()
-		{
-		}
+		protected abstract void CreateMainMenu();
 
-		protected virtual void CreateMenuBar()
-		{
-		}
+		protected abstract void CreateMenuBar();
 
-		protected virtual void CreateCursorManager()
-		{
-		}
+		protected abstract void CreateCursorManager();
 
-		protected virtual void CreateCaption()
-		{
-		}
+		protected abstract void CreateCaption();
 
-		protected virtual void CreateInventoryWindow()
-		{
-		}
+		protected abstract void CreateInventoryWindow();
 
-		protected virtual void CreateTopicWindow()
-		{
-		}
+		protected abstract void CreateTopicWindow();
 
-		protected virtual void CreateScreenFader()
-		{
-		}
+		protected abstract void CreateScreenFader();
 
-		protected virtual void CreateCustomSaveElements()
-		{
-		}
+		protected abstract void CreateCustomSaveElements();
 
-		public virtual IMainMenu MainMenu
-		{
-			get { return null; }
-		}
+		public abstract IMainMenu MainMenu { get; }
 
-		public virtual IMenuBar MenuBar
-		{
-			get { return null; }
-		}
+		public abstract IMenuBar MenuBar { get; }
 
-		public virtual ICursorManager CursorManager
-		{
-			get { return null; }
-		}
+		public abstract ICursorManager CursorManager { get; }
 
-		public virtual ICaption Caption
-		{
-			get { return null; }
-		}
+		public abstract ICaption Caption { get; }
 
-		public virtual IInventoryWindow InventoryWindow
-		{
-			get { return null; }
-		}
+		public abstract IInventoryWindow InventoryWindow { get; }
 
-		public virtual ITopicWindow TopicWindow
-		{
-			get { return null; }
-		}
+		public abstract ITopicWindow TopicWindow { get; }
 
-		public virtual IScreenFader ScreenFader
-		{
-			get { return null; }
-		}
+		public abstract IScreenFader ScreenFader { get; }
 
-		public virtual ICustomSaveElements CustomSaveElements
-		{
-			get { return null; }
-		}
+		public abstract ICustomSaveElements CustomSaveElements { get; }
 
 		public virtual IFitter Fitter
 		{
@@ -137,7 +96,7 @@ namespace Melnoro.Ui.Impl
 		public virtual void OnGUI()
 		{
 			Event e = Event.current;
-			if (e == null || e.button != 0)
+			if (e.button != 0)
 			{
 				return;
 			}
@@ -147,7 +106,7 @@ namespace Melnoro.Ui.Impl
 				PosGuiLayers.ClickCount = e.clickCount;
 				PosGuiLayers.clickedPos = Input.mousePosition;
 
-				bool overGUI = CursorManager != null && CursorManager.IsGUIOpen();
+				bool overGUI = CursorManager.IsGUIOpen();
 				// The scene hit test raycasts from the main camera, so a scene without one has
 				// nothing to click.
 				if (e.type == EventType.MouseDown && !overGUI && Camera.main != null)
@@ -214,14 +173,15 @@ namespace Melnoro.Ui.Impl
 			return listenerObject;
 		}
 
+		/// <summary>
+		/// Nothing reads a speaker's position, so none is kept.
+		/// </summary>
 		public virtual void AddLineIDPos(string lineID, InteractionProperties properties)
 		{
-			lineIDPositions[lineID] = properties;
 		}
 
 		public virtual void RemoveLineIDPos(string lineID)
 		{
-			lineIDPositions.Remove(lineID);
 		}
 
 		public virtual void SetFastTimeScale()
@@ -236,10 +196,7 @@ namespace Melnoro.Ui.Impl
 
 		public virtual string GetLog()
 		{
-			lock (logLines)
-			{
-				return string.Join("\n", logLines.ToArray());
-			}
+			return string.Join("\n", logLines.ToArray());
 		}
 
 		/// <summary>
@@ -252,10 +209,7 @@ namespace Melnoro.Ui.Impl
 			{
 				line += "\n" + stackTrace.TrimEnd();
 			}
-			lock (logLines)
-			{
-				logLines.Add(line);
-			}
+			logLines.Add(line);
 		}
 
 		public virtual Vector3 GetCameraGateMultiplier()
@@ -286,23 +240,11 @@ namespace Melnoro.Ui.Impl
 		/// </summary>
 		public virtual void NotifyOnNewHint(HintPage hintPage)
 		{
-			if (MenuBar != null)
-			{
-				MenuBar.BlinkCellphone();
-			}
+			MenuBar.BlinkCellphone();
 		}
 
-		/// <summary>
-		/// Forgets the subroutines and the speaker positions.
-		/// </summary>
-		public virtual void Reset()
-		{
-			ClearSubroutines();
-			lineIDPositions.Clear();
-		}
+		public abstract void Reset();
 
-		public virtual void PostGlobalVariableStuff()
-		{
-		}
+		public abstract void PostGlobalVariableStuff();
 	}
 }
