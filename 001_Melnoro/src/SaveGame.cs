@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Xml;
 using UnityEngine;
@@ -34,14 +33,11 @@ public static class SaveGame
 	public static bool IsNewGame { get; set; }
 
 	/// <summary>
-	/// Picks the store for saves and thumbnails; null keeps the current one.
+	/// Picks the store for saves and thumbnails.
 	/// </summary>
 	public static void SetSaveGameType(ISaveGames type)
 	{
-		if (type != null)
-		{
-			saveGames = type;
-		}
+		saveGames = type;
 	}
 
 	/// <summary>
@@ -68,33 +64,17 @@ public static class SaveGame
 			return null;
 		}
 
-		try
-		{
-			XmlDocument xmlDoc = new XmlDocument();
-			XmlElement root = xmlDoc.CreateElement(RootElementName);
-			xmlDoc.AppendChild(root);
+		XmlDocument xmlDoc = new XmlDocument();
+		XmlElement root = xmlDoc.CreateElement(RootElementName);
+		xmlDoc.AppendChild(root);
 
-			PosXml.WriteParameter(root, SceneElementName, PosUnityHelper.GetLoadedLevelName());
-			PosXml.WriteObject(root, ScriptDataElementName, script.SaveScriptData());
+		PosXml.WriteParameter(root, SceneElementName, PosUnityHelper.GetLoadedLevelName());
+		PosXml.WriteObject(root, ScriptDataElementName, script.SaveScriptData());
 
-			// The stores read the custom elements back from the root itself (see Saves).
-			IInterfaceManager interfaceManager = Melnoro.LogicManager.LogicManager.InterfaceManager;
-			if (interfaceManager != null && interfaceManager.CustomSaveElements != null)
-			{
-				IXmlSerializable customSaveElements = interfaceManager.CustomSaveElements.GetSaveElements();
-				if (customSaveElements != null)
-				{
-					customSaveElements.Serialize(root);
-				}
-			}
+		// The stores read the custom elements back from the root itself (see Saves).
+		Melnoro.LogicManager.LogicManager.InterfaceManager.CustomSaveElements.GetSaveElements().Serialize(root);
 
-			saveGames.Save(name, xmlDoc);
-		}
-		catch (Exception e)
-		{
-			Debug.LogException(e);
-			return null;
-		}
+		saveGames.Save(name, xmlDoc);
 
 		Debug.Log("Saved game " + name);
 		return name;
@@ -106,27 +86,14 @@ public static class SaveGame
 	/// </summary>
 	public static bool Load(string name)
 	{
-		XmlDocument xmlDoc = null;
-		try
-		{
-			xmlDoc = saveGames.Load(name);
-		}
-		catch (Exception e)
-		{
-			Debug.LogException(e);
-		}
-		if (xmlDoc == null || xmlDoc.DocumentElement == null)
+		XmlDocument xmlDoc = saveGames.Load(name);
+		if (xmlDoc == null)
 		{
 			Debug.LogError("Can't load save game " + name + ".");
 			return false;
 		}
 
 		string sceneName = PosXml.ReadParameter(xmlDoc.DocumentElement, SceneElementName);
-		if (string.IsNullOrEmpty(sceneName))
-		{
-			Debug.LogError("Save game " + name + " names no scene.");
-			return false;
-		}
 
 		loadedSave = xmlDoc;
 		IsLoading = true;
@@ -143,49 +110,18 @@ public static class SaveGame
 	/// </summary>
 	public static void LoadData()
 	{
-		XmlDocument xmlDoc = loadedSave;
+		XmlElement root = loadedSave.DocumentElement;
 		loadedSave = null;
-		if (xmlDoc == null)
-		{
-			IsLoading = false;
-			return;
-		}
-		XmlElement root = xmlDoc.DocumentElement;
 
-		try
-		{
-			PosScript.ScriptData scriptData = PosXml.ReadObject(root, ScriptDataElementName, null) as PosScript.ScriptData;
-			PosScript script = PosScript.CurrentSceneScript;
-			if (scriptData == null)
-			{
-				Debug.LogError("The save game holds no script data.");
-			}
-			else if (script == null)
-			{
-				Debug.LogError("Can't load the script data: there is no PosScript in the scene.");
-			}
-			else
-			{
-				script.LoadScriptData(scriptData);
-			}
+		PosScript.CurrentSceneScript.LoadScriptData((PosScript.ScriptData)PosXml.ReadObject(root, ScriptDataElementName, null));
 
-			IInterfaceManager interfaceManager = Melnoro.LogicManager.LogicManager.InterfaceManager;
-			if (interfaceManager != null && interfaceManager.CustomSaveElements != null)
-			{
-				// Elements missing from the save keep their defaults.
-				IXmlSerializable customSaveElements = interfaceManager.CustomSaveElements.GetDefaultSaveElements();
-				customSaveElements.Deserialize(root);
-				interfaceManager.CustomSaveElements.SetSaveElements(customSaveElements);
-			}
-		}
-		catch (Exception e)
-		{
-			Debug.LogException(e);
-		}
-		finally
-		{
-			IsLoading = false;
-		}
+		// Elements missing from the save keep their defaults.
+		ICustomSaveElements customSaveElements = Melnoro.LogicManager.LogicManager.InterfaceManager.CustomSaveElements;
+		IXmlSerializable elements = customSaveElements.GetDefaultSaveElements();
+		elements.Deserialize(root);
+		customSaveElements.SetSaveElements(elements);
+
+		IsLoading = false;
 	}
 
 	/// <summary>

@@ -25,11 +25,6 @@ namespace Melnoro.Ui
 		/// </summary>
 		void Save(string name, XmlDocument xmlDoc);
 
-		/// <summary>
-		/// Stores a screenshot of the screen, scaled by multiplier, as the save's thumbnail.
-		/// </summary>
-		void SaveScreenshot(string name, float multiplier);
-
 		void SaveScreenshot(string name, Texture2D texture);
 
 		/// <summary>
