@@ -22,9 +22,9 @@ public abstract class PosClickableObject : MonoBehaviour
 		// The hover hit test raycasts from the main camera, so without one nothing is hovered.
 		// While hovered the cursor manager is told every update, so the object takes the hover
 		// back once an interface object has let it go; it refuses while another holds it.
-		ICursorManager cursorManager = LogicManager.InterfaceManager != null ? LogicManager.InterfaceManager.CursorManager : null;
+		ICursorManager cursorManager = LogicManager.InterfaceManager.CursorManager;
 		bool hover = isAvailable && Camera.main != null && PosGuiLayers.IsMouseHover(gameObject)
-			&& (cursorManager == null || cursorManager.NotifyHoverEntered(gameObject, GetType(), GetHoverCursor(), GetHoverText()));
+			&& cursorManager.NotifyHoverEntered(gameObject, GetType(), GetHoverCursor(), GetHoverText());
 		if (hover && !isHovered)
 		{
 			Entered();
@@ -49,16 +49,13 @@ public abstract class PosClickableObject : MonoBehaviour
 	{
 		if (isHovered)
 		{
-			LeaveHover(LogicManager.InterfaceManager != null ? LogicManager.InterfaceManager.CursorManager : null);
+			LeaveHover(LogicManager.InterfaceManager.CursorManager);
 		}
 	}
 
 	private void LeaveHover(ICursorManager cursorManager)
 	{
-		if (cursorManager != null)
-		{
-			cursorManager.NotifyHoverExited(gameObject, GetType());
-		}
+		cursorManager.NotifyHoverExited(gameObject, GetType());
 		Exited();
 	}
 
