@@ -1,5 +1,4 @@
 using UnityEngine;
-using Melnoro.Gameplay;
 using Melnoro.LogicManager;
 
 /// <summary>
@@ -35,21 +34,11 @@ public class HoverGameObject : PosClickableObject
 		return PosScript.GetHoverText(HotspotKey);
 	}
 
+	/// <summary>
+	/// The call has no return action.
+	/// </summary>
 	protected override void ClickAction()
 	{
-		if (LogicManager.InterfaceManager != null && SubroutineName != null)
-		{
-			LogicManager.InterfaceManager.CallSubroutine(SubroutineName, new DummyAction());
-		}
-	}
-
-	/// <summary>
-	/// The return action of the call; Trigger does nothing.
-	/// </summary>
-	private class DummyAction : IAction
-	{
-		public string Name { get { return null; } }
-		public string ScriptName { get { return null; } }
-		public void Trigger() { }
+		LogicManager.InterfaceManager.CallSubroutine(SubroutineName, null);
 	}
 }

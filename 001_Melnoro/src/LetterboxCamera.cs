@@ -8,9 +8,6 @@ using UnityEngine;
 public class LetterboxCamera : MonoBehaviour {
 	public float targetAspect = 16f / 9f;
 
-	float appliedScreenAspect = -1f;
-	float appliedTargetAspect = -1f;
-
 	void Start()
 	{
 		ApplyBars();
@@ -21,20 +18,10 @@ public class LetterboxCamera : MonoBehaviour {
 		ApplyBars();
 	}
 
-	/// <summary>
-	/// Sets the camera rect when the screen or the target aspect changed since the last time.
-	/// </summary>
 	void ApplyBars()
 	{
 		Camera cam = GetComponent<Camera>();
-		if (cam == null || targetAspect <= 0f || Screen.height <= 0)
-			return;
 		float screenAspect = (float)Screen.width / Screen.height;
-		if (screenAspect == appliedScreenAspect && targetAspect == appliedTargetAspect)
-			return;
-		appliedScreenAspect = screenAspect;
-		appliedTargetAspect = targetAspect;
-
 		float scaleHeight = screenAspect / targetAspect;
 		if (scaleHeight < 1f)
 		{

@@ -30,14 +30,10 @@ public class PlayOtherSequenceEvent : GameEvent {
 				// Falls back to a scene lookup by name.
 				sequenceToPlay = GameObject.Find(sequenceName);
 			}
-			Sequence sequence = sequenceToPlay ? sequenceToPlay.GetComponent<Sequence>() : null;
-			if(sequence != null)
+			if(sequenceToPlay)
 			{
-				sequence.Play();
-			}
-			else
-			{
-				Debug.LogWarning("Unable to find sequence " + sequenceName + " to play from event " + gameObject.name);
+				// The named object must carry a Sequence component.
+				sequenceToPlay.GetComponent<Sequence>().Play();
 			}
 		}
 		base.Play();
