@@ -13,28 +13,15 @@ public class PosBugReporter
 
 	public static void ReportBug(Texture2D screenshot, string consoleLog)
 	{
-		try
-		{
-			string folder = Path.Combine(Path.Combine(Application.persistentDataPath, "BugReports"),
-			                             DateTime.Now.ToString("yyyyMMdd-HHmmss-fff"));
-			Directory.CreateDirectory(folder);
+		string folder = Path.Combine(Path.Combine(Application.persistentDataPath, "BugReports"),
+		                             DateTime.Now.ToString("yyyyMMdd-HHmmss-fff"));
+		Directory.CreateDirectory(folder);
 
-			File.WriteAllText(Path.Combine(folder, "Log.txt"),
-			                  "Version: " + PosGuiLayers.GameVersion + "\nScene: " + PosUnityHelper.GetLoadedLevelName() + "\n\n" + consoleLog);
-			if (screenshot != null)
-			{
-				File.WriteAllBytes(Path.Combine(folder, "Screenshot.png"), screenshot.EncodeToPNG());
-			}
+		File.WriteAllText(Path.Combine(folder, "Log.txt"),
+		                  "Version: " + PosGuiLayers.GameVersion + "\nScene: " + PosUnityHelper.GetLoadedLevelName() + "\n\n" + consoleLog);
+		File.WriteAllBytes(Path.Combine(folder, "Screenshot.png"), screenshot.EncodeToPNG());
 
-			Debug.Log("Bug report written to " + folder);
-		}
-		catch (Exception e)
-		{
-			Debug.LogError("Couldn't write the bug report: " + e.Message);
-		}
-		finally
-		{
-			isSendingBugReport = false;
-		}
+		Debug.Log("Bug report written to " + folder);
+		isSendingBugReport = false;
 	}
 }
