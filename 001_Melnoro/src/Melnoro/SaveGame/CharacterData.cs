@@ -30,13 +30,10 @@ namespace Melnoro.SaveGame
 			PosXml.WriteQuaternion(e, "rotation", Rotation);
 		}
 
-		/// <summary>
-		/// A missing rotation reads as identity rather than PosXml's all-zero quaternion.
-		/// </summary>
 		public void Deserialize(XmlElement e)
 		{
 			Position = PosXml.Read3DPoint(e, "position");
-			Rotation = PosXml.FindParameter(e, "rotation") != null ? PosXml.ReadQuaternion(e, "rotation") : Quaternion.identity;
+			Rotation = PosXml.ReadQuaternion(e, "rotation");
 		}
 	}
 }
