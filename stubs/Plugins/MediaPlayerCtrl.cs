@@ -19,12 +19,7 @@ public class MediaPlayerCtrl : MonoBehaviour
 
 	public enum MEDIAPLAYER_ERROR
 	{
-		MEDIA_ERROR_NOT_VALID_FOR_PROGRESSIVE_PLAYBACK = 200,
 		MEDIA_ERROR_IO = -1004,
-		MEDIA_ERROR_MALFORMED = -1007,
-		MEDIA_ERROR_TIMED_OUT = -110,
-		MEDIA_ERROR_UNSUPPORTED = -1010,
-		MEDIA_ERROR_SERVER_DIED = 100,
 		MEDIA_ERROR_UNKNOWN = 1,
 	}
 
@@ -55,7 +50,6 @@ public class MediaPlayerCtrl : MonoBehaviour
 	private bool opening;
 	private bool firstFrameShown;
 	private float position;
-	private float volume = 1f;
 	private Texture2D videoTexture;
 
 	/// <summary>
@@ -99,9 +93,11 @@ public class MediaPlayerCtrl : MonoBehaviour
 		position = 0f;
 	}
 
+	/// <summary>
+	/// There is no sound here.
+	/// </summary>
 	public void SetVolume(float fVolume)
 	{
-		volume = Mathf.Clamp01(fVolume);
 	}
 
 	/// <summary>

@@ -34,7 +34,7 @@ public class ScreenWipe : MonoBehaviour
 	/// <summary>
 	/// Time.timeScale while fast-forwarding.
 	/// </summary>
-	public float fastForwardTimeScale = 4f;
+	private const float fastForwardTimeScale = 4f;
 
 	private static ScreenWipe instance;
 	private int runningFades;

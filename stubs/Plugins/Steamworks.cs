@@ -16,7 +16,6 @@ namespace Steamworks
 	public enum EResult
 	{
 		k_EResultOK = 1,
-		k_EResultFail = 2,
 	}
 
 	/// <summary>
@@ -103,26 +102,18 @@ namespace Steamworks
 
 		public static bool GetAchievement(string pchName, out bool pbAchieved)
 		{
-			pbAchieved = pchName != null && achieved.Contains(pchName);
-			return pchName != null;
+			pbAchieved = achieved.Contains(pchName);
+			return true;
 		}
 
 		public static bool SetAchievement(string pchName)
 		{
-			if (pchName == null)
-			{
-				return false;
-			}
 			achieved.Add(pchName);
 			return true;
 		}
 
 		public static bool ClearAchievement(string pchName)
 		{
-			if (pchName == null)
-			{
-				return false;
-			}
 			achieved.Remove(pchName);
 			return true;
 		}
@@ -153,21 +144,9 @@ namespace Steamworks
 			}
 		}
 
-		/// <summary>
-		/// The path of a cloud file; null for a name that would leave the folder.
-		/// </summary>
 		private static string PathOf(string pchFile)
 		{
-			if (string.IsNullOrEmpty(pchFile) || Path.IsPathRooted(pchFile))
-			{
-				return null;
-			}
-			string[] parts = pchFile.Split('/', '\\');
-			if (parts.Any(p => p.Length == 0 || p == "." || p == ".."))
-			{
-				return null;
-			}
-			return Path.Combine(Root, Path.Combine(parts));
+			return Path.Combine(Root, pchFile);
 		}
 
 		private static List<string> Names()
@@ -185,8 +164,7 @@ namespace Steamworks
 
 		public static bool FileExists(string pchFile)
 		{
-			string path = PathOf(pchFile);
-			return path != null && File.Exists(path);
+			return File.Exists(PathOf(pchFile));
 		}
 
 		public static int GetFileSize(string pchFile)
@@ -199,12 +177,12 @@ namespace Steamworks
 		/// </summary>
 		public static int FileRead(string pchFile, byte[] pvData, int cubDataToRead)
 		{
-			if (!FileExists(pchFile) || pvData == null)
+			if (!FileExists(pchFile))
 			{
 				return 0;
 			}
 			byte[] data = File.ReadAllBytes(PathOf(pchFile));
-			int count = Math.Min(Math.Min(cubDataToRead, data.Length), pvData.Length);
+			int count = Math.Min(cubDataToRead, data.Length);
 			Array.Copy(data, pvData, count);
 			return count;
 		}
@@ -215,10 +193,6 @@ namespace Steamworks
 		public static bool FileWrite(string pchFile, byte[] pvData, int cubData)
 		{
 			string path = PathOf(pchFile);
-			if (path == null || pvData == null || cubData < 0 || cubData > pvData.Length)
-			{
-				return false;
-			}
 			Directory.CreateDirectory(Path.GetDirectoryName(path));
 			byte[] data = new byte[cubData];
 			Array.Copy(pvData, data, cubData);
@@ -242,16 +216,11 @@ namespace Steamworks
 		}
 
 		/// <summary>
-		/// The name and size of file iFile (0-based); "" and 0 out of range.
+		/// The name and size of file iFile (0-based).
 		/// </summary>
 		public static string GetFileNameAndSize(int iFile, out int pnFileSizeInBytes)
 		{
 			List<string> names = Names();
-			if (iFile < 0 || iFile >= names.Count)
-			{
-				pnFileSizeInBytes = 0;
-				return string.Empty;
-			}
 			pnFileSizeInBytes = GetFileSize(names[iFile]);
 			return names[iFile];
 		}
