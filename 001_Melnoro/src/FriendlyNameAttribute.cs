@@ -2,22 +2,12 @@ using System;
 
 /// <summary>
 /// The name, and optionally a description, shown for a node, an output or an input parameter in
-/// the diagram editor.
+/// the diagram editor. The editor is not part of this build, so nothing is kept.
 /// </summary>
 [AttributeUsage(AttributeTargets.Class | AttributeTargets.Property | AttributeTargets.Parameter | AttributeTargets.Method | AttributeTargets.Event)]
 public class FriendlyNameAttribute : Attribute
 {
-	public string Name { get; private set; }
-
-	public string Description { get; private set; }
-
-	public FriendlyNameAttribute(string name) : this(name, null)
+	public FriendlyNameAttribute(string name, string description = null)
 	{
-	}
-
-	public FriendlyNameAttribute(string name, string description)
-	{
-		Name = name;
-		Description = description;
 	}
 }

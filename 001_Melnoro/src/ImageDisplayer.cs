@@ -93,7 +93,7 @@ public static class ImageDisplayer
 			}
 
 			Event current = Event.current;
-			if (!passesClicks && current != null && (current.type == EventType.MouseDown || current.type == EventType.MouseUp))
+			if (!passesClicks && (current.type == EventType.MouseDown || current.type == EventType.MouseUp))
 			{
 				current.Use();
 			}

@@ -1,15 +1,13 @@
 using System;
 
 /// <summary>
-/// The folder a node is listed under in the diagram editor.
+/// The folder a node is listed under in the diagram editor. The editor is not part of this build,
+/// so nothing is kept.
 /// </summary>
 [AttributeUsage(AttributeTargets.Class)]
 public class NodePathAttribute : Attribute
 {
-	public string Path { get; private set; }
-
 	public NodePathAttribute(string path)
 	{
-		Path = path;
 	}
 }

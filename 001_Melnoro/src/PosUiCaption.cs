@@ -145,10 +145,7 @@ public class PosUiCaption : MonoBehaviour, ICaption
 			captionStyle.wordWrap = true;
 			captionStyle.normal.textColor = Color.white;
 		}
-		if (captionFont != null)
-		{
-			captionFont.ForSize(captionStyle, Mathf.CeilToInt(fontSize * scaleFactor * PosPrefsManager.GetFontSize()));
-		}
+		captionFont.ForSize(captionStyle, Mathf.CeilToInt(fontSize * scaleFactor * PosPrefsManager.GetFontSize()));
 
 		// Per vertical band, how far the stack has grown from its edge (or centre).
 		Dictionary<int, float> bandHeights = new Dictionary<int, float>();
