@@ -44,7 +44,7 @@ namespace Melnoro.Ui
 		public bool SetupAlpha()
 		{
 			float now = Time.realtimeSinceStartup;
-			float step = seconds > 0f ? (now - lastTime) / seconds : 1f;
+			float step = (now - lastTime) / seconds;
 			lastTime = now;
 			alpha = Mathf.Clamp01(alpha + (showing ? step : -step));
 
