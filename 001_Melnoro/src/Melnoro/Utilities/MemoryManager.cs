@@ -1,3 +1,4 @@
+using System;
 using UnityEngine;
 
 namespace Melnoro.Utilities
@@ -12,11 +13,10 @@ namespace Melnoro.Utilities
 		{
 			get
 			{
-				// Zero is replaced by 1, so TotalMemory is never zero for callers that divide by
-				// it.
+				// The memory available to the process, as the runtime reports it, read once.
 				if (totalMemory == 0L)
 				{
-					totalMemory = 1L;
+					totalMemory = GC.GetGCMemoryInfo().TotalAvailableMemoryBytes;
 				}
 				return totalMemory;
 			}
@@ -26,8 +26,8 @@ namespace Melnoro.Utilities
 		{
 			get
 			{
-				// Free memory is reported equal to the total.
-				return TotalMemory;
+				// What the process does not use of it now.
+				return TotalMemory - Environment.WorkingSet;
 			}
 		}
 
