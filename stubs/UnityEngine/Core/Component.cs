@@ -16,7 +16,7 @@ namespace UnityEngine
 		public bool CompareTag(string t) { return gameObjectValue.CompareTag(t); }
 
 		public T GetComponent<T>() { return gameObjectValue.GetComponent<T>(); }
-		public T[] GetComponentsInChildren<T>() { return gameObjectValue.GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>() { return gameObjectValue.GetComponentsInChildren<T>(); }
 		public void SendMessage(string methodName) { gameObjectValue.SendMessage(methodName); }
 
 		/// <summary>Called on a clone after Instantiate copied its fields; stand-in components deep-copy their own state.</summary>

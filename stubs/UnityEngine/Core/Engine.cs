@@ -12,7 +12,7 @@ namespace UnityEngine
 		/// <summary>The fixed time step of one frame, before Time.timeScale.</summary>
 		public const float FrameTime = 1f / 30f;
 
-		internal class Invocation { public MonoBehaviour owner; public string method; public float due, repeat; }
+		internal class Invocation { public MonoBehaviour owner; public string method; public float due; }
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		static readonly List<(Object obj, float due)> pendingDestroys = new List<(Object, float)>();
@@ -107,7 +107,7 @@ namespace UnityEngine
 			{
 				if (!i.owner) { invokes.Remove(i); continue; }
 				if (Time.time < i.due || !invokes.Contains(i)) continue;
-				if (i.repeat > 0) i.due += Math.Max(i.repeat, FrameTime); else invokes.Remove(i);
+				invokes.Remove(i);
 				if (!i.owner.CallMessage(i.method)) Debug.LogError("Trying to Invoke method: " + i.owner.GetType().Name + "." + i.method + " couldn't be called.");
 			}
 		}

@@ -94,12 +94,7 @@ namespace UnityEngine
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component[] GetComponents(Type type) { return components.Where(c => !c.destroyed && type.IsInstanceOfType(c)).ToArray(); }
 		public T[] GetComponents<T>() { return GetComponents(typeof(T)).Cast<T>().ToArray(); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			return Hierarchy().Where(g => includeInactive || g.activeInHierarchy || g.isAsset).SelectMany(g => g.GetComponents(type)).ToArray();
-		}
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
-		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
+		public T[] GetComponentsInChildren<T>() { return Hierarchy().Where(g => g.activeInHierarchy || g.isAsset).SelectMany(g => g.GetComponents(typeof(T))).Cast<T>().ToArray(); }
 		public Component GetComponentInParent(Type type)
 		{
 			for (Transform t = transformValue; t != null; t = t.parent)

@@ -20,7 +20,6 @@ namespace UnityEngine
 		internal bool atEndOfFrame, done;
 		internal int stepFrame;
 		internal Coroutine waitFor;
-		internal object waitAsync;
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
 
 		/// <summary>Runs the routine up to its next yield and records what it waits for.</summary>
@@ -40,7 +39,6 @@ namespace UnityEngine
 					case WaitForEndOfFrame _: atEndOfFrame = true; return;
 					case Coroutine c: waitFor = c; return;
 					case IEnumerator e: stack.Push(e); continue;
-					case AsyncOperation op: waitAsync = op; return;
 					default: return;
 				}
 			}
@@ -51,10 +49,9 @@ namespace UnityEngine
 		{
 			if (done || atEndOfFrame != endOfFrame || (!endOfFrame && stepFrame >= Time.frameCount)) return false;
 			if (waitFor != null && !waitFor.done) return false;
-			if (waitAsync is AsyncOperation op && !op.isDone) return false;
 			return Time.time >= waitUntil;
 		}
-		internal void Resume() { atEndOfFrame = false; waitFor = null; waitAsync = null; waitUntil = 0; Step(); }
+		internal void Resume() { atEndOfFrame = false; waitFor = null; waitUntil = 0; Step(); }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -82,7 +79,7 @@ namespace UnityEngine
 		public void StopCoroutine(string methodName) { foreach (Coroutine c in Engine.coroutines.Where(c => c.owner == this && c.methodName == methodName)) c.done = true; }
 		public void StopAllCoroutines() { foreach (Coroutine c in Engine.coroutines.Where(c => c.owner == this)) c.done = true; }
 
-		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.time + time, repeat = -1 }); }
+		public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, due = Time.time + time }); }
 		public void CancelInvoke(string methodName) { Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName); }
 	}
 }

@@ -40,11 +40,11 @@ namespace UnityEngine
 		/// <summary>Only for clones of plain assets; GameObjects and components override the copy.</summary>
 		internal virtual Object CloneObject() { Object copy = (Object)MemberwiseClone(); copy.instanceId = ++nextId; copy.destroyed = false; return copy; }
 
-		public static Object Instantiate(Object original) { return Instantiate(original, null, false, null, null); }
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Instantiate(original, null, true, position, rotation); }
+		public static Object Instantiate(Object original) { return Clone(original, null, null); }
+		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return Clone(original, position, rotation); }
 		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
 
-		static Object Instantiate(Object original, Transform parent, bool worldSpace, Vector3? position, Quaternion? rotation)
+		static Object Clone(Object original, Vector3? position, Quaternion? rotation)
 		{
 			if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
@@ -52,7 +52,6 @@ namespace UnityEngine
 			var map = new Dictionary<Object, Object>();
 			GameObject clone = GameObject.CloneTree(source, map);
 			clone.name = source.name + "(Clone)";
-			if (parent != null) clone.transform.SetParent(parent, worldSpace);
 			if (position.HasValue) clone.transform.position = position.Value;
 			if (rotation.HasValue) clone.transform.rotation = rotation.Value;
 			GameObject.FinishClone(clone, map);

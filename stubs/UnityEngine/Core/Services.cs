@@ -13,9 +13,8 @@ namespace UnityEngine
 	{
 		public static float time { get; private set; }
 		public static float deltaTime { get; private set; } = Engine.FrameTime;
-		public static float unscaledTime { get; private set; }
 		public static float unscaledDeltaTime { get { return Engine.FrameTime; } }
-		public static float realtimeSinceStartup { get { return unscaledTime; } }
+		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
 		public static float timeScale { get; set; } = 1f;
 
@@ -23,10 +22,10 @@ namespace UnityEngine
 		{
 			deltaTime = step * timeScale;
 			time += deltaTime;
-			unscaledTime += step;
+			realtimeSinceStartup += step;
 			frameCount++;
 		}
-		internal static void ResetClock() { time = 0; unscaledTime = 0; frameCount = 0; timeScale = 1; deltaTime = Engine.FrameTime; }
+		internal static void ResetClock() { time = 0; realtimeSinceStartup = 0; frameCount = 0; timeScale = 1; deltaTime = Engine.FrameTime; }
 	}
 
 	public enum LogType { Error, Assert, Warning, Log, Exception }

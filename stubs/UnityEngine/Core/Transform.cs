@@ -56,7 +56,7 @@ namespace UnityEngine
 		}
 
 		public Vector3 localPosition { get { return localPositionValue; } set { localPositionValue = value; } }
-		public Quaternion localRotation { get { return localRotationValue; } set { localRotationValue = Normalize(value); } }
+		public Quaternion localRotation { get { return localRotationValue; } set { localRotationValue = Quaternion.Normalize(value); } }
 		public Vector3 localScale { get { return localScaleValue; } set { localScaleValue = value; } }
 		public Vector3 localEulerAngles { get { return localRotationValue.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
 
@@ -73,7 +73,7 @@ namespace UnityEngine
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return parentValue == null ? localScaleValue : Vector3.Scale(parentValue.lossyScale, localScaleValue); } }
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint(Vector3 p) { Vector3 v = localRotationValue * Vector3.Scale(localScaleValue, p) + localPositionValue; return parentValue == null ? v : parentValue.TransformPoint(v); }
@@ -97,12 +97,6 @@ namespace UnityEngine
 		{
 			Vector3 dir = worldPosition - position;
 			if (dir.sqrMagnitude > 1e-10f) rotation = Quaternion.LookRotation(dir, worldUp);
-		}
-
-		static Quaternion Normalize(Quaternion q)
-		{
-			float m = Mathf.Sqrt(q.x * q.x + q.y * q.y + q.z * q.z + q.w * q.w);
-			return m < 1e-12f ? Quaternion.identity : new Quaternion(q.x / m, q.y / m, q.z / m, q.w / m);
 		}
 	}
 }

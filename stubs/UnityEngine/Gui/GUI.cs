@@ -7,23 +7,21 @@ namespace UnityEngine
 {
     public class GUI
     {
-        static GUISkin s_Skin, s_DefaultSkin;
+        static GUISkin s_DefaultSkin;
         internal static GUISkin DefaultSkin => s_DefaultSkin ?? (s_DefaultSkin = GUISkin.CreateDefault());
 
-        public static GUISkin skin { get => s_Skin ?? DefaultSkin; set => s_Skin = value; }
+        public static GUISkin skin => DefaultSkin;
         public static Color color { get; set; } = Color.white;
         public static Color backgroundColor { get; set; } = Color.white;
-        public static Color contentColor { get; set; } = Color.white;
         public static bool enabled { get; set; } = true;
-        public static bool changed { get; set; }
         /// <summary>The GUI depth of the behaviour whose OnGUI runs: lower depths get input first and paint on top.</summary>
         public static int depth { get; set; }
 
         /// <summary>Resets what the engine resets before each behaviour's OnGUI.</summary>
         internal static void ResetState(int behaviourDepth)
         {
-            s_Skin = null; color = Color.white; backgroundColor = Color.white; contentColor = Color.white;
-            enabled = true; changed = false; depth = behaviourDepth;
+            color = Color.white; backgroundColor = Color.white;
+            enabled = true; depth = behaviourDepth;
         }
 
         static Event Cur => Event.current;
@@ -59,10 +57,10 @@ namespace UnityEngine
         // ---- buttons ----
         public static bool Button(Rect position, string text) => Button(position, GUIContent.Of(text), skin.button);
         public static bool Button(Rect position, string text, GUIStyle style) => Button(position, GUIContent.Of(text), style);
-        public static bool Button(Rect position, GUIContent content, GUIStyle style) => DoButton(position, content, style, false, "Button", null);
+        public static bool Button(Rect position, GUIContent content, GUIStyle style) => DoButton(position, content, style);
 
         /// <summary>Mouse down inside makes it the hot control; mouse up on the hot control inside is the click.</summary>
-        static bool DoButton(Rect r, GUIContent c, GUIStyle s, bool repeat, string kind, string textOverride)
+        static bool DoButton(Rect r, GUIContent c, GUIStyle s)
         {
             Event e = Cur;
             if (e == null) return false;
@@ -70,7 +68,7 @@ namespace UnityEngine
             switch (e.type)
             {
                 case EventType.MouseDown:
-                    if (enabled && GuiState.Hit(r)) { GUIUtility.hotControl = id; e.Use(); return repeat; }
+                    if (enabled && GuiState.Hit(r)) { GUIUtility.hotControl = id; e.Use(); }
                     break;
                 case EventType.MouseDrag:
                     if (GUIUtility.hotControl == id) e.Use();
@@ -80,25 +78,25 @@ namespace UnityEngine
                     {
                         GUIUtility.hotControl = 0;
                         e.Use();
-                        if (!repeat && GuiState.Hit(r)) { changed = true; return true; }
+                        if (GuiState.Hit(r)) { return true; }
                     }
                     break;
                 case EventType.KeyDown:
                     if (enabled && GUIUtility.keyboardControl == id && (e.keyCode == KeyCode.Space || e.keyCode == KeyCode.Return || e.keyCode == KeyCode.KeypadEnter))
-                    { e.Use(); changed = true; return true; }
+                    { e.Use(); return true; }
                     break;
                 case EventType.Repaint:
-                    Draw(kind, r, c, s, GUIUtility.keyboardControl == id, textOverride);
-                    return repeat && GUIUtility.hotControl == id && GuiState.Hit(r);
+                    Draw("Button", r, c, s, GUIUtility.keyboardControl == id);
+                    break;
             }
             return false;
         }
 
         // ---- text fields ----
-        public static string TextField(Rect position, string text, GUIStyle style) => DoTextField(position, text, -1, style, false, null);
-        public static string TextArea(Rect position, string text, GUIStyle style) => DoTextField(position, text, -1, style, true, null);
+        public static string TextField(Rect position, string text, GUIStyle style) => DoTextField(position, text, -1, style, false);
+        public static string TextArea(Rect position, string text, GUIStyle style) => DoTextField(position, text, -1, style, true);
 
-        internal static string DoTextField(Rect r, string text, int maxLength, GUIStyle style, bool multiline, char? mask)
+        internal static string DoTextField(Rect r, string text, int maxLength, GUIStyle style, bool multiline)
         {
             if (text == null) throw new ArgumentNullException("text", "TextField: text cannot be null");
             Event e = Cur;
@@ -110,7 +108,6 @@ namespace UnityEngine
             bool focused = GUIUtility.keyboardControl == id;
             if (focused && !ed.hasFocus) { ed.text = text; ed.OnFocus(); }
             else if (ed.text != text) { ed.text = text; ed.ClampCursor(); }
-            string before = ed.text;
             switch (e.type)
             {
                 case EventType.MouseDown:
@@ -134,12 +131,10 @@ namespace UnityEngine
                     if (focused && enabled && ed.HandleKey(e, maxLength)) e.Use();
                     break;
                 case EventType.Repaint:
-                    string shown = mask.HasValue ? new string(mask.Value, ed.text.Length) : ed.text;
-                    Draw(multiline ? "TextArea" : mask.HasValue ? "PasswordField" : "TextField", r, null, style, focused, shown);
+                    Draw(multiline ? "TextArea" : "TextField", r, null, style, focused, ed.text);
                     break;
             }
             ed.hasFocus = GUIUtility.keyboardControl == id;
-            if (ed.text != before) changed = true;
             return ed.text;
         }
 
@@ -167,10 +162,10 @@ namespace UnityEngine
             switch (e.type)
             {
                 case EventType.MouseDown:
-                    if (enabled && GuiState.Hit(r)) { GUIUtility.hotControl = id; value = At(); changed = true; e.Use(); }
+                    if (enabled && GuiState.Hit(r)) { GUIUtility.hotControl = id; value = At(); e.Use(); }
                     break;
                 case EventType.MouseDrag:
-                    if (GUIUtility.hotControl == id) { value = At(); changed = true; e.Use(); }
+                    if (GUIUtility.hotControl == id) { value = At(); e.Use(); }
                     break;
                 case EventType.MouseUp:
                     if (GUIUtility.hotControl == id) { GUIUtility.hotControl = 0; e.Use(); }
@@ -224,9 +219,7 @@ namespace UnityEngine
             Event e = Cur;
             if (e != null && e.type == EventType.ScrollWheel && GuiState.Hit(st.position))
             {
-                float maxX = Math.Max(0f, st.viewRect.width - st.position.width), maxY = Math.Max(0f, st.viewRect.height - st.position.height);
-                Vector2 sc = st.scroll + e.delta * 20f;
-                st.scroll = new Vector2(Math.Max(0f, Math.Min(maxX, sc.x)), Math.Max(0f, Math.Min(maxY, sc.y)));
+                st.scroll += e.delta * 20f;
                 st.apply = true;
                 e.Use();
             }

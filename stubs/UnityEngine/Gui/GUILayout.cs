@@ -16,7 +16,7 @@ namespace UnityEngine
             style = style ?? GUIStyle.none;
             RectOffset m = style.margin;
             Vector2 size = style.CalcSize(content);
-            float width = style.stretchWidth && style.fixedWidth == 0 ? Screen.width - m.horizontal : size.x;
+            float width = style.fixedWidth == 0 ? Screen.width - m.horizontal : size.x;
             float height = style.wordWrap ? style.CalcHeight(content, width) : size.y;
             var r = new Rect(m.left, GuiState.layoutY + m.top, width, height);
             GuiState.layoutY += height + m.vertical;
@@ -28,6 +28,6 @@ namespace UnityEngine
         public static bool Button(GUIContent content, GUIStyle style, params GUILayoutOption[] options) => GUI.Button(GetRect(content, style), content, style);
 
         public static string TextField(string text, int maxLength, GUIStyle style, params GUILayoutOption[] options)
-            => GUI.DoTextField(GetRect(GUIContent.Of(text), style), text, maxLength, style, false, null);
+            => GUI.DoTextField(GetRect(GUIContent.Of(text), style), text, maxLength, style, false);
     }
 }

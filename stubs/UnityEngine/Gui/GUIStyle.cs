@@ -20,9 +20,8 @@ namespace UnityEngine
     public class GUIStyleState
     {
         public Texture2D background;
-        public Texture2D[] scaledBackgrounds = new Texture2D[0];
         public Color textColor = Color.black;
-        internal GUIStyleState Copy() => new GUIStyleState { background = background, scaledBackgrounds = (Texture2D[])scaledBackgrounds.Clone(), textColor = textColor };
+        internal GUIStyleState Copy() => new GUIStyleState { background = background, textColor = textColor };
     }
 
     public class GUIContent
@@ -45,47 +44,32 @@ namespace UnityEngine
         public GUIStyle(GUIStyle other)
         {
             if (other == null) return;
-            name = other.name; font = other.font; fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment;
-            wordWrap = other.wordWrap; clipping = other.clipping; imagePosition = other.imagePosition; richText = other.richText;
-            fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight; stretchWidth = other.stretchWidth; stretchHeight = other.stretchHeight;
-            contentOffset = other.contentOffset;
+            name = other.name; font = other.font; fontSize = other.fontSize; alignment = other.alignment;
+            wordWrap = other.wordWrap; richText = other.richText;
+            fixedWidth = other.fixedWidth; fixedHeight = other.fixedHeight;
             normal = other.normal.Copy(); hover = other.hover.Copy(); active = other.active.Copy(); focused = other.focused.Copy();
-            onNormal = other.onNormal.Copy(); onHover = other.onHover.Copy(); onActive = other.onActive.Copy(); onFocused = other.onFocused.Copy();
-            padding = other.padding.Copy(); margin = other.margin.Copy(); border = other.border.Copy(); overflow = other.overflow.Copy();
+            padding = other.padding.Copy(); margin = other.margin.Copy();
         }
 
         public string name { get; set; } = "";
         public Font font { get; set; }
         public int fontSize { get; set; }
-        public FontStyle fontStyle { get; set; }
         public TextAnchor alignment { get; set; }
         public bool wordWrap { get; set; }
-        public TextClipping clipping { get; set; }
-        public ImagePosition imagePosition { get; set; }
         public bool richText { get; set; }
         public float fixedWidth { get; set; }
         public float fixedHeight { get; set; }
-        public bool stretchWidth { get; set; } = true;
-        public bool stretchHeight { get; set; }
-        public Vector2 contentOffset { get; set; }
 
         // State objects are replaced whole by assignment; object initialisers ({normal = {textColor = c}}) fill them in place.
         GUIStyleState m_Normal = new GUIStyleState(), m_Hover = new GUIStyleState(), m_Active = new GUIStyleState(), m_Focused = new GUIStyleState();
-        GUIStyleState m_OnNormal = new GUIStyleState(), m_OnHover = new GUIStyleState(), m_OnActive = new GUIStyleState(), m_OnFocused = new GUIStyleState();
         public GUIStyleState normal { get => m_Normal; set => m_Normal = value ?? new GUIStyleState(); }
         public GUIStyleState hover { get => m_Hover; set => m_Hover = value ?? new GUIStyleState(); }
         public GUIStyleState active { get => m_Active; set => m_Active = value ?? new GUIStyleState(); }
         public GUIStyleState focused { get => m_Focused; set => m_Focused = value ?? new GUIStyleState(); }
-        public GUIStyleState onNormal { get => m_OnNormal; set => m_OnNormal = value ?? new GUIStyleState(); }
-        public GUIStyleState onHover { get => m_OnHover; set => m_OnHover = value ?? new GUIStyleState(); }
-        public GUIStyleState onActive { get => m_OnActive; set => m_OnActive = value ?? new GUIStyleState(); }
-        public GUIStyleState onFocused { get => m_OnFocused; set => m_OnFocused = value ?? new GUIStyleState(); }
 
-        RectOffset m_Padding = new RectOffset(), m_Margin = new RectOffset(), m_Border = new RectOffset(), m_Overflow = new RectOffset();
+        RectOffset m_Padding = new RectOffset(), m_Margin = new RectOffset();
         public RectOffset padding { get => m_Padding; set => m_Padding = value ?? new RectOffset(); }
         public RectOffset margin { get => m_Margin; set => m_Margin = value ?? new RectOffset(); }
-        public RectOffset border { get => m_Border; set => m_Border = value ?? new RectOffset(); }
-        public RectOffset overflow { get => m_Overflow; set => m_Overflow = value ?? new RectOffset(); }
 
         /// <summary>The empty style: no background, no padding.</summary>
         public static GUIStyle none => new GUIStyle { name = "none" };
@@ -139,13 +123,9 @@ namespace UnityEngine
         {
             string text = content == null ? "" : content.text;
             Texture img = content?.image;
-            Vector2 s = imagePosition == ImagePosition.ImageOnly && img != null ? Vector2.zero : TextSize(text, 0);
-            if (img != null && imagePosition != ImagePosition.TextOnly)
-            {
-                if (text.Length == 0 || imagePosition == ImagePosition.ImageOnly) s = new Vector2(img.width, img.height);
-                else if (imagePosition == ImagePosition.ImageAbove) s = new Vector2(Math.Max(s.x, img.width), s.y + img.height);
-                else s = new Vector2(s.x + img.width, Math.Max(s.y, img.height));
-            }
+            Vector2 s = TextSize(text, 0);
+            if (img != null)
+                s = text.Length == 0 ? new Vector2(img.width, img.height) : new Vector2(s.x + img.width, Math.Max(s.y, img.height));
             s = new Vector2(s.x + padding.horizontal, s.y + padding.vertical);
             if (fixedWidth > 0) s.x = fixedWidth;
             if (fixedHeight > 0) s.y = fixedHeight;
@@ -158,9 +138,7 @@ namespace UnityEngine
             string text = content == null ? "" : content.text;
             Texture img = content?.image;
             float h = TextSize(text, wordWrap ? width - padding.horizontal : 0).y;
-            if (img != null && imagePosition != ImagePosition.TextOnly)
-                h = text.Length == 0 || imagePosition == ImagePosition.ImageOnly ? img.height
-                    : imagePosition == ImagePosition.ImageAbove ? h + img.height : Math.Max(h, img.height);
+            if (img != null) h = text.Length == 0 ? img.height : Math.Max(h, img.height);
             return h + padding.vertical;
         }
 
@@ -171,7 +149,7 @@ namespace UnityEngine
             if (fixedWidth > 0 || !wordWrap) return;
             int longestWord = 0;
             foreach (string w in Plain(content == null ? "" : content.text).Split(' ', '\n')) longestWord = Math.Max(longestWord, w.Length);
-            float img = content?.image != null && imagePosition != ImagePosition.TextOnly ? content.image.width : 0;
+            float img = content?.image != null ? content.image.width : 0;
             minWidth = Math.Min(maxWidth, Math.Max(longestWord * GlyphWidth, img) + padding.horizontal);
         }
 
@@ -186,7 +164,7 @@ namespace UnityEngine
 
     public sealed class GUISkin : Object
     {
-        public GUIStyle box, button, label, textField, textArea, window;
+        public GUIStyle box, button, label, textField;
         public GUIStyle horizontalSlider, horizontalSliderThumb;
         public GUIStyle verticalScrollbar, verticalScrollbarThumb;
         public GUIStyle scrollView;
@@ -204,18 +182,9 @@ namespace UnityEngine
             var k = new GUISkin { name = "GameSkin" };
             RectOffset O(int l, int r, int t, int b) => new RectOffset(l, r, t, b);
             k.box = Make("box", TextAnchor.UpperCenter, true, O(4, 4, 4, 4), O(4, 4, 4, 4), grey: 0.8f);
-            k.box.border = O(6, 6, 6, 6);
             k.button = Make("button", TextAnchor.MiddleCenter, false, O(6, 6, 3, 3), O(4, 4, 4, 4));
-            k.button.border = O(6, 6, 4, 4);
             k.label = Make("label", TextAnchor.UpperLeft, true, O(2, 2, 1, 2), O(4, 4, 2, 2));
             k.textField = Make("textfield", TextAnchor.UpperLeft, false, O(3, 3, 1, 2), O(4, 4, 2, 2), grey: 0.8f);
-            k.textField.clipping = TextClipping.Clip;
-            k.textField.border = O(3, 3, 3, 3);
-            k.textArea = Make("textarea", TextAnchor.UpperLeft, true, O(3, 3, 1, 2), O(4, 4, 2, 2), grey: 0.8f);
-            k.textArea.clipping = TextClipping.Clip;
-            k.window = Make("window", TextAnchor.UpperCenter, false, O(8, 8, 20, 8), O(0, 0, 0, 0));
-            k.window.border = O(8, 8, 18, 8);
-            k.window.contentOffset = new Vector2(0, -18);
             k.horizontalSlider = Make("horizontalslider", TextAnchor.UpperLeft, false, O(-1, -1, 0, 0), O(4, 4, 4, 4), fh: 12);
             k.horizontalSliderThumb = Make("horizontalsliderthumb", TextAnchor.UpperLeft, false, O(7, 7, 0, 0), O(0, 0, 0, 0), fw: 12, fh: 12);
             k.verticalScrollbar = Make("verticalscrollbar", TextAnchor.UpperLeft, false, O(0, 0, 0, 0), O(1, 4, 4, 4), fw: 15);

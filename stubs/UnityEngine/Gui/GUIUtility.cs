@@ -9,7 +9,6 @@ namespace UnityEngine
     {
         public static int hotControl { get; set; }
         public static int keyboardControl { get; set; }
-        public static string systemCopyBuffer { get; set; } = "";
 
         /// <summary>The object of that type kept for the control id (created on first use).</summary>
         public static object GetStateObject(Type t, int controlID) => GuiState.StateObject(t, controlID);
@@ -28,10 +27,6 @@ namespace UnityEngine
         internal bool hasFocus;
 
         public bool hasSelection => cursorIndex != selectIndex;
-        public string SelectedText
-        {
-            get { int a = Math.Min(cursorIndex, selectIndex), b = Math.Max(cursorIndex, selectIndex); return m_Text.Substring(a, b - a); }
-        }
 
         internal void ClampCursor()
         {
@@ -85,9 +80,6 @@ namespace UnityEngine
             return true;
         }
 
-        public void Copy() { if (hasSelection) GUIUtility.systemCopyBuffer = SelectedText; }
-        public bool Cut() { if (!hasSelection) return false; Copy(); return DeleteSelection(); }
-        public bool Paste() { string s = GUIUtility.systemCopyBuffer; if (string.IsNullOrEmpty(s)) return false; if (!multiline) s = s.Replace("\n", " "); ReplaceSelection(s); return true; }
 
         /// <summary>Applies one key-down event; true when the event was for the field.</summary>
         internal bool HandleKey(Event e, int maxLength)
@@ -107,10 +99,6 @@ namespace UnityEngine
                     ReplaceSelection("\n"); break;
                 default:
                     char c = e.character;
-                    if (e.control && (e.keyCode == KeyCode.A)) { SelectAll(); break; }
-                    if (e.control && e.keyCode == KeyCode.C) { Copy(); break; }
-                    if (e.control && e.keyCode == KeyCode.V) { Paste(); break; }
-                    if (e.control && e.keyCode == KeyCode.X) { Cut(); break; }
                     if (c == '\0' || c == '\t' || c == 27 || ((c == '\n' || c == '\r') && !multiline)) { handled = false; break; }
                     if (c == '\r') c = '\n';
                     Insert(c);
@@ -125,7 +113,7 @@ namespace UnityEngine
         {
             GUIStyle s = style ?? GUIStyle.none;
             glyph = s.GlyphWidth; lineH = s.lineHeight;
-            origin = new Vector2(position.x + s.padding.left + s.contentOffset.x, position.y + s.padding.top + s.contentOffset.y);
+            origin = new Vector2(position.x + s.padding.left, position.y + s.padding.top);
             return GUIStyle.Lines(m_Text, multiline && s.wordWrap ? s.MaxChars(position.width - s.padding.horizontal) : 0);
         }
 

@@ -18,9 +18,8 @@ namespace UnityEngine
 
         /// <summary>Each queued input event, then Layout, then Repaint: OnGUI on every behaviour, lowest GUI depth
         /// first for input, highest first for Repaint (so the lowest paints on top).</summary>
-        internal static void RunOnGUI(IList<MonoBehaviour> behaviours)
+        internal static void RunOnGUI(IList<MonoBehaviour> list)
         {
-            var list = behaviours == null ? new List<MonoBehaviour>() : behaviours.ToList();
             foreach (Event e in InputState.events.ToArray())
             {
                 Dispatch(e, list, true);
@@ -36,14 +35,13 @@ namespace UnityEngine
 
         internal static void EndFrame()
         {
-            Event.current = null;
             GuiState.pendingFocus = null;
             InputState.EndFrame();
         }
 
         static int DepthOf(MonoBehaviour b) => depths.TryGetValue(b, out int d) ? d : 0;
 
-        static void Dispatch(Event e, List<MonoBehaviour> list, bool input)
+        static void Dispatch(Event e, IList<MonoBehaviour> list, bool input)
         {
             var order = list.Select((b, i) => (b, i)).OrderByDescending(t => DepthOf(t.b)).ThenBy(t => t.i).Select(t => t.b).ToList();
             if (input) order.Reverse();
@@ -58,7 +56,6 @@ namespace UnityEngine
                 depths[b] = GUI.depth;
                 GuiState.EndBehaviour();
             }
-            Event.current = e;
         }
     }
 

@@ -31,7 +31,7 @@ namespace UnityEngine
             layoutY = 0f;
         }
 
-        internal static void EndBehaviour() { behaviour = null; clips.Clear(); layoutY = 0f; nextName = null; }
+        internal static void EndBehaviour() { behaviour = null; }
 
         static Clip Top => clips.Count > 0 ? clips[clips.Count - 1] : new Clip { offset = Vector2.zero, rect = Unlimited };
         internal static Vector2 ToLocal(Vector2 screen) => screen - Top.offset;

@@ -72,9 +72,6 @@ namespace UnityEngine
             switch (axisName)
             {
                 case "Mouse ScrollWheel": return InputState.scroll;
-                case "Mouse X": return InputState.mouseDelta.x * 0.1f;
-                case "Mouse Y": return -InputState.mouseDelta.y * 0.1f;
-                case "Horizontal": case "Vertical": case "Fire1": case "Fire2": case "Fire3": case "Jump": case "Submit": case "Cancel": return 0f;
             }
             throw new ArgumentException("Input Axis " + axisName + " is not setup.");
         }
@@ -90,11 +87,9 @@ namespace UnityEngine
 
         internal static readonly List<Queued> pending = new List<Queued>();
         internal static Vector2 mouse = new Vector2(Screen.width / 2f, Screen.height / 2f);   // GUI coords, top-left origin
-        internal static Vector2 mouseDelta;
         internal static readonly bool[] held = new bool[7], down = new bool[7], up = new bool[7];
         internal static readonly HashSet<KeyCode> keysHeld = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
         internal static float scroll;
-        internal static string inputString = "";
         internal static readonly List<Event> events = new List<Event>();
         static int frame, lastClickFrame = -100, lastClickButton = -1, clickCount;
         static Vector2 lastClickPos;
@@ -117,8 +112,7 @@ namespace UnityEngine
             frame++;
             Array.Clear(down, 0, down.Length); Array.Clear(up, 0, up.Length);
             keysDown.Clear(); keysUp.Clear(); events.Clear();
-            scroll = 0; inputString = "";
-            Vector2 start = mouse;
+            scroll = 0;
             var queue = pending.ToArray();
             pending.Clear();
             foreach (var q in queue)
@@ -151,7 +145,6 @@ namespace UnityEngine
                     case Kind.KeyDown:
                     {
                         if (q.key != KeyCode.None) { keysHeld.Add(q.key); keysDown.Add(q.key); }
-                        if (q.ch != '\0') inputString += q.ch;
                         var e = Make(EventType.KeyDown); e.keyCode = q.key; e.character = q.ch; events.Add(e);
                         TouchScreenKeyboard.Key(q.key, q.ch);
                         break;
@@ -170,14 +163,13 @@ namespace UnityEngine
                     }
                 }
             }
-            mouseDelta = mouse - start;
         }
 
         /// <summary>Clears what only lasts one frame, so queries between frames see no presses.</summary>
         internal static void EndFrame()
         {
             Array.Clear(down, 0, down.Length); Array.Clear(up, 0, up.Length);
-            keysDown.Clear(); keysUp.Clear(); scroll = 0; inputString = ""; mouseDelta = Vector2.zero;
+            keysDown.Clear(); keysUp.Clear(); scroll = 0;
         }
     }
 
@@ -191,23 +183,8 @@ namespace UnityEngine
             if (map != null) return map;
             var m = new Dictionary<string, KeyCode>();
             for (char c = 'a'; c <= 'z'; c++) m[c.ToString()] = KeyCode.A + (c - 'a');
-            for (int i = 0; i <= 9; i++) { m[i.ToString()] = KeyCode.Alpha0 + i; m["[" + i + "]"] = KeyCode.Keypad0 + i; }
-            for (int i = 1; i <= 15; i++) m["f" + i] = KeyCode.F1 + (i - 1);
-            for (int i = 0; i <= 6; i++) m["mouse " + i] = KeyCode.Mouse0 + i;
+            for (int i = 0; i <= 9; i++) m[i.ToString()] = KeyCode.Alpha0 + i;
             foreach (char c in "!\"#$%&'()*+,-./:;<=>?@[\\]^_`{|}~") m[c.ToString()] = (KeyCode)c;
-            var named = new (string, KeyCode)[] {
-                ("backspace", KeyCode.Backspace), ("tab", KeyCode.Tab), ("clear", KeyCode.Clear), ("return", KeyCode.Return),
-                ("pause", KeyCode.Pause), ("escape", KeyCode.Escape), ("space", KeyCode.Space), ("delete", KeyCode.Delete),
-                ("[.]", KeyCode.KeypadPeriod), ("[/]", KeyCode.KeypadDivide), ("[*]", KeyCode.KeypadMultiply), ("[-]", KeyCode.KeypadMinus),
-                ("[+]", KeyCode.KeypadPlus), ("equals", KeyCode.KeypadEquals), ("enter", KeyCode.KeypadEnter),
-                ("up", KeyCode.UpArrow), ("down", KeyCode.DownArrow), ("right", KeyCode.RightArrow), ("left", KeyCode.LeftArrow),
-                ("insert", KeyCode.Insert), ("home", KeyCode.Home), ("end", KeyCode.End), ("page up", KeyCode.PageUp), ("page down", KeyCode.PageDown),
-                ("numlock", KeyCode.Numlock), ("caps lock", KeyCode.CapsLock), ("scroll lock", KeyCode.ScrollLock),
-                ("right shift", KeyCode.RightShift), ("left shift", KeyCode.LeftShift), ("right ctrl", KeyCode.RightControl), ("left ctrl", KeyCode.LeftControl),
-                ("right alt", KeyCode.RightAlt), ("left alt", KeyCode.LeftAlt), ("right cmd", KeyCode.RightCommand), ("left cmd", KeyCode.LeftCommand),
-                ("left super", KeyCode.LeftWindows), ("right super", KeyCode.RightWindows), ("alt gr", KeyCode.AltGr),
-                ("help", KeyCode.Help), ("print", KeyCode.Print), ("sys req", KeyCode.SysReq), ("break", KeyCode.Break), ("menu", KeyCode.Menu) };
-            foreach (var (n, k) in named) m[n] = k;
             return map = m;
         }
 
