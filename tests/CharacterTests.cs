@@ -601,8 +601,7 @@ public class CharacterTests : GameRun
 	public void MoveCameraGateEventMovesTheInnerGateAndEndsOnACameraWithoutGates()
 	{
 		LoadScene();
-		if (!(Melnoro.LogicManager.LogicManager.InterfaceManager as Object))
-			Melnoro.LogicManager.LogicManager.InterfaceManager = Melnoro.Ui.Rue.InterfaceManager.Create();
+		Melnoro.Config.GameSetup.Create();
 		AddGates();
 		var plain = new GameObject("Camera_Plain");
 		plain.transform.parent = new GameObject("Camera_Plain_Group").transform;

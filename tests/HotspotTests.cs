@@ -41,10 +41,9 @@ public class HotspotTests : GameRun
 	public HotspotTests()
 	{
 		Fired.Clear();
-		// The game's interface manager, as the game's Setup makes it before any level loads
-		// (called directly: Setup keeps the one of an earlier test).
-		manager = Melnoro.Ui.Rue.InterfaceManager.Create();
-		LogicManager.InterfaceManager = manager;
+		// The game's interface manager, as the game's Setup makes it before any level loads.
+		Melnoro.Config.GameSetup.Create();
+		manager = (IRueInterfaceManager)LogicManager.InterfaceManager;
 		Engine.RegisterScene("HotspotRoom", BuildRoom);
 		Engine.LoadFirstScene("HotspotRoom");
 		Frames(5);
@@ -152,7 +151,7 @@ public class HotspotTests : GameRun
 		Assert.InRange(ask.Rect.y, statue.y, statue.y + 60f);
 		Assert.InRange(statue.x, ask.Rect.xMin, ask.Rect.xMax);
 
-		Click(TextScreen.Find("Goodbye").Center);
+		Click("Goodbye");
 		Assert.Equal(new[] { "Statue Out", "Goodbye" }, Fired);
 		Assert.Null(TextScreen.Find("Ask about the map"));
 	}
@@ -197,7 +196,7 @@ public class HotspotTests : GameRun
 
 		Click(statue);
 		Assert.Empty(Fired);
-		Click(TextScreen.Find("Leave").Center);
+		Click("Leave");
 		Assert.Equal(new[] { "Leave" }, Fired);
 
 		Click(statue);

@@ -219,7 +219,7 @@ public class MenuTests : GameRun
 		Assert.NotNull(TextScreen.Find("Untertitel"));
 		Assert.Equal(1, probe.Changes);
 
-		Click(TextScreen.Find("ExitButton"));
+		Click("ExitButton");
 		Assert.NotNull(TextScreen.Find("Neues Spiel"));
 	}
 
@@ -410,19 +410,19 @@ public class MenuTests : GameRun
 		Assert.Equal(0f, Volume("MainTrack"));
 		Assert.NotNull(TextScreen.Find("MediaPlayerCtrl frame"));
 
-		Click(TextScreen.Find("Pause"));
+		Click("Pause");
 		Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.PAUSED, player.GetCurrentState());
-		Click(TextScreen.Find("Play"));
+		Click("Play");
 		Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING, player.GetCurrentState());
 
 		Frames(160);
 		Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.END, player.GetCurrentState());
-		Click(TextScreen.Find("Play"));
+		Click("Play");
 		Frames(2);
 		Assert.Equal(MediaPlayerCtrl.MEDIAPLAYER_STATE.PLAYING, player.GetCurrentState());
 		Assert.NotNull(TextScreen.Find("Pause"));
 
-		Click(TextScreen.Find("Exit"));
+		Click("Exit");
 		Assert.Equal(1, done.Calls);
 		Assert.Equal(1f, PosGuiLayers.MusicMultiplier2);
 		Assert.Equal(1f, PosGuiLayers.SFXMultiplier2);

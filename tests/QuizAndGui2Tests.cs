@@ -7,10 +7,10 @@ using Xunit;
 
 public class QuizAndGui2Tests : GameRun
 {
-	/// <summary>Makes the interface manager as GameSetup does and registers the subroutines through the script's Add Subroutine node.</summary>
+	/// <summary>Makes the interface manager through GameSetup and registers the subroutines through the script's Add Subroutine node.</summary>
 	static List<string> QuizScene(params string[] subroutines)
 	{
-		LogicManager.InterfaceManager = Melnoro.Ui.Rue.InterfaceManager.Create();
+		Melnoro.Config.GameSetup.Create();
 		var calls = new List<string>();
 		foreach (string name in subroutines)
 		{

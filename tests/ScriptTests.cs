@@ -262,8 +262,7 @@ public class ScriptTests : GameRun
 		foreach (GameEvent e in events)
 		{
 			e.transform.parent = sequence.transform;
-			e.duration = TimeSpan.FromSeconds(0.1);
-			sequence.events.Add(new Sequence.TimedEvent(e.gameObject, TimeSpan.Zero, e.duration, 0));
+			sequence.ReloadEvent(0, e.name, TimeSpan.Zero, TimeSpan.FromSeconds(0.1));
 		}
 	}
 

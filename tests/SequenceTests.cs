@@ -14,8 +14,7 @@ public class SequenceTests : GameRun
 	/// </summary>
 	static void StartScene()
 	{
-		if (!(LogicManager.InterfaceManager as UnityEngine.Object))
-			LogicManager.InterfaceManager = Melnoro.Ui.Rue.InterfaceManager.Create();
+		Melnoro.Config.GameSetup.Create();
 		UnityEngine.Object.Instantiate(Resources.Load("Sequence/SequenceTestScene"));
 	}
 
