@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using static PosScript;
 
 /// <summary>
 /// Per-clip settings for AnimMultiEvent, matching the fields of AnimEvent; hidden fields hold state

@@ -90,7 +90,6 @@ public class ClickCharacterNavMeshController : NPCNavMeshController
 		// Single click walks, a double click runs: the watcher sets the speed before the walk.
 		GetComponent<CharacterWatcher>().WalkCharacter();
 
-		PosGuiLayers.CharacterPathClick = true;
 		startWalkEvent(destination);
 	}
 }

@@ -108,7 +108,7 @@ public class GUI2GroupManager : MonoBehaviour {
           menuGroupList[targetGroup].currentMenuIndex = menuGroupList[targetGroup].defaultMenuIndex;
           menuGroupList[targetGroup].menuList[menuGroupList[targetGroup].defaultMenuIndex].transitionManager.SetTransition(string.Empty, true);
         }
-        else {
+        else if (inStoreIndex) {
           menuGroupList[targetGroup].currentMenuIndex = -1;
         }
       }
@@ -123,10 +123,8 @@ public class GUI2GroupManager : MonoBehaviour {
     for (int i = 0; i < menuGroupList.Count; i++) {
       if (menuGroupList[i].name.Equals(inName)) {
         menuGroupList[i].isActive = inState;
-        int currentMenu = menuGroupList[i].currentMenuIndex;
-        if (currentMenu != -1) {
-          Display(menuGroupList[i].menuList[currentMenu].name, inState);
-          menuGroupList[i].currentMenuIndex = currentMenu;
+        if (menuGroupList[i].currentMenuIndex != -1) {
+          Display(menuGroupList[i].menuList[menuGroupList[i].currentMenuIndex].name, inState, false, i);
         }
       }
     }

@@ -60,12 +60,11 @@ public class MelsaRixCellphone : MonoBehaviour, ICellphone
 	}
 
 	/// <summary>
-	/// Closes the phone and drops the messages read from the scripts' hint book.
+	/// Closes the phone.
 	/// </summary>
 	public void Clear()
 	{
 		Dismiss();
-		hintBook = null;
 	}
 
 	public void OnGUI()
@@ -110,38 +109,35 @@ public class MelsaRixCellphone : MonoBehaviour, ICellphone
 
 		y += DisplayLabel(x, y, PosTranslator.GetValue(hintGiver, hintGiver), Color.white, fontSize * 1.25f, textWidth).height + spacing;
 
-		if (hintBook != null)
+		foreach (HintPage hp in hintBook)
 		{
-			foreach (HintPage hp in hintBook)
+			if (y >= phoneRect.yMax - 60f * scaleFactor)
 			{
-				if (y >= phoneRect.yMax - 60f * scaleFactor)
-				{
-					break;
-				}
+				break;
+			}
 
-				Rect questionRect = DisplayLabel(x, y, PosTranslator.GetValue(hp.GetQuestionKey()), Color.white, fontSize, textWidth);
-				y += questionRect.height;
+			Rect questionRect = DisplayLabel(x, y, PosTranslator.GetValue(hp.GetQuestionKey()), Color.white, fontSize, textWidth);
+			y += questionRect.height;
 
-				if (hp.GetTotalRevealedAnswers() < 1)
+			if (hp.GetTotalRevealedAnswers() < 1)
+			{
+				Rect revealRect = DisplayLabel(x, y, PosTranslator.GetValue("GUI_Cellphone_AskForHint", "Ask " + hintGiver), Color.yellow, fontSize, textWidth);
+				if (revealRect.Contains(mousePos))
 				{
-					Rect revealRect = DisplayLabel(x, y, PosTranslator.GetValue("GUI_Cellphone_AskForHint", "Ask " + hintGiver), Color.yellow, fontSize, textWidth);
-					if (revealRect.Contains(mousePos))
+					icm.EnableHoverGUIFlag(gameObject);
+					if (leftMouseUp)
 					{
-						icm.EnableHoverGUIFlag(gameObject);
-						if (leftMouseUp)
-						{
-							hp.RevealAnswer();
-							leftMouseUp = false;
-							Event.current.Use();
-						}
+						hp.RevealAnswer();
+						leftMouseUp = false;
+						Event.current.Use();
 					}
-					y += revealRect.height + spacing;
 				}
-				else
-				{
-					Rect answerRect = DisplayLabel(x + 20f * scaleFactor, y, hintGiver + ": " + PosTranslator.GetValue(hp.GetRevealedAnswers()[0]), Color.green, fontSize, textWidth - 20f * scaleFactor);
-					y += answerRect.height + spacing;
-				}
+				y += revealRect.height + spacing;
+			}
+			else
+			{
+				Rect answerRect = DisplayLabel(x + 20f * scaleFactor, y, hintGiver + ": " + PosTranslator.GetValue(hp.GetRevealedAnswers()[0]), Color.green, fontSize, textWidth - 20f * scaleFactor);
+				y += answerRect.height + spacing;
 			}
 		}
 

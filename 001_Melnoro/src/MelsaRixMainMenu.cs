@@ -2078,7 +2078,7 @@ public class MelsaRixMainMenu : MonoBehaviour, IMainMenu
                     currentVideoNum = i;
                     IRueInterfaceManager iRueMgrGallery = (LogicManager.LogicManager.InterfaceManager as IRueInterfaceManager);
                     string videoTitle = videoSlots[i].name.Replace("Thumb_", string.Empty);
-                    iRueMgrGallery.BonusVideo.Show(videoTitle, null, true);
+                    iRueMgrGallery.BonusVideo.Show(videoTitle, null);
                 }
             }
         }

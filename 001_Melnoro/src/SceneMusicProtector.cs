@@ -22,18 +22,7 @@ public class SceneMusicProtector : MonoBehaviour
 
 	public void DestroyMusic()
 	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
+		Instance = null;
 		Destroy(gameObject);
-	}
-
-	public void OnDestroy()
-	{
-		if (Instance == this)
-		{
-			Instance = null;
-		}
 	}
 }

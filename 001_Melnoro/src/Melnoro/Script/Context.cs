@@ -188,7 +188,7 @@ namespace Melnoro.Script
 			{
 				return variable;
 			}
-			if (globals != null && globals != this)
+			if (globals != null)
 			{
 				return globals.Find(name);
 			}

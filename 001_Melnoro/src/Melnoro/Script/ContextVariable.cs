@@ -35,7 +35,7 @@ namespace Melnoro.Script
 		public void Reset()
 		{
 			ICloneable cloneable = defaultValue as ICloneable;
-			Assign(cloneable != null && !(defaultValue is string) ? cloneable.Clone() : defaultValue, false);
+			Assign(cloneable != null ? cloneable.Clone() : defaultValue, false);
 		}
 
 		/// <summary>

@@ -102,11 +102,6 @@ namespace Melnoro.Ui
 			WriteBytes(GetSaveGamePath(name), System.Text.Encoding.UTF8.GetBytes(xmlDoc.OuterXml));
 		}
 
-		public void SaveScreenshot(string name, float multiplier)
-		{
-			WriteBytes(GetScreenshotPath(name), PosGuiLayers.TakeThumbnailedScreenshotBytes(multiplier));
-		}
-
 		public void SaveScreenshot(string name, Texture2D texture)
 		{
 			WriteBytes(GetScreenshotPath(name), PosGuiLayers.SaveThumbnailBytes(texture));
