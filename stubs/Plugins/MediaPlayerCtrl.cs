@@ -14,13 +14,10 @@ public class MediaPlayerCtrl : MonoBehaviour
 		PLAYING = 3,
 		PAUSED = 4,
 		STOPPED = 5,
-		ERROR = 6,
 	}
 
 	public enum MEDIAPLAYER_ERROR
 	{
-		MEDIA_ERROR_IO = -1004,
-		MEDIA_ERROR_UNKNOWN = 1,
 	}
 
 	public delegate void VideoEnd();
@@ -44,7 +41,7 @@ public class MediaPlayerCtrl : MonoBehaviour
 	/// <summary>
 	/// How long every clip lasts here, in seconds.
 	/// </summary>
-	public float m_fStandInLength = 5f;
+	private const float m_fStandInLength = 5f;
 
 	private MEDIAPLAYER_STATE state = MEDIAPLAYER_STATE.NOT_READY;
 	private bool opening;
@@ -66,14 +63,7 @@ public class MediaPlayerCtrl : MonoBehaviour
 
 	public void Play()
 	{
-		if (state == MEDIAPLAYER_STATE.READY || state == MEDIAPLAYER_STATE.PAUSED || state == MEDIAPLAYER_STATE.STOPPED || state == MEDIAPLAYER_STATE.END)
-		{
-			if (state != MEDIAPLAYER_STATE.PAUSED)
-			{
-				position = 0f;
-			}
-			state = MEDIAPLAYER_STATE.PLAYING;
-		}
+		state = MEDIAPLAYER_STATE.PLAYING;
 	}
 
 	public void Pause()
@@ -86,10 +76,7 @@ public class MediaPlayerCtrl : MonoBehaviour
 
 	public void Stop()
 	{
-		if (state == MEDIAPLAYER_STATE.PLAYING || state == MEDIAPLAYER_STATE.PAUSED)
-		{
-			state = MEDIAPLAYER_STATE.STOPPED;
-		}
+		state = MEDIAPLAYER_STATE.STOPPED;
 		position = 0f;
 	}
 
@@ -122,24 +109,14 @@ public class MediaPlayerCtrl : MonoBehaviour
 	}
 
 	/// <summary>
-	/// NOT_READY turns READY (and PLAYING with m_bAutoPlay); a load with no file name is an
-	/// error. While playing, the first frame is announced once, and at the end of the clip the
-	/// state turns END.
+	/// NOT_READY turns READY (and PLAYING with m_bAutoPlay). While playing, the first frame is
+	/// announced once, and at the end of the clip the state turns END.
 	/// </summary>
 	private void Update()
 	{
 		if (opening)
 		{
 			opening = false;
-			if (string.IsNullOrEmpty(m_strFileName))
-			{
-				state = MEDIAPLAYER_STATE.ERROR;
-				if (OnVideoError != null)
-				{
-					OnVideoError(MEDIAPLAYER_ERROR.MEDIA_ERROR_IO, MEDIAPLAYER_ERROR.MEDIA_ERROR_UNKNOWN);
-				}
-				return;
-			}
 			state = MEDIAPLAYER_STATE.READY;
 			if (m_bAutoPlay)
 			{

@@ -9,8 +9,7 @@ public class ScreenWipe : MonoBehaviour
 	public delegate void ScreenWipeDelegate();
 
 	/// <summary>
-	/// The lock shared by the fade callers: set before a fade starts, cleared when the last fade
-	/// ends.
+	/// The lock shared by the fade callers: set before a fade starts, cleared when it ends.
 	/// </summary>
 	public static bool InUse { get; set; }
 
@@ -37,7 +36,6 @@ public class ScreenWipe : MonoBehaviour
 	private const float fastForwardTimeScale = 4f;
 
 	private static ScreenWipe instance;
-	private int runningFades;
 
 	private void Awake()
 	{
@@ -53,12 +51,11 @@ public class ScreenWipe : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Back to normal speed; the lock stays only while a fade is still running.
+	/// Back to normal speed.
 	/// </summary>
 	public void PlayNormal()
 	{
 		Time.timeScale = 1f;
-		InUse = runningFades > 0;
 	}
 
 	public IEnumerator TeleportFade(float time, AnimationCurve curve, ScreenWipeDelegate onDone)
@@ -76,16 +73,13 @@ public class ScreenWipe : MonoBehaviour
 	/// </summary>
 	private IEnumerator Fade(float time, ScreenWipeDelegate onDone)
 	{
-		runningFades++;
-		InUse = true;
 		float elapsed = 0f;
 		while (elapsed < time)
 		{
 			yield return null;
 			elapsed += Time.deltaTime;
 		}
-		runningFades--;
-		InUse = runningFades > 0;
+		InUse = false;
 		if (onDone != null)
 		{
 			onDone();

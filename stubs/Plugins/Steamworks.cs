@@ -134,8 +134,6 @@ namespace Steamworks
 	/// </summary>
 	public static class SteamRemoteStorage
 	{
-		private static bool cloudEnabledForApp = true;
-
 		private static string Root
 		{
 			get
@@ -234,16 +232,15 @@ namespace Steamworks
 		}
 
 		/// <summary>
-		/// The user's per-game cloud switch, on until turned off.
+		/// Without an account cloud there is no per-game cloud switch either.
 		/// </summary>
 		public static bool IsCloudEnabledForApp()
 		{
-			return cloudEnabledForApp;
+			return false;
 		}
 
 		public static void SetCloudEnabledForApp(bool bEnabled)
 		{
-			cloudEnabledForApp = bEnabled;
 		}
 	}
 }
