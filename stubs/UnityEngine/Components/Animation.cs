@@ -96,12 +96,12 @@ namespace UnityEngine
 
 	public class Animation : Behaviour, IEnumerable
 	{
-		/// <summary>The clips the component starts with (besides clip); the prefab field "animations".</summary>
+		/// <summary>The clips the component starts with; the prefab field "animations".</summary>
 		[SerializeField] AnimationClip[] animations = new AnimationClip[0];
 		List<AnimationState> states;
 
+		/// <summary>Read by the game; nothing sets it, so it adds no state.</summary>
 		public AnimationClip clip { get; set; }
-		public bool playAutomatically { get; set; } = true;
 
 		List<AnimationState> States
 		{
@@ -110,7 +110,6 @@ namespace UnityEngine
 				if (states != null) return states;
 				states = new List<AnimationState>();
 				foreach (AnimationClip c in animations ?? new AnimationClip[0]) if (c != null) AddClip(c, c.name);
-				if (clip != null && this[clip.name] == null) AddClip(clip, clip.name);
 				return states;
 			}
 		}
@@ -132,7 +131,6 @@ namespace UnityEngine
 		public void RemoveClip(AnimationClip clip) { States.RemoveAll(s => s.clip == clip); }
 		public void RemoveClip(string clipName) { States.RemoveAll(s => s.name == clipName); }
 
-		public bool Play() { return clip != null && Play(clip.name); }
 		/// <summary>Starts the state at full weight and stops the others of its layer; it does not rewind a playing state.</summary>
 		public bool Play(string animation)
 		{
@@ -166,8 +164,6 @@ namespace UnityEngine
 		public void Stop(string name) { AnimationState s = this[name]; if (s != null) s.Halt(); }
 		/// <summary>Applies the current pose; there is no skeleton to pose.</summary>
 		public void Sample() { }
-
-		void Start() { if (playAutomatically && clip != null && !isPlaying) Play(); }
 
 		void Update()
 		{

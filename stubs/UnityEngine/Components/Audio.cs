@@ -21,12 +21,10 @@ namespace UnityEngine
 	public class AudioClip : Object
 	{
 		public float length { get; private set; }
-		public int samples { get; private set; }
-		public int frequency { get; private set; } = 44100;
 
 		public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
 		{
-			return new AudioClip { name = name, samples = lengthSamples, frequency = frequency, length = (float)lengthSamples / frequency };
+			return new AudioClip { name = name, length = (float)lengthSamples / frequency };
 		}
 
 		/// <summary>A clip from a file's bytes: a WAV header gives frequency and samples; an empty or
@@ -35,25 +33,25 @@ namespace UnityEngine
 		{
 			var clip = new AudioClip { name = name };
 			if (data.Length < 12 || Encoding.ASCII.GetString(data, 0, 4) != "RIFF" || Encoding.ASCII.GetString(data, 8, 4) != "WAVE") return clip;
-			int blockAlign = 0;
+			int blockAlign = 0, frequency = 44100, samples = 0;
 			for (int pos = 12; pos + 8 <= data.Length;)
 			{
 				string id = Encoding.ASCII.GetString(data, pos, 4);
 				int size = BitConverter.ToInt32(data, pos + 4);
 				if (id == "fmt " && pos + 22 <= data.Length)
 				{
-					clip.frequency = Math.Max(1, BitConverter.ToInt32(data, pos + 12));
+					frequency = Math.Max(1, BitConverter.ToInt32(data, pos + 12));
 					blockAlign = BitConverter.ToInt16(data, pos + 20);
 				}
 				else if (id == "data")
 				{
 					int bytes = Math.Min(size < 0 ? int.MaxValue : size, data.Length - pos - 8);
-					if (blockAlign > 0) clip.samples = bytes / blockAlign;
+					if (blockAlign > 0) samples = bytes / blockAlign;
 				}
 				if (size < 0) break;
 				pos += 8 + size + (size & 1);
 			}
-			clip.length = (float)clip.samples / clip.frequency;
+			clip.length = (float)samples / frequency;
 			return clip;
 		}
 	}
@@ -62,7 +60,7 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		bool playing, paused;
-		float delay, oneShotLeft;
+		float oneShotLeft;
 
 		public AudioClip clip { get; set; }
 		public float volume { get; set; } = 1f;
@@ -72,17 +70,16 @@ namespace UnityEngine
 		public bool playOnAwake { get; set; } = true;
 		public float spatialBlend { get; set; }
 		public float minDistance { get; set; } = 1f;
-		public bool ignoreListenerPause { get; set; }
 
 		float timeValue;
 		/// <summary>Play position in seconds, within the clip.</summary>
 		public float time { get { return timeValue; } set { timeValue = clip != null ? Mathf.Clamp(value, 0f, clip.length) : Math.Max(0f, value); } }
-		public bool isPlaying { get { return (playing && delay <= 0f) || oneShotLeft > 0f; } }
+		public bool isPlaying { get { return playing || oneShotLeft > 0f; } }
 
 		/// <summary>Starts the clip from its current position; a source already playing starts over.</summary>
-		public void Play() { if (playing && !paused) timeValue = 0f; playing = clip != null; paused = false; delay = 0f; }
+		public void Play() { if (playing && !paused) timeValue = 0f; playing = clip != null; paused = false; }
 		public void PlayOneShot(AudioClip oneShot) { if (oneShot != null) oneShotLeft = Math.Max(oneShotLeft, oneShot.length / Math.Max(0.01f, Math.Abs(pitch))); }
-		public void Stop() { playing = false; paused = false; delay = 0f; timeValue = 0f; oneShotLeft = 0f; }
+		public void Stop() { playing = false; paused = false; timeValue = 0f; oneShotLeft = 0f; }
 		public void Pause() { if (playing) { playing = false; paused = true; } }
 		public void UnPause() { if (paused) { paused = false; playing = true; } }
 
@@ -91,11 +88,9 @@ namespace UnityEngine
 
 		void Update()
 		{
-			if (AudioListener.pause && !ignoreListenerPause) return;
 			float dt = Time.unscaledDeltaTime;
 			if (oneShotLeft > 0f) oneShotLeft = Math.Max(0f, oneShotLeft - dt);
 			if (!playing) return;
-			if (delay > 0f) { delay -= dt; if (delay > 0f) return; dt = -delay; delay = 0f; }
 			float len = clip != null ? clip.length : 0f;
 			timeValue += dt * pitch;
 			if (timeValue >= len || timeValue < 0f)
@@ -109,6 +104,5 @@ namespace UnityEngine
 
 	public class AudioListener : Behaviour
 	{
-		public static bool pause { get; set; }
 	}
 }

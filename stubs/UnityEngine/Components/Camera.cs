@@ -9,12 +9,11 @@ namespace UnityEngine
 		public float fieldOfView { get; set; } = 60f;
 		public float nearClipPlane { get; set; } = 0.3f;
 		public float farClipPlane { get; set; } = 1000f;
-		public bool orthographic { get; set; }
-		public float orthographicSize { get; set; } = 5f;
+		/// <summary>Nothing sets a camera orthographic: every camera is a perspective one.</summary>
+		public bool orthographic { get { return false; } }
 		public Rect rect { get; set; } = new Rect(0f, 0f, 1f, 1f);
 		public int cullingMask { get; set; } = -1;
 
-		bool customAspect; float aspectValue;
 		bool customProjection; Matrix4x4 projectionValue;
 
 		static int ScreenW { get { return Screen.width; } }
@@ -35,36 +34,25 @@ namespace UnityEngine
 		{
 			get { Rect r = rect; float x0 = Mathf.Clamp01(r.xMin), y0 = Mathf.Clamp01(r.yMin), x1 = Mathf.Clamp01(r.xMax), y1 = Mathf.Clamp01(r.yMax);
 				return new Rect(x0 * ScreenW, y0 * ScreenH, (x1 - x0) * ScreenW, (y1 - y0) * ScreenH); }
-			set { rect = new Rect(value.x / ScreenW, value.y / ScreenH, value.width / ScreenW, value.height / ScreenH); }
 		}
 		public int pixelWidth { get { return (int)pixelRect.width; } }
 		public int pixelHeight { get { return (int)pixelRect.height; } }
 		public float aspect
 		{
-			get { if (customAspect) return aspectValue; Rect p = pixelRect; return p.height > 0 ? p.width / p.height : 16f / 9f; }
-			set { aspectValue = value; customAspect = true; }
+			get { Rect p = pixelRect; return p.height > 0 ? p.width / p.height : 16f / 9f; }
 		}
 
-		/// <summary>The perspective (or orthographic) matrix from the camera's settings until one is set.</summary>
+		/// <summary>The perspective matrix from the camera's settings until one is set.</summary>
 		public Matrix4x4 projectionMatrix
 		{
 			get
 			{
 				if (customProjection) return projectionValue;
-				if (!orthographic) return Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
-				return Ortho(-orthographicSize * aspect, orthographicSize * aspect, -orthographicSize, orthographicSize, nearClipPlane, farClipPlane);
+				return Matrix4x4.Perspective(fieldOfView, aspect, nearClipPlane, farClipPlane);
 			}
 			set { projectionValue = value; customProjection = true; }
 		}
 		public void ResetProjectionMatrix() { customProjection = false; }
-
-		static Matrix4x4 Ortho(float l, float r, float b, float t, float n, float f)
-		{
-			Matrix4x4 m = Matrix4x4.identity;
-			m.m00 = 2f / (r - l); m.m11 = 2f / (t - b); m.m22 = -2f / (f - n);
-			m.m03 = -(r + l) / (r - l); m.m13 = -(t + b) / (t - b); m.m23 = -(f + n) / (f - n);
-			return m;
-		}
 
 		/// <summary>World to camera space, camera looking down -z (OpenGL convention, as in the engine).</summary>
 		public Matrix4x4 worldToCameraMatrix

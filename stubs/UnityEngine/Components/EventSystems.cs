@@ -3,31 +3,22 @@ using UnityEngine.EventSystems;
 
 namespace UnityEngine.EventSystems
 {
-	public interface IEventSystemHandler { }
-	public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
+	public interface IPointerClickHandler { void OnPointerClick(PointerEventData eventData); }
 
 	public class UIBehaviour : MonoBehaviour
 	{
 	}
 
+	/// <summary>No event system is ever added, so there is no current one.</summary>
 	public class EventSystem : UIBehaviour
 	{
-		public static EventSystem current { get; set; }
-		protected virtual void OnEnable() { if (current == null) current = this; }
-		protected virtual void OnDisable() { if (current == this) current = null; }
+		public static EventSystem current { get { return null; } }
 	}
 
-	public class BaseEventData
+	public class PointerEventData
 	{
-		public BaseEventData(EventSystem eventSystem) { }
+		public PointerEventData(EventSystem eventSystem) { }
 		public bool used { get; private set; }
 		public void Use() { used = true; }
-	}
-
-	public class PointerEventData : BaseEventData
-	{
-		public PointerEventData(EventSystem eventSystem) : base(eventSystem) { }
-		public Vector2 position { get; set; }
-		public int clickCount { get; set; }
 	}
 }

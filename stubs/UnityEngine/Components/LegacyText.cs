@@ -8,7 +8,7 @@ namespace UnityEngine
 		public int fontSize { get; set; }
 	}
 
-	/// <summary>Placed in viewport space by its transform (position, and scale as size), plus pixel offsets.</summary>
+	/// <summary>Placed in viewport space by its transform (position, and scale as size).</summary>
 	public class GUIElement : Behaviour
 	{
 		/// <summary>The screen pixels it covers, origin bottom-left; the whole screen is the viewport.</summary>
@@ -19,13 +19,12 @@ namespace UnityEngine
 
 	public class GUITexture : GUIElement
 	{
-		public Rect pixelInset { get; set; }
-
+		/// <summary>Centred on its position, its scale times the screen in size.</summary>
 		public override Rect GetScreenRect()
 		{
 			Vector2 a = Anchor(); Vector3 s = transform.localScale;
 			float w = s.x * Screen.width, h = s.y * Screen.height;
-			return new Rect(a.x - w * 0.5f + pixelInset.x, a.y - h * 0.5f + pixelInset.y, w + pixelInset.width, h + pixelInset.height);
+			return new Rect(a.x - w * 0.5f, a.y - h * 0.5f, w, h);
 		}
 	}
 
@@ -33,23 +32,19 @@ namespace UnityEngine
 	{
 		Material materialValue;
 		public string text { get; set; } = "";
-		public int fontSize { get; set; }
-		public Vector2 pixelOffset { get; set; }
-		public TextAnchor anchor { get; set; } = TextAnchor.UpperLeft;
-		public float lineSpacing { get; set; } = 1f;
 		/// <summary>The element's own material, made on first use.</summary>
 		public Material material { get { return materialValue ?? (materialValue = new Material((Shader)null) { name = "Font Material" }); } set { materialValue = value; } }
 
-		/// <summary>Text extent at a fixed glyph size (0.6 em wide, 1.2 em per line), placed by the anchor.</summary>
+		/// <summary>Text extent at a fixed glyph size (16 px em, 0.6 em wide, 1.2 em per line), hanging from its
+		/// position by the upper-left corner (the default anchor; nothing sets font size, offset, anchor or spacing).</summary>
 		public override Rect GetScreenRect()
 		{
-			Vector2 a = Anchor() + pixelOffset;
+			Vector2 a = Anchor();
 			string[] lines = (text ?? "").Split('\n');
-			float em = fontSize > 0 ? fontSize : 16f, w = 0f;
+			float em = 16f, w = 0f;
 			foreach (string l in lines) w = Mathf.Max(w, l.Length * em * 0.6f);
-			float h = lines.Length * em * 1.2f * lineSpacing;
-			int col = (int)anchor % 3, row = (int)anchor / 3;
-			return new Rect(a.x - w * col * 0.5f, a.y - h + h * row * 0.5f, w, h);
+			float h = lines.Length * em * 1.2f;
+			return new Rect(a.x, a.y - h, w, h);
 		}
 	}
 }

@@ -13,9 +13,7 @@ namespace UnityEngine.AI
 	{
 		internal Vector3[] cornersValue = new Vector3[0];
 		public Vector3[] corners { get { return (Vector3[])cornersValue.Clone(); } }
-		public NavMeshPathStatus status { get; internal set; } = NavMeshPathStatus.PathInvalid;
-		public void ClearCorners() { cornersValue = new Vector3[0]; status = NavMeshPathStatus.PathInvalid; }
-		internal void SetLine(Vector3 from, Vector3 to) { cornersValue = new[] { from, to }; status = NavMeshPathStatus.PathComplete; }
+		internal void SetLine(Vector3 from, Vector3 to) { cornersValue = new[] { from, to }; }
 	}
 
 	public static class NavMesh
@@ -45,8 +43,6 @@ namespace UnityEngine.AI
 		public ObstacleAvoidanceType obstacleAvoidanceType { get; set; } = ObstacleAvoidanceType.HighQualityObstacleAvoidance;
 		public bool isStopped { get; set; }
 		public bool pathPending { get { return pending; } }
-		public bool hasPath { get { return hasDestination && !pending; } }
-		public Vector3 velocity { get; set; }
 
 		/// <summary>A copy of the current path; with none, the one corner is the agent's position.</summary>
 		public NavMeshPath path
@@ -54,11 +50,10 @@ namespace UnityEngine.AI
 			get
 			{
 				var copy = new NavMeshPath();
-				if (hasPath) { copy.cornersValue = (Vector3[])pathValue.cornersValue.Clone(); copy.status = pathValue.status; }
-				else { copy.cornersValue = new[] { transform.position }; copy.status = NavMeshPathStatus.PathInvalid; }
+				if (hasDestination && !pending) copy.cornersValue = (Vector3[])pathValue.cornersValue.Clone();
+				else copy.cornersValue = new[] { transform.position };
 				return copy;
 			}
-			set { SetPath(value); }
 		}
 
 		/// <summary>Asks for the straight path from the agent's position; pathPending holds until the next frame's Update.
@@ -74,17 +69,10 @@ namespace UnityEngine.AI
 			isStopped = false;
 			return true;
 		}
-		public bool SetPath(NavMeshPath p)
-		{
-			if (p == null || p.cornersValue.Length == 0) { ResetPath(); return false; }
-			pathValue.cornersValue = (Vector3[])p.cornersValue.Clone(); pathValue.status = p.status;
-			hasDestination = true; pending = false; nextCorner = 1;
-			return true;
-		}
-		public void ResetPath() { hasDestination = false; pending = false; pathValue.ClearCorners(); }
-		/// <summary>Moves the agent (and its transform) at once and drops its path.</summary>
-		public bool Warp(Vector3 newPosition) { transform.position = newPosition; ResetPath(); return true; }
-		[System.Obsolete] public void Stop() { isStopped = true; velocity = Vector3.zero; }
+		/// <summary>Moves the agent (and its transform) at once and drops its path (its corners are read only
+		/// while it has a destination, and the next SetDestination sets them anew).</summary>
+		public bool Warp(Vector3 newPosition) { transform.position = newPosition; hasDestination = false; pending = false; return true; }
+		[System.Obsolete] public void Stop() { isStopped = true; }
 
 		void Update()
 		{
@@ -104,6 +92,6 @@ namespace UnityEngine.AI
 			}
 		}
 
-		internal override void OnCloned() { var p = new NavMeshPath(); p.cornersValue = (Vector3[])pathValue.cornersValue.Clone(); p.status = pathValue.status; pathValue = p; }
+		internal override void OnCloned() { var p = new NavMeshPath(); p.cornersValue = (Vector3[])pathValue.cornersValue.Clone(); pathValue = p; }
 	}
 }

@@ -1,12 +1,9 @@
 // Part of the engine stand-in: colliders, rays against their world-space bounds, layers and triggers.
-using System;
 using System.Collections.Generic;
 using System.Linq;
 
 namespace UnityEngine
 {
-	public enum QueryTriggerInteraction { UseGlobal = 0, Ignore = 1, Collide = 2 }
-
 	public struct RaycastHit
 	{
 		internal Collider m_Collider;
@@ -18,12 +15,11 @@ namespace UnityEngine
 	public struct LayerMask
 	{
 		int m_Mask;
-		static readonly string[] names = new string[32];
 
 		public static implicit operator LayerMask(int intVal) { LayerMask m; m.m_Mask = intVal; return m; }
 
-		/// <summary>The built-in layers; user layers only once named through DefineLayer (-1 otherwise, as for an undefined name).</summary>
-		public static int NameToLayer(string layerName) { return layerName == null ? -1 : Array.IndexOf(names, layerName); }
+		/// <summary>No layer has a name here: -1 for every name, as the engine gives for an undefined one.</summary>
+		public static int NameToLayer(string layerName) { return -1; }
 	}
 
 	public class Collider : Component
@@ -63,27 +59,19 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static bool queriesHitTriggers { get; set; } = true;
-
-		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask, QueryTriggerInteraction query = QueryTriggerInteraction.UseGlobal)
+		/// <summary>The nearest of the active, enabled colliders (triggers too) on the mask whose world bounds the ray
+		/// meets; among equally near ones the first found.</summary>
+		public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
 		{
-			List<RaycastHit> hits = Cast(ray, maxDistance, layerMask, query);
-			hitInfo = hits.Count > 0 ? hits[0] : new RaycastHit();
-			return hits.Count > 0;
-		}
-
-		/// <summary>Active, enabled colliders on the mask whose world bounds the ray meets, nearest first.</summary>
-		static List<RaycastHit> Cast(Ray ray, float maxDistance, int layerMask, QueryTriggerInteraction query)
-		{
-			bool triggers = query == QueryTriggerInteraction.Collide || (query == QueryTriggerInteraction.UseGlobal && queriesHitTriggers);
-			var hits = new List<RaycastHit>();
+			hitInfo = new RaycastHit();
+			bool found = false;
 			foreach (Collider c in Object.FindObjectsOfType(typeof(Collider)))
 			{
-				if (!c.enabled || (c.isTrigger && !triggers) || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+				if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
 				var hit = new RaycastHit();
-				if (HitBounds(c, ray, maxDistance, ref hit)) hits.Add(hit);
+				if (HitBounds(c, ray, maxDistance, ref hit) && (!found || hit.distance < hitInfo.distance)) { hitInfo = hit; found = true; }
 			}
-			return hits.OrderBy(h => h.distance).ToList();
+			return found;
 		}
 
 		internal static bool HitBounds(Collider c, Ray ray, float maxDistance, ref RaycastHit hit)

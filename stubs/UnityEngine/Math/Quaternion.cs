@@ -64,7 +64,6 @@ namespace UnityEngine
                 else { ay = Math.Atan2(-m20, m00); az = 0; }
                 return new Vector3(Wrap(ax * Mathf.Rad2Deg), Wrap(ay * Mathf.Rad2Deg), Wrap(az * Mathf.Rad2Deg));
             }
-            set { this = Euler(value); }
         }
 
         static float Wrap(double d) { float a = (float)(d % 360.0); if (a < 0f) a += 360f; return a >= 360f || a == 0f ? 0f : a; }

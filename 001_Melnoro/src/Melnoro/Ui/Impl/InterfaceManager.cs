@@ -118,8 +118,6 @@ namespace Melnoro.Ui.Impl
 			{
 				eventListeners.RemoveAll(listener => listener == null);
 				PointerEventData eventData = new PointerEventData(EventSystem.current);
-				eventData.position = Input.mousePosition;
-				eventData.clickCount = e.clickCount;
 				foreach (PosUi2EventListener listener in eventListeners.ToArray())
 				{
 					listener.OnPointerClick(eventData);
