@@ -74,9 +74,9 @@ public class AudioFadeEvent : GameEvent
     {
         if (this.audioObject == null || this.audioObject.GetComponent<VolumeSetter>() == null)
             yield break;
+        this.currentVolume = this.audioObject.GetComponent<VolumeSetter>().FadeMultiplier;
         // The fade-in always begins from silence.
         this.audioObject.GetComponent<VolumeSetter>().FadeMultiplier = 0.0f;
-        this.currentVolume = this.audioObject.GetComponent<VolumeSetter>().FadeMultiplier;
         if (this.useCustomEndVolume)
             this.tempEndVolume = this.customEndVolume;
         else
@@ -85,7 +85,7 @@ public class AudioFadeEvent : GameEvent
         // 2 gives a step of 0.1, so ten steps take 2 s. The default step of 0.1 also covers 0 to 1
         // in 2 s.
         if (this.useCustomFadeTime)
-            this.fadeIncrement = (this.tempEndVolume - this.currentVolume) / (5f * this.customFadeTime);
+            this.fadeIncrement = this.tempEndVolume / (5f * this.customFadeTime);
         else
             this.fadeIncrement = 0.1f;
         Debug.Log("Fading In Audio");
