@@ -128,6 +128,10 @@ public class AutoWalkEvent : GameEvent
             if (obj == null) {
                 obj = PosGuiLayers.FindPlayer();
             }
+            if (!destination)
+            {
+                destination = GameObject.Find(destinationName);
+            }
             distanceToDestination = Vector3.Distance(obj.transform.position, destination.transform.position);
             
             // An object already standing on the marker does not walk and does not pause the sequence.
@@ -327,7 +331,7 @@ public class AutoWalkEvent : GameEvent
                         obj.GetComponent<CharacterProperties>().currentLocomotionGroup = "MotionGroup1";
                     }
                 }
-                if (obj.GetComponent<NavMeshAgent>() && done)
+                if (obj.GetComponent<NavMeshAgent>() && done && destination)
                 {
                     distanceToDestination = Vector3.Distance(obj.transform.position, destination.transform.position);
                     // Snaps to the marker only when more than 0.1 units away; LegAnimator is
@@ -357,9 +361,12 @@ public class AutoWalkEvent : GameEvent
                         Invoke("ResumeSequence", 1f);
                         if (obj.tag == "Player")
                         {
-                            obj.GetComponent<ClickCharacterNavMeshController>().endWalkEvent(destination);
+                            if (obj.GetComponent<ClickCharacterNavMeshController>() != null)
+                            {
+                                obj.GetComponent<ClickCharacterNavMeshController>().endWalkEvent(destination);
+                            }
                         }
-                        else
+                        else if (obj.GetComponent<NPCNavMeshController>() != null)
                         {
                             obj.GetComponent<NPCNavMeshController>().endWalkEvent(destination);
                         }
