@@ -30,9 +30,9 @@ public class BlinkEvent : GameEvent
 	{	
       	
 		if(!muteEvent){	
-			// A cached target is replaced by obj only when their names match. Otherwise the cached
+			// A cached target is replaced by obj when they differ. Otherwise the cached
 			// target stays.
-			if(currentObj && obj && currentObj.name.Equals(obj.name)){					
+			if(currentObj && obj && currentObj != obj){					
 				currentObj = null;							
 			} 
 
