@@ -45,18 +45,18 @@ public class ConstraintFollow : MonoBehaviour {
 		}
 		
 		if( followRotX == true ){
-		// Rotation copies obj1's local Euler angles, which read back in 0..360.
-		newRotX = obj1.transform.localEulerAngles.x;
+		// Rotation copies obj1's local Euler angles, which read back in 0..360 and are mapped to -180..180.
+		newRotX = Mathf.DeltaAngle(0f, obj1.transform.localEulerAngles.x);
 		}else{
 		newRotX = this.transform.localEulerAngles.x;
 		}
 		if( followRotY == true ){
-		newRotY = obj1.transform.localEulerAngles.y;
+		newRotY = Mathf.DeltaAngle(0f, obj1.transform.localEulerAngles.y);
 		}else{
 		newRotY = this.transform.localEulerAngles.y;
 		}
 		if( followRotZ == true ){
-		newRotZ = obj1.transform.localEulerAngles.z;
+		newRotZ = Mathf.DeltaAngle(0f, obj1.transform.localEulerAngles.z);
 		}else{
 		newRotZ = this.transform.localEulerAngles.z;
 		}
