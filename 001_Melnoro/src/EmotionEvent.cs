@@ -82,6 +82,7 @@ public class EmotionEvent : GameEvent {
 		float weight = 0f;
 		float weight2 = 0f;
 		this.currentTime = 0f;
+		this.skipping = false;
 		// The whole duration in seconds: 2 s 500 ms gives 2.5.
 		this.totalTime = (float)this.duration.TotalSeconds;
 		if (!this.useWeightCurve) {
@@ -287,7 +288,7 @@ public class EmotionEvent : GameEvent {
 
 	/// <summary>
 	/// Stop runs before skipping is set, so this call still blends the clips out. Any later Stop
-	/// leaves them alone.
+	/// before the next Play leaves them alone.
 	/// </summary>
 	public void StopEarly() {
 		this.Stop();
