@@ -53,11 +53,11 @@ public class ExtraCameraEvent : GameEvent {
 	public override void Stop() {
 		if (!this.muteEvent && !this.skipping) {
 			this.extraCameraEventPlaying = false;
-			// extraCamera must be set here. camLightGroup is assigned only in Play, and only when
+			// extraCamera may be missing here. camLightGroup is assigned only in Play, and only when
 			// the camera was found and useLights is set.
-			if (this.disableAtEnd) {
+			if (this.disableAtEnd && (bool)this.extraCamera) {
 				this.extraCamera.enabled = false;
-				if (this.useLights) {
+				if (this.useLights && (bool)this.camLightGroup) {
 					foreach (Transform item in this.camLightGroup) {
 						item.GetComponent<Light>().enabled = false;
 					}
