@@ -58,6 +58,7 @@ public class FollowBehavior : MonoBehaviour
                 xaitMoveComponent.acceleration = currentVelocity * 3f;
                 xaitMoveComponent.speed = currentVelocity;
                 recalculateAllowed = false;
+                xaitMoveComponent.Resume();
                 xaitMoveComponent.SetDestination(targetObject.position);
                 GetComponent<PathFromCurveController>().FollowReStart(0.5f);
                 Invoke("ResetCalculator", 1.0f);
@@ -80,6 +81,7 @@ public class FollowBehavior : MonoBehaviour
                         GetComponent<PathFromCurveController>().FollowStart(0.5f);
                         stoppedMoving = false;
                     }
+                    xaitMoveComponent.Resume();
                     xaitMoveComponent.SetDestination(targetObject.position);
                     // Acceleration is set so the agent can stop within followDistance from its
                     // speed, as v²/(2d); with speed 1 and followDistance 2, that gives 0.25.

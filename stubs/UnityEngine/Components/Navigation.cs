@@ -73,6 +73,7 @@ namespace UnityEngine.AI
 		/// while it has a destination, and the next SetDestination sets them anew).</summary>
 		public bool Warp(Vector3 newPosition) { transform.position = newPosition; hasDestination = false; pending = false; return true; }
 		[System.Obsolete] public void Stop() { isStopped = true; }
+		[System.Obsolete] public void Resume() { isStopped = false; }
 
 		void Update()
 		{
