@@ -99,7 +99,7 @@ public class HeadLookEvent : GameEvent {
                 }
 
                 // once we make sure the obj already has the clip or was able to load it, use the code
-                if(obj.GetComponent<Animation>().GetClip(clipName) != null) {
+                if(obj && obj.GetComponent<Animation>().GetClip(clipName) != null) {
                     // get the animation loaded and actually play
                     obj.GetComponent<Animation>()[clipName].layer = 60;
                     // Additive blending on layer 60 adds the turn on top of the other clips.
@@ -108,7 +108,7 @@ public class HeadLookEvent : GameEvent {
                     obj.GetComponent<Animation>()[clipName].blendMode = AnimationBlendMode.Additive;
                     obj.GetComponent<Animation>().Blend(clipName, initialWeight, lookStartSpeed);
                 } else {
-                    Debug.LogWarning(obj.name + " does not have a" + clipName + " clip loaded");
+                    Debug.LogWarning((obj ? obj.name : objName) + " does not have a" + clipName + " clip loaded");
                 }
             }
         }
