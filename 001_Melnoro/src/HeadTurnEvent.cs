@@ -194,7 +194,7 @@ public class HeadTurnEvent : GameEvent {
         if(muteEvent == false) {
 
             // refresh the obj if needed
-            if(currentObj && obj && currentObj.name.Equals(obj.name)) {
+            if(currentObj && obj && currentObj != obj) {
                 currentObj = null;
             }
 
@@ -231,13 +231,13 @@ public class HeadTurnEvent : GameEvent {
             }
 
             // eyes use a different naming convention...
-            if(EyeGroup.turnLeftRight == true) {
+            if(EyeGroup.turnLeftRight == true && currentObj) {
                 // The eye clips load from a per-character resource named
                 // Generic@Script_TalkHead_<name>_EyeTurn.
                 EyeGroup.clipName = "Script_TalkHead_" + currentObj.name + "_EyeTurnLeft" + EyeGroup.turnlayer.ToString();
                 EyeGroup.clipName2 = "Script_TalkHead_" + currentObj.name+ "_EyeTurnRight" + EyeGroup.turnlayer.ToString();
             } 
-            if(EyeGroup.turnUpDown == true) {
+            if(EyeGroup.turnUpDown == true && currentObj) {
                 EyeGroup.clipName3 = "Script_TalkHead_" +  currentObj.name+ "_EyeTurnUp" + EyeGroup.turnlayer.ToString();
                 EyeGroup.clipName4 = "Script_TalkHead_" +  currentObj.name+ "_EyeTurnDown" + EyeGroup.turnlayer.ToString();
             }
@@ -253,10 +253,10 @@ public class HeadTurnEvent : GameEvent {
                 initializeHeadTurnDirection(clipName5, clipName6, "Generic@Script" + currentHeadTurnPrefix + "_TalkHead_HeadTurnTilt" + GeneralGroup.layer, GeneralGroup.tiltLeftRightWeightCurve, normalizedTime, GeneralGroup.lookStartSpeed, GeneralGroup.layer.ToString());
             }
             // eyes...
-            if(EyeGroup.turnLeftRight == true) {
+            if(EyeGroup.turnLeftRight == true && currentObj) {
                 initializeHeadTurnDirection(EyeGroup.clipName, EyeGroup.clipName2, "Generic@Script_TalkHead_" + currentObj.name + "_EyeTurn", EyeGroup.turnLeftRightWeightCurve, eyeTurnNormalizedTime, EyeGroup.turnStartSpeed, EyeGroup.turnlayer.ToString());
             }
-            if(EyeGroup.turnUpDown == true) {
+            if(EyeGroup.turnUpDown == true && currentObj) {
                 initializeHeadTurnDirection(EyeGroup.clipName3, EyeGroup.clipName4, "Generic@Script_TalkHead_" + currentObj.name + "_EyeTurn", EyeGroup.turnUpDownWeightCurve, eyeTurnNormalizedTime, EyeGroup.turnStartSpeed, EyeGroup.turnlayer.ToString());
             }
             
@@ -358,7 +358,9 @@ public class HeadTurnEvent : GameEvent {
     private void evaluateCurve(string inClip1, string inClip2, float inWeight, float inGlobalWeight) {
         // each head turn has two clips - one for left, one for right, etc
         // if it's the + end of the curve, evaluate one curve, otherwise, evaluate the other
-
+        if(currentObj.GetComponent<Animation>()[inClip1] == null || currentObj.GetComponent<Animation>()[inClip2] == null) {
+            return;
+        }
         if(inWeight >= 0.0f) {
             currentObj.GetComponent<Animation>()[inClip1].weight = inWeight * inGlobalWeight;
             currentObj.GetComponent<Animation>()[inClip2].weight = 0.0f;
@@ -373,6 +375,9 @@ public class HeadTurnEvent : GameEvent {
     /// blends inClip2 to 0.6 and inClip1 to 0 over inLookStartStopSpeed.
     /// </summary>
     private void initializeHeadTurnDirection(string inClip1, string inClip2, string inPath, AnimationCurve inCurve, float inTime, float inLookStartStopSpeed, string inLayer) {
+        if(!currentObj) {
+            return;
+        }
         initializeClip(inClip1, inPath);
         initializeClip(inClip2, inPath);
 
@@ -400,6 +405,9 @@ public class HeadTurnEvent : GameEvent {
         if(currentObj && currentObj.GetComponent<Animation>().GetClip(inClip) == null) {
             loadDynamicAnimation(inPath, inClip);
         }
+        if(!currentObj || currentObj.GetComponent<Animation>()[inClip] == null) {
+            return;
+        }
         currentObj.GetComponent<Animation>()[inClip].layer = 60;
         currentObj.GetComponent<Animation>()[inClip].wrapMode = WrapMode.ClampForever;
         currentObj.GetComponent<Animation>()[inClip].blendMode = AnimationBlendMode.Additive;
@@ -415,7 +423,7 @@ public class HeadTurnEvent : GameEvent {
         } else {
             animationClip = Resources.Load("Animations/Generic@" + tempClipName) as GameObject;
         }
-        if(animationClip != null) {
+        if(animationClip != null && animationClip.GetComponent<Animation>().GetClip(tempClipName) != null) {
             currentObj.GetComponent<Animation>().AddClip(animationClip.GetComponent<Animation>().GetClip(tempClipName), tempClipName);
         }
     }
