@@ -90,10 +90,11 @@ public class HideShowEvent : GameEvent {
             }
             
             // Hide is applied before show, so with both flags set the object ends up visible.
-            if(obj.GetComponent<Renderer>().enabled == true && hideObject == true) {
-                obj.GetComponent<Renderer>().enabled = false;
+            Renderer rend = obj ? obj.GetComponent<Renderer>() : null;
+            if(rend && rend.enabled == true && hideObject == true) {
+                rend.enabled = false;
             }
-            if(obj.GetComponent<Renderer>().enabled == false && showObject == true) {
+            if(rend && rend.enabled == false && showObject == true) {
                 obj.GetComponent<Renderer>().enabled = true;
             }
         }
