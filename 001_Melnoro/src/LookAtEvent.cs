@@ -79,7 +79,7 @@ public class LookAtEvent : GameEvent
 			// their pivot.
 			if(target.tag == "NPC" || target.tag == "Player")
 			{
-				if(target.transform.parent.name == "Characters")
+				if(target.transform.parent != null && target.transform.parent.name == "Characters")
 				{
 					lookTarget.transform.position = new Vector3(lookTarget.transform.position.x, lookTarget.transform.position.y + 1.5f, lookTarget.transform.position.z);
 				}
