@@ -171,12 +171,12 @@ public class MaterialChangeEvent : GameEvent
 							{
 								Material dynamicMaterial = null;
 								
-								// The environment map is keyed by the argument name, e.g.
-								// "EventArg2". Resources falls back to
+								// The environment map is keyed by the argument value, the
+								// material name. Resources falls back to
 								// DynamicLoad/Materials/<level>/<argument value>.
 								if(PosEnvironmentMap.HasEnvironmentMap())
 								{
-									dynamicMaterial = PosEnvironmentMap.GetDynamicMaterial(PosUnityHelper.GetLoadedLevelName(), MaterialGroup[x].materialArgument.ToString());
+									dynamicMaterial = PosEnvironmentMap.GetDynamicMaterial(PosUnityHelper.GetLoadedLevelName(), matArg);
 								}
 								
 								if(dynamicMaterial == null)
