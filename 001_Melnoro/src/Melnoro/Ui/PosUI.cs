@@ -394,7 +394,7 @@ namespace Melnoro.Ui {
                                         // with both endpoints included.
                                         if (d.Compare(element, elem) || d.Compare(old, elem)) {
                                             selected.Add(elem);
-                                            fill = !fill;
+                                            fill = !fill && !(d.Compare(element, elem) && d.Compare(old, elem));
                                         } else if (fill) {
                                             selected.Add(elem);
                                         }
