@@ -1024,8 +1024,9 @@ public class MelsaRixInventoryWindow : MonoBehaviour, IInventoryWindow
 	{
 		CombineDuo combineDuo = null;
 
-		// An existing pair, in either order, only has its action replaced; its newItem and
-		// keepItems stay as first registered. A null action for an unknown pair adds nothing.
+		// An existing pair, in either order, only has its action replaced, or is removed by a
+		// null action; its newItem and keepItems stay as first registered. A null action for an
+		// unknown pair adds nothing.
 		foreach (var pair in combineActionMap.Keys)
 		{
 			if (pair.Contains(oldItem1.Name, oldItem2.Name))
@@ -1037,7 +1038,8 @@ public class MelsaRixInventoryWindow : MonoBehaviour, IInventoryWindow
 
 		if (combineDuo != null)
 		{
-			combineActionMap[combineDuo] = combineAction;
+			if (combineAction != null) combineActionMap[combineDuo] = combineAction;
+			else combineActionMap.Remove(combineDuo);
 		}
 		else if (combineAction != null)
 		{
