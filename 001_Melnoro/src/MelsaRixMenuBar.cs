@@ -390,6 +390,8 @@ public class MelsaRixMenuBar : MonoBehaviour, Melnoro.Ui.IMenuBar
 	private void EnableCameraEffects()
 	{
 		Camera mainCamera = Camera.main;
+		if (mainCamera == null)
+			return;
 		
 		GrayscaleEffect grayscaleEffect = mainCamera.GetComponent<GrayscaleEffect>();
 		if (grayscaleEffect == null)
