@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Melnoro.Gameplay;
 using Melnoro.Utilities;
@@ -11,12 +12,20 @@ public class MelsaRixSaveGallery : MonoBehaviour
 	
 	private static Texture2D texture;
 	
+	private static readonly HashSet<Texture2D> processedTextures = new HashSet<Texture2D>();
+	
 	/// <summary>
 	/// The texture is checked against each list on its own, so one call can write the same
 	/// thumbnail file twice; each list receives the scaled copy, not t.
 	/// </summary>
 	public static void LoadGalleryImages(Texture2D t)
 	{
+		if (!processedTextures.Add(t))
+		{
+			Debug.Log("Skipping gallery image.");
+			return;
+		}
+		
 		if (MelsaRixMainMenu.conceptSlots.Contains(t))
 		{
 			Debug.Log("Skipping gallery image.");
@@ -61,6 +70,7 @@ public class MelsaRixSaveGallery : MonoBehaviour
 		
 		// Scaled Texture
 		Texture2D scaledImage = ScaleTexture (image, 240, 150);
+		Object.Destroy (image);
 		
 			byte[] pngBytes = scaledImage.EncodeToPNG();
 			stream.Write(pngBytes, 0, pngBytes.Length);
