@@ -57,10 +57,9 @@ public class PanCamCapture : MonoBehaviour
 
             if (y <= maxRotation.y) {
 
-                // The shot is taken at end of frame, after the rotation below has already applied,
-                // so it captures the next yaw step.
+                // The shot is taken at end of frame, at the rotation set here for the current yaw step.
+                transform.localRotation = Quaternion.Euler(x, y, 0);
                 StartCoroutine(TakeHiResShot());
-                transform.Rotate(0.0f, increment.y, 0.0f);
                 y += increment.y;
 
 
@@ -84,9 +83,9 @@ public class PanCamCapture : MonoBehaviour
 
     public IEnumerator TakeHiResShot()
     {
-        yield return new WaitForEndOfFrame();
-
         string filename = ScreenShotName();
+
+        yield return new WaitForEndOfFrame();
 
         PosGuiLayers.TakeThumbnailedScreenshot(filename, 1f);
         Debug.Log(string.Format("Took screenshot to: {0}", filename));
