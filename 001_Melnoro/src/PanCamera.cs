@@ -108,8 +108,8 @@ public class PanCamera : MonoBehaviour {
             cam = Camera.main;
 
         // Overrides the projection with the letterbox target aspect before fov is read.
-        var letterbox = GetComponent<Camera>().GetComponent<LetterboxCamera>();
-        if (!GetComponent<Camera>().orthographic && letterbox != null)
+        var letterbox = cam.GetComponent<LetterboxCamera>();
+        if (!cam.orthographic && letterbox != null)
         {
             cam.projectionMatrix = Matrix4x4.Perspective(cam.fieldOfView, letterbox.targetAspect, cam.nearClipPlane, cam.farClipPlane);
         }
@@ -225,7 +225,8 @@ public class PanCamera : MonoBehaviour {
                     return;
                 }
 
-                Track();
+                if (Event.current.type == EventType.Repaint)
+                    Track();
             }
         }
         else
