@@ -25,11 +25,11 @@ public class PathFromCurveXAITCurveGenerator : MonoBehaviour {
 		float height = 0f;
 
 		// Reads the agent's current path; corners[0] is indexed below, so a path with no corners
-		// throws IndexOutOfRangeException.
+		// leaves the request pending.
 		xaitMove = GetComponent<UnityEngine.AI.NavMeshAgent>().path;
 
 		//CHECKS IF THIS NPC IS ALREADY FOLLOWING A PATH OR A PATH GENERATION HAS BEEN REQUESTED
-		if (!obj.GetComponent<PathFromCurveController>().isFollowing && (obj.GetComponent<PathFromCurveController>().pathGenerationAuthorized)) {
+		if (!obj.GetComponent<PathFromCurveController>().isFollowing && (obj.GetComponent<PathFromCurveController>().pathGenerationAuthorized) && xaitMove.corners.Length > 0) {
 			
 			// Clearing the flag first means one authorization yields one generation; later calls
 			// do nothing until the flag is set again.
