@@ -12,9 +12,6 @@ public class PosScriptMeta_QuantumProxyRight : PosScriptLogic
     /// </summary>
     public void In(string ID)
     {
-        if (Out != null)
-        {
-            Out(this, null);
-        }
+        if (Out != null) Out(this, null);
     }
 }
