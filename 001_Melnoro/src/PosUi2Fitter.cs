@@ -92,9 +92,9 @@ public class PosUi2Fitter : MonoBehaviour, IFitter
                 defaultScaleFactor = yScaleFactor;
             }
 
-            // Compares the previous stored resolution, since the new one is stored only below.
-            if (PosUiFitter.currentResolution.x > PosUiFitter.targetResolution.x &&
-                    PosUiFitter.currentResolution.y > PosUiFitter.targetResolution.y)  {
+            // Compares the new screen resolution, which is stored only below.
+            if (current.x > PosUiFitter.targetResolution.x &&
+                    current.y > PosUiFitter.targetResolution.y)  {
                 // smaller device case
                 scaleFactor = defaultScaleFactor;
             } else {
