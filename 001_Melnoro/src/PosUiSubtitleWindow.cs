@@ -200,8 +200,11 @@ public class PosUiSubtitleWindow : MonoBehaviour, ISubtitleWindow
                 font.Size, textStyle, glowColor, textGUIOffset));
         }
 
-        // A new fader layer is made on every reload.
-        screenFader = PosGuiLayers.CreateGUILayer<PosUiScreenFader>("Screen Fader");
+        // The fader layer is made on the first load and kept across reloads.
+        if (screenFader == null)
+        {
+            screenFader = PosGuiLayers.CreateGUILayer<PosUiScreenFader>("Screen Fader");
+        }
     }
     
     public void Update()
@@ -212,7 +215,7 @@ public class PosUiSubtitleWindow : MonoBehaviour, ISubtitleWindow
             LoadInterface();
         }
 
-        var bgColor = new Color(Hint.current.color.r, Hint.current.color.g, Hint.current.color.g, fader.Alpha);
+        var bgColor = new Color(Hint.current.color.r, Hint.current.color.g, Hint.current.color.b, fader.Alpha);
         // Text alpha trails the window alpha by 0.2, so text is fully clear before the fade ends.
         var textDisplayColor = new Color(textStyle.normal.textColor.r, textStyle.normal.textColor.g, textStyle.normal.textColor.b, fader.Alpha - 0.2f);
 
