@@ -476,7 +476,7 @@ public class PosUiTopicWindow : MonoBehaviour, ITopicWindow
 			float sWidth = bgImageTop.width * scaleFactor;
 			float sHeight = bgImageTop.height * scaleFactor;
 			// bottom image height shouldn't change:
-			float bHeight = bgImageBottom.height * scaleFactor;
+			float bHeight = (bgImageBottom != null) ? bgImageBottom.height * scaleFactor : 0f;
 
 			float bodyHeight = (backgroundRect.height - sHeight - bHeight);
 
