@@ -28,7 +28,13 @@ public class SequenceProxy : MonoBehaviour, ISequence {
 
         // Lookup by name makes repeat calls return the existing proxy, and SetName is not called
         // again for it.
-        GameObject proxy = GameObject.Find(name + " Proxy");
+        GameObject proxy = null;
+        foreach (Transform child in proxyRoot.transform) {
+            if (child.name == name + " Proxy") {
+                proxy = child.gameObject;
+                break;
+            }
+        }
         if (proxy == null) {
             proxy = new GameObject(name + " Proxy");
             proxy.transform.parent = proxyRoot.transform;
