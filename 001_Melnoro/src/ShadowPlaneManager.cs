@@ -53,7 +53,7 @@ public class ShadowPlaneManager : MonoBehaviour
 		string text = blobShadowPath;
 		for (int i = 0; i < objectList.Count; i++)
 		{
-			if (objectList[i].characterObject.name.Equals(inTrackingObject))
+			if (objectList[i].characterObject == inCharacter)
 			{
 				flag = true;
 			}
