@@ -159,7 +159,9 @@ public class TransformWithCurveEvent : GameEvent{
 		
 		if(!muteEvent){
 			
-			currentTime = 0.0f;
+			if(!isPaused){
+				currentTime = 0.0f;
+			}
 			totalTime =(float)duration.Milliseconds;
 			// Converts to seconds: 1 min 2 s 500 ms gives 0.5 + 2 + 60 = 62.5.
 			totalTime = totalTime/1000.0f + (float)duration.Seconds + ((float)duration.Minutes * 60.0f);
@@ -226,7 +228,7 @@ public class TransformWithCurveEvent : GameEvent{
 	
 	public override void UpdateState(){
 		if(!muteEvent){
-			if(obj){
+			if(obj && transformMarker){
 				if(time.TotalMilliseconds > 0.0f){
 					
 					// Time builds up frame by frame, so normalizedTime can pass 1 on a late frame.
@@ -242,7 +244,7 @@ public class TransformWithCurveEvent : GameEvent{
 	
 	public override void Stop(){
 		if(!muteEvent){
-			if(obj){
+			if(obj && transformMarker){
 				//just for the last time to ensure we are always at the endpoint
 				normalizedTime = 1.0f;
 				SetPositionRotation(normalizedTime);
