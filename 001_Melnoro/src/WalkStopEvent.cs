@@ -24,7 +24,7 @@ public class WalkStopEvent: GameEvent
 			}
 			// Only objects carrying a PathFromCurveController go through the per-controller stop
 			// below; anything else is handed to PosNaviHelper as a plain GameObject.
-			if(obj.GetComponent<PathFromCurveController>()!=null)
+			if(obj && obj.GetComponent<PathFromCurveController>()!=null)
 			{
 				obj.GetComponent<PathFromCurveController> ().WalkStop (false);
 				
@@ -56,7 +56,7 @@ public class WalkStopEvent: GameEvent
 						obj.GetComponent<PathFromCurveController> ().WalkStop (false);
 			   	}
 			}
-			else
+			else if(obj)
 			{
 				PosNaviHelper.StopWalking(obj);
 			}
