@@ -391,7 +391,7 @@ public class DynamicLoadEvent : GameEvent
 	/// </summary>
 	public void NameObject()
 	{
-		if(newObjectFinalName != String.Empty)
+		if(!String.IsNullOrEmpty(newObjectFinalName))
 		{
 			instanceObject1.name = newObjectFinalName;
 			objFinalName = newObjectFinalName;
@@ -581,6 +581,8 @@ public class DynamicUnloadEvent : GameEvent
 			
 			//check for a parent object found
 			if(objectList[x].parentObj){
+				if(objectList[x].objArgument != argsEnum.None)
+				objectList[x].objName = PosScript.GlobalContext.Get<string>(objectList[x].objArgument.ToString());
 				// The parent itself is included in the search, and the last match wins. With no
 				// match, obj keeps whatever it held before.
 				Transform[] t = objectList[x].parentObj.transform.GetComponentsInChildren<Transform>();
