@@ -68,7 +68,7 @@ public class WiseMonkeyLair_Quiz : MonoBehaviour
 	private Color dormantColor;
 	
 	// Flags
-	string currentQuizNumber;
+	string currentQuizNumber = "Start";
 	int totalFailures;
 	
 	float miniTimer;
@@ -108,11 +108,7 @@ public class WiseMonkeyLair_Quiz : MonoBehaviour
 		dormantColor = new Color(153.0f / 255.0f, 153.0f / 255.0f, 153.0f / 255.0f);
 	}
 	
-	/// <summary>
-	/// Awake, not Start: OpenQuiz calls Show in the frame the panel is made, and Show picks the
-	/// panel animation by currentQuizNumber.
-	/// </summary>
-	public void Awake()
+	public void Start()
 	{
 		LoadResources();
 		
