@@ -88,6 +88,23 @@ public class CharacterTests : GameRun
 		return walk;
 	}
 
+	/// <summary>
+	/// The guard's move to a marker along a linear X curve, its groups and extra curves filled as
+	/// the engine's serializer fills them (an empty curve gives 0).
+	/// </summary>
+	static TransformWithCurveEvent AddGuardMove(Sequence cutscene, double start, double duration, string marker)
+	{
+		var move = AddEvent<TransformWithCurveEvent>(cutscene, start, duration);
+		move.objName = "Guard";
+		move.transformMarkerName = marker;
+		move.TrnXWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
+		move.AddTrnWeightCurves = new TransformWithCurveEventAdditiveTranslation { AddTrnXWeightCurve = new AnimationCurve(), AddTrnYWeightCurve = new AnimationCurve(), AddTrnZWeightCurve = new AnimationCurve() };
+		move.RotXZWeightCurves = new TransformWithCurveEventAdditionalRotationCurves { RotXWeightCurve = new AnimationCurve(), RotZWeightCurve = new AnimationCurve() };
+		move.AddRotYWeightCurve = new AnimationCurve();
+		move.pathVisualizer = new TransformWithCurveEventPathVisualizer();
+		return move;
+	}
+
 	/// <summary>The hero's additive wave, blended in along a rising curve over 2 s.</summary>
 	void AddWave(Sequence cutscene)
 	{
@@ -110,13 +127,14 @@ public class CharacterTests : GameRun
 	}
 
 	/// <summary>The hero's head turn on layer 2 over 2 s, its left-right curve rising from that value to 1 (full left).</summary>
-	static void AddHeadTurn(Sequence cutscene, float from)
+	static HeadTurnEvent AddHeadTurn(Sequence cutscene, float from)
 	{
 		var turn = AddEvent<HeadTurnEvent>(cutscene, 0, 2);
 		turn.objName = "Hero";
 		turn.GeneralGroup = new HeadTurnEventGeneral { turnLeftRight = true, layer = HeadTurnEvent.layersEnum.Layer2, turnLeftRightWeightCurve = AnimationCurve.Linear(0, from, 1, 1) };
 		turn.EyeGroup = new HeadTurnEventEyes();
 		turn.CopyParameters = new HeadTurnEventCopyParameters();
+		return turn;
 	}
 
 	/// <summary>The main camera's outer and inner gates, under an offset under a pivot in the camera's group.</summary>
@@ -530,6 +548,34 @@ public class CharacterTests : GameRun
 	}
 
 	[Fact]
+	public void EventsWhoseTargetIsMissingOrIncompleteLetTheCutsceneRunToItsEnd()
+	{
+		LoadScene();
+		var statue = new GameObject("Statue"); // tagged as a character, at the scene's root
+		statue.tag = "NPC";
+		new GameObject("HeroLookAtCube");
+		Marker("Marker_Post", new Vector3(-4, 0, 2), 0);
+		Sequence cutscene = NewSequence("Cutscene_Missing");
+		var hide = AddEvent<HideShowEvent>(cutscene, 0, 0.1);
+		hide.objName = "Nobody";
+		hide.hideObject = true;
+		var look = AddEvent<HeadLookEvent>(cutscene, 0.1, 0.1);
+		look.objName = "Nobody";
+		look.lookLeft = true;
+		AddEvent<WalkStopEvent>(cutscene, 0.2, 0.1).objName = "Nobody";
+		var lookAt = AddEvent<LookAtEvent>(cutscene, 0.3, 0.1);
+		lookAt.characterName = "Hero";
+		lookAt.target = statue.transform;
+		AddHeadTurn(cutscene, 0).objName = "Guard"; // the guard has the left clip only
+		AddGuardMove(cutscene, 2.1, 0.1, "Nobody");
+		AddGuardAutoWalk(cutscene, 2.3, 0.1, "Marker_Post").destinationMarkerArgument = AutoWalkEvent.argsEnum.EventArg2; // names nothing
+		Play(cutscene, 300);
+
+		Assert.False(cutscene.IsPlaying);
+		Assert.True(Flat(guard.transform.position, new Vector3(-4, 0, 2)) < 0.15f, "at " + guard.transform.position);
+	}
+
+	[Fact]
 	public void EmotionEventCurveSpansADurationOverAMinute()
 	{
 		LoadScene();
@@ -560,6 +606,8 @@ public class CharacterTests : GameRun
 		look.objName = "Guard";
 		look.lookLeft = look.useWeightCurve = true;
 		look.lookWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
+		Marker("Marker_Slide", new Vector3(-2, 0, 0), 0);
+		AddGuardMove(cutscene, 0, 2, "Marker_Slide");
 		Animation anim = hero.GetComponent<Animation>();
 		Play(cutscene, 30);
 		cutscene.Pause(); // as a walk or a subtitle pauses it
@@ -570,6 +618,7 @@ public class CharacterTests : GameRun
 		Assert.InRange(anim["Facial_Happy"].weight, 0.5f, 0.6f);
 		Assert.InRange(anim["Script_TalkHead_HeadTurnLeftLayer2"].weight, 0.5f, 0.6f);
 		Assert.InRange(guard.GetComponent<Animation>()["Script_TalkHead_HeadTurnLeftLayer2"].weight, 0.5f, 0.6f);
+		Assert.InRange(guard.transform.position.x, -3f, -2.8f);
 		Frames(40);
 
 		Assert.True(hero.GetComponent<HeadLookControllerAdvanced>().effect > 0.95f);

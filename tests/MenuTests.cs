@@ -308,6 +308,13 @@ public class MenuTests : GameRun
 			Assert.False(MelsaRixMainMenu.commentaryModeOn);
 			Assert.False(PosGuiLayers.SpecialSelectionMode);
 			Assert.False(effect.enabled);
+
+			Object.Destroy(main.gameObject); // a scene without a main camera
+			Press(KeyCode.Comma);
+			Assert.True(MelsaRixMainMenu.commentaryModeOn);
+			Assert.True(Drawn("MelsaRixMenuBar"));
+			Press(KeyCode.Comma);
+			Assert.False(MelsaRixMainMenu.commentaryModeOn);
 		}
 		finally
 		{

@@ -21,6 +21,11 @@ public class SceneHelperTests : GameRun
 
 		Assert.Equal(new Vector3(3, 5, 0), follower.transform.position);
 		Assert.Equal(90f, follower.transform.eulerAngles.y, 3);
+
+		follower.rotMultiplier = new Vector3(1, 0.5f, 1); // a small turn the other way is halved
+		target.transform.eulerAngles = new Vector3(0, -10, 0);
+		Frames(1);
+		Assert.Equal(-5f, Mathf.DeltaAngle(0, follower.transform.eulerAngles.y), 3);
 	}
 
 	[Fact]
