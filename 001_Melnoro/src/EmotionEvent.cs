@@ -66,7 +66,7 @@ public class EmotionEvent : GameEvent {
 	public override void Reload() {
 		// Keeps objName in step with the assigned object, so Play can find the object again by
 		// name if the reference is lost.
-		if ((bool)this.obj && this.obj.name != this.objName) {
+		if (this.obj && this.obj.name != this.objName) {
 			this.objName = this.obj.name;
 		}
 	}
@@ -102,7 +102,7 @@ public class EmotionEvent : GameEvent {
 		}
 		if (!this.muteEvent) {
 			this.emotionEventPlaying = true;
-			if ((bool)this.currentObj && (bool)this.obj) {
+			if (this.currentObj && this.obj) {
 				// A cached object with the same name as obj is dropped, so the lookup below
 				// rebinds currentObj to obj itself.
 				if (this.currentObj.name.Equals(this.obj.name)) {
@@ -266,7 +266,7 @@ public class EmotionEvent : GameEvent {
 	}
 
 	public override void UpdateState() {
-		if (!this.muteEvent && (bool)this.currentObj) {
+		if (!this.muteEvent && this.currentObj) {
 			this.currentTime += Time.deltaTime;
 			this.normalizedTime = this.currentTime / this.totalTime;
 			// The GetClip check covers a Play that never set emotionClipString.
@@ -297,7 +297,7 @@ public class EmotionEvent : GameEvent {
 
 	public override void Stop() {
 		// Skipped after StopEarly, so a second Stop does not restart the fade-out.
-		if (!this.muteEvent && !this.skipping && (bool)this.currentObj) {
+		if (!this.muteEvent && !this.skipping && this.currentObj) {
 			if (this.currentObj.name != "Narrator") {
 				this.emotionEventPlaying = false;
 				if (this.emotionClip != null) {

@@ -18,7 +18,7 @@ public class ExtraCameraEvent : GameEvent {
 	private Transform camLightGroup;
 
 	public override void Reload() {
-		if ((bool)this.extraCamera && this.extraCamera.name != this.extraCameraName) {
+		if (this.extraCamera && this.extraCamera.name != this.extraCameraName) {
 			this.extraCameraName = this.extraCamera.name;
 		}
 	}
@@ -30,10 +30,10 @@ public class ExtraCameraEvent : GameEvent {
 			if (!this.extraCamera && GameObject.Find(this.extraCameraName) != null) {
 				this.extraCamera = GameObject.Find(this.extraCameraName).GetComponent<Camera>();
 			}
-			if ((bool)this.extraCamera && !this.extraCamera.enabled) {
+			if (this.extraCamera && !this.extraCamera.enabled) {
 				this.extraCamera.enabled = true;
 			}
-			if ((bool)this.extraCamera && this.useLights) {
+			if (this.extraCamera && this.useLights) {
 				// Lights are the direct children of an object named "<camera name>_LightGroup".
 				// Each child is expected to carry a Light.
 				this.camLightGroup = GameObject.Find(this.extraCameraName + "_LightGroup").transform;
@@ -55,9 +55,9 @@ public class ExtraCameraEvent : GameEvent {
 			this.extraCameraEventPlaying = false;
 			// extraCamera may be missing here. camLightGroup is assigned only in Play, and only when
 			// the camera was found and useLights is set.
-			if (this.disableAtEnd && (bool)this.extraCamera) {
+			if (this.disableAtEnd && this.extraCamera) {
 				this.extraCamera.enabled = false;
-				if (this.useLights && (bool)this.camLightGroup) {
+				if (this.useLights && this.camLightGroup) {
 					foreach (Transform item in this.camLightGroup) {
 						item.GetComponent<Light>().enabled = false;
 					}

@@ -41,7 +41,7 @@ public class EyesEvent : GameEvent {
 	private bool skipping;
 
 	public override void Reload() {
-		if ((bool)this.obj && this.obj.name != this.objName) {
+		if (this.obj && this.obj.name != this.objName) {
 			this.objName = this.obj.name;
 		}
 	}
@@ -55,7 +55,7 @@ public class EyesEvent : GameEvent {
 			this.facialPrefab = (Resources.Load("Animations/Generic@FacialEyes") as GameObject);
 			this.facialPrefab.name = "Generic@FacialEyes";
 		}
-		if ((bool)this.obj && this.obj.GetComponent<Animation>().GetClip("Facial_Eyes" + clipName) == null) {
+		if (this.obj && this.obj.GetComponent<Animation>().GetClip("Facial_Eyes" + clipName) == null) {
 			this.obj.GetComponent<Animation>().AddClip(this.facialPrefab.GetComponent<Animation>().GetClip("Facial_Eyes" + clipName), "Facial_Eyes" + clipName);
 		}
 		this.eyesClip = this.obj.GetComponent<Animation>().GetClip("Facial_Eyes" + clipName);

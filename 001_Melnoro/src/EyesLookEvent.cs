@@ -24,7 +24,7 @@ public class EyesLookEvent : GameEvent {
 	public float lookStopSpeed = 0.005f;
 
 	public override void Reload() {
-		if ((bool)this.obj && this.obj.name != this.objName) {
+		if (this.obj && this.obj.name != this.objName) {
 			this.objName = this.obj.name;
 		}
 	}
@@ -67,7 +67,7 @@ public class EyesLookEvent : GameEvent {
 	}
 
 	public override void Stop() {
-		if (!this.muteEvent && (bool)this.obj) {
+		if (!this.muteEvent && this.obj) {
 			// The fade-out uses whichever clip name Play chose, with no check that the clip
 			// exists.
 			this.obj.GetComponent<Animation>().Blend(this.clipName, 0f, this.lookStopSpeed);

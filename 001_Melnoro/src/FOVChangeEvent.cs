@@ -62,7 +62,7 @@ public class FOVChangeEvent : GameEvent {
 	private float totalTime;
 
 	public override void Reload() {
-		if ((bool)this.obj && this.obj.name != this.objName) {
+		if (this.obj && this.obj.name != this.objName) {
 			this.objName = this.obj.name;
 		}
 	}
@@ -116,7 +116,7 @@ public class FOVChangeEvent : GameEvent {
 	}
 
 	public override void UpdateState() {
-		if (!this.muteEvent && (bool)this.obj) {
+		if (!this.muteEvent && this.obj) {
 			this.currentTime += Time.deltaTime;
 			this.normalizedTime = this.currentTime / this.totalTime;
 			// With start 60, end 40 and a curve value of 0.5, this gives 50. Curve values outside

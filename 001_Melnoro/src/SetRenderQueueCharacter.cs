@@ -10,7 +10,7 @@ public class SetRenderQueueCharacter : MonoBehaviour
 
 	protected void Start()
 	{
-		if ((bool)GetComponent<Renderer>() && (bool)GetComponent<Renderer>().sharedMaterial && queues != null)
+		if (GetComponent<Renderer>() && GetComponent<Renderer>().sharedMaterial && queues != null)
 		{
 			// sharedMaterial is element 0, so queues[0] overrides queue; the loop stops at the
 			// shorter array.

@@ -43,7 +43,7 @@ public class TurnAroundPivot : MonoBehaviour
 		{
 			finalTargetObject = targetObject;
 		}
-		if (turnActive && (bool)finalTargetObject)
+		if (turnActive && finalTargetObject)
 		{
 			// Turns 20 degrees per second at speed 1, 40 at speed 2.
 			base.transform.RotateAround(finalTargetObject.transform.position, Vector3.up, 20f * Time.deltaTime * speed);
