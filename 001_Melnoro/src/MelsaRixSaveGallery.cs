@@ -81,21 +81,21 @@ public class MelsaRixSaveGallery : MonoBehaviour
 	{
    		Texture2D scaledImage = new Texture2D(targetWidth, targetHeight, source.format, true);
     
-    Color[] uselessColorArray = scaledImage.GetPixels(0);
+    Color[] scaledPixels = scaledImage.GetPixels(0);
 
     // Calculate source pixel offsets
     float pixelOffsetX = 1f / source.width * ((float)source.width / targetWidth);
     float pixelOffsetY = 1f / source.height * ((float)source.height / targetHeight);
 
     // Process all pixels
-    for (int i = 0; i < uselessColorArray.Length; i++) {
+    for (int i = 0; i < scaledPixels.Length; i++) {
         // i indexes the mip 0 array row by row from the bottom, so i % width is the column and i /
         // width the row.
-        uselessColorArray[i] = source.GetPixelBilinear(pixelOffsetX * ((float) i % targetWidth), pixelOffsetY * (Mathf.Floor((float)(i / targetWidth))));
+        scaledPixels[i] = source.GetPixelBilinear(pixelOffsetX * ((float) i % targetWidth), pixelOffsetY * (Mathf.Floor((float)(i / targetWidth))));
     }
 
     // Apply processed pixels
-    scaledImage.SetPixels(uselessColorArray, 0);
+    scaledImage.SetPixels(scaledPixels, 0);
 	scaledImage.Apply();
 		texture = scaledImage;
 	return scaledImage;

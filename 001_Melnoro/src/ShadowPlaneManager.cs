@@ -48,17 +48,17 @@ public class ShadowPlaneManager : MonoBehaviour
 
 	public void addCharacter(GameObject inCharacter, string inTrackingObject, string inShadowPath)
 	{
-		bool flag = false;
+		bool alreadyListed = false;
 		// The manager-wide path is the fallback when inShadowPath is null or empty.
-		string text = blobShadowPath;
+		string shadowPath = blobShadowPath;
 		for (int i = 0; i < objectList.Count; i++)
 		{
 			if (objectList[i].characterObject == inCharacter)
 			{
-				flag = true;
+				alreadyListed = true;
 			}
 		}
-		if (!flag)
+		if (!alreadyListed)
 		{
 			ShadowPlaneManagerCharacter shadowPlaneManagerCharacter = new ShadowPlaneManagerCharacter();
 			shadowPlaneManagerCharacter.characterObject = inCharacter;
@@ -74,11 +74,11 @@ public class ShadowPlaneManager : MonoBehaviour
 			}
 			if (inShadowPath != null && !inShadowPath.Equals(string.Empty))
 			{
-				text = inShadowPath;
+				shadowPath = inShadowPath;
 			}
 			objectList.Add(shadowPlaneManagerCharacter);
 			// The new entry was just appended, so its index is Count - 1.
-			createShadow(objectList.Count - 1, text);
+			createShadow(objectList.Count - 1, shadowPath);
 		}
 	}
 

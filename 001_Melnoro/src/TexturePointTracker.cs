@@ -66,11 +66,11 @@ public class TexturePointTracker : MonoBehaviour
 	private float getAngle2(Vector3 pos1, Vector3 pos2)
 	{
 		// Signed angle from viewport up: pos2 directly right of pos1 gives -90, left gives +90.
-		Vector3 vector = new Vector3(0f, 1f, 0f);
-		Vector3 rhs = Vector3.Cross(new Vector3(0f, 0f, 1f), vector);
+		Vector3 up = new Vector3(0f, 1f, 0f);
+		Vector3 left = Vector3.Cross(new Vector3(0f, 0f, 1f), up);
 		Vector3 from = pos2 - pos1;
-		float num = Vector3.Angle(from, vector);
-		float num2 = Mathf.Sign(Vector3.Dot(from, rhs));
-		return num2 * num;
+		float angle = Vector3.Angle(from, up);
+		float side = Mathf.Sign(Vector3.Dot(from, left));
+		return side * angle;
 	}
 }
