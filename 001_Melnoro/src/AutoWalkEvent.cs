@@ -155,10 +155,6 @@ public class AutoWalkEvent : GameEvent
                 {
                     xaitMoveComponent = obj.GetComponent<NavMeshAgent>();
                 }                
-                if (!destination)
-                {
-                    destination = GameObject.Find(destinationName);
-                }                
                 if (running && xaitMoveComponent != null) 
                 {
                     // Running raises speed to 3 and switches to MotionGroup2; Stop restores speed

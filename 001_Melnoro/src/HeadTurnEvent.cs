@@ -405,7 +405,7 @@ public class HeadTurnEvent : GameEvent {
         if(currentObj && currentObj.GetComponent<Animation>().GetClip(inClip) == null) {
             loadDynamicAnimation(inPath, inClip);
         }
-        if(!currentObj || currentObj.GetComponent<Animation>()[inClip] == null) {
+        if(currentObj.GetComponent<Animation>()[inClip] == null) {
             return;
         }
         currentObj.GetComponent<Animation>()[inClip].layer = 60;
