@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -569,9 +570,30 @@ public class CharacterTests : GameRun
 		AddHeadTurn(cutscene, 0).objName = "Guard"; // the guard has the left clip only
 		AddGuardMove(cutscene, 2.1, 0.1, "Nobody");
 		AddGuardAutoWalk(cutscene, 2.3, 0.1, "Marker_Post").destinationMarkerArgument = AutoWalkEvent.argsEnum.EventArg2; // names nothing
+		var wave = AddEvent<AnimEvent>(cutscene, 0.4, 0.5); // the guard has no wave
+		wave.objName = "Guard";
+		wave.animationClip = hero.GetComponent<Animation>().GetClip("Wave");
+		wave.useAnimationWeightCurve = true;
+		wave.animationWeightCurve = AnimationCurve.Linear(0, 0, 1, 1);
+		PosScript.GlobalContext.Set<string>("EventArg1", "Wave");
+		var waveByArgument = AddEvent<AnimEvent>(cutscene, 0.5, 0.1);
+		waveByArgument.objName = "Nobody";
+		waveByArgument.clipArgument = AnimEvent.ClipArgsEnum.Argument1;
+		AddEvent<EyesEvent>(cutscene, 0.6, 0.1).objName = "Nobody";
+		AddEvent<AudioEvent>(cutscene, 0.7, 0.1).customAudioSourceName = "Nobody";
+		Marker("Marker_Shelf", new Vector3(3, 0, 3), 0);
+		new GameObject("Crate"); // no Animation component
+		var cut = AddEvent<TeleportCameraSwitchMultiEvent>(cutscene, 0.8, 0.1);
+		cut.CameraGroup = new TeleportCameraSwitchEventCamera { useCameraSwitch = false };
+		cut.CharacterGroup = new[] { new TeleportCameraSwitchEventCharacter { objName = "Crate", teleportMarkerName = "Marker_Shelf", useAnimation = false,
+			MountGroup = new TeleportCameraSwitchEventMount[0], RenderGroup = new TeleportCameraSwitchEventRender[0] } };
+		cut.CustomScriptGroup = new TeleportCameraSwitchEventCustomScript[0];
+		int logged = Debug.Lines.Count;
 		Play(cutscene, 300);
 
 		Assert.False(cutscene.IsPlaying);
+		Assert.DoesNotContain(Debug.Lines.Skip(logged), line => line.Contains("Exception") && line.Contains("Event.")); // the hero's eyes are not rigged here
+		Assert.Equal(new Vector3(3, 0, 3), GameObject.Find("Crate").transform.position);
 		Assert.True(Flat(guard.transform.position, new Vector3(-4, 0, 2)) < 0.15f, "at " + guard.transform.position);
 	}
 

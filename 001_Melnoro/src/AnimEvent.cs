@@ -478,7 +478,8 @@ public class AnimEvent : GameEvent
 				
 				// An argument-named clip must already be on the target; it is not loaded here. If
 				// none is found, animationClip becomes null and nothing plays.
-				animationClip = currentObj.GetComponent<Animation>().GetClip(animationClipName);
+				if (currentObj)
+					animationClip = currentObj.GetComponent<Animation>().GetClip(animationClipName);
 			}
 			
             if (currentObj && animationClip != null)
@@ -563,7 +564,7 @@ public class AnimEvent : GameEvent
 			
             // time is the event's elapsed time from the base class; weights start to change only
             // once it is above zero.
-            if (useAnimationWeightCurve && obj && time.TotalMilliseconds > 0)
+            if (useAnimationWeightCurve && obj && anim && time.TotalMilliseconds > 0)
             {
                 if (useAnimationWeightCurve && currentTime >= crossfadeTime)
                     currentObj.GetComponent<Animation>()[anim.name].weight = animationWeightCurve.Evaluate(normalizedTime);

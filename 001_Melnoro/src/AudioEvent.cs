@@ -198,8 +198,10 @@ public class AudioEvent : GameEvent
 		AudioSource tempAS = null;
 	    if(this.customAudioSourceName != null && !this.customAudioSourceName.Equals(string.Empty))
         {
-			// The named object must exist in the scene when this runs.
-			tempAS = GameObject.Find(this.customAudioSourceName).GetComponent<AudioSource>();
+			// A named object missing from the scene leaves the event on its own source.
+			GameObject customSourceObj = GameObject.Find(this.customAudioSourceName);
+			if (customSourceObj)
+				tempAS = customSourceObj.GetComponent<AudioSource>();
         }
 		
 		return tempAS;

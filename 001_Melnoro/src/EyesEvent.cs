@@ -58,7 +58,7 @@ public class EyesEvent : GameEvent {
 		if (this.obj && this.obj.GetComponent<Animation>().GetClip("Facial_Eyes" + clipName) == null) {
 			this.obj.GetComponent<Animation>().AddClip(this.facialPrefab.GetComponent<Animation>().GetClip("Facial_Eyes" + clipName), "Facial_Eyes" + clipName);
 		}
-		this.eyesClip = this.obj.GetComponent<Animation>().GetClip("Facial_Eyes" + clipName);
+		this.eyesClip = this.obj ? this.obj.GetComponent<Animation>().GetClip("Facial_Eyes" + clipName) : null;
 	}
 
 	public override void Play() {

@@ -182,9 +182,9 @@ public class TeleportCameraSwitchMultiEvent : GameEvent {
 					CharacterGroup[x].teleportMarker = GameObject.Find(CharacterGroup[x].teleportMarkerName);
 				}
 				// The clip is only read back from the character's Animation component when it
-				// holds a clip named clipString. The character must have an Animation component,
-				// or this throws.
-				if(CharacterGroup[x].obj && CharacterGroup[x].obj.GetComponent<Animation>().GetClip(CharacterGroup[x].clipString)!=null && CharacterGroup[x].useAnimation){
+				// holds a clip named clipString. With useAnimation set, the character must have an
+				// Animation component, or this throws.
+				if(CharacterGroup[x].obj && CharacterGroup[x].useAnimation && CharacterGroup[x].obj.GetComponent<Animation>().GetClip(CharacterGroup[x].clipString)!=null){
 					CharacterGroup[x].animationClip = CharacterGroup[x].obj.GetComponent<Animation>().GetClip(CharacterGroup[x].clipString);
 				}
 				if(!CharacterGroup[x].headLookControllerTargetObject && CharacterGroup[x].useHeadLookController){
