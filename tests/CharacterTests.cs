@@ -339,6 +339,30 @@ public class CharacterTests : GameRun
 	}
 
 	[Fact]
+	public void AFollowingTurnAcrossNorthTakesTheShortWay()
+	{
+		LoadScene();
+		Frames(2);
+		var path = guard.GetComponent<PathFromCurveController>();
+		guard.transform.eulerAngles = new Vector3(0, 350, 0);
+		path.tempRotation = new Vector3(0, 90, 0); // where an earlier walk east left it
+		var probe = new GameObject("Probe");
+		probe.transform.position = guard.transform.position;
+		path.xaitProbeObj = probe;
+		path.FollowStart(0);
+		float widest = 0;
+		for (int i = 0; i < 60; i++)
+		{
+			probe.transform.position += Quaternion.Euler(0, 10, 0) * Vector3.forward * 0.1f;
+			Frames(1);
+			widest = Mathf.Max(widest, Mathf.Abs(Mathf.DeltaAngle(0, guard.transform.eulerAngles.y)));
+		}
+
+		Assert.True(widest <= 10.5f, "swung out to " + widest);
+		Assert.Equal(0f, Mathf.DeltaAngle(guard.transform.eulerAngles.y, 10), 0);
+	}
+
+	[Fact]
 	public void WalkStopTeleportAndWalkDisableEventsActOnThePlayer()
 	{
 		LoadScene();

@@ -127,6 +127,7 @@ public class PathFromCurveController : MonoBehaviour {
     public Vector3 tempPosition;
     public Vector3 tempRotation;
     PathFromCurveControllerRotation tempAngle;
+    float rotationOffset;   // a legacy follow turn's offset across 0/360, kept for the whole turn
 
     // value for testing
     public float followCurrentTurnDirection = 0f;
@@ -244,7 +245,6 @@ public class PathFromCurveController : MonoBehaviour {
             turnBlendTarget.transform.LookAt(target, upVector);
 
             float turnAngle = 0f;
-            float rotationOffset = 0f;
 
             // Turning is only computed when the look point is more than 0.05 units away. Otherwise
             // the blend state is reset in the else branch below.
@@ -307,7 +307,7 @@ public class PathFromCurveController : MonoBehaviour {
                             }
                         } else {
                             if (this.turnBlendTarget.transform.eulerAngles.y < this.startRotation.y) {
-                                turnAngle = this.tempRotation.y - this.turnBlendTarget.transform.eulerAngles.y;
+                                turnAngle = this.startRotation.y - this.turnBlendTarget.transform.eulerAngles.y;
                                 if (turnAngle > 360 - turnAngle) {
                                     rotationOffset = 360;
                                     turnAngle = 360 - turnAngle;
