@@ -488,6 +488,10 @@ public class CharacterTests : GameRun
 		var patrol = guard.AddComponent<PathFromCurveWaypointManager>();
 		patrol.waypointGroupName = "Route_Guard";
 		patrol.waypointList = new System.Collections.Generic.List<Transform>();
+		var sentry = Spawn("Guard", guard.transform.parent.gameObject, new Vector3(8, 0, 8));
+		sentry.name = "Sentry";
+		sentry.AddComponent<PathFromCurveWaypointManager>().waypointList = new System.Collections.Generic.List<Transform>(); // no route
+		int logged = Debug.Lines.Count;
 
 		Frames(240);
 		Assert.True(Flat(guard.transform.position, new Vector3(-4, 0, 4)) < 0.5f, "at " + guard.transform.position);
@@ -495,6 +499,9 @@ public class CharacterTests : GameRun
 		Assert.True(guard.transform.position.x > -2f, "at " + guard.transform.position);
 		Frames(150);
 		Assert.True(guard.transform.position.x < -2f, "at " + guard.transform.position);
+		Frames(600);
+		Assert.Equal(1, patrol.stuckCounter); // only the wait before the first walk, not the stops at each waypoint
+		Assert.DoesNotContain(Debug.Lines.Skip(logged), line => line.Contains("Exception"));
 	}
 
 	[Fact]

@@ -859,9 +859,11 @@ public class PathFromCurveWaypointManager : MonoBehaviour {
         distanceChanged = tempChange;
         oldPosition = newPosition;
 
-        // Update stuck time
+        // Update stuck time; moving again starts the count afresh
         if (distanceChanged == 0 && !walkPaused) {
             timeStopped += Time.deltaTime;
+        } else if (distanceChanged > 0) {
+            timeStopped = 0;
         }
         // After maxTimeStopped seconds without moving, the walk skips to the next waypoint and the
         // stuck count goes up.
@@ -871,14 +873,14 @@ public class PathFromCurveWaypointManager : MonoBehaviour {
             timeStopped = 0;
         }
 
-        if (this.nextWaypointReady) {
+        if (this.nextWaypointReady && this.waypointList.Count > 0) {
             this.nextWaypointReady = false;
             this.GetComponent<PathFromCurveController>().isAutowalk = false;
             this.GetComponent<PathFromCurveController>().useEndRotation = false;
             this.GetComponent<PathFromCurveController>().isWaypointManagerWalk = true;
 
             // The previous walk preparation is stopped first, so only one runs. This requires
-            // NPCNavMeshController, and waypointList must not be empty.
+            // NPCNavMeshController.
             GetComponent<NPCNavMeshController>().StopCoroutine("PrepareToWalk");
             GetComponent<NPCNavMeshController>().StartCoroutine("PrepareToWalk", this.waypointList[this.waypointListIndex].position);
             // The index wraps to 0, so the list loops.
