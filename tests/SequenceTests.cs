@@ -228,6 +228,19 @@ public class SequenceTests : GameRun
 	}
 
 	[Fact]
+	public void RemovingAnEventThatHasStartedLeavesTheNextEventToPlay()
+	{
+		StartScene();
+		PlayByName(Cutscene, () => { });
+		Frames(2);
+		Sequence sequence = Loaded(Cutscene);
+		sequence.RemoveEvent(sequence.events[0]); // one of the two events at 0 s
+		Frames(15); // 0.5 s: the sound is due
+
+		Assert.True(GameObject.Find("Sequence Group/" + Cutscene + "/Sound").GetComponent<AudioSource>().isPlaying);
+	}
+
+	[Fact]
 	public void StoppingAnIdleCutsceneLeavesAPlayingOnesCountersRaised()
 	{
 		StartLoadedScene();

@@ -664,13 +664,18 @@ public class Sequence : MonoBehaviour, ISequence
     }
 
     /// <summary>
-    /// If the event is active, it is rewound before it is destroyed. nextEvent is clamped so that
-    /// it never points past the shortened list.
+    /// If the event is active, it is rewound before it is destroyed. nextEvent moves down with the
+    /// events after a removed one that was already reached, and is clamped so that it never points
+    /// past the shortened list.
     /// </summary>
     public void RemoveEvent(TimedEvent te){
         if(activeEvents.Contains(te)){
             te.id.GetComponent<GameEvent>().Rewind();
             activeEvents.Remove(te);
+        }
+        int index = events.IndexOf(te);
+        if(index >= 0 && index < nextEvent){
+            nextEvent--;
         }
         events.Remove(te);
         DestroyImmediate (te.id);
