@@ -710,7 +710,9 @@ public class PosGuiLayers
     // Downscale the image if the requested size is not 1 (i.e. the same as the game screen)
     if (size != 1)
     {
-      screenshot = ScaleTexture(screenshot, (int)(Screen.width * size), (int)(Screen.height * size));
+      Texture2D fullSize = screenshot;
+      screenshot = ScaleTexture(fullSize, (int)(Screen.width * size), (int)(Screen.height * size));
+      GameObject.Destroy(fullSize);
     }
     return screenshot;
   }
@@ -1225,9 +1227,9 @@ public class PosGuiLayers
 			return val;
 		}
 
-		// Otherwise, check for the closer of min or max
-		float distToMin = Mathf.Abs(val - min);
-		float distToMax = Mathf.Abs(valMinRange - maxMinRange);
+		// Otherwise, check for the closer of min or max, round the circle
+		float distToMin = Mathf.Abs(Mathf.DeltaAngle(val, min));
+		float distToMax = Mathf.Abs(Mathf.DeltaAngle(val, max));
 		if (distToMin < distToMax)
 		{
 			return NormalizeAngle(min);
