@@ -327,9 +327,16 @@ public class CharacterTests : GameRun
 
 		path.WalkStart(1);
 		path.RotationStart();
+		AssertTheGuardTurnsFrom350To10TheShortWay(() => { });
+	}
+
+	/// <summary>Runs 2 s, a step before each frame; the guard never swings further than 10 degrees from north and ends at 10.</summary>
+	void AssertTheGuardTurnsFrom350To10TheShortWay(System.Action step)
+	{
 		float widest = 0;
 		for (int i = 0; i < 60; i++)
 		{
+			step();
 			Frames(1);
 			widest = Mathf.Max(widest, Mathf.Abs(Mathf.DeltaAngle(0, guard.transform.eulerAngles.y)));
 		}
@@ -350,16 +357,7 @@ public class CharacterTests : GameRun
 		probe.transform.position = guard.transform.position;
 		path.xaitProbeObj = probe;
 		path.FollowStart(0);
-		float widest = 0;
-		for (int i = 0; i < 60; i++)
-		{
-			probe.transform.position += Quaternion.Euler(0, 10, 0) * Vector3.forward * 0.1f;
-			Frames(1);
-			widest = Mathf.Max(widest, Mathf.Abs(Mathf.DeltaAngle(0, guard.transform.eulerAngles.y)));
-		}
-
-		Assert.True(widest <= 10.5f, "swung out to " + widest);
-		Assert.Equal(0f, Mathf.DeltaAngle(guard.transform.eulerAngles.y, 10), 0);
+		AssertTheGuardTurnsFrom350To10TheShortWay(() => probe.transform.position += Quaternion.Euler(0, 10, 0) * Vector3.forward * 0.1f);
 	}
 
 	[Fact]
